@@ -1,0 +1,43 @@
+using UnityEngine;
+
+namespace Zalmera
+{
+    public class AlarmButtonSound : MonoBehaviour
+    {
+        public AudioClip sound1;
+        public AudioClip sound2;
+
+        AudioController ac1;
+        AudioController ac2;
+
+        PickController pc;
+
+        bool isOn;
+
+        void Start()
+        {
+            pc = GetComponent<PickController>();
+            pc.OnMouseDown += HandleMouseDown;
+
+            if (sound1 && sound2)
+            {
+                ac1 = SoundManager.Instance.Init(SoundManager.SoundType.Effect, sound1 ? sound1.name : "no sound", 1.0f, false, transform, true);
+                ac2 = SoundManager.Instance.Init(SoundManager.SoundType.Effect, sound2 ? sound2.name : "no sound", 1.0f, false, transform, true);
+            }
+        }
+
+        void HandleMouseDown()
+        {
+            if (!isOn)
+            {
+                ac1.Play();
+                isOn = !isOn;
+            }
+            else
+            {
+                ac2.Play();
+                isOn = !isOn;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Zalmera
+{
+    public class FaceOnChar : MonoBehaviour
+    {
+        void Start()
+        {
+        }
+    }
+}

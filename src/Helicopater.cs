@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Zalmera
+{
+    public class Helicopater : MonoBehaviour
+    {
+        public TakeOffButton flyButton;
+    }
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+
+namespace Zalmera
+{
+	public class OnReceiveDisableOnlyHands : MonoBehaviour
+    {
+        private Container con;
+        private CharController currentChar;
+
+        void Start () {
+            con = GetComponent<Container>();
+            con.OnReceivedObject += HandleReceivedObject;
+            con.OnRemovedObject += HandleRemovedObject;
+        }
+
+        private void HandleReceivedObject (PickController pc)
+        {
+            if(pc.transform.GetComponent<CharController>() != null)
+            {
+                currentChar = pc.transform.GetComponent<CharController>();
+                if (currentChar.LeftHand.container.transform.childCount != 0)
+                {
+                    currentChar.LeftHand.container.transform.GetChild(0).transform.eulerAngles = Vector3.zero;
+                    currentChar.LeftHand.container.Discard(currentChar.LeftHand.container.transform.GetChild(0).transform.GetComponent<PickController>());
+                }
+                if (currentChar.RightHand.container.transform.childCount != 0)
+                {
+                    currentChar.RightHand.container.transform.GetChild(0).transform.eulerAngles = Vector3.zero;
+                    currentChar.RightHand.container.Discard(currentChar.RightHand.container.transform.GetChild(0).transform.GetComponent<PickController>());
+                }
+				if (pc.GetComponentInParent<CharController>().GetComponentInChildren<BoxingGlove> () != null) {
+					pc.GetComponentInParent<CharController>().GetComponentInChildren<BoxingGlove> ().Discard ();
+				}
+                currentChar.LeftHand.container.DoNotAcceptAnything = true;
+                currentChar.RightHand.container.DoNotAcceptAnything = true;
+                currentChar.GetComponent<PickController>().OnMouseDown += CharHandleMouseDown;
+            }
+        }
+
+        private void HandleRemovedObject(PickController pc)
+        {
+            if(currentChar != pc.GetComponent<CharController>())
+            {
+                currentChar = pc.GetComponent<CharController>();
+            }
+            if(currentChar!= null)
+            {
+                if (currentChar.GetComponentInChildren<Bandage>() == null && currentChar.GetComponentInChildren<ProtectiveSuit>() == null)
+                {
+                    currentChar.LeftHand.container.DoNotAcceptAnything = false;
+                    currentChar.RightHand.container.DoNotAcceptAnything = false;
+                }
+                
+                currentChar.GetComponent<PickController>().OnMouseDown -= CharHandleMouseDown;
+                currentChar = null;
+            }
+        }
+
+        private void CharHandleMouseDown()
+        {
+            if(currentChar != null)
+            {
+                if (currentChar.GetComponentInChildren<Bandage>() == null && currentChar.GetComponentInChildren<ProtectiveSuit>() == null)
+                {
+                    currentChar.LeftHand.container.DoNotAcceptAnything = false;
+                    currentChar.RightHand.container.DoNotAcceptAnything = false;
+                }
+                currentChar.GetComponent<PickController>().OnMouseDown -= CharHandleMouseDown;
+                currentChar = null;
+            }
+        }
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Zalmera
+{
+    public class OxygenCilinderSocket : MonoBehaviour
+    {
+        void Start()
+        {
+        }
+    }
+}

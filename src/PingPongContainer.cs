@@ -1,0 +1,10 @@
+using UnityEngine;
+using Babysitter;
+
+namespace Zalmera
+{
+    public class PingPongContainer : MonoBehaviour
+    {
+        public Side side;
+    }
+}

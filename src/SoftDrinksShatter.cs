@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Zalmera {
+	public class SoftDrinksShatter : MonoBehaviour {
+
+		void Start () {
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Zalmera
+{
+    public class ThermometerPlace : MonoBehaviour
+    {
+        void Start()
+        {
+        }
+    }
+}

@@ -1,5 +1,5 @@
 /*
- * Turns on analytics collection when asked and sends named events to Firebase Analytics with at
+ * Turns on analytics collection when it wakes and sends named events to Firebase Analytics with at
  * most one parameter; the instance is kept across scene loads and can be reached statically.
  */
 using UnityEngine;
@@ -13,6 +13,7 @@ public class AnalyticsFirebase : MonoBehaviour
     {
         Instance = this;
         DontDestroyOnLoad(this);
+        InitializeFirebaseAnalytics();
     }
 
     public void InitializeFirebaseAnalytics()

@@ -53,7 +53,7 @@ namespace Zalmera{
 		}
 
 		void ChangeScale(){
-			if(currentCharacter.CharType == CharController.CharacterType.ADULT){
+			if(currentCharacter.CharType == CharController.CharacterType.DAD){
 				transform.localScale = new Vector3 (1f, 1f, 1f);
 			}else if(currentCharacter.CharType == CharController.CharacterType.MOM){
 				transform.localScale = new Vector3 (0.9f, 0.9f, 0.9f);
@@ -65,7 +65,7 @@ namespace Zalmera{
 		}
 
 		void ChangeRotation(){
-			if(currentCharacter.CharType == CharController.CharacterType.ADULT){
+			if(currentCharacter.CharType == CharController.CharacterType.DAD){
 				rotation = 9f;
 				if(useCustomRotation){
 					rotation = customRotation;

@@ -21,7 +21,7 @@ namespace Zalmera
 
         void HandleWasAccepted(Container con)
         {
-            if (con.tagName == TagName.Undefined)
+            if (con.tagName == TagName.CharHandL)
             {
             }
             if (con.tagName == TagName.CharHandR)

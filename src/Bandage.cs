@@ -42,7 +42,7 @@ namespace Zalmera
 
                 transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -0.04f);
             }
-            if (con.tagName == TagName.Undefined || con.tagName == TagName.CharHandR)
+            if (con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR)
             {
                 transform.localPosition = new Vector3(0f, -0.45f, 0f);
             }
@@ -68,7 +68,7 @@ namespace Zalmera
         {
             foreach (Container item in currentCharacter.GetComponentsInChildren<Container>())
             {
-                if (item.tagName == TagName.CharHat || item.tagName == TagName.CharFeet || item.tagName == TagName.Undefined
+                if (item.tagName == TagName.CharHat || item.tagName == TagName.CharFeet || item.tagName == TagName.CharHandL
                     || item.tagName == TagName.CharHandR || item.tagName == TagName.CharAccesory || item.tagName == TagName.CharMask
                     || item.tagName == TagName.CharGlasses || item.tagName == TagName.Face || item.tagName == TagName.CharMouth
                     || item.tagName == TagName.OxygenCilinder)
@@ -106,7 +106,7 @@ namespace Zalmera
             {
                 if (!item.IsEmpty)
                 {
-                    if (item.tagName == TagName.Undefined || item.tagName == TagName.CharHandR || item.tagName == TagName.CharHat
+                    if (item.tagName == TagName.CharHandL || item.tagName == TagName.CharHandR || item.tagName == TagName.CharHat
                         || item.tagName == TagName.CharMask || item.tagName == TagName.CharMouth || item.tagName == TagName.OxygenCilinder)
                     {
                         item.Discard(item.GetComponentInChildren<PickController>());

@@ -91,7 +91,7 @@ namespace Zalmera
         {
             // Containers other than empty, right hand, trash and plate lay an item in state 0 or 1
             // low at y 0.05, tilted to -18 degrees.
-            if (con.tagName != TagName.Empty && con.tagName != TagName.CharHandR && con.tagName != TagName.TrashCan && con.tagName != TagName.Plate)
+            if (con.tagName != TagName.CharHandL && con.tagName != TagName.CharHandR && con.tagName != TagName.TrashCan && con.tagName != TagName.Plate)
             {
                 if (fe.currentState <= 1)
                 {
@@ -99,7 +99,7 @@ namespace Zalmera
                     transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, -18);
                 }
             }
-            if (con.tagName == TagName.Empty || con.tagName == TagName.CharHandR)
+            if (con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR)
             {
                 // In an empty container or the right hand, a state 1 item sits at the fixed local
                 // offset (0.15, -0.14).

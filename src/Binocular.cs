@@ -69,7 +69,7 @@ namespace Zalmera
                 lenses.enabled = false;
                 GetComponentInChildren<BinocularBlinking>().StartBlinking();
             }
-            else if (con.tagName == TagName.Unknown || con.tagName == TagName.CharHandR)
+            else if (con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR)
             {
                 inHand.enabled = false;
                 onShelf.enabled = true;

@@ -320,7 +320,7 @@ namespace Zalmera
                     }
                 }
             }
-            else if (stanceType == CharController.StanceTypes.STANDUP)
+            else if (stanceType == CharController.StanceTypes.STANDING)
             {
                 if (!inLeftHand)
                 {

@@ -303,7 +303,7 @@ namespace Zalmera {
         }
 
 		private void SceneChanged(Scene.Type type) {
-			if (type == Scene.Type.Menu) {
+			if (type == Scene.Type.MainMenu) {
 				return;
 			}
 			

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Babysitter;
 using Zalmera;
-using EasyMobile;
 
 namespace Zalmera
 {

@@ -70,7 +70,7 @@ namespace Zalmera
 
 		void HandleWasAccepted(Container con)
         {
-			if (con.tagName == TagName.Undefined)
+			if (con.tagName == TagName.CharHandL)
 			{
 				transform.localScale = new Vector3(-1f, 1f, 1f);
 			}

@@ -43,7 +43,7 @@ namespace Zalmera
 
 			currentCharacter = con.transform.GetChild (0).GetComponent<CharController> ();
 
-			if (currentCharacter.CharType == CharController.CharacterType.ADULT || currentCharacter.CharType == CharController.CharacterType.MOM) {
+			if (currentCharacter.CharType == CharController.CharacterType.DAD || currentCharacter.CharType == CharController.CharacterType.MOM) {
 			
 				currentCharacter.transform.localPosition = new Vector3 (adultPosition, transform.localPosition.y, 0);
 			

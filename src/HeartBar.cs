@@ -121,7 +121,7 @@ namespace Zalmera {
 		}
 
 		void SceneWasChanged(Scene.Type ty) {
-			if (ty == Scene.Type.Menu) {
+			if (ty == Scene.Type.MainMenu) {
 				transform.localScale = Vector3.zero;
 			}
 			else {

@@ -35,7 +35,7 @@ namespace Zalmera
 
 		void HandleWasAccepted (Container con)
 		{
-			if (con.tagName == TagName.CharFeetL) {
+			if (con.tagName == TagName.CharHandL) {
 				transform.localPosition = new Vector3 (0.15f, 0.3f, transform.localPosition.z);
 			}
 			if (con.tagName == TagName.CharHandR) {
@@ -186,7 +186,7 @@ namespace Zalmera
 
 			if (stance == CharController.StanceTypes.SITTING) {
 				transform.localPosition = new Vector3 (transform.localPosition.x, currentChar.Feet.container.transform.localPosition.y, transform.localPosition.z);
-				if (currentChar.CharType == CharController.CharacterType.PEDRO) {
+				if (currentChar.CharType == CharController.CharacterType.DAD) {
 					if (leftFoot) {
 						transform.localPosition = new Vector3 (-0.51f, -3.11f, currentChar.Feet.container.transform.localPosition.z + -0.03f);
 						transform.eulerAngles = new Vector3 (0, 0, 24.4f);
@@ -221,7 +221,7 @@ namespace Zalmera
 				}
 			} else if (stance == CharController.StanceTypes.STANDING) {
 				transform.localPosition = new Vector3 (transform.localPosition.x, currentChar.Feet.container.transform.localPosition.y, transform.localPosition.z);
-				if (currentChar.CharType == CharController.CharacterType.PEDRO) {
+				if (currentChar.CharType == CharController.CharacterType.DAD) {
 					if (leftFoot) {
 						transform.position = currentChar.Feet.container.transform.position + new Vector3 (-0.6f, 0.45f, -0.03f);
 					} else if (rightFoot) {
@@ -306,7 +306,7 @@ namespace Zalmera
 		{
 			if (visible) {
 				transform.localPosition = new Vector3 (transform.localPosition.x, currentChar.Feet.container.transform.localPosition.y, transform.localPosition.z);
-				if (currentChar.CharType == CharController.CharacterType.PEDRO) {
+				if (currentChar.CharType == CharController.CharacterType.DAD) {
 					if (leftFoot) {
 						transform.position = currentChar.Feet.container.transform.position + new Vector3 (-0.6f, 0.45f, -0.03f);
 					} else if (rightFoot) {

@@ -30,7 +30,7 @@ namespace Zalmera {
             if (gameObject == null)
                 return;
             
-			if (typ == Scene.Type.Menu) {
+			if (typ == Scene.Type.MainMenu) {
 				if (buttonType == ButtonType.Reset) {
 					gameObject.SetActive(true);
 				}

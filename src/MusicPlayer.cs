@@ -1,6 +1,4 @@
 using UnityEngine;
-using Babysitter.TransitionManager;
-using Babysitter;
 using System.Collections.Generic;
 using Zalmera;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Babysitter;
-using EasyMobile;
 using Zalmera;
 
 namespace Zalmera

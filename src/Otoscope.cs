@@ -63,13 +63,13 @@ public class Otoscope : MonoBehaviour {
 		void HandleWasAccepted(Container con){
 			if(con.tagName==TagName.AmbulanceShelf){
 				transform.localScale = new Vector3(1,1,1);
-			}else if(con.tagName == TagName.None && con.tagName == TagName.CharHandR){
+			}else if(con.tagName == TagName.CharHandL && con.tagName == TagName.CharHandR){
 				ac.Play();
 			}
 			if(con.tagName == TagName.CharHandR){
 				Invoke("TurnIt",0.01f);
 				transform.localPosition = new Vector3(-0.15f,0.19f,transform.localPosition.z);
-			}else if(con.tagName == TagName.None){
+			}else if(con.tagName == TagName.CharHandL){
 				transform.localScale = Vector3.one;
 				transform.localPosition = new Vector3(0.15f,0.19f,transform.localPosition.z);
 			}

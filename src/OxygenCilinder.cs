@@ -35,7 +35,7 @@ namespace Zalmera {
 				transform.GetChild(1).transform.localPosition = new Vector3(0,0,0.06f);
 				scaleTeenKid(0.75f,0.85f);
 			}
-			if(con.tagName==TagName.None || con.tagName==TagName.CharHandR){
+			if(con.tagName==TagName.CharHandL || con.tagName==TagName.CharHandR){
 				currentCharacter= con.GetComponentInParent<CharController>();
 				onlyScaleTeenKid(0.8f,0.67f);
 			}

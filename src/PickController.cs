@@ -320,7 +320,7 @@ namespace Zalmera {
 					this.oneTimeSound = true;
 
 					if (this.transform.GetComponentInParent<Container>() == null ||
-						(this.transform.GetComponentInParent<Container>() != null && this.transform.GetComponentInParent<Container>().tagName != TagName.NONE && this.transform.GetComponentInParent<Container>().tagName != TagName.CharHandR))
+						(this.transform.GetComponentInParent<Container>() != null && this.transform.GetComponentInParent<Container>().tagName != TagName.CharHandL && this.transform.GetComponentInParent<Container>().tagName != TagName.CharHandR))
 						SoundManager.Instance.Play(SoundManager.SoundType.Effect, this.DropSoundName);
 				}
 

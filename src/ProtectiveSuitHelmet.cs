@@ -59,7 +59,7 @@ namespace Zalmera{
 				{
 					currentChar.Mouth.container.DoNotAcceptAnything = true;							// блокируем рот
 					currentChar.GetComponentInChildren<FaceOnChar>().GetComponent<Container>().DoNotAcceptAnything = true; // блокируем лицо
-					if(currentChar.CharType == CharController.CharacterType.MAN || currentChar.CharType == CharController.CharacterType.MOM)
+					if(currentChar.CharType == CharController.CharacterType.DAD || currentChar.CharType == CharController.CharacterType.MOM)
 					{	// если это взрослый персонаж, то ставим размер и позицию, как на рисунке 
 						transform.localPosition = new Vector3 (0f, 0.23f, 0f);
 						transform.localScale = Vector3.one;
@@ -81,7 +81,7 @@ namespace Zalmera{
 				}
 			}
 
-			if(con.tagName == TagName.Container || con.tagName == TagName.CharHandR)							// если противогаз принят на стол или в руку персонажа, меняем размер
+			if(con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR)							// если противогаз принят в руку персонажа, меняем размер
 			{		
 				currentChar = con.GetComponentInParent<CharController>();										// присваиваем текущую персону
 				if(currentChar.CharType == CharController.CharacterType.TEENBOY || currentChar.CharType == CharController.CharacterType.TEENGIRL)  // если это подросток, меняем размер на 0.7

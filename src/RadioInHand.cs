@@ -67,7 +67,7 @@ namespace Zalmera{
 				ac1.Play();
 				if (!con.GetComponentInParent<CharController>().isDummy)
 				{
-					if (con.GetComponentInParent<CharController>().CharType == CharController.CharacterType.BOYCAT ||
+					if (con.GetComponentInParent<CharController>().CharType == CharController.CharacterType.BOYGIRLWITHBACKPACK ||
 					    con.GetComponentInParent<CharController>().CharType == CharController.CharacterType.TEENBOY ||
 					    con.GetComponentInParent<CharController>().CharType == CharController.CharacterType.BOY)
 					{

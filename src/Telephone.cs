@@ -132,7 +132,7 @@ namespace Zalmera
                 // Undone by HandleWasRemoved when the object leaves a CharHandR container.
                 GetComponentInChildren<SpriteRenderer>().flipY = true;
             }
-            else if (con.tagName == TagName.Collider)
+            else if (con.tagName == TagName.CharHandL)
             {
                 transform.localEulerAngles = new Vector3(0, 0, -105);
             }

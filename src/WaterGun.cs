@@ -64,7 +64,7 @@ namespace Zalmera{
             {
                 transform.localPosition = new Vector3(-0.8f, 0f, 0f);
             }
-            else if (con.tagName == TagName.Container)
+            else if (con.tagName == TagName.CharHandL)
             {
                 transform.localScale = new Vector3(-1f, 1f, 1f);
                 transform.localPosition = new Vector3(0.8f, 0f, 0f);

@@ -52,7 +52,7 @@ namespace Zalmera
 				if(currMouth.GetComponentInParent<CharController>() != null && currMouth.GetComponentInParent<CharController>().CurrentStance == CharController.StanceTypes.SLEEPING)	// условия, при котором персонаж спит
 				{
 					pc.transform.localEulerAngles = new Vector3(0,0,-127);			// задается положение термометра для лежачих персонажей
-					if(currMouth.GetComponentInParent<CharController>().CharType == CharController.CharacterType.MAN || currMouth.GetComponentInParent<CharController>().CharType == CharController.CharacterType.MOM) 
+					if(currMouth.GetComponentInParent<CharController>().CharType == CharController.CharacterType.DAD || currMouth.GetComponentInParent<CharController>().CharType == CharController.CharacterType.MOM) 
 					{
 						transform.position = currMouth.transform.position + new Vector3(-0.11f, -0.53f, -0.01f); // задать местоположение для взрослого персонажа
 					}
@@ -68,13 +68,13 @@ namespace Zalmera
 				
 				if(currMouth.GetComponentInParent<CharController>() != null && currMouth.tagName == TagName.CharMouth) // условия, при котором персонаж сидит или стоит
 				{
-					if(currMouth.GetComponentInParent<CharController>().CurrentStance == CharController.StanceTypes.IDLE || currMouth.GetComponentInParent<CharController>().CurrentStance == CharController.StanceTypes.SITTING)
+					if(currMouth.GetComponentInParent<CharController>().CurrentStance == CharController.StanceTypes.STANDING || currMouth.GetComponentInParent<CharController>().CurrentStance == CharController.StanceTypes.SITTING)
 					{
 						if(currMouth.GetComponentInParent<CharController>().CharType == CharController.CharacterType.BOY || currMouth.GetComponentInParent<CharController>().CharType == CharController.CharacterType.GIRL) 
 						{
 							transform.position = currMouth.transform.position + new Vector3(-0.41f, -0.28f, -0.01f); // задать местоположение для детского персонажа
 						}
-						else if(currMouth.GetComponentInParent<CharController>().CharType == CharController.CharacterType.MAN || currMouth.GetComponentInParent<CharController>().CharType == CharController.CharacterType.MOM)
+						else if(currMouth.GetComponentInParent<CharController>().CharType == CharController.CharacterType.DAD || currMouth.GetComponentInParent<CharController>().CharType == CharController.CharacterType.MOM)
 						{
 							if(currMouth.GetComponent<ThermometerPlace>() == null)
 							{
@@ -108,7 +108,7 @@ namespace Zalmera
 				{
 					con.transform.GetChild(0).localPosition = new Vector3(-0.41f, -0.28f, -0.01f);      // задать местоположение для детского персонажа
 				}
-				else if(con.GetComponentInParent<CharController>().CharType == CharController.CharacterType.MAN || con.GetComponentInParent<CharController>().CharType == CharController.CharacterType.MOM)
+				else if(con.GetComponentInParent<CharController>().CharType == CharController.CharacterType.DAD || con.GetComponentInParent<CharController>().CharType == CharController.CharacterType.MOM)
 				{
 					if(con.GetComponent<ThermometerPlace>() == null)
 					{
@@ -134,7 +134,7 @@ namespace Zalmera
 			}
 
 			// задачем стандартный поворот объекта ,когда он принят нужными контейнорами
-			if(con.tagName == TagName.Container || con.tagName == TagName.CharHandR)
+			if(con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR)
 			{
 				transform.localEulerAngles = new Vector3(0,0,0);	// изменяет параметры объекта на положение объекта в руке
 			}

@@ -1,0 +1,38 @@
+// Stand-in for the Unity engine (plain, for running the game's scripts off-engine): SystemInfo, facts about the
+// device, with plain values for this machine.
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class SystemInfo
+	{
+		static string uniqueId;
+
+		// A stable identifier of this machine: 40 lowercase hex digits (the SHA-1 of the machine name), the
+		// same on every read and every run on the machine.
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				if (uniqueId == null)
+				{
+					byte[] hash = SHA1.HashData(Encoding.UTF8.GetBytes("unity-standin:" + Environment.MachineName));
+					uniqueId = Convert.ToHexString(hash).ToLowerInvariant();
+				}
+				return uniqueId;
+			}
+		}
+
+		// Megabytes of system memory.
+		public static int systemMemorySize { get { return 4096; } }
+
+		// Megabytes of video memory.
+		public static int graphicsMemorySize { get { return 1024; } }
+
+		public static int processorCount { get { return Environment.ProcessorCount; } }
+
+		public static string deviceModel { get { return "Unity stand-in"; } }
+	}
+}

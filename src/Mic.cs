@@ -29,6 +29,7 @@ namespace Zalmera{
 			}
 			else
 			{
+				CancelInvoke("PlayMic");
 				Off();
 				RecordedVoice.Stop();
 			}

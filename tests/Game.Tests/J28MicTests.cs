@@ -1,0 +1,57 @@
+// J28: the microphone prop records three seconds and plays them back (Mic).
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class J28MicTests : GameTest
+{
+	Mic Build(Station s)
+	{
+		PickController pc = J24Props.Button("Microphone", s.At(Scene.Type.RestRoom, 20f, 6f));
+		Mic mic = pc.gameObject.AddComponent<Mic>();
+		mic.RecordedVoice = pc.gameObject.AddComponent<AudioSource>();
+		mic.RecordedVoice.playOnAwake = false;
+		EngineHost.Step(2);
+		return mic;
+	}
+
+	[Fact]
+	public void TapRecordsThreeSecondsAndPlaysThemBack()
+	{
+		Station s = Station.Build(Scene.Type.RestRoom);
+		Mic mic = Build(s);
+
+		s.Tap(mic.transform.position);
+		AudioClip voice = mic.RecordedVoice.clip;
+		Assert.Equal(3f, voice.length, 3);
+		Assert.True(Microphone.IsRecording(null));
+		Assert.False(mic.RecordedVoice.isPlaying);
+
+		EngineHost.Run(3.1f);
+		Assert.False(Microphone.IsRecording(null));
+		Assert.True(mic.RecordedVoice.isPlaying);
+		Assert.Same(voice, mic.RecordedVoice.clip);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void SecondTapWhileRecordingCancelsThePlayback()
+	{
+		Station s = Station.Build(Scene.Type.RestRoom);
+		Mic mic = Build(s);
+
+		s.Tap(mic.transform.position);
+		EngineHost.Run(1f);
+		s.Tap(mic.transform.position);
+		Assert.False(Microphone.IsRecording(null));
+		EngineHost.Run(1.5f);
+		s.Tap(mic.transform.position);
+		EngineHost.Run(1f);
+		// The first recording's playback time has passed: the new recording goes on.
+		Assert.True(Microphone.IsRecording(null));
+		Assert.Empty(mic.RecordedVoice.PlayedClips);
+		EngineHost.Run(2.1f);
+		Assert.Single(mic.RecordedVoice.PlayedClips);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

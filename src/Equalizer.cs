@@ -43,11 +43,11 @@ namespace Zalmera
 
         void Disable()
         {
-            if (i >= 0)
+            if (i > 0)
             {
-                transform.GetChild(i).GetComponent<SpriteRenderer>().enabled = false;
-
                 i--;
+
+                transform.GetChild(i).GetComponent<SpriteRenderer>().enabled = false;
 
                 CancelInvoke("Enable");
                 Invoke("Disable", 0.1f);

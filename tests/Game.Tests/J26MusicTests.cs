@@ -1,0 +1,87 @@
+// J26: the stereo (MusicPlayer, Equalizer, FlickerSpeakers, MusicPlayerBackForward).
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using Zalmera;
+using static J24Props;
+
+public class J26MusicTests : GameTest
+{
+	static int Lit(Equalizer eq)
+	{
+		int lit = 0;
+		for (int i = 0; i < eq.transform.childCount; i++)
+		{
+			if (!eq.transform.GetChild(i).GetComponent<SpriteRenderer>().enabled) continue;
+			Assert.Equal(lit, i); // the lit bars are always the bottom ones
+			lit++;
+		}
+		return lit;
+	}
+
+	[Fact]
+	public void StereoPlaysTracksWithBarsAndSpeakers()
+	{
+		Station s = Station.Build(Scene.Type.RestRoom);
+		Transform room = s.Rooms[Scene.Type.RestRoom];
+		PickController stereo = Button("Stereo", s.At(Scene.Type.RestRoom, 20f, 5f), true);
+		SpriteRenderer artOff = Art("StereoOff", stereo.transform), artOn = Art("StereoOn", stereo.transform, false);
+		MusicPlayer player = stereo.gameObject.AddComponent<MusicPlayer>();
+		player.indicatorOn = Art("IndicatorOn", room, false);
+		player.indicatorOff = Art("IndicatorOff", room);
+		for (int i = 1; i <= 3; i++) player.musics.Add(Sound(s, "Song " + i, 60f));
+		Equalizer eq = Kids("Equalizer", room, 6).gameObject.AddComponent<Equalizer>();
+		player.equalizers.Add(eq);
+		FlickerSpeakers speaker = new GameObject("Speaker").AddComponent<FlickerSpeakers>();
+		speaker.Sprite1 = Station.Art("Speaker1");
+		speaker.Sprite2 = Station.Art("Speaker2");
+		SpriteRenderer cone = Art("Cone", speaker.transform);
+		cone.sprite = speaker.Sprite1;
+		player.speakers.Add(speaker);
+		player.forwardButton = Button("Forward", s.At(Scene.Type.RestRoom, 22f, 5f));
+		player.forwardButton.gameObject.AddComponent<MusicPlayerBackForward>().type = MusicPlayerBackForward.ButtonType.Forward;
+		player.backButton = Button("Back", s.At(Scene.Type.RestRoom, 18f, 5f));
+		player.backButton.gameObject.AddComponent<MusicPlayerBackForward>().type = MusicPlayerBackForward.ButtonType.Back;
+		EngineHost.Step(2);
+
+		s.Tap(player.forwardButton.transform.position);
+		Assert.Empty(Played().FindAll(n => n.StartsWith("Song")));
+
+		s.Tap(stereo.transform.position);
+		Assert.True(player.indicatorOn.enabled && !player.indicatorOff.enabled);
+		Assert.True(artOn.enabled && !artOff.enabled);
+		Assert.Equal(1, Sounding("Song 1"));
+		EngineHost.Run(0.12f);
+		Assert.Same(speaker.Sprite2, cone.sprite);
+
+		// The bars climb one at a time to a random height of one to six and fall back, on and on.
+		List<int> heights = new List<int>();
+		for (int f = 0; f < 1500; f++)
+		{
+			int lit = Lit(eq);
+			if (heights.Count == 0 || heights[heights.Count - 1] != lit) heights.Add(lit);
+			EngineHost.Step(1);
+		}
+		for (int i = 1; i < heights.Count; i++) Assert.Equal(1, Mathf.Abs(heights[i] - heights[i - 1]));
+		Assert.Contains(6, heights);
+		Assert.True(heights.Count > 40);
+
+		s.Tap(player.forwardButton.transform.position);
+		Assert.Equal(1, Sounding("Song 2"));
+		Assert.Equal(0, Sounding("Song 1"));
+		s.Tap(player.backButton.transform.position);
+		s.Tap(player.backButton.transform.position);
+		Assert.Equal(1, Sounding("Song 3"));
+		Assert.Equal(0, Sounding("Song 2"));
+
+		s.Tap(stereo.transform.position);
+		Assert.True(player.indicatorOff.enabled && !player.indicatorOn.enabled);
+		Assert.True(artOff.enabled && !artOn.enabled);
+		Assert.Equal(0, Sounding("Song 3"));
+		Assert.Same(speaker.Sprite1, cone.sprite);
+		EngineHost.Run(1f);
+		Assert.Equal(0, Lit(eq));
+		Assert.Same(speaker.Sprite1, cone.sprite);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

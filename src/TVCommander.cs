@@ -40,12 +40,12 @@ namespace Zalmera {
 		}
 
 		void HandleMouseDownLeft(){
-			videoPlayer.Previous(true);
+			videoPlayer.Previous(tvOn);
 			clickedArrows = true;
 		}
 
 		void HandleMouseDownRight(){
-			videoPlayer.Next(true);
+			videoPlayer.Next(tvOn);
 			clickedArrows = true;
 		}
 	}

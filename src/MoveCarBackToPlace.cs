@@ -30,9 +30,9 @@ namespace Zalmera
             backResetButton.SetActive(false);
             if (carAnimation.GetComponentInChildren<FireAmbulanceTruck>() == fireTruck)
             {
-                if (!fireTruck.GetComponentInChildren<WaterCanon>().isCalled)
+                if (fireTruck.GetComponentInChildren<WaterCanon>().isCalled)
                 {
-                    fireTruck.GetComponentInChildren<WaterCanon>().HandleMouseDown();
+                    fireTruck.GetComponentInChildren<WaterCanon>().NoWater();
                 }
             }
             MenuCanvas.Instance.HideMenu();
@@ -49,9 +49,9 @@ namespace Zalmera
             {
                 fireTruck.transform.SetParent(garageCarPlace);
                 fireTruck.transform.localPosition = Vector3.zero;
-                if (!fireTruck.GetComponentInChildren<WaterCanon>().isCalled)
+                if (fireTruck.GetComponentInChildren<WaterCanon>().isCalled)
                 {
-                    fireTruck.GetComponentInChildren<WaterCanon>().HandleMouseDown();
+                    fireTruck.GetComponentInChildren<WaterCanon>().NoWater();
                 }
                 fireTruck.GetComponentInChildren<LimitingTheHose>().leftlimitX = limits.fireLimitsInGarage.x;
                 fireTruck.GetComponentInChildren<LimitingTheHose>().rightlimitX = limits.fireLimitsInGarage.y;

@@ -1,0 +1,307 @@
+// J24: missions: pick one on the control-room monitor, drive out, rescue, come back (MissionButton,
+// MissionControll, LetGoToMission, MoveCarBackToPlace, ScreenChanging, TrashCanOnMission).
+using UnityEngine;
+using Xunit;
+using Zalmera;
+using static J24Props;
+
+public class J24MissionTests : GameTest
+{
+	static GameObject Obj(string name, Transform parent, Vector3 local)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.transform.localPosition = local;
+		return go;
+	}
+
+	static PickController Part(string name, Transform truck, float x, float y, bool bare = false)
+	{
+		return Button(name, truck.TransformPoint(new Vector3(x, y, 0f)), bare, truck);
+	}
+
+	// An arrow with its normal art (child 0) and its pressed art (child 1, hidden).
+	static PickController Arrow(string name, Vector3 at)
+	{
+		PickController pc = Button(name, at, true);
+		Art(name + "Up", pc.transform);
+		Art(name + "Down", pc.transform).gameObject.SetActive(false);
+		return pc;
+	}
+
+	// A vehicle as the scene holds it: body, lights and siren, door, the hose in its socket with its rope;
+	// the fire truck also has the water cannon and tank, the ladder and the bucket that rescues pets.
+	static FireAmbulanceTruck Truck(Station s, string name, Transform spot, LetGoToMission pets)
+	{
+		bool fire = pets != null;
+		GameObject go = Obj(name, spot, Vector3.zero);
+		go.SetActive(false);
+		Transform t = go.transform;
+		Art(name + "Body", t);
+		FireAmbulanceTruck truck = go.AddComponent<FireAmbulanceTruck>();
+		PickController siren = Part(name + "Siren", t, 1f, 3f, true);
+		Art(name + "LightL", siren.transform, false);
+		Art(name + "LightR", siren.transform, false);
+		siren.gameObject.AddComponent<EnableLightsAndSiren>().sound1 = Sound(s, "Siren", 4f);
+		PickController door = Part(name + "Door", t, -1f, 1f);
+		door.gameObject.AddComponent<TruckDoor>();
+		ToggleAnimation doorToggle = door.gameObject.AddComponent<ToggleAnimation>();
+		doorToggle.Anim = door.gameObject.AddComponent<Animator>();
+		doorToggle.AnimatinName1 = "DoorOpen";
+		doorToggle.AnimatinName2 = "DoorClose";
+		Container socket = Station.Slot(name + "HoseSocket", t, new Vector3(3f, 1f, 0f), TagName.WaterPipe, 0.5f);
+		PickController hose = Part(name + "Hose", socket.transform, 0f, 0f);
+		RopeController rope = Obj(name + "Rope", t, new Vector3(2.5f, 1f, 0f)).AddComponent<RopeController>();
+		rope.line = rope.gameObject.AddComponent<LineRenderer>();
+		rope.layerName = "S_PICK";
+		rope.end = hose.gameObject;
+		LimitingTheHose limit = hose.gameObject.AddComponent<LimitingTheHose>();
+		limit.socket = socket;
+		limit.rc = rope;
+		limit.lineRenderer = rope.transform;
+		hose.gameObject.AddComponent<example>().rc = rope;
+		if (fire)
+		{
+			WaterLevel tank = Obj(name + "Tank", t, new Vector3(-2f, 1.5f, 0f)).AddComponent<WaterLevel>();
+			tank.sound1 = Sound(s, "Water Bubbling");
+			tank.wP = limit;
+			PickController cannon = Part(name + "Cannon", t, 0f, 2f, true);
+			WaterCanon wc = tank.wC = cannon.gameObject.AddComponent<WaterCanon>();
+			wc.canonOff = Art("CannonOff", cannon.transform);
+			wc.canonOn = Art("CannonOn", cannon.transform, false);
+			wc.ps = Obj("Jet", cannon.transform, Vector3.zero).AddComponent<ParticleSystem>();
+			wc.ps.playOnAwake = false;
+			wc.wL = tank;
+			wc.sound1 = Sound(s, "Water Cannon", 2f);
+			PickController ladderBase = Part(name + "LadderBase", t, -3f, 3f);
+			Ledder ladder = ladderBase.gameObject.AddComponent<Ledder>();
+			ladder.Anim = ladderBase.gameObject.AddComponent<Animator>();
+			ladder.AnimatinName1 = "LadderUp";
+			ladder.AnimatinName2 = "LadderDown";
+			ladder.ledder = Obj("LadderArt", t, new Vector3(-3f, 3f, 0f)).transform;
+			Obj("Basket", Obj("Joint", Obj("Arm", ladder.ledder, Vector3.zero).transform, Vector3.zero).transform, Vector3.zero);
+			PickController rig = Part(name + "BucketRig", t, 0.22f, 0.21f, true);
+			rig.GetComponent<BoxCollider2D>().enabled = false;
+			FollowMouseFiretruckBucket follow = rig.gameObject.AddComponent<FollowMouseFiretruckBucket>();
+			Container bucket = Station.Slot("Bucket", Obj("Boom", rig.transform, Vector3.zero).transform, new Vector3(4f, 5f, 0f), TagName.CatDog);
+			follow.bucket = bucket.transform;
+			follow.pets = pets;
+			ladder.bucketContainer = bucket.GetComponent<BoxCollider2D>();
+		}
+		go.SetActive(true);
+		return truck;
+	}
+
+	[Fact]
+	public void PickPetRescueDriveOutWithSirenAndComeHome()
+	{
+		Station s = Station.Build(Scene.Type.ControlRoom, Scene.Type.Garage, Scene.Type.Mission, Scene.Type.Exterior);
+		Transform control = s.Rooms[Scene.Type.ControlRoom], garage = s.Rooms[Scene.Type.Garage], mission = s.Rooms[Scene.Type.Mission];
+		Transform rig = s.Screen.transform;
+
+		// Control room: the alarm and the mission monitor with its arrows and start button.
+		AlarmButton alarm = Obj("Alarm", control, Vector3.zero).AddComponent<AlarmButton>();
+		alarm.controlRoomPc = Button("AlarmControlRoom", s.At(Scene.Type.ControlRoom, 4f, 4f));
+		alarm.restRoomPc = Button("AlarmRestRoom", s.At(Scene.Type.ControlRoom, 5f, 4f));
+		alarm.hallwayPc = Button("AlarmHallway", s.At(Scene.Type.ControlRoom, 6f, 4f));
+		alarm.garagePc = Button("AlarmGarage", s.At(Scene.Type.Garage, 4f, 4f));
+		alarm.radarDots = Kids("RadarDots", control, 8).gameObject;
+		alarm.radarLines = Kids("RadarLines", control, 7).gameObject;
+		alarm.radarButtons = Kids("RadarButtons", control, 3).gameObject;
+		alarm.garageSpeaker = Art("GarageSpeaker", garage).gameObject.AddComponent<Animator>();
+		Art("SpeakerCone", alarm.garageSpeaker.transform);
+		ScreenChanging monitor = Obj("MissionMonitor", control, Vector3.zero).AddComponent<ScreenChanging>();
+		monitor.leftButton = Arrow("MonitorLeft", s.At(Scene.Type.ControlRoom, 16f, 10f));
+		monitor.rightButton = Arrow("MonitorRight", s.At(Scene.Type.ControlRoom, 18f, 10f));
+		monitor.picturesRenderer = Art("MissionPicture", control);
+		monitor.garagePanel = Art("GaragePanel", garage);
+		Scene.Type[] kinds = { Scene.Type.Garage, Scene.Type.Mission, Scene.Type.Exterior, Scene.Type.Helipad };
+		for (int i = 0; i < 4; i++)
+		{
+			monitor.missions.Add(Station.Art("Mission" + i));
+			monitor.missionsGarage.Add(Station.Art("MissionGarage" + i));
+			monitor.missionsScenes.Add(kinds[i]);
+		}
+		monitor.picturesRenderer.sprite = monitor.missions[0];
+		Obj("Missions", control, Vector3.zero).AddComponent<MissionControll>();
+
+		// Garage: the parking spot, the door lever with its two outside switches, the go button.
+		Transform parking = Obj("CarPlace", garage, new Vector3(28f, 4f, 0f)).transform;
+		Animator parkingAnim = parking.gameObject.AddComponent<Animator>();
+		PickController lever = Button("GarageLever", s.At(Scene.Type.Garage, 2f, 6f));
+		GarageDoorLever doorLever = lever.gameObject.AddComponent<GarageDoorLever>();
+		doorLever.Anim = lever.gameObject.AddComponent<Animator>();
+		doorLever.AnimatinName1 = "LeverUp";
+		doorLever.AnimatinName2 = "LeverDown";
+		doorLever.AnimDoor = Art("GarageDoor", garage).gameObject.AddComponent<Animator>();
+		doorLever.AnimatinNameDoor1 = "DoorUp";
+		doorLever.AnimatinNameDoor2 = "DoorDown";
+		doorLever.up = Button("DoorUpSwitch", s.At(Scene.Type.Exterior, 2f, 6f)).gameObject.AddComponent<GarageDoorOpenBoth>();
+		doorLever.down = Button("DoorDownSwitch", s.At(Scene.Type.Exterior, 3f, 6f)).gameObject.AddComponent<GarageDoorOpenBoth>();
+		foreach (GarageDoorOpenBoth sw in new[] { doorLever.up, doorLever.down })
+		{
+			sw.Anim = sw.gameObject.AddComponent<Animator>();
+			sw.AnimatinName = sw.name;
+			sw.insideDoor = doorLever;
+		}
+		doorLever.up.otherSwitch = doorLever.down.GetComponent<BoxCollider2D>();
+		doorLever.down.otherSwitch = doorLever.up.GetComponent<BoxCollider2D>();
+		PickController go = Button("GoOnMission", s.At(Scene.Type.Garage, 36f, 10f));
+		LetGoToMission letGo = go.gameObject.AddComponent<LetGoToMission>();
+
+		// Mission: the road the vehicle drives in on, the house, what may be spawned, the way back.
+		letGo.carPlace = parking;
+		letGo.carAnimation = Obj("CarAnimation", mission, new Vector3(20f, 4f, 0f)).AddComponent<Animator>();
+		Obj("TruckSpot", letGo.carAnimation.transform, Vector3.zero);
+		letGo.came = rig;
+		letGo.house = Art("House", mission);
+		for (int i = 0; i < 3; i++) letGo.houeseSprites.Add(Station.Art("House" + i));
+		letGo.rightSideBush = Art("Bush", mission);
+		letGo.missionAssets = Obj("MissionAssets", mission, Vector3.zero).transform;
+		letGo.screenChanger = monitor;
+		letGo.cat = Button("Cat", new Vector3(-100f, -100f, 0f)).gameObject;
+		letGo.dog = Button("Dog", new Vector3(-100f, -100f, 0f)).gameObject;
+		letGo.fire = Art("Fire", null).gameObject;
+		letGo.garageDoor = doorLever;
+		letGo.dummyPick = Obj("DummyPick", null, Vector3.zero);
+		letGo.dummyPick.SetActive(false);
+		letGo.backResetButton = Obj("BackResetButton", null, Vector3.zero);
+
+		FireAmbulanceTruck fireTruck = Truck(s, "FireTruck", parking, letGo);
+		Transform outside = Obj("OutsideParking", s.Rooms[Scene.Type.Exterior], new Vector3(20f, 4f, 0f)).transform;
+		FireAmbulanceTruck ambulance = Truck(s, "Ambulance", outside, null);
+
+		PickController start = Button("MissionButton", s.At(Scene.Type.ControlRoom, 24f, 10f));
+		MissionButton missionButton = start.gameObject.AddComponent<MissionButton>();
+		missionButton.screenChanger = monitor;
+		missionButton.fireTruck = fireTruck;
+		missionButton.ambulanceTruck = ambulance;
+		missionButton.garageParking = parking;
+		missionButton.outsideParking = outside;
+		missionButton.allAlarmButton = alarm;
+		missionButton.garagePic = Art("GaragePic", garage, false);
+
+		PickController back = Button("BackToStation", s.At(Scene.Type.Mission, 24f, 11f));
+		MoveCarBackToPlace home = back.gameObject.AddComponent<MoveCarBackToPlace>();
+		home.carAnimation = letGo.carAnimation;
+		home.fireTruck = fireTruck;
+		home.ambulanceTruck = ambulance;
+		home.garageCarPlace = parking;
+		home.limits = missionButton;
+		home.ledder = fireTruck.GetComponentInChildren<FollowMouseFiretruckBucket>().transform;
+		home.came = rig;
+		home.objects = letGo;
+		home.animationCarParking = parkingAnim;
+		home.dummyPick = letGo.dummyPick;
+		home.backResetButton = letGo.backResetButton;
+		EngineHost.Step(2);
+		Assert.Same(monitor.missionsGarage[1], monitor.garagePanel.sprite);
+
+		// Pick the pet rescue: the pressed arrow shows while held.
+		Vector2 right = s.ScreenPoint(monitor.rightButton.transform.position);
+		EngineHost.Press(right);
+		EngineHost.Step(1);
+		Assert.True(monitor.rightButton.transform.GetChild(1).gameObject.activeSelf);
+		Assert.False(monitor.rightButton.transform.GetChild(0).gameObject.activeSelf);
+		EngineHost.Release();
+		EngineHost.Step(1);
+		Assert.True(monitor.rightButton.transform.GetChild(0).gameObject.activeSelf);
+		Assert.Same(monitor.missions[1], monitor.picturesRenderer.sprite);
+
+		s.Tap(start.transform.position);
+		Assert.True(alarm.isOn);
+		Assert.Equal("On", alarm.garageSpeaker.CurrentState);
+		Assert.Same(monitor.missionsGarage[1], monitor.garagePanel.sprite);
+		Assert.Same(parking, fireTruck.transform.parent);
+		Assert.Same(outside, ambulance.transform.parent);
+		Assert.True(missionButton.garagePic.enabled);
+		Assert.Equal(Scene.Type.Garage, s.Screen.SelectedScene);
+
+		// Drive out: siren, door up, the truck leaves the garage and arrives at the mission.
+		s.Tap(go.transform.position);
+		Assert.True(letGo.dummyPick.activeSelf);
+		Assert.False(letGo.backResetButton.activeSelf);
+		Assert.Equal(1, Sounding("Siren"));
+		EngineHost.Run(0.6f);
+		Assert.False(doorLever.closed);
+		Assert.Equal("DoorUp", doorLever.AnimDoor.CurrentState);
+		Assert.Equal("GoOut", parkingAnim.CurrentState);
+		EngineHost.Run(1f);
+		Assert.Same(letGo.carAnimation.transform.GetChild(0), fireTruck.transform.parent);
+		Assert.Equal(Vector3.zero, fireTruck.transform.localPosition);
+		Assert.Equal("FirstMove", letGo.carAnimation.CurrentState);
+		Assert.Equal(Scene.Type.Mission, s.Screen.SelectedScene);
+		GameObject pet = letGo.spwnedObj;
+		Assert.Same(letGo.missionAssets, pet.transform.parent);
+		Assert.Contains(pet.name, new[] { "Cat(Clone)", "Dog(Clone)" });
+		Assert.False(letGo.dummyPick.activeSelf);
+		EngineHost.Run(1.6f);
+		Assert.True(letGo.backResetButton.activeSelf);
+		Assert.Equal(mission.position.x + s.Screen.camSize.x / 2f + 0.01f + 13f, rig.position.x, 1);
+		Assert.True(fireTruck.GetComponentInChildren<FollowMouseFiretruckBucket>().GetComponent<BoxCollider2D>().enabled);
+
+		// Spray the house with the cannon: the lever turns as the finger moves left.
+		WaterCanon cannon = fireTruck.GetComponentInChildren<WaterCanon>();
+		s.Drag(cannon.transform.position, cannon.transform.position - new Vector3(2f, 0f, 0f));
+		Assert.True(cannon.isCalled && cannon.canonOn.enabled && cannon.ps.isEmitting);
+		Assert.Equal(1, Sounding("Water Cannon"));
+
+		// Come home: the truck is parked again, the mission is cleared, the cannon stops.
+		s.Tap(back.transform.position);
+		Assert.Equal("GoHome", letGo.carAnimation.CurrentState);
+		Assert.True(letGo.dummyPick.activeSelf);
+		EngineHost.Run(1.5f);
+		Assert.Equal(Scene.Type.Garage, s.Screen.SelectedScene);
+		Assert.Equal(7.68f, rig.position.y, 3);
+		Assert.Same(parking, fireTruck.transform.parent);
+		Assert.Equal(Vector3.zero, fireTruck.transform.localPosition);
+		Assert.Equal("Start", parkingAnim.CurrentState);
+		Assert.True(pet == null);
+		Assert.Empty(letGo.spwnedObjects);
+		Assert.False(letGo.dummyPick.activeSelf);
+		Assert.True(letGo.backResetButton.activeSelf);
+		Assert.False(fireTruck.GetComponentInChildren<FollowMouseFiretruckBucket>().GetComponent<BoxCollider2D>().enabled);
+		Assert.DoesNotContain(fireTruck.GetComponentInChildren<EnableLightsAndSiren>().GetComponentsInChildren<SpriteRenderer>(), l => l.enabled);
+		Assert.False(cannon.isCalled || cannon.canonOn.enabled || cannon.ps.isEmitting);
+		Assert.True(cannon.canonOff.enabled);
+		Assert.Equal(0, Sounding("Water Cannon"));
+		float water = cannon.wL.transform.localScale.y;
+		EngineHost.Run(1f);
+		Assert.Equal(water, cannon.wL.transform.localScale.y);
+		Assert.Equal(0, Sounding("Siren")); // faded out
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void MissionTrashCanOpensClosesAndSwallowsWhatIsDropped()
+	{
+		Station s = Station.Build(Scene.Type.Mission);
+		PickController can = Button("MissionTrashCan", s.At(Scene.Type.Mission, 15f, 5f));
+		TrashCanOnMission trash = can.gameObject.AddComponent<TrashCanOnMission>();
+		trash.AnimatinName1 = "TrashOpen";
+		trash.AnimatinName2 = "TrashClose";
+		trash.sound1 = Sound(s, "Trash Open");
+		trash.sound2 = Sound(s, "Trash Close");
+		Animator anim = can.gameObject.AddComponent<Animator>();
+		Container inside = Station.Slot("TrashInside", can.transform, new Vector3(0f, 1f, 0f), TagName.TrashCan);
+		PickController cup = s.Item("PaperCup", s.At(Scene.Type.Mission, 24f, 5f), TagName.TrashCan);
+		EngineHost.Step(2);
+
+		s.Tap(can.transform.position);
+		Assert.Equal("TrashOpen", anim.CurrentState);
+		s.Tap(can.transform.position);
+		Assert.Equal("TrashClose", anim.CurrentState);
+		Assert.Equal(new[] { "Trash Open", "Trash Close" }, Played().FindAll(n => n.StartsWith("Trash")).ToArray());
+
+		// Dropped into the shut can: it opens for it and shuts again a second later.
+		s.Drag(cup.transform.position, inside.transform.position - new Vector3(0f, cup.pickupOffset, 0f));
+		Assert.Same(inside.transform, cup.transform.parent);
+		Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), cup.transform.localScale);
+		Assert.Equal("TrashOpen", anim.CurrentState);
+		EngineHost.Run(1.1f);
+		Assert.Equal("TrashClose", anim.CurrentState);
+		s.Tap(can.transform.position);
+		Assert.Equal("TrashOpen", anim.CurrentState);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

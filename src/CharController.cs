@@ -3,7 +3,8 @@
  * of the body. The stance follows where the character is put: accepted into a SittingArea it sits,
  * into a SleepingArea it sleeps, anywhere else (and when lifted out or thrown out) it stands.
  * ChangeStance raises OnChangeState and has the worn outfit (the Clothing on the Outfit slot's
- * container) redo its pose. Every character lists itself in GameManager.allCharacters from Start
+ * container) redo its pose. Let go over the open characters strip of the bottom menu, the character
+ * goes into it (MenuCanvas.AddIfOverUI). Every character lists itself in GameManager.allCharacters from Start
  * until it is destroyed.
  */
 using System;
@@ -77,6 +78,7 @@ namespace Zalmera
 				pc.OnWasAccepted += HandleWasAccepted;
 				pc.OnWasRemoved += HandleLeftContainer;
 				pc.OnWasDiscarded += HandleLeftContainer;
+				pc.OnMouseUp += HandleMouseUp;
 			}
 		}
 
@@ -96,6 +98,12 @@ namespace Zalmera
 
 			if (stance != CurrentStance)
 				ChangeStance(stance);
+		}
+
+		// Let go over the open characters strip, the character goes back into the menu.
+		void HandleMouseUp()
+		{
+			MenuCanvas.Instance.AddIfOverUI(gameObject, MenuLayout.LayoutType.CharactersLayout, 0f);
 		}
 
 		void HandleLeftContainer(Container con)

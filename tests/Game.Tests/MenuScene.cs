@@ -1,0 +1,136 @@
+// Scene setup for the bottom menu, gift bar, prize tank and daily reward (J29-J33), as the Unity scene
+// holds them: the game opens on its main menu; the menu canvas is Screen Space - Camera, so its world
+// positions are the camera's (icons spawn at the pointer, hearts and stars fly to UI); the camera's
+// view is y 0..15.36, and an open strip (240 of the 720 canvas units) pushes it down by its own
+// height, 5.12, so the strip covers the world below y = 0.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Zalmera;
+
+public class MenuScene
+{
+	public Station S;
+	public Transform Canvas;
+	public MenuLayout Characters, Games;
+	public MenuButton CharactersButton, HomeButton, ResetButton, GamesButton;
+	public Giftbar Giftbar;
+	public BubbleManager Tank;
+	public Button GiftButton;
+
+	static readonly string[] Effects = { "pick up heart", "Get Heart", "collect all hearts", "Win Gift Effect", "selected_prize",
+		"reveal_prize1", "reveal_prize2", "Select_Fish_Tank_Prize", "selected_gift_flying_to_place", "gift_selected",
+		"daily bonus pop up window", "daily bonus - select gift", "daily bonus - collect button" };
+
+	public static MenuScene Build(params Scene.Type[] rooms)
+	{
+		MenuScene m = new MenuScene();
+		Station s = m.S = Station.Build(rooms);
+		s.Screen.SelectedScene = Scene.Type.MainMenu;
+		s.Camera.orthographicSize = 7.68f;
+		s.Menu.menuHeight = 5.12f;
+		List<AudioClip> clips = new List<AudioClip>(s.Sound.audioEffs);
+		foreach (string e in Effects) clips.Add(Station.Clip(e, 0.5f));
+		s.Sound.audioEffs = clips.ToArray();
+
+		Canvas canvas = s.Menu.GetComponent<Canvas>();
+		canvas.renderMode = RenderMode.ScreenSpaceCamera;
+		canvas.worldCamera = s.Camera;
+		canvas.planeDistance = 10f;
+		m.Canvas = canvas.transform;
+		((RectTransform)s.Menu.StarsAmmount.transform).anchoredPosition = new Vector2(480f, 300f);
+		s.Menu.StarsImage = Ui("StarsImage", m.Canvas, 400f, 300f, 60f, 60f).AddComponent<Image>();
+		GameObject shot = new GameObject("ScreenshotCamera");
+		s.Menu.ScreenshotCamera = shot.AddComponent<Camera>();
+		shot.SetActive(false);
+
+		Transform bar = Ui("Buttons", m.Canvas, 0f, 0f, 100f, 100f).transform;
+		m.CharactersButton = Button("Characters", bar, -560f, MenuButton.ButtonType.Characters);
+		m.GamesButton = Button("Games", bar, -440f, MenuButton.ButtonType.Games);
+		m.HomeButton = Button("Home", bar, 560f, MenuButton.ButtonType.GoHome);
+		m.ResetButton = Button("Reset", m.Canvas, 560f, MenuButton.ButtonType.Reset);
+
+		GameObject slot = new GameObject("Slot", typeof(RectTransform));
+		((RectTransform)slot.transform).anchorMin = ((RectTransform)slot.transform).anchorMax = new Vector2(0.5f, 0f);
+		GameObject icon = Ui("Icon", Ui("Frame", slot.transform, 0f, 0f, 150f, 150f).transform, 0f, 0f, 150f, 150f);
+		icon.AddComponent<RawImage>();
+		icon.AddComponent<MenuLayoutItem>();
+		m.Characters = Strip(m.Canvas, MenuLayout.LayoutType.CharactersLayout, m.CharactersButton, slot);
+		m.Games = Strip(m.Canvas, MenuLayout.LayoutType.GamesLayout, m.GamesButton, slot);
+		// The scene holds the strips and buttons before the canvas wakes: let it find them.
+		s.Menu.SendMessage("Awake");
+		return m;
+	}
+
+	public static GameObject Ui(string name, Transform parent, float x, float y, float w, float h)
+	{
+		GameObject go = new GameObject(name, typeof(RectTransform));
+		go.transform.SetParent(parent, false);
+		((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
+		((RectTransform)go.transform).anchoredPosition = new Vector2(x, y);
+		return go;
+	}
+
+	// A component whose inspector fields are set before it wakes.
+	public static T Add<T>(GameObject go, System.Action<T> inspector) where T : Component
+	{
+		bool active = go.activeSelf;
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		inspector(c);
+		go.SetActive(active);
+		return c;
+	}
+
+	static MenuButton Button(string name, Transform parent, float x, MenuButton.ButtonType type)
+	{
+		GameObject go = Ui(name, parent, x, 300f, 100f, 100f);
+		go.AddComponent<Image>();
+		return Add<MenuButton>(go, b => b.buttonType = type);
+	}
+
+	static MenuLayout Strip(Transform canvas, MenuLayout.LayoutType type, MenuButton button, GameObject slot)
+	{
+		GameObject go = Ui(type.ToString(), canvas, 0f, 0f, 1280f, 240f);
+		go.AddComponent<Image>();
+		go.AddComponent<ScrollRect>();
+		GameObject scroll = Ui("Scroll", go.transform, 0f, 0f, 1280f, 0f);
+		scroll.AddComponent<MenuLayoutScroll>();
+		MenuLayout l = Add<MenuLayout>(go, x => { x.layoutType = type; x.ButtonRect = (RectTransform)button.transform; x.ItemsTransform = scroll.transform; x.itemPrefab = slot; });
+		((RectTransform)go.transform).anchoredPosition = new Vector2(0f, -480f);
+		return l;
+	}
+
+	public CharController Character(string name, Scene.Type room, float x, bool locked)
+	{
+		CharController ch = S.Character(name, S.At(room, x, 4.5f), CharController.CharacterType.DAD);
+		Add<MenuLockItem>(ch.gameObject, l => { l.IsLocked = locked; l.currency = MenuLockItem.CurrencyType.Stars; l.Price = 3; });
+		return ch;
+	}
+
+	public ButtonGoToScene Door(Scene.Type room, float x, Scene.Type to)
+	{
+		PickController pc = S.Item("Door to " + to, S.At(room, x, 5f));
+		pc.disableMove = true;
+		ButtonGoToScene b = pc.gameObject.AddComponent<ButtonGoToScene>();
+		b.GoToScene = to;
+		return b;
+	}
+
+	// The screen point of a UI element, with the canvas put where the camera is now.
+	public Vector2 Screen(Component ui)
+	{
+		((RectTransform)Canvas).ForceUpdateRectTransforms();
+		return S.ScreenPoint(ui.transform.position);
+	}
+
+	public void Tap(Component ui) { EngineHost.Tap(Screen(ui)); }
+
+	public bool Played(string clip)
+	{
+		return Object.FindObjectsOfType<AudioSource>().Any(a => a.PlayedClips.Contains(clip));
+	}
+
+	public float CameraY { get { return S.Screen.transform.position.y; } }
+}

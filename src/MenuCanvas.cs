@@ -97,6 +97,7 @@ namespace Zalmera
                 InitialCameraPos = ScreenManager.Instance.transform.position.y;
             }
             HideMenu();
+            UpdateStarsAmmount();
             EventsManager.Instance.OnLoadScene += SceneChanged;
         }
         IEnumerator MoveCamera(bool status)

@@ -59,3 +59,84 @@ public class J29MenuTests : GameTest
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }
+
+public class J30LockTests : GameTest
+{
+	// One run of the game: the garage with a locked chief; the player enters it and opens the strip.
+	static MenuLockItem Play(out MenuScene m)
+	{
+		m = MenuScene.Build(Scene.Type.Garage);
+		CharController chief = m.Character("Chief", Scene.Type.Garage, 18f, true);
+		m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		EngineHost.Step(3);
+		m.S.Tap(m.S.At(Scene.Type.MainMenu, 16f, 5f));
+		m.Tap(m.CharactersButton);
+		EngineHost.Run(1f);
+		m.S.Drag(chief.transform.position, m.S.At(Scene.Type.Garage, 20f, -2f));
+		EngineHost.Step(3);
+		return chief.GetComponent<MenuLockItem>();
+	}
+
+	[Fact]
+	public void LockedCharacterStaysOutOfTheStripAndItsStateOutlivesARestartUntilReset()
+	{
+		PlayerPrefs.SetInt("StarsColected", 5);
+		MenuScene m;
+		MenuLockItem chief = Play(out m);
+		Assert.Equal("X5", m.S.Menu.StarsAmmount.text);
+		Assert.True(chief.gameObject.activeSelf);
+		Assert.Empty(m.Characters.layoutItems);
+
+		// The currency check: not enough stars changes nothing; enough spends them and saves.
+		Assert.False(MenuLockItem.CheckIfCurrencyIsEnough(chief.currency, 6, true));
+		Assert.True(MenuLockItem.CheckIfCurrencyIsEnough(chief.currency, chief.Price, true));
+		Assert.Equal(2, PlayerPrefs.GetInt("StarsColected"));
+		chief.SetLockState(false);
+
+		EngineHost.Reset();
+		chief = Play(out m);
+		Assert.Equal("X2", m.S.Menu.StarsAmmount.text);
+		Assert.False(chief.IsLocked);
+		Assert.False(chief.gameObject.activeSelf);
+		Assert.Single(m.Characters.layoutItems);
+
+		m.Tap(m.HomeButton);
+		EngineHost.Run(1f);
+		m.Tap(m.ResetButton);
+		Assert.False(m.ResetButton.gameObject.activeSelf);
+		Assert.True(chief.IsLocked);
+		EngineHost.Reset();
+		Assert.True(Play(out m).IsLocked);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void UnlockPopupShowsThePriceAndBuyOnlyClosesIt()
+	{
+		MenuScene m = MenuScene.Build(Scene.Type.Garage);
+		MenuLockItem chief = m.Character("Chief", Scene.Type.Garage, 18f, true).GetComponent<MenuLockItem>();
+		GameObject popup = MenuScene.Ui("Unlock", m.Canvas, 0f, 0f, 600f, 400f);
+		RawImage picture = MenuScene.Ui("Picture", popup.transform, 0f, 50f, 200f, 200f).AddComponent<RawImage>();
+		Text price = MenuScene.Ui("Price", popup.transform, 0f, -100f, 200f, 50f).AddComponent<Text>();
+		price.raycastTarget = false;
+		CharacterUnlocker unlocker = MenuScene.Add<CharacterUnlocker>(popup, u => { u.raw = picture; u.Price = price; });
+		Button buy = MenuScene.Ui("Buy", popup.transform, 0f, -160f, 150f, 60f).AddComponent<Button>();
+		buy.gameObject.AddComponent<Image>();
+		buy.onClick.AddListener(unlocker.BuyThis);
+		EngineHost.Step(3);
+		Assert.Equal(Vector3.zero, popup.transform.localScale);
+
+		// Nothing in the game opens it yet: the test asks as the menu would, with the item's picture and price.
+		Texture2D shot = new Texture2D(4, 4);
+		unlocker.TryToUnlock(chief.gameObject, shot, chief.SecondaryPrice);
+		Assert.Equal(Vector3.one, popup.transform.localScale);
+		Assert.Same(shot, picture.texture);
+		Assert.Equal("1.9$", price.text);
+
+		m.Tap(buy);
+		Assert.Equal(Vector3.zero, popup.transform.localScale);
+		Assert.True(chief.IsLocked);
+		Assert.Equal(0, PlayerPrefs.GetInt("Chief"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

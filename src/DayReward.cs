@@ -171,6 +171,7 @@ namespace Zalmera {
 
 			GameManager.Instance.HeartsCollected++;
 			SaveManager.Instance.SaveGame();
+			EventsManager.Instance.TriggerCheckHeartBar();
 			
 			Destroy(ob.gameObject);
 		}

@@ -151,6 +151,13 @@ namespace Zalmera {
 			Help.FillComponent(gameObject, ref rect);
 
 			EventsManager.Instance.OnLoadScene += SceneWasChanged;
+			EventsManager.Instance.OnCheckHeartBar += CheckHeartBar;
+		}
+
+		void CheckHeartBar() {
+			if (GameManager.Instance.HeartsCollected >= 7)
+				Animate();
+			UpdateHearts();
 		}
 
 		IEnumerator Start() {

@@ -6,6 +6,11 @@ namespace Zalmera
 {
     public class Heart : MonoBehaviour
     {
+        private void OnMouseDown()
+        {
+            Collect();
+        }
+
         private void CompleteAnim()
         {
             EventsManager.Instance.TriggerMoveHeart(gameObject);

@@ -135,6 +135,19 @@ namespace Zalmera {
 			Help.FillComponent(gameObject, ref rect);
 
 			EventsManager.Instance.OnLoadScene += SceneWasChanged;
+			EventsManager.Instance.OnShowHeartsMenu += Show;
+			EventsManager.Instance.OnMoveHeart += MoveHeart;
+			EventsManager.Instance.OnCheckHeartBar += CheckHeartBar;
+		}
+
+		void MoveHeart(GameObject heart) {
+			heart.GetComponent<Heart>().AnimGoToSlot(heartsTransform.GetChild(Mathf.Min(GameManager.Instance.HeartsCollected, 7) - 1));
+		}
+
+		void CheckHeartBar() {
+			UpdateHearts();
+			if (GameManager.Instance.HeartsCollected >= 7)
+				Animate();
 		}
 
 		IEnumerator Start() {

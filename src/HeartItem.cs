@@ -22,6 +22,7 @@ namespace Zalmera {
         void Start()
         {
             GameManager.Instance.AddHeart(this);
+            GetComponent<PickController>().OnMouseDown += StarGo;
             StartPos = transform.position;
             if (!showAtStart)
             {
@@ -69,6 +70,7 @@ namespace Zalmera {
 
             GameManager.Instance.HeartsCollected++;
             SaveManager.Instance.SaveGame();
+            EventsManager.Instance.TriggerCheckHeartBar();
 
             transform.position = StartPos;
             transform.localScale = Vector3.one;

@@ -18,6 +18,7 @@ public class MenuScene
 	public Giftbar Giftbar;
 	public BubbleManager Tank;
 	public Button GiftButton;
+	public Button[] Bubbles = new Button[3];
 
 	static readonly string[] Effects = { "pick up heart", "Get Heart", "collect all hearts", "Win Gift Effect", "selected_prize",
 		"reveal_prize1", "reveal_prize2", "Select_Fish_Tank_Prize", "selected_gift_flying_to_place", "gift_selected",
@@ -100,6 +101,85 @@ public class MenuScene
 		MenuLayout l = Add<MenuLayout>(go, x => { x.layoutType = type; x.ButtonRect = (RectTransform)button.transform; x.ItemsTransform = scroll.transform; x.itemPrefab = slot; });
 		((RectTransform)go.transform).anchoredPosition = new Vector2(0f, -480f);
 		return l;
+	}
+
+	// The prize tank: three bubbles (UI buttons that choose), revealed by the tank's opening animation.
+	public BubbleManager AddTank(params BubbleManager.Pair[] prizes)
+	{
+		GameObject tank = Ui("Tank", Canvas, 0f, 0f, 1280f, 720f);
+		GameObject[] anchors = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			int n = i + 1;
+			anchors[i] = Ui("Bubble" + n, tank.transform, -300f + 300f * i, 0f, 200f, 200f);
+			anchors[i].AddComponent<Image>();
+			Bubbles[i] = anchors[i].AddComponent<Button>();
+			Bubbles[i].onClick.AddListener(() => Tank.Chose(n));
+		}
+		GameObject sparkles = new GameObject("Sparkles");
+		sparkles.SetActive(false);
+		Tank = Add<BubbleManager>(tank, b =>
+		{
+			b.objects = new List<BubbleManager.Pair>(prizes);
+			b.otherGifts = new List<BubbleManager.Pair>();
+			b.obj_one = anchors[0]; b.obj_two = anchors[1]; b.obj_three = anchors[2];
+			b.Particles = sparkles;
+			b.doors = new List<ToggleAnimation>();
+			b.onEnable = new UnityEngine.Events.UnityEvent();
+		});
+		// The opening animation's events reveal a prize in each bubble shown (the stand-in sends no animation events).
+		Tank.onEnable.AddListener(() => { for (int n = 1; n <= 3; n++) if (anchors[n - 1].activeSelf) Tank.Click(n); });
+		return Tank;
+	}
+
+	// The gift box with its seven heart pips; its button opens the prize tank.
+	public Giftbar AddGiftbar()
+	{
+		GameObject bar = Ui("Giftbar", Canvas, -560f, 180f, 120f, 120f);
+		Image img = bar.AddComponent<Image>();
+		bar.AddComponent<Animator>();
+		Transform pips = Pips(bar.transform);
+		Giftbar = Add<Giftbar>(bar, g => { g.img = img; g.Animations = new[] { Station.Art("GiftBox") }; g.bubbles = Tank; g.heartsTransform = pips; });
+		GiftButton = Ui("Box", bar.transform, 0f, 0f, 100f, 100f).AddComponent<Button>();
+		GiftButton.gameObject.AddComponent<Image>();
+		GiftButton.onClick.AddListener(Giftbar.Pressed);
+		return Giftbar;
+	}
+
+	public static Transform Pips(Transform bar)
+	{
+		Transform pips = Ui("Hearts", bar, 0f, -80f, 140f, 20f).transform;
+		for (int i = 0; i < 7; i++)
+			Ui("Pip" + i, pips, -60f + 20f * i, 0f, 18f, 18f).AddComponent<Image>().raycastTarget = false;
+		return pips;
+	}
+
+	public static int PipsOn(Transform pips)
+	{
+		int on = 0;
+		foreach (Transform p in pips) if (p.GetComponent<Image>().enabled) on++;
+		return on;
+	}
+
+	// A prize: an object kept out of sight that the tank copies, with GiftItem or StarItem.
+	public static BubbleManager.Pair Prize<T>(string name, int id, bool once) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = new Vector3(-500f, -500f, 0f);
+		go.AddComponent<SpriteRenderer>().sprite = Station.Art(name);
+		go.AddComponent<T>();
+		BubbleManager.Pair p = new BubbleManager.Pair();
+		p.obj = go;
+		p.id = id;
+		p.destroyOnSelect = once;
+		return p;
+	}
+
+	public HeartItem Heart(Scene.Type room, float x)
+	{
+		PickController pc = S.Item("Heart", S.At(room, x, 6f));
+		pc.disableMove = true;
+		return Add<HeartItem>(pc.gameObject, h => h.showAtStart = true);
 	}
 
 	public CharController Character(string name, Scene.Type room, float x, bool locked)

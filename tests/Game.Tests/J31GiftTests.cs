@@ -12,7 +12,7 @@ public class J31HeartTests : GameTest
 	{
 		PlayerPrefs.SetInt("HeartsCollected", 5);
 		MenuScene m = MenuScene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
-		m.AddTank(MenuScene.Prize<GiftItem>("Trophy", 11, true));
+		m.AddTank(MenuScene.Prize("Trophy", 11, true));
 		m.AddGiftbar();
 		HeartItem first = m.Heart(Scene.Type.Garage, 12f), second = m.Heart(Scene.Type.Garage, 28f);
 		m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
@@ -51,7 +51,7 @@ public class J31HeartTests : GameTest
 	{
 		PlayerPrefs.SetInt("HeartsCollected", 6);
 		MenuScene m = MenuScene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
-		m.AddTank(MenuScene.Prize<GiftItem>("Trophy", 11, true));
+		m.AddTank(MenuScene.Prize("Trophy", 11, true));
 		GameObject barGo = MenuScene.Ui("HeartBar", m.Canvas, -560f, 180f, 120f, 120f);
 		Image img = barGo.AddComponent<Image>();
 		Transform pips = MenuScene.Pips(barGo.transform);
@@ -85,6 +85,79 @@ public class J31HeartTests : GameTest
 		Assert.True(m.Tank.gameObject.activeSelf);
 		Assert.Equal(Scene.Type.RestRoom, m.S.Screen.SelectedScene);
 		Assert.Equal(0, PlayerPrefs.GetInt("HeartsCollected"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}
+
+public class J32GiftTests : GameTest
+{
+	// Seven hearts saved; the player enters the garage and taps the gift box, which opens the tank.
+	static MenuScene OpenTank(out GiftPlace place, params BubbleManager.Pair[] prizes)
+	{
+		MenuScene m = MenuScene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
+		m.AddTank(prizes);
+		m.AddGiftbar();
+		GameObject spot = new GameObject("TrophyPlace");
+		spot.transform.position = m.S.At(Scene.Type.RestRoom, 10f, 5f);
+		spot.AddComponent<SpriteRenderer>().sprite = Station.Art("TrophyOnShelf");
+		place = MenuScene.Add<GiftPlace>(spot, g => g.ob = prizes[0].obj);
+		m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		EngineHost.Step(3);
+		m.S.Tap(m.S.At(Scene.Type.MainMenu, 16f, 5f));
+		EngineHost.Run(0.2f);
+		m.Tap(m.GiftButton);
+		return m;
+	}
+
+	static Button BubbleWith(MenuScene m, string prize)
+	{
+		foreach (Button b in m.Bubbles)
+			foreach (Transform t in b.transform)
+				if (t.name.StartsWith(prize)) return b;
+		return null;
+	}
+
+	[Fact]
+	public void ChosenGiftFliesToItsPlaceAndStaysWonAfterARestart()
+	{
+		PlayerPrefs.SetInt("HeartsCollected", 7);
+		GiftPlace place;
+		MenuScene m = OpenTank(out place, MenuScene.Prize("Trophy", 11, true), MenuScene.Prize("Star", 12, false, true));
+		Assert.False(place.gameObject.activeSelf);
+		Assert.NotNull(BubbleWith(m, "Star"));
+
+		m.Tap(BubbleWith(m, "Trophy"));
+		Assert.True(m.Played("gift_selected"));
+		Assert.False(m.Tank.gameObject.activeSelf);
+		Assert.Equal("11|", PlayerPrefs.GetString("UnlockedItemsID"));
+		Assert.Equal(0, PlayerPrefs.GetInt("HeartsCollected"));
+		Assert.Equal(0, MenuScene.PipsOn(m.Giftbar.heartsTransform));
+		Assert.Equal(m.S.At(Scene.Type.RestRoom, 0f, 0f).x + 0.1f + m.S.Screen.camSize.x / 2f, m.S.Camera.transform.position.x, 2);
+		EngineHost.Run(1.5f);
+		Assert.True(place.gameObject.activeSelf);
+		Assert.True(place.GetComponent<SpriteRenderer>().enabled);
+		Assert.Null(GameObject.Find("Trophy(Clone)"));
+
+		EngineHost.Reset();
+		m = OpenTank(out place, MenuScene.Prize("Trophy", 11, true), MenuScene.Prize("Star", 12, false, true));
+		Assert.True(place.gameObject.activeSelf);
+		Assert.Single(m.Tank.objects);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void StarPrizeFliesToTheStarCounterAndStaysToBeWonAgain()
+	{
+		PlayerPrefs.SetInt("HeartsCollected", 7);
+		GiftPlace place;
+		MenuScene m = OpenTank(out place, MenuScene.Prize("Star", 12, false, true));
+		Assert.False(m.Bubbles[1].gameObject.activeSelf);
+		m.Tap(BubbleWith(m, "Star"));
+		EngineHost.Run(0.6f);
+		Assert.Equal(1, PlayerPrefs.GetInt("StarsColected"));
+		Assert.Equal("X1", m.S.Menu.StarsAmmount.text);
+		Assert.Null(GameObject.Find("Star(Clone)"));
+		Assert.Single(m.Tank.objects);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -161,13 +161,14 @@ public class MenuScene
 		return on;
 	}
 
-	// A prize: an object kept out of sight that the tank copies, with GiftItem or StarItem.
-	public static BubbleManager.Pair Prize<T>(string name, int id, bool once) where T : Component
+	// A prize: an object kept out of sight that the tank copies (every tank prize has a GiftItem), a star or not.
+	public static BubbleManager.Pair Prize(string name, int id, bool once, bool star = false)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.position = new Vector3(-500f, -500f, 0f);
 		go.AddComponent<SpriteRenderer>().sprite = Station.Art(name);
-		go.AddComponent<T>();
+		go.AddComponent<GiftItem>();
+		if (star) go.AddComponent<StarItem>();
 		BubbleManager.Pair p = new BubbleManager.Pair();
 		p.obj = go;
 		p.id = id;

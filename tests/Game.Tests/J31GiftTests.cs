@@ -161,3 +161,80 @@ public class J32GiftTests : GameTest
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }
+
+public class J33DayRewardTests : GameTest
+{
+	MenuScene m;
+	DayReward reward;
+	Button collect;
+	ButtonGoToScene door;
+	BoxCollider2D toy;
+
+	void Build(params BubbleManager.Pair[] dailyGifts)
+	{
+		m = MenuScene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
+		m.AddTank(MenuScene.Prize("Trophy", 11, true)).otherGifts.AddRange(dailyGifts);
+		m.AddGiftbar();
+		reward = m.AddDayReward(out collect);
+		PickController box = m.S.Item("ToyBox", m.S.At(Scene.Type.Garage, 30f, 5f));
+		box.gameObject.AddComponent<DisableClickOnDayReward>();
+		toy = box.GetComponent<BoxCollider2D>();
+		door = m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		EngineHost.Step(3);
+		m.S.Tap(m.S.At(Scene.Type.MainMenu, 16f, 5f));
+		EngineHost.Run(6f);
+	}
+
+	[Fact]
+	public void FirstDayPopupGivesSevenHeartsOnceADay()
+	{
+		Build();
+		Assert.Equal(Vector3.one, reward.transform.localScale);
+		Assert.True(m.Played("daily bonus pop up window"));
+		Assert.Same(reward.Today, reward.ThisDayImages[0].sprite);
+		Assert.False(reward.coverToHide[0].activeSelf);
+		Assert.True(reward.prizeToShow[0].activeSelf);
+		Assert.True(m.CharactersButton.disableClick);
+		Assert.False(door.GetComponent<BoxCollider2D>().enabled);
+
+		m.Tap(collect);
+		EngineHost.Run(4f);
+		Assert.Equal(7, PlayerPrefs.GetInt("HeartsCollected"));
+		Assert.Equal(7, MenuScene.PipsOn(m.Giftbar.heartsTransform));
+		Assert.Equal("GiftBarBoxAnimation", m.Giftbar.GetComponent<Animator>().CurrentState);
+		Assert.Equal(Vector3.zero, reward.transform.localScale);
+		Assert.False(m.CharactersButton.disableClick);
+		Assert.True(door.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(1, PlayerPrefs.GetInt("CurrentDay"));
+		Assert.Equal(System.DateTime.Now.Day, PlayerPrefs.GetInt("LastDay"));
+
+		m.Tap(m.HomeButton);
+		EngineHost.Run(1f);
+		m.S.Tap(m.S.At(Scene.Type.MainMenu, 16f, 5f));
+		EngineHost.Run(3f);
+		Assert.Equal(Scene.Type.Garage, m.S.Screen.SelectedScene);
+		Assert.Equal(Vector3.zero, reward.transform.localScale);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void NextDayGiftWaitsInThePopupWithClicksBlockedUntilCollected()
+	{
+		PlayerPrefs.SetInt("CurrentDay", 1);
+		PlayerPrefs.SetInt("LastRecivied", 1);
+		PlayerPrefs.SetInt("LastDay", System.DateTime.Now.AddDays(-1).Day);
+		Build(MenuScene.Prize("Star", 21, true, true, false));
+		Assert.Same(reward.Today, reward.ThisDayImages[1].sprite);
+		Assert.True(reward.Checked[0].activeSelf);
+		Assert.False(toy.enabled);
+
+		m.Tap(collect);
+		EngineHost.Run(3f);
+		Assert.Equal("X1", m.S.Menu.StarsAmmount.text);
+		Assert.Equal(1, PlayerPrefs.GetInt("StarsColected"));
+		Assert.Equal(2, PlayerPrefs.GetInt("CurrentDay"));
+		Assert.Empty(m.Tank.otherGifts);
+		Assert.True(toy.enabled);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

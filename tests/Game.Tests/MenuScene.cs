@@ -162,18 +162,49 @@ public class MenuScene
 	}
 
 	// A prize: an object kept out of sight that the tank copies (every tank prize has a GiftItem), a star or not.
-	public static BubbleManager.Pair Prize(string name, int id, bool once, bool star = false)
+	public static BubbleManager.Pair Prize(string name, int id, bool once, bool star = false, bool gift = true)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.position = new Vector3(-500f, -500f, 0f);
 		go.AddComponent<SpriteRenderer>().sprite = Station.Art(name);
-		go.AddComponent<GiftItem>();
+		if (gift) go.AddComponent<GiftItem>();
 		if (star) go.AddComponent<StarItem>();
 		BubbleManager.Pair p = new BubbleManager.Pair();
 		p.obj = go;
 		p.id = id;
 		p.destroyOnSelect = once;
 		return p;
+	}
+
+	// The daily reward popup: seven day bubbles, their covers, prizes and ticks, and the collect button.
+	public DayReward AddDayReward(out Button collect)
+	{
+		GameObject popup = Ui("DayReward", Canvas, 0f, 0f, 900f, 500f);
+		Image[] days = new Image[7], today = new Image[7];
+		GameObject[] covers = new GameObject[6], prizes = new GameObject[6], ticks = new GameObject[6];
+		for (int i = 0; i < 7; i++)
+		{
+			days[i] = Ui("Day" + i, popup.transform, -360f + 120f * i, 50f, 100f, 100f).AddComponent<Image>();
+			today[i] = Ui("Mark" + i, days[i].transform, 0f, -70f, 60f, 20f).AddComponent<Image>();
+			if (i == 6) break;
+			covers[i] = Ui("Cover" + i, days[i].transform, 0f, 0f, 80f, 80f);
+			prizes[i] = Ui("Prize" + i, days[i].transform, 0f, 0f, 80f, 80f);
+			ticks[i] = Ui("Tick" + i, days[i].transform, 30f, 30f, 20f, 20f);
+			prizes[i].SetActive(false);
+			ticks[i].SetActive(false);
+		}
+		PickController heart = S.Item("RewardHeart", new Vector3(-500f, -500f, 0f));
+		heart.gameObject.SetActive(false);
+		DayReward reward = Add<DayReward>(popup, d =>
+		{
+			d.DayImages = days; d.ThisDayImages = today; d.coverToHide = covers; d.prizeToShow = prizes; d.Checked = ticks;
+			d.Day = Station.Art("DayBubble"); d.Today = Station.Art("TodayMark"); d.bubbles = Tank; d.Heart = heart.gameObject;
+			d.menuLayouts = new[] { Characters };
+		});
+		collect = Ui("Collect", popup.transform, 0f, -180f, 200f, 80f).AddComponent<Button>();
+		collect.gameObject.AddComponent<Image>();
+		collect.onClick.AddListener(reward.GetDayReward);
+		return reward;
 	}
 
 	public HeartItem Heart(Scene.Type room, float x)

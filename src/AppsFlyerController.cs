@@ -77,6 +77,11 @@ public class AppsFlyerController : MonoBehaviour
         TriggerAppsFlyerResponse(mediaSource);
     }
 
+    public void didReceiveConversionDataWithError(string error)
+    {
+        TriggerAppsFlyerResponse(null);
+    }
+
     void TriggerAppsFlyerResponse(string mediaSource)
     {              
         if (OnAppsFlyerResponse != null)

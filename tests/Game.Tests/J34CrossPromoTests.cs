@@ -1,0 +1,111 @@
+// J34 cross-promotion strip, J35 analytics, attribution and store label.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Firebase.Analytics;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zalmera;
+
+public class J34CrossPromoTests : GameTest
+{
+	public override void Dispose()
+	{
+		Environment.SetEnvironmentVariable(ParseController.UrlSetting, null);
+		base.Dispose();
+	}
+
+	static string CrossPromoFolder()
+	{
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			if (File.Exists(Path.Combine(d.FullName, "stubs", "crosspromo", "games.json"))) return Path.Combine(d.FullName, "stubs", "crosspromo");
+		return null;
+	}
+
+	static void StepUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++) EngineHost.Step(1);
+	}
+
+	[Fact]
+	public void GamesStripShowsTheOtherGamesHighestIdFirstAndOpensTheirStorePages()
+	{
+		Environment.SetEnvironmentVariable(ParseController.UrlSetting, CrossPromoFolder());
+		MenuScene m = MenuScene.Build(Scene.Type.Garage);
+		MenuLayoutScroll scroll = m.Games.ItemsTransform.GetComponent<MenuLayoutScroll>();
+		Transform items = MenuScene.Ui("Items", scroll.transform, 0f, 0f, 450f, 170f).transform;
+		GameObject button = new GameObject("GameButton", typeof(RectTransform));
+		((RectTransform)button.transform).sizeDelta = new Vector2(150f, 150f);
+		button.AddComponent<Image>();
+		button.AddComponent<Button>();
+		button.AddComponent<UIButtonIconCrossPromo>();
+		MenuScene.Add<AddToLayoutExample>(new GameObject("CrossPromo"), a => { a.prefab = button; a.itemsContainer = items; a.menuScroll = scroll; });
+		m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		StepUntil(() => items.childCount == 3);
+		string[] order = new string[3];
+		for (int i = 0; i < 3; i++)
+		{
+			Transform game = items.GetChild(i);
+			order[i] = game.name + " " + game.GetComponent<Image>().sprite.name + " " + game.GetComponent<UIButtonIconCrossPromo>().GameID.game_id;
+		}
+		Assert.Equal(new[] { "game_id_3 crosspromo_3 3", "game_id_2 crosspromo_2 2", "game_id_1 crosspromo_1 1" }, order);
+		Assert.Equal(450f, scroll.rect.sizeDelta.x);
+
+		m.S.Tap(m.S.At(Scene.Type.MainMenu, 16f, 5f));
+		m.Tap(m.GamesButton);
+		EngineHost.Run(1f);
+		Assert.False(m.Games.isHidden);
+		// Without a layout group the icons overlap: the one drawn last is the one under the finger.
+		UIButtonIconCrossPromo top = items.GetChild(2).GetComponent<UIButtonIconCrossPromo>();
+		m.Tap(top);
+		Assert.Equal("https://play.google.com/store/apps/details?id=com.example.crosspromo.game1", Application.LastOpenedURL);
+
+		// Back on the main menu the list is read again and the strip rebuilt.
+		m.Tap(m.HomeButton);
+		StepUntil(() => !top && items.childCount == 3);
+		Assert.Equal("game_id_3", items.GetChild(0).name);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}
+
+public class J35ReportTests : GameTest
+{
+	public override void Dispose()
+	{
+		Environment.SetEnvironmentVariable(AppsFlyer.ConversionDataSetting, null);
+		base.Dispose();
+	}
+
+	[Fact]
+	public void AnalyticsAttributionAndStoreLabelReachTheirListeners()
+	{
+		FirebaseAnalytics.LoggedEvents.Clear();
+		Environment.SetEnvironmentVariable(AppsFlyer.ConversionDataSetting, "{\"media_source\":\"example_network\",\"campaign\":\"spring\"}");
+		Station s = Station.Build(Scene.Type.Garage, Scene.Type.Hallway);
+		PickController door = s.Item("Door to hallway", s.At(Scene.Type.Garage, 26f, 6f));
+		door.disableMove = true;
+		door.gameObject.AddComponent<ButtonGoToScene>().GoToScene = Scene.Type.Hallway;
+		List<string> heard = new List<string>();
+		AppsFlyerController.Instance.OnAppsFlyerResponse += r => heard.Add("source " + r);
+		Validation.Instance.OnValidationResponse += r => heard.Add("store " + r);
+		EngineHost.Step(3);
+		s.Tap(door.transform.position);
+
+		Assert.Equal(new[] { "source example_network", "store not_recognized" }, heard);
+		Assert.True(FirebaseAnalytics.CollectionEnabled);
+		Assert.Equal(new[] { "scene_change__Garage", "scene_change__Hallway" }, FirebaseAnalytics.LoggedEvents.ConvertAll(e => e.Name));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AttributionWithoutConversionDataTellsListenersNull()
+	{
+		Station.Build(Scene.Type.Garage);
+		List<string> heard = new List<string>();
+		AppsFlyerController.Instance.OnAppsFlyerResponse += r => heard.Add(r);
+		EngineHost.Step(3);
+		Assert.Equal(new string[] { null }, heard);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

@@ -3,9 +3,9 @@
  * of the body. The stance follows where the character is put: accepted into a SittingArea it sits,
  * into a SleepingArea it sleeps, anywhere else (and when lifted out or thrown out) it stands.
  * ChangeStance raises OnChangeState and has the worn outfit (the Clothing on the Outfit slot's
- * container) redo its pose. Let go over the open characters strip of the bottom menu, the character
- * goes into it (MenuCanvas.AddIfOverUI). Every character lists itself in GameManager.allCharacters from Start
- * until it is destroyed.
+ * container) redo its pose. Every character lists itself in GameManager.allCharacters from Start
+ * until it is destroyed. Let go over the open characters strip of the bottom menu, a character goes
+ * into it (MenuCanvas.AddIfOverUI).
  */
 using System;
 using UnityEngine;

@@ -9,7 +9,7 @@ public class J29MenuTests : GameTest
 	[Fact]
 	public void CharacterGoesIntoTheOpenStripAndBackIntoTheRoomThenHomeAndBack()
 	{
-		MenuScene m = MenuScene.Build(Scene.Type.Garage);
+		J29Scene m = J29Scene.Build(Scene.Type.Garage);
 		CharController cadet = m.Character("Cadet", Scene.Type.Garage, 18f, false);
 		m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
 		EngineHost.Step(3);
@@ -63,9 +63,9 @@ public class J29MenuTests : GameTest
 public class J30LockTests : GameTest
 {
 	// One run of the game: the garage with a locked chief; the player enters it and opens the strip.
-	static MenuLockItem Play(out MenuScene m)
+	static MenuLockItem Play(out J29Scene m)
 	{
-		m = MenuScene.Build(Scene.Type.Garage);
+		m = J29Scene.Build(Scene.Type.Garage);
 		CharController chief = m.Character("Chief", Scene.Type.Garage, 18f, true);
 		m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
 		EngineHost.Step(3);
@@ -81,7 +81,7 @@ public class J30LockTests : GameTest
 	public void LockedCharacterStaysOutOfTheStripAndItsStateOutlivesARestartUntilReset()
 	{
 		PlayerPrefs.SetInt("StarsColected", 5);
-		MenuScene m;
+		J29Scene m;
 		MenuLockItem chief = Play(out m);
 		Assert.Equal("X5", m.S.Menu.StarsAmmount.text);
 		Assert.True(chief.gameObject.activeSelf);
@@ -113,14 +113,14 @@ public class J30LockTests : GameTest
 	[Fact]
 	public void UnlockPopupShowsThePriceAndBuyOnlyClosesIt()
 	{
-		MenuScene m = MenuScene.Build(Scene.Type.Garage);
+		J29Scene m = J29Scene.Build(Scene.Type.Garage);
 		MenuLockItem chief = m.Character("Chief", Scene.Type.Garage, 18f, true).GetComponent<MenuLockItem>();
-		GameObject popup = MenuScene.Ui("Unlock", m.Canvas, 0f, 0f, 600f, 400f);
-		RawImage picture = MenuScene.Ui("Picture", popup.transform, 0f, 50f, 200f, 200f).AddComponent<RawImage>();
-		Text price = MenuScene.Ui("Price", popup.transform, 0f, -100f, 200f, 50f).AddComponent<Text>();
+		GameObject popup = J29Scene.Ui("Unlock", m.Canvas, 0f, 0f, 600f, 400f);
+		RawImage picture = J29Scene.Ui("Picture", popup.transform, 0f, 50f, 200f, 200f).AddComponent<RawImage>();
+		Text price = J29Scene.Ui("Price", popup.transform, 0f, -100f, 200f, 50f).AddComponent<Text>();
 		price.raycastTarget = false;
-		CharacterUnlocker unlocker = MenuScene.Add<CharacterUnlocker>(popup, u => { u.raw = picture; u.Price = price; });
-		Button buy = MenuScene.Ui("Buy", popup.transform, 0f, -160f, 150f, 60f).AddComponent<Button>();
+		CharacterUnlocker unlocker = J29Scene.Add<CharacterUnlocker>(popup, u => { u.raw = picture; u.Price = price; });
+		Button buy = J29Scene.Ui("Buy", popup.transform, 0f, -160f, 150f, 60f).AddComponent<Button>();
 		buy.gameObject.AddComponent<Image>();
 		buy.onClick.AddListener(unlocker.BuyThis);
 		EngineHost.Step(3);

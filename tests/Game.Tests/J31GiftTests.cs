@@ -11,15 +11,15 @@ public class J31HeartTests : GameTest
 	public void TappedHeartsFlyToTheGiftBoxWhichOpensTheTankAtSeven()
 	{
 		PlayerPrefs.SetInt("HeartsCollected", 5);
-		MenuScene m = MenuScene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
-		m.AddTank(MenuScene.Prize("Trophy", 11, true));
+		J29Scene m = J29Scene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
+		m.AddTank(J29Scene.Prize("Trophy", 11, true));
 		m.AddGiftbar();
 		HeartItem first = m.Heart(Scene.Type.Garage, 12f), second = m.Heart(Scene.Type.Garage, 28f);
 		m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
 		EngineHost.Step(3);
 		m.S.Tap(m.S.At(Scene.Type.MainMenu, 16f, 5f));
 		EngineHost.Run(0.2f);
-		Assert.Equal(5, MenuScene.PipsOn(m.Giftbar.heartsTransform));
+		Assert.Equal(5, J29Scene.PipsOn(m.Giftbar.heartsTransform));
 
 		m.Tap(m.GiftButton);
 		Assert.False(m.Tank.gameObject.activeSelf);
@@ -29,13 +29,13 @@ public class J31HeartTests : GameTest
 		Assert.False(first.gameObject.activeSelf);
 		Assert.True(m.Played("pick up heart"));
 		Assert.Equal(6, PlayerPrefs.GetInt("HeartsCollected"));
-		Assert.Equal(6, MenuScene.PipsOn(m.Giftbar.heartsTransform));
+		Assert.Equal(6, J29Scene.PipsOn(m.Giftbar.heartsTransform));
 		Animator box = m.Giftbar.GetComponent<Animator>();
 		Assert.Null(box.CurrentState);
 
 		m.S.Tap(second.transform.position);
 		EngineHost.Run(1.2f);
-		Assert.Equal(7, MenuScene.PipsOn(m.Giftbar.heartsTransform));
+		Assert.Equal(7, J29Scene.PipsOn(m.Giftbar.heartsTransform));
 		Assert.Equal("GiftBarBoxAnimation", box.CurrentState);
 		Assert.True(m.Played("collect all hearts"));
 
@@ -50,13 +50,13 @@ public class J31HeartTests : GameTest
 	public void CollectedHeartFillsTheHeartBarWhoseGiftOpensAtSeven()
 	{
 		PlayerPrefs.SetInt("HeartsCollected", 6);
-		MenuScene m = MenuScene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
-		m.AddTank(MenuScene.Prize("Trophy", 11, true));
-		GameObject barGo = MenuScene.Ui("HeartBar", m.Canvas, -560f, 180f, 120f, 120f);
+		J29Scene m = J29Scene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
+		m.AddTank(J29Scene.Prize("Trophy", 11, true));
+		GameObject barGo = J29Scene.Ui("HeartBar", m.Canvas, -560f, 180f, 120f, 120f);
 		Image img = barGo.AddComponent<Image>();
-		Transform pips = MenuScene.Pips(barGo.transform);
+		Transform pips = J29Scene.Pips(barGo.transform);
 		Sprite[] frames = { Station.Art("GiftOpen0"), Station.Art("GiftOpen1") };
-		MenuScene.Add<HeartBar>(barGo, b => { b.img = img; b.Animations = frames; b.bubbles = m.Tank; b.heartsTransform = pips; });
+		J29Scene.Add<HeartBar>(barGo, b => { b.img = img; b.Animations = frames; b.bubbles = m.Tank; b.heartsTransform = pips; });
 		GameObject heart = new GameObject("Heart");
 		heart.transform.position = m.S.At(Scene.Type.Garage, 28f, 6f);
 		heart.AddComponent<BoxCollider2D>();
@@ -68,7 +68,7 @@ public class J31HeartTests : GameTest
 		EngineHost.Step(3);
 		m.S.Tap(m.S.At(Scene.Type.MainMenu, 16f, 5f));
 		EngineHost.Run(0.2f);
-		Assert.Equal(6, MenuScene.PipsOn(pips));
+		Assert.Equal(6, J29Scene.PipsOn(pips));
 
 		m.S.Tap(heart.transform.position);
 		Assert.Equal(7, PlayerPrefs.GetInt("HeartsCollected"));
@@ -78,7 +78,7 @@ public class J31HeartTests : GameTest
 		EngineHost.Run(1f);
 		Assert.False(heart.activeSelf);
 		Assert.Equal(pips.GetChild(6).position, heart.transform.position);
-		Assert.Equal(7, MenuScene.PipsOn(pips));
+		Assert.Equal(7, J29Scene.PipsOn(pips));
 
 		EngineHost.Run(0.5f);
 		Assert.True(m.Played("Win Gift Effect"));
@@ -92,15 +92,15 @@ public class J31HeartTests : GameTest
 public class J32GiftTests : GameTest
 {
 	// Seven hearts saved; the player enters the garage and taps the gift box, which opens the tank.
-	static MenuScene OpenTank(out GiftPlace place, params BubbleManager.Pair[] prizes)
+	static J29Scene OpenTank(out GiftPlace place, params BubbleManager.Pair[] prizes)
 	{
-		MenuScene m = MenuScene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
+		J29Scene m = J29Scene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
 		m.AddTank(prizes);
 		m.AddGiftbar();
 		GameObject spot = new GameObject("TrophyPlace");
 		spot.transform.position = m.S.At(Scene.Type.RestRoom, 10f, 5f);
 		spot.AddComponent<SpriteRenderer>().sprite = Station.Art("TrophyOnShelf");
-		place = MenuScene.Add<GiftPlace>(spot, g => g.ob = prizes[0].obj);
+		place = J29Scene.Add<GiftPlace>(spot, g => g.ob = prizes[0].obj);
 		m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
 		EngineHost.Step(3);
 		m.S.Tap(m.S.At(Scene.Type.MainMenu, 16f, 5f));
@@ -109,7 +109,7 @@ public class J32GiftTests : GameTest
 		return m;
 	}
 
-	static Button BubbleWith(MenuScene m, string prize)
+	static Button BubbleWith(J29Scene m, string prize)
 	{
 		foreach (Button b in m.Bubbles)
 			foreach (Transform t in b.transform)
@@ -122,7 +122,7 @@ public class J32GiftTests : GameTest
 	{
 		PlayerPrefs.SetInt("HeartsCollected", 7);
 		GiftPlace place;
-		MenuScene m = OpenTank(out place, MenuScene.Prize("Trophy", 11, true), MenuScene.Prize("Star", 12, false, true));
+		J29Scene m = OpenTank(out place, J29Scene.Prize("Trophy", 11, true), J29Scene.Prize("Star", 12, false, true));
 		Assert.False(place.gameObject.activeSelf);
 		Assert.NotNull(BubbleWith(m, "Star"));
 
@@ -131,7 +131,7 @@ public class J32GiftTests : GameTest
 		Assert.False(m.Tank.gameObject.activeSelf);
 		Assert.Equal("11|", PlayerPrefs.GetString("UnlockedItemsID"));
 		Assert.Equal(0, PlayerPrefs.GetInt("HeartsCollected"));
-		Assert.Equal(0, MenuScene.PipsOn(m.Giftbar.heartsTransform));
+		Assert.Equal(0, J29Scene.PipsOn(m.Giftbar.heartsTransform));
 		Assert.Equal(m.S.At(Scene.Type.RestRoom, 0f, 0f).x + 0.1f + m.S.Screen.camSize.x / 2f, m.S.Camera.transform.position.x, 2);
 		EngineHost.Run(1.5f);
 		Assert.True(place.gameObject.activeSelf);
@@ -139,7 +139,7 @@ public class J32GiftTests : GameTest
 		Assert.Null(GameObject.Find("Trophy(Clone)"));
 
 		EngineHost.Reset();
-		m = OpenTank(out place, MenuScene.Prize("Trophy", 11, true), MenuScene.Prize("Star", 12, false, true));
+		m = OpenTank(out place, J29Scene.Prize("Trophy", 11, true), J29Scene.Prize("Star", 12, false, true));
 		Assert.True(place.gameObject.activeSelf);
 		Assert.Single(m.Tank.objects);
 		Assert.Empty(EngineHost.Exceptions);
@@ -150,7 +150,7 @@ public class J32GiftTests : GameTest
 	{
 		PlayerPrefs.SetInt("HeartsCollected", 7);
 		GiftPlace place;
-		MenuScene m = OpenTank(out place, MenuScene.Prize("Star", 12, false, true));
+		J29Scene m = OpenTank(out place, J29Scene.Prize("Star", 12, false, true));
 		Assert.False(m.Bubbles[1].gameObject.activeSelf);
 		m.Tap(BubbleWith(m, "Star"));
 		EngineHost.Run(0.6f);
@@ -164,7 +164,7 @@ public class J32GiftTests : GameTest
 
 public class J33DayRewardTests : GameTest
 {
-	MenuScene m;
+	J29Scene m;
 	DayReward reward;
 	Button collect;
 	ButtonGoToScene door;
@@ -172,8 +172,8 @@ public class J33DayRewardTests : GameTest
 
 	void Build(params BubbleManager.Pair[] dailyGifts)
 	{
-		m = MenuScene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
-		m.AddTank(MenuScene.Prize("Trophy", 11, true)).otherGifts.AddRange(dailyGifts);
+		m = J29Scene.Build(Scene.Type.Garage, Scene.Type.RestRoom);
+		m.AddTank(J29Scene.Prize("Trophy", 11, true)).otherGifts.AddRange(dailyGifts);
 		m.AddGiftbar();
 		reward = m.AddDayReward(out collect);
 		PickController box = m.S.Item("ToyBox", m.S.At(Scene.Type.Garage, 30f, 5f));
@@ -200,7 +200,7 @@ public class J33DayRewardTests : GameTest
 		m.Tap(collect);
 		EngineHost.Run(4f);
 		Assert.Equal(7, PlayerPrefs.GetInt("HeartsCollected"));
-		Assert.Equal(7, MenuScene.PipsOn(m.Giftbar.heartsTransform));
+		Assert.Equal(7, J29Scene.PipsOn(m.Giftbar.heartsTransform));
 		Assert.Equal("GiftBarBoxAnimation", m.Giftbar.GetComponent<Animator>().CurrentState);
 		Assert.Equal(Vector3.zero, reward.transform.localScale);
 		Assert.False(m.CharactersButton.disableClick);
@@ -223,7 +223,7 @@ public class J33DayRewardTests : GameTest
 		PlayerPrefs.SetInt("CurrentDay", 1);
 		PlayerPrefs.SetInt("LastRecivied", 1);
 		PlayerPrefs.SetInt("LastDay", System.DateTime.Now.AddDays(-1).Day);
-		Build(MenuScene.Prize("Star", 21, true, true, false));
+		Build(J29Scene.Prize("Star", 21, true, true, false));
 		Assert.Same(reward.Today, reward.ThisDayImages[1].sprite);
 		Assert.True(reward.Checked[0].activeSelf);
 		Assert.False(toy.enabled);

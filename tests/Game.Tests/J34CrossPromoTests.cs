@@ -32,15 +32,15 @@ public class J34CrossPromoTests : GameTest
 	public void GamesStripShowsTheOtherGamesHighestIdFirstAndOpensTheirStorePages()
 	{
 		Environment.SetEnvironmentVariable(ParseController.UrlSetting, CrossPromoFolder());
-		MenuScene m = MenuScene.Build(Scene.Type.Garage);
+		J29Scene m = J29Scene.Build(Scene.Type.Garage);
 		MenuLayoutScroll scroll = m.Games.ItemsTransform.GetComponent<MenuLayoutScroll>();
-		Transform items = MenuScene.Ui("Items", scroll.transform, 0f, 0f, 450f, 170f).transform;
+		Transform items = J29Scene.Ui("Items", scroll.transform, 0f, 0f, 450f, 170f).transform;
 		GameObject button = new GameObject("GameButton", typeof(RectTransform));
 		((RectTransform)button.transform).sizeDelta = new Vector2(150f, 150f);
 		button.AddComponent<Image>();
 		button.AddComponent<Button>();
 		button.AddComponent<UIButtonIconCrossPromo>();
-		MenuScene.Add<AddToLayoutExample>(new GameObject("CrossPromo"), a => { a.prefab = button; a.itemsContainer = items; a.menuScroll = scroll; });
+		J29Scene.Add<AddToLayoutExample>(new GameObject("CrossPromo"), a => { a.prefab = button; a.itemsContainer = items; a.menuScroll = scroll; });
 		m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
 		StepUntil(() => items.childCount == 3);
 		string[] order = new string[3];

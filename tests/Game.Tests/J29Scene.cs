@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zalmera;
 
-public class MenuScene
+public class J29Scene
 {
 	public Station S;
 	public Transform Canvas;
@@ -24,9 +24,9 @@ public class MenuScene
 		"reveal_prize1", "reveal_prize2", "Select_Fish_Tank_Prize", "selected_gift_flying_to_place", "gift_selected",
 		"daily bonus pop up window", "daily bonus - select gift", "daily bonus - collect button" };
 
-	public static MenuScene Build(params Scene.Type[] rooms)
+	public static J29Scene Build(params Scene.Type[] rooms)
 	{
-		MenuScene m = new MenuScene();
+		J29Scene m = new J29Scene();
 		Station s = m.S = Station.Build(rooms);
 		s.Screen.SelectedScene = Scene.Type.MainMenu;
 		s.Camera.orthographicSize = 7.68f;

@@ -4,7 +4,8 @@
  * into a SleepingArea it sleeps, anywhere else (and when lifted out or thrown out) it stands.
  * ChangeStance raises OnChangeState and has the worn outfit (the Clothing on the Outfit slot's
  * container) redo its pose. Every character lists itself in GameManager.allCharacters from Start
- * until it is destroyed.
+ * until it is destroyed. Let go over the open characters strip of the bottom menu, a character goes
+ * into it (MenuCanvas.AddIfOverUI).
  */
 using System;
 using UnityEngine;
@@ -77,6 +78,7 @@ namespace Zalmera
 				pc.OnWasAccepted += HandleWasAccepted;
 				pc.OnWasRemoved += HandleLeftContainer;
 				pc.OnWasDiscarded += HandleLeftContainer;
+				pc.OnMouseUp += HandleMouseUp;
 			}
 		}
 
@@ -96,6 +98,12 @@ namespace Zalmera
 
 			if (stance != CurrentStance)
 				ChangeStance(stance);
+		}
+
+		// Let go over the open characters strip, the character goes back into the menu.
+		void HandleMouseUp()
+		{
+			MenuCanvas.Instance.AddIfOverUI(gameObject, MenuLayout.LayoutType.CharactersLayout, 0f);
 		}
 
 		void HandleLeftContainer(Container con)

@@ -64,8 +64,9 @@ public class Station
 			floor.tag = "Collider";
 			floor.layer = LayerMask.NameToLayer("L_FLOOR");
 			floor.transform.SetParent(room, false);
-			floor.transform.localPosition = new Vector3(RoomWidth / 2f, FloorY - 0.5f, 0f);
+			floor.transform.localPosition = new Vector3(RoomWidth / 2f, FloorY, 0f);
 			floor.AddComponent<BoxCollider2D>().size = new Vector2(RoomWidth, 1f);
+			floor.GetComponent<BoxCollider2D>().offset = new Vector2(0f, -0.5f);
 		}
 
 		GameObject sound = new GameObject("SoundManager");

@@ -90,6 +90,8 @@ public class Station
 		GameObject canvas = new GameObject("MenuCanvas", typeof(RectTransform));
 		GameObject stars = new GameObject("Stars", typeof(RectTransform));
 		stars.transform.SetParent(canvas.transform, false);
+		RectTransform starsRect = (RectTransform)stars.transform;
+		starsRect.anchorMin = starsRect.anchorMax = starsRect.pivot = Vector2.one;
 		Text starsText = stars.AddComponent<Text>();
 		s.Menu = canvas.AddComponent<MenuCanvas>();
 		s.Menu.StarsAmmount = starsText;

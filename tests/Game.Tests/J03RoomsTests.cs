@@ -110,4 +110,60 @@ public class J03RoomsTests : GameTest
 		Assert.True(home.activeSelf);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+	static SlideToHallway Slide(Station s, string name, Vector3 at, bool toHallway)
+	{
+		Container c = Station.Slot(name, null, at, TagName.Slider, 2f);
+		SlideToHallway slide = c.gameObject.AddComponent<SlideToHallway>();
+		slide.toHallway = toHallway;
+		slide.came = s.Screen.transform;
+		slide.dummyPick = new GameObject(name + " blocker").transform;
+		slide.dummyPickOtherRoom = new GameObject(name + " blocker there").transform;
+		slide.dummyPick.gameObject.SetActive(false);
+		slide.dummyPickOtherRoom.gameObject.SetActive(false);
+		return slide;
+	}
+
+	[Fact]
+	public void TheFirePoleTakesACharacterDownToTheHallwayAndTheSlideUpToTheHelipad()
+	{
+		// Laid out as the station is: the hallway spans x 360..400, where the pole lets people out.
+		Station s = Station.Build(Scene.Type.Garage, Scene.Type.Bathroom, Scene.Type.ControlRoom, Scene.Type.Exterior,
+			Scene.Type.Gym, Scene.Type.Helipad, Scene.Type.Mission, Scene.Type.RestRoom, Scene.Type.Hallway);
+		CharController dad = s.Character("Firefighter", s.At(Scene.Type.Garage, 24f, 5.5f), CharController.CharacterType.DAD);
+		PickController pc = dad.GetComponent<PickController>();
+		pc.targetContainers.Add(new PickController.TargetContainer { tagName = TagName.Slider });
+		SlideToHallway pole = Slide(s, "Fire pole", s.At(Scene.Type.Garage, 26f, 7f), true);
+		SlideToHallway up = Slide(s, "Slide to helipad", s.At(Scene.Type.Hallway, 34f, 6f), false);
+		up.lace = new GameObject("Lace").AddComponent<BoxCollider2D>();
+		up.poleCollider = new GameObject("Helipad exit").AddComponent<EdgeCollider2D>();
+		up.poleCollider.gameObject.tag = "Collider";
+		up.poleCollider.transform.position = s.At(Scene.Type.Helipad, 30f, 6f);
+		EngineHost.Step(3);
+
+		s.Drag(pc.transform.position, pole.transform.position);
+		Assert.Same(pole.transform, pc.transform.parent);
+		Assert.True(pole.dummyPick.gameObject.activeSelf);
+		EngineHost.Run(0.3f);
+		Assert.True(pc.transform.position.y < pole.transform.position.y - 2f);
+		AssertInView(s, Scene.Type.Garage);
+		EngineHost.Run(2f);
+		AssertInView(s, Scene.Type.Hallway);
+		AssertMusic(s, Scene.Type.Hallway);
+		Assert.Equal(400f - s.Camera.orthographicSize * s.Camera.aspect - 0.01f, s.Camera.transform.position.x, 3);
+		Assert.Equal(390.68f, pc.transform.position.x, 2);
+		Assert.Equal(Station.FloorY, pc.PolyColliderObj.bounds.min.y, 2);
+		Assert.True(pc.BoxColliderObj.enabled);
+		Assert.False(pole.dummyPick.gameObject.activeSelf);
+
+		s.Drag(pc.transform.position, up.transform.position);
+		Assert.False(up.lace.enabled);
+		EngineHost.Run(2f);
+		AssertInView(s, Scene.Type.Helipad);
+		AssertMusic(s, Scene.Type.Helipad);
+		Assert.Equal(up.poleCollider.transform.position.x, pc.transform.position.x, 2);
+		Assert.Equal(6f, pc.PolyColliderObj.bounds.min.y, 2);
+		Assert.True(up.lace.enabled);
+		Assert.True(pc.BoxColliderObj.enabled);
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }

@@ -96,4 +96,85 @@ public class J04DragDropTests : GameTest
 		Assert.Equal("S_PICK", cup.MainSprite.sortingLayerName);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+	[Fact]
+	public void ATableKeepsItemsWithinItsEdgesAndShelvesSeatOnePerPlace()
+	{
+		Station s = Station.Build(Scene.Type.Garage);
+		Container table = Station.Slot("Table", s.Rooms[Scene.Type.Garage], new Vector3(14f, 5f, 0f), TagName.ShelfItem);
+		table.GetComponent<BoxCollider2D>().size = new Vector2(4f, 1f);
+		table.AcceptMultipleObj = true;
+		table.gameObject.AddComponent<ContainerSlipping>().increaseLimitHeight = 0.5f;
+		PickController book = s.Item("Book", s.At(Scene.Type.Garage, 16f, 4f), TagName.ShelfItem);
+		PickController vase = s.Item("Vase", s.At(Scene.Type.Garage, 17.5f, 4f), TagName.ShelfItem);
+		vase.MainSprite.sprite = Station.Art("Vase", 1f, 2.5f);
+		Container shelf = Station.Slot("Ambulance shelf", s.Rooms[Scene.Type.Garage], new Vector3(26f, 8f, 0f), TagName.AmbulanceShelf, 2f);
+		ContainerSlipToPosition places = shelf.gameObject.AddComponent<ContainerSlipToPosition>();
+		places.positions = new List<Transform>();
+		for (int i = 0; i < 2; i++)
+		{
+			Transform place = Station.Child(s.Rooms[Scene.Type.Garage], "Place " + i, new Vector3(21f + i * 2f, 8f, 0f));
+			Station.Child(place, "Slot", Vector3.zero);
+			places.positions.Add(place);
+		}
+		List<PickController> kits = new List<PickController>();
+		for (int i = 0; i < 3; i++)
+			kits.Add(s.Item("First aid kit " + i, s.At(Scene.Type.Garage, 20f + i * 1.5f, 4f), TagName.AmbulanceShelf));
+		EngineHost.Step(3);
+
+		// Dropped at the table's right end, the book is pushed back in; the vase is too tall for it.
+		Drop(s, book, table.transform.position + new Vector3(1.8f, 0f, 0f));
+		Assert.Same(table.transform, book.transform.parent);
+		Assert.Equal(table.transform.position.x + 1.5f, book.transform.position.x, 2);
+		Drop(s, vase, table.transform.position);
+		Assert.Equal(Station.FloorY, vase.PolyColliderObj.bounds.min.y, 2);
+
+		foreach (PickController kit in kits)
+			Drop(s, kit, shelf.transform.position);
+		Assert.Same(places.positions[0], kits[0].transform.parent);
+		Assert.Same(places.positions[1], kits[1].transform.parent);
+		Assert.Equal(places.positions[1].position, kits[1].transform.position);
+		Assert.Equal(Station.FloorY, kits[2].PolyColliderObj.bounds.min.y, 2);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void SlotsSnapStraightenRaiseAndSoundWhatTheyTake()
+	{
+		Station s = Station.Build(Scene.Type.Garage);
+		AudioClip sizzle = Station.Clip("Steak drop", 0.3f);
+		s.Sound.audioEffs = new[] { s.Sound.audioEffs[0], sizzle };
+		Transform room = s.Rooms[Scene.Type.Garage];
+		Container hook = Station.Slot("Helmet hook", room, new Vector3(14f, 8f, 0f), TagName.FiretruckHelmets);
+		hook.dropPoint = new Vector2(0.4f, 0.3f);
+		hook.gameObject.AddComponent<TruckContainer>();
+		Container holder = Station.Slot("Mask holder", room, new Vector3(18f, 8f, 0f), TagName.OxygenMask);
+		holder.gameObject.AddComponent<OxygenMaskReceive>();
+		Container plate = Station.Slot("Plate", room, new Vector3(22f, 6f, 0f), TagName.Plate);
+		plate.gameObject.AddComponent<OnReceiveDropSound>();
+		Container locker = Station.Slot("Locker", room, new Vector3(26f, 8f, 0f), TagName.Locker);
+		PickController spare = s.Item("Spare helmet", s.At(Scene.Type.Garage, 26f, 4f), TagName.Locker);
+		locker.gameObject.AddComponent<SimulateReceive>().obj = spare;
+		PickController helmet = s.Item("Helmet", s.At(Scene.Type.Garage, 14f, 4f), TagName.FiretruckHelmets);
+		PickController mask = s.Item("Oxygen mask", s.At(Scene.Type.Garage, 18f, 4f), TagName.OxygenMask);
+		mask.transform.eulerAngles = new Vector3(0f, 0f, 40f);
+		mask.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
+		PickController steak = s.Item("Steak", s.At(Scene.Type.Garage, 22f, 4f), TagName.Plate);
+		steak.DropSound = sizzle;
+		steak.gameObject.AddComponent<PlateContainerPushUp>().yPush = 0.4f;
+		EngineHost.Run(0.2f);
+		Assert.Same(locker.transform, spare.transform.parent);
+
+		Drop(s, helmet, hook.transform.position);
+		Drop(s, mask, holder.transform.position);
+		Drop(s, steak, plate.transform.position);
+		Assert.Same(hook.transform, helmet.transform.parent);
+		Assert.Equal(Vector3.zero, helmet.transform.localPosition);
+		Assert.Same(holder.transform, mask.transform.parent);
+		Assert.Equal(0f, mask.transform.eulerAngles.z, 3);
+		Assert.Equal(Vector3.one, mask.transform.localScale);
+		Assert.Same(plate.transform, steak.transform.parent);
+		Assert.Equal(0.4f, steak.transform.localPosition.y, 3);
+		Assert.Equal(1, Played("Steak drop"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }

@@ -24,7 +24,8 @@ public static class Program
 		EngineHost.Step(5);
 		Report("start", s);
 
-		s.Drag(flashlight.transform.position, dad.RightHand.container.transform.position);
+		// A dragged item rides pickupOffset above the finger: the finger stops that much below the hand.
+		s.Drag(flashlight.transform.position, dad.RightHand.container.transform.position - new Vector3(0f, flashlight.pickupOffset, 0f));
 		EngineHost.Run(0.5f);
 		Console.WriteLine("flashlight is held by: " + (flashlight.transform.parent != null ? flashlight.transform.parent.name : "nobody"));
 

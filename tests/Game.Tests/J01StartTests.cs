@@ -33,7 +33,7 @@ public class J01StartTests : GameTest
 			Assert.Equal(3, s.Game.CurrentDay);
 			Assert.True(s.Game.HeartsBarIsFull);
 			Assert.Equal(new List<int> { 7, 2 }, s.Game.UnlockedItemsID);
-			Assert.NotNull(InputManager.Instance);
+			Assert.True(InputManager.Instance);
 
 			// The garage (x 40..80) is in view and its music plays; the hallway's does not.
 			Assert.Equal(Scene.Type.Garage, s.Screen.SelectedScene);

@@ -54,6 +54,7 @@ public class J03RoomsTests : GameTest
 		PickController flashlight = s.Item("Flashlight", s.At(Scene.Type.Garage, 16f, 4f));
 		PickController toHallway = Door(s, "Arrow to hallway", s.At(Scene.Type.Garage, 28f, 8f), Scene.Type.Hallway);
 		PickController play = Door(s, "Play", s.At(Scene.Type.MainMenu, 20f, 6f), Scene.Type.Garage);
+		// The Home button in the canvas's bottom-left corner; it wakes with its type set, as from the scene.
 		GameObject home = new GameObject("Home", typeof(RectTransform));
 		home.SetActive(false);
 		home.transform.SetParent(s.Menu.transform, false);

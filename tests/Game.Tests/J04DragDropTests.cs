@@ -1,0 +1,180 @@
+// J04: drag and drop. An item goes only into a container whose tag it lists, leaves it when picked
+// up, falls to whatever is below it when dropped elsewhere (with its drop sound), and is sorted by
+// the height of what it rests on.
+using System.Collections.Generic;
+using Dollhouse.Core;
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class J04DragDropTests : GameTest
+{
+	// Dragged, an item rides pickupOffset above the finger: the finger stops that much below the target.
+	static void Drop(Station s, PickController item, Vector3 target)
+	{
+		s.Drag(item.transform.position, target - new Vector3(0f, item.pickupOffset, 0f), 20);
+		EngineHost.Run(1f);
+	}
+
+	static int Played(string clip)
+	{
+		int n = 0;
+		foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>())
+			n += source.PlayedClips.FindAll(c => c == clip).Count;
+		return n;
+	}
+
+	// A surface on the floor layer, as the scene's floor lines are.
+	static GameObject Surface(string name, Vector3 at, float width)
+	{
+		GameObject line = new GameObject(name);
+		line.tag = "Collider";
+		line.layer = LayerMask.NameToLayer("L_FLOOR");
+		line.transform.position = at;
+		line.AddComponent<EdgeCollider2D>();
+		line.AddComponent<DHLineCollider>().Collider.points = new[] { new Vector2(-width / 2f, 0f), new Vector2(width / 2f, 0f) };
+		return line;
+	}
+
+	[Fact]
+	public void AnItemGoesOnlyIntoAContainerThatTakesItAndFallsWhereItIsDroppedOtherwise()
+	{
+		Station s = Station.Build(Scene.Type.Garage);
+		AudioClip thud = Station.Clip("Flashlight drop", 0.4f);
+		s.Sound.audioEffs = new[] { s.Sound.audioEffs[0], s.Sound.audioEffs[1], thud };
+		CharController dad = s.Character("Firefighter", s.At(Scene.Type.Garage, 16f, 5.5f), CharController.CharacterType.DAD);
+		Container hand = dad.RightHand.container;
+		Container plate = Station.Slot("Plate", s.Rooms[Scene.Type.Garage], new Vector3(23f, 6f, 0f), TagName.Plate);
+		// The flashlight comes from its prefab, with its drop sound set before it wakes.
+		PickController prefab = s.Item("Flashlight", s.At(Scene.Type.Garage, 20f, 4f), TagName.CharHandL, TagName.CharHandR);
+		prefab.DropSound = thud;
+		PickController flashlight = Object.Instantiate(prefab);
+		Object.Destroy(prefab.gameObject);
+		int landed = 0;
+		flashlight.OnHitGround += delegate { landed++; };
+		List<PickController> removed = new List<PickController>();
+		hand.OnRemovedObject += removed.Add;
+		GameObject shelf = Surface("Shelf", s.At(Scene.Type.Garage, 12.5f, 7f), 3f);
+		GameObject bench = Surface("Workbench", s.At(Scene.Type.Garage, 27f, 5f), 2f);
+		bench.AddComponent<OverriderSortOrder>().sortingOrder = 300;
+		PickController cup = s.Item("Cup", s.At(Scene.Type.Garage, 21.5f, 4f));
+		PickController wrench = s.Item("Wrench", s.At(Scene.Type.Garage, 25f, 4f));
+		EngineHost.Step(3);
+
+		// The plate does not take a flashlight: it falls to the floor below, with its sound.
+		Drop(s, flashlight, plate.transform.position);
+		Assert.Equal(0, plate.transform.childCount);
+		Assert.True(plate.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal("Floor", flashlight.transform.parent.name);
+		Assert.Equal(plate.transform.position.x, flashlight.transform.position.x, 2);
+		Assert.Equal(Station.FloorY, flashlight.PolyColliderObj.bounds.min.y, 2);
+		Assert.Equal(1, landed);
+		Assert.Equal(1, Played("Flashlight drop"));
+
+		Drop(s, flashlight, hand.transform.position);
+		Assert.Same(hand.transform, flashlight.transform.parent);
+		Assert.Equal(hand.transform.position.x, flashlight.transform.position.x, 2);
+		Assert.True(flashlight.RigidbodyObj.isKinematic);
+		Assert.Equal(1, Played("Flashlight drop"));
+
+		// Picked up, it leaves the hand; let go in the air, it falls to the floor again.
+		Drop(s, flashlight, s.At(Scene.Type.Garage, 20f, 10f));
+		Assert.Equal(new[] { flashlight }, removed);
+		Assert.Equal("Floor", flashlight.transform.parent.name);
+		Assert.Equal(Station.FloorY, flashlight.PolyColliderObj.bounds.min.y, 2);
+		Assert.Equal(2, landed);
+		Assert.Equal(2, Played("Flashlight drop"));
+
+		// The higher an item rests, the further back it is drawn; a surface may set its own order.
+		Drop(s, cup, shelf.transform.position + new Vector3(0f, 2f, 0f));
+		Drop(s, wrench, bench.transform.position + new Vector3(0f, 1f, 0f));
+		Assert.Same(shelf.transform, cup.transform.parent);
+		Assert.Equal(7f, cup.PolyColliderObj.bounds.min.y, 2);
+		Assert.Equal(968, flashlight.MainSprite.sortingOrder);
+		Assert.InRange(cup.MainSprite.sortingOrder, 567, 568);  // (1 - viewport y 0.432) * 1000
+		Assert.Equal(300, wrench.MainSprite.sortingOrder);
+		Assert.Equal("S_PICK", cup.MainSprite.sortingLayerName);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+	[Fact]
+	public void ATableKeepsItemsWithinItsEdgesAndShelvesSeatOnePerPlace()
+	{
+		Station s = Station.Build(Scene.Type.Garage);
+		Container table = Station.Slot("Table", s.Rooms[Scene.Type.Garage], new Vector3(14f, 5f, 0f), TagName.ShelfItem);
+		table.GetComponent<BoxCollider2D>().size = new Vector2(4f, 1f);
+		table.AcceptMultipleObj = true;
+		table.gameObject.AddComponent<ContainerSlipping>().increaseLimitHeight = 0.5f;
+		PickController book = s.Item("Book", s.At(Scene.Type.Garage, 16f, 4f), TagName.ShelfItem);
+		PickController vase = s.Item("Vase", s.At(Scene.Type.Garage, 17.5f, 4f), TagName.ShelfItem);
+		vase.MainSprite.sprite = Station.Art("Vase", 1f, 2.5f);
+		Container shelf = Station.Slot("Ambulance shelf", s.Rooms[Scene.Type.Garage], new Vector3(26f, 8f, 0f), TagName.AmbulanceShelf, 2f);
+		ContainerSlipToPosition places = shelf.gameObject.AddComponent<ContainerSlipToPosition>();
+		places.positions = new List<Transform>();
+		for (int i = 0; i < 2; i++)
+		{
+			Transform place = Station.Child(s.Rooms[Scene.Type.Garage], "Place " + i, new Vector3(21f + i * 2f, 8f, 0f));
+			Station.Child(place, "Slot", Vector3.zero);
+			places.positions.Add(place);
+		}
+		List<PickController> kits = new List<PickController>();
+		for (int i = 0; i < 3; i++)
+			kits.Add(s.Item("First aid kit " + i, s.At(Scene.Type.Garage, 20f + i * 1.5f, 4f), TagName.AmbulanceShelf));
+		EngineHost.Step(3);
+
+		// Dropped at the table's right end, the book is pushed back in; the vase is too tall for it.
+		Drop(s, book, table.transform.position + new Vector3(1.8f, 0f, 0f));
+		Assert.Same(table.transform, book.transform.parent);
+		Assert.Equal(table.transform.position.x + 1.5f, book.transform.position.x, 2);
+		Drop(s, vase, table.transform.position);
+		Assert.Equal(Station.FloorY, vase.PolyColliderObj.bounds.min.y, 2);
+
+		foreach (PickController kit in kits)
+			Drop(s, kit, shelf.transform.position);
+		Assert.Same(places.positions[0], kits[0].transform.parent);
+		Assert.Same(places.positions[1], kits[1].transform.parent);
+		Assert.Equal(places.positions[1].position, kits[1].transform.position);
+		Assert.Equal(Station.FloorY, kits[2].PolyColliderObj.bounds.min.y, 2);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void SlotsSnapStraightenRaiseAndSoundWhatTheyTake()
+	{
+		Station s = Station.Build(Scene.Type.Garage);
+		AudioClip sizzle = Station.Clip("Steak drop", 0.3f);
+		s.Sound.audioEffs = new[] { s.Sound.audioEffs[0], sizzle };
+		Transform room = s.Rooms[Scene.Type.Garage];
+		Container hook = Station.Slot("Helmet hook", room, new Vector3(14f, 8f, 0f), TagName.FiretruckHelmets);
+		hook.dropPoint = new Vector2(0.4f, 0.3f);
+		hook.gameObject.AddComponent<TruckContainer>();
+		Container holder = Station.Slot("Mask holder", room, new Vector3(18f, 8f, 0f), TagName.OxygenMask);
+		holder.gameObject.AddComponent<OxygenMaskReceive>();
+		Container plate = Station.Slot("Plate", room, new Vector3(22f, 6f, 0f), TagName.Plate);
+		plate.gameObject.AddComponent<OnReceiveDropSound>();
+		Container locker = Station.Slot("Locker", room, new Vector3(26f, 8f, 0f), TagName.Locker);
+		PickController spare = s.Item("Spare helmet", s.At(Scene.Type.Garage, 26f, 4f), TagName.Locker);
+		locker.gameObject.AddComponent<SimulateReceive>().obj = spare;
+		PickController helmet = s.Item("Helmet", s.At(Scene.Type.Garage, 14f, 4f), TagName.FiretruckHelmets);
+		PickController mask = s.Item("Oxygen mask", s.At(Scene.Type.Garage, 18f, 4f), TagName.OxygenMask);
+		mask.transform.eulerAngles = new Vector3(0f, 0f, 40f);
+		mask.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
+		PickController steak = s.Item("Steak", s.At(Scene.Type.Garage, 22f, 4f), TagName.Plate);
+		steak.DropSound = sizzle;
+		steak.gameObject.AddComponent<PlateContainerPushUp>().yPush = 0.4f;
+		EngineHost.Run(0.2f);
+		Assert.Same(locker.transform, spare.transform.parent);
+
+		Drop(s, helmet, hook.transform.position);
+		Drop(s, mask, holder.transform.position);
+		Drop(s, steak, plate.transform.position);
+		Assert.Same(hook.transform, helmet.transform.parent);
+		Assert.Equal(Vector3.zero, helmet.transform.localPosition);
+		Assert.Same(holder.transform, mask.transform.parent);
+		Assert.Equal(0f, mask.transform.eulerAngles.z, 3);
+		Assert.Equal(Vector3.one, mask.transform.localScale);
+		Assert.Same(plate.transform, steak.transform.parent);
+		Assert.Equal(0.4f, steak.transform.localPosition.y, 3);
+		Assert.Equal(1, Played("Steak drop"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

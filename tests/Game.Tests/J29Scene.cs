@@ -40,7 +40,9 @@ public class J29Scene
 		canvas.worldCamera = s.Camera;
 		canvas.planeDistance = 10f;
 		m.Canvas = canvas.transform;
-		((RectTransform)s.Menu.StarsAmmount.transform).anchoredPosition = new Vector2(480f, 300f);
+		RectTransform stars = (RectTransform)s.Menu.StarsAmmount.transform;
+		stars.anchorMin = stars.anchorMax = stars.pivot = new Vector2(0.5f, 0.5f);
+		stars.anchoredPosition = new Vector2(480f, 300f);
 		s.Menu.StarsImage = Ui("StarsImage", m.Canvas, 400f, 300f, 60f, 60f).AddComponent<Image>();
 		GameObject shot = new GameObject("ScreenshotCamera");
 		s.Menu.ScreenshotCamera = shot.AddComponent<Camera>();

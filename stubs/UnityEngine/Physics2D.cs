@@ -12,7 +12,7 @@
 // The step, in order:
 //  - each Dynamic body: velocity += (gravity * gravityScale + forces / mass) * dt, drag; it moves by
 //    velocity * dt in small steps; where one of its non-trigger colliders would overlap another non-trigger
-//    collider (not of the same body, not ignored by IgnoreCollision; any other collider counts, with or
+//    collider (not of the same body, not ignored by IgnoreCollision or IgnoreLayerCollision; any other collider counts, with or
 //    without a body) it stops where they first meet (overlapping by a hair, as Unity's bodies rest within
 //    a contact skin, so a trigger of the same outline touches too), its velocity becomes zero and that
 //    pair is in contact. A body that already overlaps such a collider does not move. Kinematic bodies
@@ -68,6 +68,7 @@ namespace UnityEngine
 		public static bool queriesStartInColliders = true;
 
 		static readonly HashSet<long> ignoredPairs = new HashSet<long>();
+		static readonly HashSet<int> ignoredLayers = new HashSet<int>();
 		static Dictionary<long, Contact> collisions = new Dictionary<long, Contact>();
 		static Dictionary<long, Contact> triggers = new Dictionary<long, Contact>();
 
@@ -157,6 +158,24 @@ namespace UnityEngine
 			return ignoredPairs.Contains(PairKey(collider1, collider2));
 		}
 
+		// The layer collision matrix of the project settings: layers that neither collide nor trigger.
+		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		{
+			int key = Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2);
+			if (ignore) ignoredLayers.Add(key);
+			else ignoredLayers.Remove(key);
+		}
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+		{
+			return ignoredLayers.Contains(Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2));
+		}
+
+		static bool Ignored(Collider2D a, Collider2D b)
+		{
+			return ignoredPairs.Contains(PairKey(a, b)) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer);
+		}
+
 		// ---- internals ----
 		internal static List<Collider2D> Colliders()
 		{
@@ -203,6 +222,7 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			ignoredPairs.Clear();
+			ignoredLayers.Clear();
 			collisions.Clear();
 			triggers.Clear();
 			gravity = defaultGravity;
@@ -246,7 +266,7 @@ namespace UnityEngine
 					if (owners[i] == null && owners[j] == null) continue;
 					if (owners[i] == owners[j]) continue;
 					long key = PairKey(a, b);
-					if (ignoredPairs.Contains(key) || !shapes[i].Overlaps(shapes[j])) continue;
+					if (Ignored(a, b) || !shapes[i].Overlaps(shapes[j])) continue;
 					overlapping[key] = new Contact { a = a, b = b };
 				}
 			SendContacts(overlapping, ref triggers, "OnTrigger", false);
@@ -342,7 +362,7 @@ namespace UnityEngine
 				Shape2D sa = a.WorldShape();
 				for (int i = 0; i < others.Count; i++)
 				{
-					if (ignoredPairs.Contains(PairKey(a, others[i]))) continue;
+					if (Ignored(a, others[i])) continue;
 					if (sa.Overlaps(otherShapes[i])) hits.Add(new Contact { a = a, b = others[i] });
 				}
 			}

@@ -64,7 +64,7 @@ static class HeadKit
 	public static void Put(Station s, PickController pc, Vector3 to)
 	{
 		Vector3 from = pc.transform.position;
-		s.Drag(from, to - new Vector3(0f, pc.pickupOffset, 0f), 20);
+		s.Drag(from, to - new Vector3(0f, pc.IsCharacter ? 0f : pc.pickupOffset, 0f), 20);
 	}
 
 	public static void Put(Station s, PickController pc, Container to)

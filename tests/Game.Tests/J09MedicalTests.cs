@@ -17,7 +17,7 @@ public class J09MedicalTests : GameTest
 	public void PatientIsMeasuredCastExaminedBandagedAndMonitored()
 	{
 		s = HeadKit.Build();
-		mom = HeadKit.Person(s, s.At(Scene.Type.Garage, 16f, 6f), CharController.CharacterType.MOM);
+		mom = HeadKit.Person(s, s.At(Scene.Type.Garage, 16f, 7.5f), CharController.CharacterType.MOM);
 		Container bed = Station.Slot("Ambulance bed", s.Rooms[Scene.Type.Garage], new Vector3(12f, 6f, 0f), TagName.SleepingArea, 1.5f);
 		mom.GetComponent<PickController>().targetContainers.Add(new PickController.TargetContainer { tagName = TagName.SleepingArea });
 
@@ -52,6 +52,20 @@ public class J09MedicalTests : GameTest
 		sd.sound1 = HeadKit.Sound(s, "Door open");
 		sd.sound2 = HeadKit.Sound(s, "Door close");
 		sd.heartMonitor = hm;
+		// Worn boots in the feet slot (left boot first; a new pair replaces them, so the slot takes
+		// several), and a leg cast.
+		mom.Feet.container.AcceptMultipleObj = true;
+		mom.Feet.container.gameObject.AddComponent<Feet>();
+		mom.Feet.container.gameObject.AddComponent<OverriderSortOrder>().sortingOrder = 500;
+		PickController boots = Item("Boots", 27f, TagName.CharFeet);
+		AutShoeItem shoes = boots.gameObject.AddComponent<AutShoeItem>();
+		SpriteRenderer leftBoot = HeadKit.Sprite(boots.transform, "Left boot");
+		shoes.leftShoe = leftBoot.transform;
+		shoes.rightShoe = HeadKit.Sprite(boots.transform, "Right boot").transform;
+		boots.transform.SetParent(mom.Feet.container.transform, false);
+		PickController leg = Item("Leg cast", 27f, TagName.CharFeet);
+		HeadKit.Sprite(leg.transform, "Leg cast plaster");
+		leg.gameObject.AddComponent<LegCast>().audio = HeadKit.Sound(s, "Leg cast on");
 		PickController bandage = Item("Bandage", 25f, TagName.CharOutfit);
 		bandage.gameObject.AddComponent<Bandage>().audio = HeadKit.Sound(s, "Wrap");
 		EngineHost.Step(2);
@@ -90,6 +104,16 @@ public class J09MedicalTests : GameTest
 		EngineHost.Step(1);
 		Assert.False(beep.isPlaying);
 
+		// A leg cast dropped left of the feet goes on the left foot in place of its boot.
+		HeadKit.Put(s, leg, mom.Feet.container.transform.position - new Vector3(0.2f, 0f, 0f));
+		EngineHost.Run(0.2f);
+		Assert.Same(mom.transform, leg.transform.parent);
+		Assert.Equal(mom.Feet.container.transform.position + new Vector3(-0.55f, 0.41f, -0.03f), leg.transform.position);
+		Assert.Equal(0.93f, leg.transform.localScale.x, 3);
+		Assert.False(leftBoot.enabled);
+		Assert.True(mom.Feet.container.DoNotAcceptAnything);
+		Assert.True(HeadKit.Played("Leg cast on"));
+
 		// The bandage wraps her: hands and mouth are emptied and locked, hair and feet hidden.
 		HeadKit.Put(s, bandage, mom.Outfit.container);
 		Assert.Same(mom.Outfit.container.transform, bandage.transform.parent);
@@ -100,6 +124,8 @@ public class J09MedicalTests : GameTest
 		Assert.True(mom.RightHand.container.DoNotAcceptAnything && mom.Mouth.container.DoNotAcceptAnything && mom.Hat.container.DoNotAcceptAnything);
 		Assert.False(mom.Hair.container.GetComponentInChildren<SpriteRenderer>().enabled);
 		Assert.False(mom.Feet.container.gameObject.activeSelf);
+		Assert.Null(leg.transform.parent);
+		Assert.True(leftBoot.enabled);
 		EngineHost.Run(1.5f);
 		Assert.Same(th.spriteStages[1], thermo.MainSprite.sprite);
 		// On the ambulance bed the monitor can be switched on; the sliding door lets its beep out.

@@ -34,6 +34,7 @@ namespace Zalmera {
 				ac2.Mute = false;
 				HandleMicrowaveStartCook();
 			} else {
+				CancelInvoke();
 				microwaveDoor.sprite = doorIntensity[3];
 				indicatorOn.enabled = false;
 				ac2.Mute = true;

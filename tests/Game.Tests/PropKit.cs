@@ -77,6 +77,32 @@ public abstract class PropTest : GameTest
 		return ps;
 	}
 
+	// A drinking glass: whole and broken looks, its pouring spot (a GlassWithDrinks container) shown
+	// once it is picked up, ice places, and a FoodElement of drink stages shown on its liquid.
+	protected Glass MakeGlass(string name, float x, float y, params TagName[] targets)
+	{
+		PickController pc = Prop(name, x, y, targets);
+		Hover(pc, TagName.SinkGlass);
+		Hover(pc, TagName.CharMouth);
+		Glass g = Add<Glass>(pc);
+		g.liquid = Arts("Water 0", "Water 1", "Water 2", "Water 3");
+		g.notBroken = Station.Child(pc.transform, "NotBroken", Vector3.zero).gameObject;
+		g.broken = Station.Child(pc.transform, "Broken", Vector3.zero).gameObject;
+		g.broken_liquid = Spr(g.broken.transform, "Broken liquid");
+		g.broken.SetActive(false);
+		g.water_broken = Station.Art("Water spill");
+		g.pouringContainer = Station.Child(pc.transform, "Pouring", Vector3.zero).gameObject;
+		Station.Slot("GlassTop", g.pouringContainer.transform, new Vector3(0f, 0.4f, 0f), TagName.GlassWithDrinks, 0.5f);
+		g.pouringContainer.SetActive(false);
+		g.positions.Add(Station.Child(pc.transform, "Ice 1", new Vector3(-0.1f, 0f, 0f)));
+		g.positions.Add(Station.Child(pc.transform, "Ice 2", new Vector3(0.1f, 0f, 0f)));
+		g.sound1 = Fx("Glass break");
+		FoodElement fe = Add<FoodElement>(pc);
+		fe.countDown = true;
+		fe.foodSprite = Spr(g.notBroken.transform, "Water 0").gameObject;
+		return g;
+	}
+
 	protected static T Add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
 
 	// An effect clip known to the SoundManager, as the game's sound list holds it.
@@ -114,6 +140,35 @@ public abstract class PropTest : GameTest
 	protected void Tap(Component c) { S.Tap(c.transform.position); }
 	protected void Drag(Component c, Vector3 to, int frames = 10) { S.Drag(c.transform.position, to, frames); }
 	protected void Drag(Component c, Component to, int frames = 10) { S.Drag(c.transform.position, to.transform.position, frames); }
+
+	// Takes the prop and moves it to a point, still held (Let() releases it).
+	protected void Grab(Component c, Vector3 to, int frames = 10)
+	{
+		Vector2 a = S.ScreenPoint(c.transform.position), b = S.ScreenPoint(to);
+		EngineHost.Press(a);
+		EngineHost.Step(1);
+		for (int i = 1; i <= frames; i++)
+		{
+			EngineHost.Move(Vector2.Lerp(a, b, (float)i / frames));
+			EngineHost.Step(1);
+		}
+	}
+
+	protected void MoveTo(Vector3 to) { EngineHost.Move(S.ScreenPoint(to)); EngineHost.Step(1); }
+	protected static void Let() { EngineHost.Release(); EngineHost.Step(1); }
+
+	// Drags the prop over one point and lets it go at another.
+	protected void Sweep(Component c, Vector3 via, Vector3 end)
+	{
+		Grab(c, via);
+		Vector2 b = S.ScreenPoint(via), e = S.ScreenPoint(end);
+		for (int i = 1; i <= 10; i++)
+		{
+			EngineHost.Move(Vector2.Lerp(b, e, i / 10f));
+			EngineHost.Step(1);
+		}
+		Let();
+	}
 
 	protected static void Clean() { Assert.Empty(EngineHost.Exceptions); }
 }

@@ -26,8 +26,6 @@ namespace Zalmera{
 		}
 
 		private void HandleRemovedObject(PickController pc){
-			currentChar.OnMouseDown-=HandleCharMouseDown;
-			currentChar = null;
 			if(pc.GetComponentInChildren<BubbleEmiting> ()!=null)
 			{
 				if (hot.isOn || cold.isOn)

@@ -122,7 +122,16 @@ public abstract class PropTest : GameTest
 		return null;
 	}
 
-	protected static bool Played(string clip) { AudioSource a = Src(clip); return a != null && a.PlayedClips.Contains(clip); }
+	// How often a clip was started, on any source.
+	protected static int Plays(string clip)
+	{
+		int n = 0;
+		foreach (AudioSource a in Object.FindObjectsOfType<AudioSource>())
+			foreach (string c in a.PlayedClips) if (c == clip) n++;
+		return n;
+	}
+
+	protected static bool Played(string clip) { return Plays(clip) > 0; }
 
 	// A looping sound that the player hears now (playing and not muted).
 	protected static bool Heard(string clip) { AudioSource a = Src(clip); return a != null && a.isPlaying && !a.mute; }

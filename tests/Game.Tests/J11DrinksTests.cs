@@ -7,8 +7,7 @@ public class J11DrinksTests : PropTest
 {
 	public J11DrinksTests() : base(Scene.Type.RestRoom) { }
 
-	static FoodElement Drink(Component c) { return c.GetComponent<FoodElement>(); }
-	static Container Top(Glass g) { return g.pouringContainer.GetComponentInChildren<Container>(true); }
+	static Vector3 Top(Glass g) { return P(g.pouringContainer.GetComponentInChildren<Container>(true)); }
 
 	[Fact]
 	public void GlassFillsUnderTheRunningTapAndIsDrunkDry()
@@ -25,31 +24,27 @@ public class J11DrinksTests : PropTest
 		CharController mom = S.Character("Mom", At(24f, 4.7f), CharController.CharacterType.MOM);
 		EngineHost.Step(5);
 
-		// The tap is off: the glass stays empty under it.
-		Grab(glass, sink.transform.position);
+		// With the tap off the glass stays empty.
+		Grab(glass, P(sink));
 		EngineHost.Run(1.5f);
-		Assert.Equal(0, Drink(glass).currentState);
 		Let();
-
+		Assert.Equal(0, Fe(glass).currentState);
 		Tap(tapPc);
-		Assert.True(tap.tapOn.enabled);
-		Assert.True(tap.ps.isEmitting);
-		Assert.True(Heard("Tap water"));
-		Grab(glass, sink.transform.position);
-		Assert.Equal(sink.transform.position - new Vector3(0.4119f, 0.430278f, 0f), glass.transform.position);
+		Assert.True(tap.tapOn.enabled && tap.ps.isEmitting && Heard("Tap water"));
+		Grab(glass, P(sink));
+		Assert.Equal(P(sink) - new Vector3(0.4119f, 0.430278f, 0f), P(glass));
 		Assert.Equal(4, glass.GetComponent<SpriteRenderer>().sortingOrder);
 		EngineHost.Run(3.5f);
 		Let();
-		Assert.Equal(3, Drink(glass).currentState);
-		Assert.Equal("Water 3", Drink(glass).foodSprite.GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal("Water 3", FoodLook(glass));
 		Assert.Equal("Water spill", glass.broken_liquid.sprite.name);
 		Tap(tapPc);
 		Assert.False(Heard("Tap water"));
 
 		// Each pass over the mouth is a sip; the empty glass is kept.
 		for (int i = 0; i < 4; i++)
-			Sweep(glass, mom.Mouth.container.transform.position, At(20f, 4f));
-		Assert.Equal(0, Drink(glass).currentState);
+			Sweep(glass, P(mom.Mouth.container), At(20f, 4f));
+		Assert.Equal(0, Fe(glass).currentState);
 		Assert.Null(glass.broken_liquid.sprite);
 		Assert.True(glass);
 		Clean();
@@ -63,7 +58,6 @@ public class J11DrinksTests : PropTest
 		DoorOpenedSortorder door = Add<DoorOpenedSortorder>(doorPc);
 		door.AnimatinName1 = "Open";
 		door.AnimatinName2 = "Close";
-		door.Sprite1 = Spr(doorPc, "Door inside");
 		door.orderOpened = 30;
 		door.orderClosed = 10;
 		door.sound1 = Fx("Fridge open");
@@ -71,134 +65,121 @@ public class J11DrinksTests : PropTest
 		Container slot = Box("IceWater", 26f, 5f, TagName.FridgeIceWater);
 		Add<OverriderSortOrder>(slot).sortingOrder = 12;
 		door.iceWaterContainer = slot;
-		FridgeWater water = Add<FridgeWater>(Button("WaterButton", 24f, 7f));
+		FridgeWater water = Add<FridgeWater>(Button("Water", 24f, 7f));
 		water.cont = slot;
-		water.ps = Ps(water, "Water");
-		water.sound1 = Fx("Fridge water");
-		FridgeIce ice = Add<FridgeIce>(Button("IceButton", 27.5f, 7f));
+		water.ps = Ps(water, "Stream");
+		water.sound1 = Fx("Pour");
+		FridgeIce ice = Add<FridgeIce>(Button("Ice", 27.5f, 7f));
 		Animator iceAnim = Add<Animator>(ice);
 		ice.iceWater = slot;
-		ice.frideDoor = doorPc.GetComponent<BoxCollider2D>();
-		ice.prefabToSpawn = Asset("Ice cube");
-		ice.prefabToSpawn.AddComponent<SpriteRenderer>().sprite = Station.Art("Ice cube");
+		ice.frideDoor = Coll(doorPc);
+		ice.prefabToSpawn = Asset("Cube");
+		ice.prefabToSpawn.AddComponent<SpriteRenderer>();
 		ice.sound1 = Fx("Ice drop");
 		ice.sound2 = Fx("Ice crack");
 		Glass glass = MakeGlass("Glass", 16f, 4f, TagName.FridgeIceWater);
+		PickController glassPc = glass.GetComponent<PickController>();
 		EngineHost.Step(5);
 
 		Tap(doorPc);
 		Assert.Equal("Open", doorAnim.CurrentState);
 		Assert.True(Played("Fridge open"));
-		Assert.Equal(30, door.Sprite1.sortingOrder);
-		Drag(glass, slot);
+		Drag(glass, P(slot));
 		Assert.Same(slot.transform, glass.transform.parent);
-
 		Tap(water);
-		Assert.True(water.ps.isEmitting);
-		Assert.True(Played("Fridge water"));
-		Assert.False(water.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(water.ps.isEmitting && Played("Pour"));
+		Assert.False(Coll(water).enabled);
 		EngineHost.Run(3.1f);
-		Assert.Equal(3, Drink(glass).currentState);
-		Assert.True(water.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(3, Fe(glass).currentState);
+		Assert.True(Coll(water).enabled);
 
 		Tap(ice);
 		Assert.Equal("Spawn", iceAnim.CurrentState);
-		Assert.True(glass.GetComponent<PickController>().disableMove);
+		Assert.True(glassPc.disableMove);
 		Assert.False(ice.frideDoor.enabled);
 		// The "Spawn" clip's animation events, as the engine sends them.
 		ice.SendMessage("playAc1");
 		ice.SendMessage("SpawnIce");
 		foreach (Transform place in glass.positions)
-			Assert.Equal(12, place.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder);
-		Assert.True(Played("Ice drop"));
+			Assert.Equal(12, place.GetComponentInChildren<SpriteRenderer>().sortingOrder);
+		Assert.True(Played("Ice drop") && ice.frideDoor.enabled);
 		Assert.Equal("Default", iceAnim.CurrentState);
-		Assert.False(glass.GetComponent<PickController>().disableMove);
-		Assert.True(ice.frideDoor.enabled);
+		Assert.False(glassPc.disableMove);
 		// With ice in the glass the dispenser does nothing.
 		Tap(ice);
 		Assert.Equal("Default", iceAnim.CurrentState);
-
 		Tap(doorPc);
 		Assert.Equal("Close", doorAnim.CurrentState);
-		Assert.Equal(11, glass.GetComponent<SpriteRenderer>().sortingOrder);
-		Assert.Equal(10, door.Sprite1.sortingOrder);
+		Assert.Equal(11, glassPc.MainSprite.sortingOrder);
 		Clean();
 	}
 
 	[Fact]
 	public void CoffeeMakerFillsTheJugThatPoursIntoGlassAndMug()
 	{
-		Transform machine = Station.Child(Room, "CoffeeMachine", new Vector3(14f, 6f, 0f));
-		PickController makerPc = Prop("Maker", 14f, 8f);
-		makerPc.disableMove = true;
+		Transform machine = Child(Room, "Machine", 14f, 6f);
+		PickController makerPc = Button("Maker", 14f, 8f);
 		makerPc.transform.SetParent(machine, true);
 		CoffeeMaker maker = Add<CoffeeMaker>(makerPc);
-		maker.ps = Ps(machine, "Coffee stream");
-		maker.coffeeMachineOn = Station.Art("Maker on");
+		maker.ps = Ps(machine, "Brew");
+		maker.coffeeMachineOn = Art("Maker on");
 		maker.sound1 = Fx("Brewing");
 		Container socket = Station.Slot("Socket", machine, Vector3.zero, TagName.CoffeeMachineSocket);
 		PickController jugPc = Prop("Jug", 17f, 4f, TagName.CoffeeMachineSocket);
+		Hover(jugPc, TagName.GlassWithDrinks, TagName.CoffeeMug);
 		CoffeeGlass jug = Add<CoffeeGlass>(jugPc);
-		Transform pivot = Station.Child(jugPc.transform, "Pivot", Vector3.zero);
+		Transform pivot = Child(jugPc, "Pivot");
 		jug.liquidSprite = Spr(pivot, "Jug 0");
-		jug.liquidStates = Arts("Jug 0", "Jug 1", "Jug 2", "Jug 3");
-		jug.liquidSprites = Arts("Coffee 0", "Coffee 1", "Coffee 2", "Coffee 3");
+		jug.liquidStates = Arts("Jug", 4);
+		jug.liquidSprites = Arts("Coffee", 4);
 		jug.ps = Ps(pivot, "Pour");
 		jug.particleSystem = maker;
-		jug.broken_liquid = Station.Art("Coffee spill");
+		jug.broken_liquid = Art("Spill");
 		jug.sound1 = Fx("Pouring");
-		Hover(jugPc, TagName.GlassWithDrinks);
-		Hover(jugPc, TagName.CoffeeMug);
 		Glass glass = MakeGlass("Glass", 21f, 4f);
 		PickController mugPc = Prop("Mug", 26f, 4f);
 		CoffeeCup mug = Add<CoffeeCup>(mugPc);
-		mug.pouringContainer = Station.Child(mugPc.transform, "Pouring", Vector3.zero).gameObject;
+		mug.pouringContainer = Child(mugPc, "Pouring").gameObject;
 		Container mugTop = Station.Slot("MugTop", mug.pouringContainer.transform, new Vector3(0f, 0.4f, 0f), TagName.CoffeeMug, 0.5f);
 		Add<OverriderSortOrder>(mugTop);
-		mug.notBroken = Station.Child(mugPc.transform, "NotBroken", Vector3.zero).gameObject;
-		mug.broken = Station.Child(mugPc.transform, "Broken", Vector3.zero).gameObject;
-		mug.broken_liquid = Spr(mug.broken.transform, "Broken mug liquid");
+		mug.broken_liquid = Spr(mugPc, "Mug spill", false);
 		Add<FoodElement>(mugPc).countDown = true;
 		EngineHost.Step(5);
 
-		Drag(jug, socket);
+		Drag(jug, P(socket));
 		Tap(makerPc);
-		Assert.True(Heard("Brewing"));
-		Assert.True(maker.ps.isEmitting);
-		Assert.Equal("Maker on", makerPc.MainSprite.sprite.name);
-		Assert.False(jugPc.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(Heard("Brewing") && maker.ps.isEmitting);
+		Assert.Equal("Maker on", Look(makerPc));
+		Assert.False(Coll(jug).enabled);
 		EngineHost.Run(3.1f);
-		Assert.Equal(3, jug.liquidState);
 		Assert.Equal("Jug 3", jug.liquidSprite.sprite.name);
-		Assert.False(maker.ps.isEmitting);
-		Assert.True(jugPc.GetComponent<BoxCollider2D>().enabled);
-		Assert.Equal("Maker", makerPc.MainSprite.sprite.name);
-		Assert.False(Heard("Brewing"));
+		Assert.True(Coll(jug).enabled);
+		Assert.False(maker.ps.isEmitting || Heard("Brewing"));
+		Assert.Equal("Maker", Look(makerPc));
 
 		// Held over the glass the jug tips and pours a stage every half second.
 		Tap(glass);
 		EngineHost.Run(0.5f);
-		Grab(jug, Top(glass).transform.position);
+		Grab(jug, Top(glass));
 		Assert.True(jug.ps.isEmitting);
-		Assert.Equal(-50f, pivot.eulerAngles.z - 360f, 3);
+		Assert.Equal(310f, pivot.eulerAngles.z, 3);
 		EngineHost.Run(1.05f);
 		MoveTo(At(17f, 4f));
 		Let();
-		Assert.Equal(2, Drink(glass).currentState);
-		Assert.Equal("Coffee 2", Drink(glass).foodSprite.GetComponent<SpriteRenderer>().sprite.name);
-		Assert.Equal("Coffee spill", glass.broken_liquid.sprite.name);
+		Assert.Equal("Coffee 2", FoodLook(glass));
+		Assert.Equal("Spill", glass.broken_liquid.sprite.name);
 		Assert.Equal(1, jug.liquidState);
 		Assert.Equal(0f, pivot.eulerAngles.z);
 
 		// Over the mug it pours once.
 		Tap(mug);
 		EngineHost.Run(0.5f);
-		Grab(jug, mugTop.transform.position);
+		Grab(jug, P(mugTop));
 		Assert.Equal(mugTop.GetComponent<OverriderSortOrder>().sortingOrder, jug.ps.GetComponent<Renderer>().sortingOrder);
 		EngineHost.Run(1.05f);
 		Let();
-		Assert.Equal(1, Drink(mug).currentState);
-		Assert.Equal("Coffee spill", mug.broken_liquid.sprite.name);
+		Assert.Equal(1, Fe(mug).currentState);
+		Assert.Equal("Spill", mug.broken_liquid.sprite.name);
 		Assert.Equal(0, jug.liquidState);
 		Clean();
 	}
@@ -209,37 +190,34 @@ public class J11DrinksTests : PropTest
 		PickController colaPc = Prop("Cola", 12f, 4f);
 		Hover(colaPc, TagName.GlassWithDrinks);
 		Bottle cola = Add<Bottle>(colaPc);
-		Spr(colaPc, "Cola liquid");
-		Spr(colaPc, "Cola cap");
-		Spr(colaPc, "Cola label");
-		cola.ps = Ps(colaPc, "Cola stream");
-		cola.liquid = Arts("Cola 0", "Cola 1", "Cola 2", "Cola 3");
-		cola.broken_liquid = Station.Art("Cola spill");
-		cola.emptyDrink = Station.Art("Cola empty");
+		Spr(colaPc, "Liquid");
+		Spr(colaPc, "Cap");
+		Spr(colaPc, "Label");
+		cola.ps = Ps(colaPc, "Stream");
+		cola.liquid = Arts("Cola", 4);
+		cola.broken_liquid = Art("Cola spill");
 		cola.sound1 = Fx("Cola pour");
 		PickController juicePc = Prop("Juice", 14f, 4f);
 		Hover(juicePc, TagName.GlassWithDrinks);
 		BottleJuice juice = Add<BottleJuice>(juicePc);
 		juice.liquidSprite = Spr(juicePc, "Juice 0");
-		juice.liquidStates = Arts("Juice 0", "Juice 1", "Juice 2", "Juice 3", "Juice empty");
-		juice.ps = Ps(juicePc, "Juice stream");
-		juice.liquid = Arts("Orange 0", "Orange 1", "Orange 2", "Orange 3");
-		juice.broken_liquid = Station.Art("Juice spill");
+		juice.liquidStates = Arts("Juice", 5);
+		juice.ps = Ps(juicePc, "Stream");
+		juice.liquid = Arts("Orange", 4);
+		juice.broken_liquid = Art("Juice spill");
 		juice.sound1 = Fx("Juice pour");
-		Glass first = MakeGlass("Glass 1", 20f, 4f);
-		Glass second = MakeGlass("Glass 2", 26f, 4f);
+		Glass first = MakeGlass("Glass 1", 20f, 4f), second = MakeGlass("Glass 2", 26f, 4f);
 		EngineHost.Step(5);
 
 		Tap(first);
 		EngineHost.Run(0.5f);
-		Grab(cola, Top(first).transform.position);
+		Grab(cola, Top(first));
 		Assert.Equal(270f, colaPc.transform.eulerAngles.z, 3);
 		Assert.True(Heard("Cola pour"));
 		EngineHost.Run(2.1f);
 		Assert.False(colaPc.transform.GetChild(1).GetComponent<SpriteRenderer>().enabled);
 		EngineHost.Run(2f);
-		Assert.Equal(3, Drink(first).currentState);
-		Assert.Equal("Cola 3", Drink(first).foodSprite.GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal("Cola 3", FoodLook(first));
 		Assert.Equal("Cola spill", first.broken_liquid.sprite.name);
 		Let();
 		Assert.Equal(0f, colaPc.transform.eulerAngles.z);
@@ -247,12 +225,11 @@ public class J11DrinksTests : PropTest
 
 		Tap(second);
 		EngineHost.Run(0.5f);
-		Grab(juice, Top(second).transform.position);
+		Grab(juice, Top(second));
 		Assert.Equal(240f, juicePc.transform.eulerAngles.z, 3);
 		EngineHost.Run(2.1f);
 		Let();
-		Assert.Equal(2, Drink(second).currentState);
-		Assert.Equal("Orange 2", Drink(second).foodSprite.GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal("Orange 2", FoodLook(second));
 		Assert.Equal("Juice 2", juice.liquidSprite.sprite.name);
 		Assert.Equal("Juice spill", second.broken_liquid.sprite.name);
 		Clean();

@@ -5,117 +5,109 @@ using Zalmera;
 
 public class J12EatingTests : PropTest
 {
-	public J12EatingTests() : base(Scene.Type.RestRoom) { }
+	readonly CharController dad;
+	readonly CakeSmut smut;
 
-	CharController dad;
-	Vector3 Mouth { get { return dad.Mouth.container.transform.position; } }
+	public J12EatingTests() : base(Scene.Type.RestRoom)
+	{
+		dad = S.Character("Dad", At(24f, 4.7f), CharController.CharacterType.DAD);
+		smut = Add<CakeSmut>(Child(dad, "CakeSmut", 0f, 1f));
+		Spr(smut, "Smear", false);
+	}
+
+	Vector3 Mouth { get { return P(dad.Mouth.container); } }
 
 	PickController Food(string name, float x, float y, int stages, params TagName[] targets)
 	{
 		PickController pc = Prop(name, x, y, targets);
 		Hover(pc, TagName.CharMouth);
-		FoodElement fe = Add<FoodElement>(pc);
-		for (int i = 0; i < stages; i++) fe.foodStates.Add(Station.Art(name + " " + i));
+		Add<FoodElement>(pc).foodStates = Arts(name, stages);
 		return pc;
-	}
-
-	void Dad()
-	{
-		dad = S.Character("Dad", At(24f, 4.7f), CharController.CharacterType.DAD);
-		Spr(Add<CakeSmut>(Station.Child(dad.transform, "CakeSmut", new Vector3(0f, 1f, 0f))), "Smear", false);
 	}
 
 	[Fact]
 	public void CakeSmearsTheMouthAndANapkinOrTissueWipesIt()
 	{
-		Dad();
-		CakeSmut smut = dad.GetComponentInChildren<CakeSmut>();
 		Container plate = Box("Plate", 14f, 4f, TagName.Plate);
 		PickController cake = Food("Cake", 18f, 4f, 4, TagName.Plate);
 		Add<Cake>(cake);
 		PickController napkinPc = Prop("Napkin", 12f, 4f, TagName.CharMouth);
 		Napkin napkin = Add<Napkin>(napkinPc);
-		napkin.inHand = Station.Art("Napkin held");
-		napkin.used = Station.Art("Napkin used");
+		napkin.inHand = Art("Napkin held");
+		napkin.used = Art("Napkin used");
 		napkin.sound1 = Fx("Wipe");
-		PickController tissuePc = Prop("Tissue", 20f, 4f, TagName.CharMouth);
-		Add<Tissue>(tissuePc).used = Station.Art("Tissue used");
+		PickController tissue = Prop("Tissue", 20f, 4f, TagName.CharMouth);
+		Add<Tissue>(tissue).used = Art("Tissue used");
 		EngineHost.Step(5);
 
-		Drag(cake, plate);
+		Drag(cake, P(plate));
 		Assert.Equal(new Vector3(-0.02f, 0.36f, 0f), cake.transform.localPosition);
 		Assert.Equal(345f, cake.transform.localEulerAngles.z, 3);
-		Sweep(cake, Mouth, plate.transform.position);
-		Assert.Equal(1, cake.GetComponent<FoodElement>().currentState);
-		Assert.Equal("Cake 1", cake.MainSprite.sprite.name);
-		Assert.True(smut.IsOn);
-		Assert.True(smut.GetComponentInChildren<SpriteRenderer>().enabled);
+		Sweep(cake, Mouth, P(plate));
+		Assert.Equal("Cake 1", Look(cake));
+		Assert.True(smut.IsOn && smut.GetComponentInChildren<SpriteRenderer>().enabled);
 
 		Grab(napkinPc, At(16f, 8f));
-		Assert.Equal("Napkin held", napkinPc.MainSprite.sprite.name);
+		Assert.Equal("Napkin held", Look(napkinPc));
 		MoveTo(Mouth);
 		MoveTo(At(16f, 4f));
 		Let();
 		Assert.False(smut.IsOn);
-		Assert.Equal("Napkin used", napkinPc.MainSprite.sprite.name);
+		Assert.Equal("Napkin used", Look(napkinPc));
 		Assert.True(Played("Wipe"));
 
-		Sweep(cake, Mouth, plate.transform.position);
+		Sweep(cake, Mouth, P(plate));
 		Assert.True(smut.IsOn);
-		Sweep(tissuePc, Mouth, At(20f, 4f));
+		Sweep(tissue, Mouth, At(20f, 4f));
 		Assert.False(smut.IsOn);
-		Assert.Equal("Tissue used", tissuePc.MainSprite.sprite.name);
+		Assert.Equal("Tissue used", Look(tissue));
 		Clean();
 	}
 
 	[Fact]
 	public void ChipsBagHandsOutChipsThatAreEatenUp()
 	{
-		Dad();
-		PickController bag = Prop("Chips bag", 14f, 3.5f);
+		PickController bag = Prop("Bag", 14f, 3.5f);
 		ChipsOpener opener = Add<ChipsOpener>(bag);
-		opener.openedSprite = Station.Art("Chips open");
-		opener.trashSprite = Station.Art("Chips empty");
-		opener.sound1 = Fx("Bag rip");
-		Transform spawnerGo = Station.Child(bag.transform, "Spawner", Vector3.zero);
+		opener.openedSprite = Art("Bag open");
+		opener.trashSprite = Art("Bag empty");
+		opener.sound1 = Fx("Rip");
+		Transform spawnerGo = Child(bag, "Spawner");
 		spawnerGo.gameObject.SetActive(false);
 		ObjectSpawner spawner = Add<ObjectSpawner>(spawnerGo);
 		spawner.nrOfSpawns = 2;
-		spawner.spawnPoint = Station.Child(Room, "ChipsOut", new Vector3(17f, 6f, 0f));
+		spawner.spawnPoint = Child(Room, "Out", 17f, 6f);
 		GameObject chip = Asset("Chip");
 		chip.layer = LayerMask.NameToLayer("L_PICK");
-		chip.AddComponent<SpriteRenderer>().sprite = Station.Art("Chip");
-		PickController chipPc = chip.AddComponent<PickController>();
-		chipPc.MainSprite = chip.GetComponent<SpriteRenderer>();
+		Add<SpriteRenderer>(chip.transform).sprite = Art("Chip");
+		PickController chipPc = Add<PickController>(chip.transform);
 		chipPc.pickupOffset = 0f;
 		Hover(chipPc, TagName.CharMouth);
-		chip.AddComponent<FoodElement>().foodStates.Add(Station.Art("Chip"));
+		Add<FoodElement>(chipPc).foodStates = Arts("Chip", 1);
 		spawner.objectToSpawn = chip;
 		EngineHost.Step(5);
 
 		Tap(bag);
-		Assert.Equal("Chips open", bag.MainSprite.sprite.name);
-		Assert.True(Played("Bag rip"));
+		Assert.Equal("Bag open", Look(bag));
+		Assert.True(Played("Rip"));
 		Assert.Null(GameObject.Find("Chip(Clone)"));
 		Tap(bag);
-		PickController first = GameObject.Find("Chip(Clone)").GetComponent<PickController>();
-		Assert.Equal(spawner.spawnPoint.position, first.transform.position);
-		Assert.Equal("Chips open", bag.MainSprite.sprite.name);
+		Assert.Equal(P(spawner.spawnPoint), GameObject.Find("Chip(Clone)").transform.position);
+		Assert.Equal("Bag open", Look(bag));
 		Tap(bag);
-		Assert.Equal("Chips empty", bag.MainSprite.sprite.name);
+		Assert.Equal("Bag empty", Look(bag));
 		Tap(bag);
 		Assert.Equal(2, Object.FindObjectsOfType<FoodElement>().Length);
 
 		// A one-stage food goes in one bite, also while it is still held.
-		Sweep(first, Mouth, At(17f, 4f));
-		Assert.Equal(1, Object.FindObjectsOfType<FoodElement>().Length);
+		Sweep(GameObject.Find("Chip(Clone)").transform, Mouth, At(17f, 4f));
+		Assert.Single(Object.FindObjectsOfType<FoodElement>());
 		Clean();
 	}
 
 	[Fact]
 	public void SandwichTomatoAndChocolateRefitAsTheyAreEaten()
 	{
-		Dad();
 		Container plate = Box("Plate", 14f, 4f, TagName.Plate);
 		Container shelf = Box("FridgeShelf", 20f, 8f, TagName.FridgeShelf);
 		PickController sandwich = Food("Sandwich", 14f, 4f, 3, TagName.Plate);
@@ -127,8 +119,8 @@ public class J12EatingTests : PropTest
 		fix.boxCollSize = new Vector2(0.5f, 0.4f);
 		// A tomato is eaten down to its last piece, which stays: its stages count down.
 		PickController tomato = Food("Tomato", 18f, 4f, 4, TagName.FridgeShelf);
-		tomato.GetComponent<FoodElement>().countDown = true;
-		tomato.GetComponent<FoodElement>().currentState = 3;
+		Fe(tomato).countDown = true;
+		Fe(tomato).currentState = 3;
 		fix = Add<PolygonColliderFixConsumed>(tomato);
 		fix.isTomato = true;
 		fix.boxCollSize = new Vector2(0.3f, 0.3f);
@@ -137,25 +129,24 @@ public class J12EatingTests : PropTest
 		EngineHost.Step(5);
 		Assert.Equal(new Vector3(0f, 0.5f, 0f), sandwich.transform.localPosition);
 
-		Sweep(sandwich, Mouth, plate.transform.position);
+		Sweep(sandwich, Mouth, P(plate));
 		Assert.Same(plate.transform, sandwich.transform.parent);
 		Assert.Equal(-0.2f, sandwich.GetComponent<PolygonCollider2D>().offset.y);
-		Assert.Equal(new Vector2(0.5f, 0.4f), sandwich.GetComponent<BoxCollider2D>().size);
+		Assert.Equal(new Vector2(0.5f, 0.4f), Coll(sandwich).size);
 
-		float[] offsets = { -0.31f, -0.21f, -0.17f };
-		for (int i = 0; i < 3; i++)
+		float[] offsets = { -0.31f, -0.21f, -0.17f, -0.17f };
+		foreach (float offset in offsets)
 		{
 			Sweep(tomato, Mouth, At(16f, 4f));
-			Assert.Equal(offsets[i], tomato.GetComponent<PolygonCollider2D>().offset.y);
+			Assert.Equal(offset, tomato.GetComponent<PolygonCollider2D>().offset.y);
 		}
-		Sweep(tomato, Mouth, At(16f, 4f));
-		Assert.Equal(0, tomato.GetComponent<FoodElement>().currentState);
-		Assert.Equal(new Vector2(0.3f, 0.3f), tomato.GetComponent<BoxCollider2D>().size);
-		Drag(tomato, shelf);
+		Assert.Equal(0, Fe(tomato).currentState);
+		Assert.Equal(new Vector2(0.3f, 0.3f), Coll(tomato).size);
+		Drag(tomato, P(shelf));
 		Assert.Equal(0.12f, tomato.transform.localPosition.y);
 
 		Sweep(chocolate, Mouth, At(22f, 4f));
-		Assert.Equal("Chocolate 1", chocolate.MainSprite.sprite.name);
+		Assert.Equal("Chocolate 1", Look(chocolate));
 		Sweep(chocolate, Mouth, At(22f, 4f));
 		Assert.False(chocolate);
 		Clean();

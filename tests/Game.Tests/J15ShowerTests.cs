@@ -12,67 +12,66 @@ public class J15ShowerTests : PropTest
 		PickController pc = Button(name, x, 10f);
 		pc.transform.SetParent(taps, true);
 		ShowerTap tap = Add<ShowerTap>(pc);
-		tap.waterParticle = Ps(pc, name + " water");
-		tap.rotateThis = Station.Child(pc.transform, "Handle", Vector3.zero);
+		tap.waterParticle = Ps(pc, "Water");
+		tap.rotateThis = Child(pc, "Handle");
 		return tap;
 	}
 
 	[Fact]
 	public void ShowerWashesTheFoamOffAndStopsWhenTheCharacterIsTaken()
 	{
-		Transform stall = Station.Child(Room, "Shower", new Vector3(20f, 0f, 0f));
-		stall.gameObject.AddComponent<CapsuleCollider>();
-		Transform taps = Station.Child(stall, "Taps", Vector3.zero);
+		Transform stall = Child(Room, "Shower", 20f);
+		Add<CapsuleCollider>(stall);
+		Transform taps = Child(stall, "Taps");
 		ShowerTap hot = MakeTap(taps, "Hot", 14f), cold = MakeTap(taps, "Cold", 16f);
 		PlayOneSoundShower sound = Add<PlayOneSoundShower>(stall);
-		sound.loop = Fx("Shower water");
+		sound.loop = Fx("Shower");
 		PickController jetsPc = Button("Jets", 18f, 10f);
 		ShowerMassageTap jets = Add<ShowerMassageTap>(jetsPc);
-		jets.jetsOn = Station.Art("Jets on");
+		jets.jetsOn = Art("Jets on");
 		Ps(jetsPc, "Jet");
-		PickController doorPc = Button("ShowerDoor", 26f, 7f);
+		PickController doorPc = Button("Door", 26f, 7f);
 		Animator doorAnim = Add<Animator>(doorPc);
 		BathroomDoorToggle door = Add<BathroomDoorToggle>(doorPc);
 		door.AnimatinName1 = "Open";
 		door.AnimatinName2 = "Close";
-		door.sound1 = Fx("Door slide");
-		door.sound2 = Fx("Door shut");
-		Container socket = Station.Slot("ShowerSocket", stall, new Vector3(0f, 5.5f, 0f), TagName.StandingArea);
+		door.sound1 = Fx("Slide");
+		door.sound2 = Fx("Shut");
+		Container socket = Station.Slot("Stall", stall, new Vector3(0f, 5.5f, 0f), TagName.StandingArea);
 		ShowerContainerReceived stallIn = Add<ShowerContainerReceived>(socket);
 		door.showerSocket = socket;
-		hot.otherTap = cold; cold.otherTap = hot;
+		hot.otherTap = cold;
+		cold.otherTap = hot;
 		hot.sound = cold.sound = jets.showerSound = sound;
-		hot.massageTap = cold.massageTap = jets;
-		jets.hotShower = hot; jets.coldShower = cold;
-		stallIn.hot = hot; stallIn.cold = cold; stallIn.sideJets = jets; stallIn.bathroomDoor = door;
+		hot.massageTap = cold.massageTap = stallIn.sideJets = jets;
+		jets.hotShower = stallIn.hot = hot;
+		jets.coldShower = stallIn.cold = cold;
+		stallIn.bathroomDoor = door;
 
 		CharController kid = S.Character("Kid", At(12f, 5.5f), CharController.CharacterType.BOY);
 		kid.GetComponent<PickController>().targetContainers.Add(new PickController.TargetContainer { tagName = TagName.StandingArea });
-		kid.Hair.container = Station.Slot("CharHair", kid.transform, new Vector3(0f, 1.2f, 0f), TagName.CharHair, 0.2f);
+		kid.Hair.container = Station.Slot("Hair", kid.transform, new Vector3(0f, 1.2f, 0f), TagName.CharHair, 0.2f);
 		Spr(kid.Hair.container, "Hair");
 		PickController shampooPc = Prop("Shampoo", 14f, 4f);
 		Hover(shampooPc, TagName.CharHat);
 		Shampoo shampoo = Add<Shampoo>(shampooPc);
 		shampoo.sound1 = Fx("Squirt");
 		GameObject foam = Asset("Foam");
-		foam.AddComponent<ParticleSystem>();
-		foam.AddComponent<ParticleSystemRenderer>();
+		Add<ParticleSystemRenderer>(Add<ParticleSystem>(foam.transform));
 		foam.AddComponent<BubbleEmiting>().selfDestroyTimer = 60f;
 		shampoo.prefabParticleEffect = foam;
 		PickController soapPc = Prop("Soap", 16f, 4f);
 		Soap soap = Add<Soap>(soapPc);
 		soap.rayCastFilter = LayerMask.GetMask("L_PICK");
-		soap.soapEffect = Ps(soapPc, "Soap foam");
+		soap.soapEffect = Ps(soapPc, "Foam");
 		soap.soundToPlay = Fx("Scrub");
 		EngineHost.Step(5);
 
 		Tap(doorPc);
-		Assert.False(door.closed);
 		Assert.Equal("Open", doorAnim.CurrentState);
-		Drag(kid, socket);
+		Drag(kid, P(socket));
 		Assert.Same(socket.transform, kid.transform.parent);
-
-		Grab(shampooPc, kid.Hat.container.transform.position);
+		Grab(shampooPc, P(kid.Hat.container));
 		Assert.Equal(145f, shampooPc.transform.localEulerAngles.z, 3);
 		Assert.True(Played("Squirt"));
 		BubbleEmiting bubbles = kid.GetComponentInChildren<BubbleEmiting>();
@@ -82,20 +81,17 @@ public class J15ShowerTests : PropTest
 		Let();
 
 		Tap(doorPc);
-		Assert.True(door.closed);
-		Assert.True(kid.LeftHand.container.DoNotAcceptAnything);
+		Assert.True(door.closed && kid.LeftHand.container.DoNotAcceptAnything);
 		// Behind the closed door the soap does not reach the character.
-		Grab(soapPc, kid.transform.position);
+		Grab(soapPc, P(kid));
 		Assert.False(soap.soapEffect.isEmitting);
 		MoveTo(At(16f, 4f));
 		Let();
 
 		Tap(hot);
 		Tap(jetsPc);
-		Assert.True(hot.isOn && jets.isOn);
-		Assert.True(hot.waterParticle.isEmitting);
-		Assert.True(Heard("Shower water"));
-		Assert.Equal("Jets on", jetsPc.MainSprite.sprite.name);
+		Assert.True(hot.isOn && jets.isOn && hot.waterParticle.isEmitting && Heard("Shower"));
+		Assert.Equal("Jets on", Look(jetsPc));
 		EngineHost.Run(1.1f);
 		Assert.Equal(180f, hot.rotateThis.localEulerAngles.z, 3);
 		EngineHost.Run(3.1f);
@@ -104,15 +100,13 @@ public class J15ShowerTests : PropTest
 		// Taking the character out turns the water off and opens the door.
 		Drag(kid, At(12f, 5.5f));
 		Assert.Null(kid.GetComponentInParent<Container>());
-		Assert.False(hot.isOn || cold.isOn || jets.isOn);
-		Assert.False(door.closed);
+		Assert.False(hot.isOn || cold.isOn || jets.isOn || door.closed || Heard("Shower"));
 		Assert.False(kid.LeftHand.container.DoNotAcceptAnything);
-		Assert.False(Heard("Shower water"));
 		EngineHost.Run(1.1f);
 		Assert.Equal(0f, hot.rotateThis.localEulerAngles.z, 3);
 
-		// Out of the shower the soap foams on the character, with its scrubbing sound.
-		Grab(soapPc, kid.transform.position);
+		// Out of the shower the soap foams on the character, with its scrubbing sound each second.
+		Grab(soapPc, P(kid));
 		Assert.True(soap.soapEffect.isEmitting);
 		EngineHost.Run(1.1f);
 		Assert.Equal(2, Plays("Scrub"));

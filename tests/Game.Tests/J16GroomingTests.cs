@@ -12,49 +12,49 @@ public class J16GroomingTests : PropTest
 	{
 		CharController dad = S.Character("Dad", At(22f, 5.5f), CharController.CharacterType.DAD);
 		Container face = Station.Slot("Face", dad.transform, new Vector3(0f, 1.2f, 0f), TagName.Face, 0.8f);
-		dad.Glasess.container = Station.Slot("CharGlasses", dad.transform, new Vector3(0f, 1.3f, 0f), TagName.CharGlasses, 0.2f);
+		dad.Glasess.container = Station.Slot("Glasses", dad.transform, new Vector3(0f, 1.3f, 0f), TagName.CharGlasses, 0.2f);
 		Container mirror = Box("Mirror", 14f, 9f, TagName.BathroomMirror, 2f);
-		ToothBrush brush = Add<ToothBrush>(Prop("Toothbrush", 14f, 4f));
+		ToothBrush brush = Add<ToothBrush>(Prop("Brush", 14f, 4f));
 		brush.offset = new Vector2(-0.3f, 0.3f);
 		brush.rotation = new Vector3(0f, 0f, 90f);
 		brush.loop = Fx("Brushing");
 		PickController razorPc = Prop("Razor", 16f, 4f);
 		Hover(razorPc, TagName.Face);
 		Razor razor = Add<Razor>(razorPc);
-		razor.nearHead = Station.Art("Razor on");
+		razor.nearHead = Art("Razor on");
 		razor.rayCastFilter = LayerMask.GetMask("L_INTERACT");
 		razor.loop = Fx("Buzz");
 		PickController sprayPc = Prop("Spray", 18f, 4f);
 		Hover(sprayPc, TagName.BathroomMirror);
 		SprayForMirror spray = Add<SprayForMirror>(sprayPc);
-		spray.sprayLever = Station.Child(sprayPc.transform, "Lever", Vector3.zero);
+		spray.sprayLever = Child(sprayPc, "Lever");
 		spray.ps = Ps(sprayPc, "Mist");
 		spray.sound = Fx("Spray");
 		EngineHost.Step(5);
-		Vector3 mouth = dad.Mouth.container.transform.position;
+		Vector3 mouth = P(dad.Mouth.container);
 
+		// An adult's mouth holds the brush a little higher, within the offset range.
 		Grab(brush, mouth + new Vector3(0.8f, 0.3f, 0f));
-		Assert.Equal(new Vector3(mouth.x + 0.3f, mouth.y + 0.136f, 0f), new Vector3(brush.transform.position.x, brush.transform.position.y, 0f));
+		Assert.Equal(new Vector2(mouth.x + 0.3f, mouth.y + 0.136f), (Vector2)P(brush));
 		Assert.Equal(90f, brush.transform.localEulerAngles.z, 3);
 		Assert.True(Heard("Brushing"));
 		MoveTo(At(14f, 4f));
 		Let();
 		Assert.False(Heard("Brushing"));
 
-		Grab(razorPc, face.transform.position + new Vector3(-0.3f, 0f, 0f));
-		Assert.Equal("Razor on", razorPc.MainSprite.sprite.name);
+		Grab(razorPc, P(face) + new Vector3(-0.3f, 0f, 0f));
+		Assert.Equal("Razor on", Look(razorPc));
 		Assert.Equal(Vector3.one, razorPc.transform.localScale);
-		MoveTo(face.transform.position + new Vector3(0.3f, 0f, 0f));
+		MoveTo(P(face) + new Vector3(0.3f, 0f, 0f));
 		Assert.Equal(-1f, razorPc.transform.localScale.x);
 		Assert.True(Heard("Buzz"));
 		MoveTo(At(16f, 8f));
-		Assert.Equal("Razor", razorPc.MainSprite.sprite.name);
+		Assert.Equal("Razor", Look(razorPc));
 		Assert.False(Heard("Buzz"));
 		Let();
 
-		Grab(sprayPc, mirror.transform.position);
-		Assert.True(spray.ps.isEmitting);
-		Assert.True(Played("Spray"));
+		Grab(sprayPc, P(mirror));
+		Assert.True(spray.ps.isEmitting && Played("Spray"));
 		EngineHost.Run(0.45f);
 		Assert.InRange(spray.sprayLever.eulerAngles.z, 310f, 320f);
 		// Once the lever is back, held on it sprays again.
@@ -68,96 +68,92 @@ public class J16GroomingTests : PropTest
 	public void TowelsHangAndFoldAndBlindsOpenAndClose()
 	{
 		Container hanger = Box("Hanger", 14f, 9f, TagName.Towel);
-		PickController towelPc = Prop("Bath towel", 14f, 4f, TagName.Towel);
+		PickController towelPc = Prop("Towel", 14f, 4f, TagName.Towel);
 		ShowerTowel towel = Add<ShowerTowel>(towelPc);
-		towel.inHand = Station.Art("Towel held");
-		towel.onHanger = Station.Art("Towel hanging");
-		towel.onGround = Station.Art("Towel folded");
+		towel.inHand = Art("Held");
+		towel.onHanger = Art("Hanging");
+		towel.onGround = Art("Folded");
 		towel.sizeInHand = new Vector2(1f, 2f);
 		towel.sizeOnHanger = new Vector2(1f, 3f);
 		towel.sizeOnGround = new Vector2(1f, 0.4f);
-
 		Container hook = Box("Hook", 18f, 9f, TagName.Towel, 0.5f);
 		Add<OverriderSortOrder>(hook).sortingOrder = 33;
 		Add<TowelHanged>(hook);
-		Container back = Box("Back slot", 21f, 6f, TagName.Locker);
-		Container shelf = Box("Shelf slot", 21f, 5f, TagName.LockerTowels);
-		Container next = Box("Next slot", 23f, 5f, TagName.LockerTowels);
-		next.GetComponent<BoxCollider2D>().enabled = false;
-		Station.Child(back.transform, "Rail", Vector3.zero).gameObject.AddComponent<BoxCollider2D>();
+		Container back = Box("Back", 21f, 6f, TagName.Locker), shelf = Box("Shelf", 21f, 5f, TagName.LockerTowels), next = Box("Next", 23f, 5f, TagName.LockerTowels);
+		Coll(next).enabled = false;
+		BoxCollider2D rail = Add<BoxCollider2D>(Child(back, "Rail"));
 		TowelContainerController slot = Add<TowelContainerController>(shelf);
 		slot.nextSlots = next.gameObject;
 		slot.backSlots = back.gameObject;
 		slot.spriteZ = 0.5f;
-		GameObject cloth = new GameObject("Hand towel");
-		cloth.SetActive(false);
-		cloth.layer = LayerMask.NameToLayer("L_PICK");
-		cloth.transform.SetParent(Room, false);
-		cloth.transform.localPosition = new Vector3(16f, 4f, 0f);
-		PickController clothPc = cloth.AddComponent<PickController>();
+		// A towel that dresses as a cloth; built inactive so that its looks are set before it wakes.
+		Transform cloth = Child(Room, "Hand towel", 16f, 4f);
+		cloth.gameObject.SetActive(false);
+		cloth.gameObject.layer = LayerMask.NameToLayer("L_PICK");
+		PickController clothPc = Add<PickController>(cloth);
 		clothPc.pickupOffset = 0f;
 		clothPc.targetContainers.Add(new PickController.TargetContainer { tagName = TagName.Towel });
 		clothPc.targetContainers.Add(new PickController.TargetContainer { tagName = TagName.LockerTowels });
-		ClothSetup setup = cloth.AddComponent<ClothSetup>();
-		foreach (string look in new[] { "Folded", "Standing", "Sitting", "Sleeping", "Hanged" })
-			Spr(cloth.transform, look, true).gameObject.AddComponent<BoxCollider2D>();
-		setup.foldedObject.obj = cloth.transform.GetChild(0).gameObject;
-		setup.standingObject.obj = cloth.transform.GetChild(1).gameObject;
-		setup.sittingObject.obj = cloth.transform.GetChild(2).gameObject;
-		setup.sleepingObject.obj = cloth.transform.GetChild(3).gameObject;
-		setup.hangedObject.obj = cloth.transform.GetChild(4).gameObject;
-		cloth.SetActive(true);
-
+		ClothSetup setup = Add<ClothSetup>(cloth);
+		ClothSetup.Union[] looks = new ClothSetup.Union[5];
+		for (int i = 0; i < 5; i++)
+		{
+			looks[i].obj = Spr(cloth, "Look " + i).gameObject;
+			looks[i].obj.AddComponent<BoxCollider2D>();
+		}
+		setup.foldedObject = looks[0];
+		setup.standingObject = looks[1];
+		setup.sittingObject = looks[2];
+		setup.sleepingObject = looks[3];
+		setup.hangedObject = looks[4];
+		cloth.gameObject.SetActive(true);
 		PickController blindsPc = Button("Blinds", 24f, 10f);
 		Jalousie blinds = Add<Jalousie>(blindsPc);
-		blinds.jalousieClosedSprite = Spr(blindsPc, "Blinds closed");
-		blinds.jalousieOpen = Station.Child(blindsPc.transform, "Open", Vector3.zero).gameObject;
-		blinds.sprites = Station.Child(blinds.jalousieOpen.transform, "Slats", Vector3.zero).gameObject;
+		blinds.jalousieClosedSprite = Spr(blindsPc, "Closed");
+		blinds.jalousieOpen = Child(blindsPc, "Open").gameObject;
+		blinds.sprites = Child(blinds.jalousieOpen.transform, "Slats").gameObject;
 		Spr(blinds.sprites.transform, "Slat").transform.localPosition = new Vector3(0f, -0.07f, 0f);
-		blinds.jalousieLace = Station.Child(blinds.jalousieOpen.transform, "Lace", new Vector3(0f, 6.7f, 1f));
+		blinds.jalousieLace = Child(blinds.jalousieOpen.transform, "Lace");
+		blinds.jalousieLace.localPosition = new Vector3(0f, 6.7f, 1f);
 		blinds.jalousieOpen.SetActive(false);
 		blinds.sound1 = Fx("Blinds up");
 		blinds.sound2 = Fx("Blinds down");
 		EngineHost.Step(5);
 
 		Grab(towelPc, At(14f, 6f));
-		Assert.Equal("Towel held", towelPc.MainSprite.sprite.name);
-		Assert.Equal(new Vector2(1f, 2f), towelPc.GetComponent<BoxCollider2D>().size);
-		MoveTo(hanger.transform.position);
-		Assert.Equal("Towel hanging", towelPc.MainSprite.sprite.name);
+		Assert.Equal("Held", Look(towelPc));
+		Assert.Equal(new Vector2(1f, 2f), Coll(towelPc).size);
+		MoveTo(P(hanger));
+		Assert.Equal("Hanging", Look(towelPc));
 		Let();
 		Assert.Same(hanger.transform, towelPc.transform.parent);
-		Assert.Equal(new Vector2(1f, 3f), towelPc.GetComponent<BoxCollider2D>().size);
+		Assert.Equal(new Vector2(1f, 3f), Coll(towelPc).size);
 		Drag(towelPc, At(14f, 4f));
-		EngineHost.Run(1f);
-		Assert.Equal("Towel folded", towelPc.MainSprite.sprite.name);
-		Assert.Equal(new Vector2(1f, 0.4f), towelPc.GetComponent<BoxCollider2D>().size);
+		Assert.Equal("Folded", Look(towelPc));
+		Assert.Equal(new Vector2(1f, 0.4f), Coll(towelPc).size);
 
-		Drag(clothPc, hook);
-		Assert.True(setup.hangedObject.obj.activeSelf);
-		Assert.False(setup.foldedObject.obj.activeSelf);
-		Assert.Equal(33, setup.hangedObject.renderer.sortingOrder);
-		Drag(clothPc, shelf);
-		Assert.Same(shelf.transform, cloth.transform.parent);
-		Assert.Equal(0.5f, cloth.transform.GetChild(0).localPosition.z);
-		Assert.False(shelf.GetComponent<BoxCollider2D>().enabled);
-		Assert.False(back.transform.GetChild(0).GetComponent<BoxCollider2D>().enabled);
-		Assert.True(next.GetComponent<BoxCollider2D>().enabled);
+		Drag(clothPc, P(hook));
+		Assert.True(looks[4].obj.activeSelf);
+		Assert.False(looks[0].obj.activeSelf);
+		Assert.Equal(33, looks[4].obj.GetComponent<SpriteRenderer>().sortingOrder);
+		// On the towel shelf: the towel sits deeper, the slot and the one behind close, the next opens.
+		Drag(clothPc, P(shelf));
+		Assert.Same(shelf.transform, cloth.parent);
+		Assert.Equal(0.5f, cloth.GetChild(0).localPosition.z);
+		Assert.False(Coll(shelf).enabled || rail.enabled);
+		Assert.True(Coll(next).enabled);
 		Drag(clothPc, At(16f, 4f));
-		Assert.Equal(0f, cloth.transform.GetChild(0).localPosition.z);
-		Assert.True(shelf.GetComponent<BoxCollider2D>().enabled);
-		Assert.True(back.transform.GetChild(0).GetComponent<BoxCollider2D>().enabled);
-		Assert.False(next.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(0f, cloth.GetChild(0).localPosition.z);
+		Assert.True(Coll(shelf).enabled && rail.enabled);
+		Assert.False(Coll(next).enabled);
 
 		Tap(blindsPc);
-		Assert.True(blinds.jalousieOpen.activeSelf);
+		Assert.True(blinds.jalousieOpen.activeSelf && Played("Blinds up"));
 		Assert.False(blinds.jalousieClosedSprite.enabled);
-		Assert.True(Played("Blinds up"));
 		// Pulled down all the way the slats close the blinds when let go.
 		Drag(blindsPc, At(24f, 5f), 60);
-		Assert.True(blinds.jalousieClosedSprite.enabled);
+		Assert.True(blinds.jalousieClosedSprite.enabled && Played("Blinds down"));
 		Assert.False(blinds.jalousieOpen.activeSelf);
-		Assert.True(Played("Blinds down"));
 		Assert.True(blinds.jalousieLace.localPosition.y < 3.2f);
 		Clean();
 	}

@@ -1,5 +1,4 @@
-// Scene helpers of the J10-J16 tests (kitchen, drinks, eating, breaking, vending machine, shower,
-// grooming): one room of the station with props built as the Unity scene holds them.
+// Scene helpers of the J10-J16 tests: one room of the station with props as the scene holds them.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -19,8 +18,14 @@ public abstract class PropTest : GameTest
 	}
 
 	protected Vector3 At(float x, float y) { return S.At(RoomType, x, y); }
+	protected static Vector3 P(Component c) { return c.transform.position; }
+	protected static Sprite Art(string name) { return Station.Art(name); }
+	protected static string Look(PickController pc) { return pc.MainSprite.sprite.name; }
+	protected static BoxCollider2D Coll(Component c) { return c.GetComponent<BoxCollider2D>(); }
+	protected static T Add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
+	protected static Transform Child(Component parent, string name, float x = 0f, float y = 0f) { return Station.Child(parent.transform, name, new Vector3(x, y, 0f)); }
 
-	// A pickable prop standing in the room, held at the finger (no pick-up lift).
+	// A pickable prop in the room, held at the finger (no pick-up lift); tapped ones do not move.
 	protected PickController Prop(string name, float x, float y, params TagName[] targets)
 	{
 		PickController pc = S.Item(name, At(x, y), targets);
@@ -28,74 +33,57 @@ public abstract class PropTest : GameTest
 		pc.pickupOffset = 0f;
 		return pc;
 	}
+	protected PickController Button(string name, float x, float y) { PickController pc = Prop(name, x, y); pc.disableMove = true; return pc; }
 
-	// A prop that is tapped, not moved (buttons, doors, taps).
-	protected PickController Button(string name, float x, float y)
+	protected static void Hover(PickController pc, params TagName[] tags)
 	{
-		PickController pc = Prop(name, x, y);
-		pc.disableMove = true;
-		return pc;
+		foreach (TagName tag in tags)
+			pc.targetContainers.Add(new PickController.TargetContainer { tagName = tag, onlyDetectHover = true });
 	}
 
-	protected static void Hover(PickController pc, TagName tag)
-	{
-		PickController.TargetContainer t = new PickController.TargetContainer();
-		t.tagName = tag;
-		t.onlyDetectHover = true;
-		pc.targetContainers.Add(t);
-	}
-
-	protected Container Box(string name, float x, float y, TagName tag, float size = 1f)
-	{
-		return Station.Slot(name, Room, At(x, y) - Room.position, tag, size);
-	}
+	protected Container Box(string name, float x, float y, TagName tag, float size = 1f) { return Station.Slot(name, Room, At(x, y) - Room.position, tag, size); }
 
 	protected static SpriteRenderer Spr(Component parent, string name, bool on = true)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
-		sr.sprite = Station.Art(name);
+		SpriteRenderer sr = Add<SpriteRenderer>(Child(parent, name));
+		sr.sprite = Art(name);
 		sr.enabled = on;
 		return sr;
 	}
 
-	protected static List<Sprite> Arts(params string[] names)
+	protected static List<Sprite> Arts(string name, int count)
 	{
 		List<Sprite> list = new List<Sprite>();
-		foreach (string n in names) list.Add(Station.Art(n));
+		for (int i = 0; i < count; i++) list.Add(Art(name + " " + i));
 		return list;
 	}
 
-	protected static ParticleSystem Ps(Component parent, string name = "Particles")
+	protected static ParticleSystem Ps(Component parent, string name)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		ParticleSystem ps = go.AddComponent<ParticleSystem>();
+		ParticleSystem ps = Add<ParticleSystem>(Child(parent, name));
 		ps.playOnAwake = false;
-		go.AddComponent<ParticleSystemRenderer>();
+		Add<ParticleSystemRenderer>(ps);
 		return ps;
 	}
 
-	// A drinking glass: whole and broken looks, its pouring spot (a GlassWithDrinks container) shown
-	// once it is picked up, ice places, and a FoodElement of drink stages shown on its liquid.
+	// A drinking glass: whole and broken looks, its pouring spot (GlassWithDrinks) shown once it is
+	// picked up, ice places, and a drink FoodElement shown on its liquid.
 	protected Glass MakeGlass(string name, float x, float y, params TagName[] targets)
 	{
 		PickController pc = Prop(name, x, y, targets);
-		Hover(pc, TagName.SinkGlass);
-		Hover(pc, TagName.CharMouth);
+		Hover(pc, TagName.SinkGlass, TagName.CharMouth);
 		Glass g = Add<Glass>(pc);
-		g.liquid = Arts("Water 0", "Water 1", "Water 2", "Water 3");
-		g.notBroken = Station.Child(pc.transform, "NotBroken", Vector3.zero).gameObject;
-		g.broken = Station.Child(pc.transform, "Broken", Vector3.zero).gameObject;
+		g.liquid = Arts("Water", 4);
+		g.notBroken = Child(pc, "NotBroken").gameObject;
+		g.broken = Child(pc, "Broken").gameObject;
 		g.broken_liquid = Spr(g.broken.transform, "Broken liquid");
 		g.broken.SetActive(false);
-		g.water_broken = Station.Art("Water spill");
-		g.pouringContainer = Station.Child(pc.transform, "Pouring", Vector3.zero).gameObject;
+		g.water_broken = Art("Water spill");
+		g.pouringContainer = Child(pc, "Pouring").gameObject;
 		Station.Slot("GlassTop", g.pouringContainer.transform, new Vector3(0f, 0.4f, 0f), TagName.GlassWithDrinks, 0.5f);
 		g.pouringContainer.SetActive(false);
-		g.positions.Add(Station.Child(pc.transform, "Ice 1", new Vector3(-0.1f, 0f, 0f)));
-		g.positions.Add(Station.Child(pc.transform, "Ice 2", new Vector3(0.1f, 0f, 0f)));
+		g.positions.Add(Child(pc, "Ice 1", -0.1f));
+		g.positions.Add(Child(pc, "Ice 2", 0.1f));
 		g.sound1 = Fx("Glass break");
 		FoodElement fe = Add<FoodElement>(pc);
 		fe.countDown = true;
@@ -103,9 +91,10 @@ public abstract class PropTest : GameTest
 		return g;
 	}
 
-	protected static T Add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
+	protected static FoodElement Fe(Component c) { return c.GetComponent<FoodElement>(); }
+	protected static string FoodLook(Component c) { return Fe(c).foodSprite.GetComponent<SpriteRenderer>().sprite.name; }
 
-	// An effect clip known to the SoundManager, as the game's sound list holds it.
+	// An effect clip in the SoundManager's list, as the game's sound list holds it.
 	protected AudioClip Fx(string name)
 	{
 		AudioClip clip = Station.Clip(name, 0.5f);
@@ -115,14 +104,7 @@ public abstract class PropTest : GameTest
 		return clip;
 	}
 
-	protected static AudioSource Src(string clip)
-	{
-		foreach (AudioSource a in Object.FindObjectsOfType<AudioSource>())
-			if (a.clip != null && a.clip.name == clip) return a;
-		return null;
-	}
-
-	// How often a clip was started, on any source.
+	// How often a clip was started, on any source; whether a looping one is heard now (not muted).
 	protected static int Plays(string clip)
 	{
 		int n = 0;
@@ -130,54 +112,40 @@ public abstract class PropTest : GameTest
 			foreach (string c in a.PlayedClips) if (c == clip) n++;
 		return n;
 	}
-
 	protected static bool Played(string clip) { return Plays(clip) > 0; }
-
-	// A looping sound that the player hears now (playing and not muted).
-	protected static bool Heard(string clip) { AudioSource a = Src(clip); return a != null && a.isPlaying && !a.mute; }
+	protected static bool Heard(string clip)
+	{
+		foreach (AudioSource a in Object.FindObjectsOfType<AudioSource>())
+			if (a.clip != null && a.clip.name == clip && a.isPlaying && !a.mute) return true;
+		return false;
+	}
 
 	// A prefab asset: made under an inactive holder, so that it does not run until it is instantiated.
 	protected static GameObject Asset(string name)
 	{
 		GameObject holder = new GameObject("Assets");
 		holder.SetActive(false);
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(holder.transform, false);
-		return go;
+		return Child(holder.transform, name).gameObject;
 	}
 
-	protected void Tap(Component c) { S.Tap(c.transform.position); }
-	protected void Drag(Component c, Vector3 to, int frames = 10) { S.Drag(c.transform.position, to, frames); }
-	protected void Drag(Component c, Component to, int frames = 10) { S.Drag(c.transform.position, to.transform.position, frames); }
+	protected void Tap(Component c) { S.Tap(P(c)); }
+	protected void Drag(Component c, Vector3 to, int frames = 10) { S.Drag(P(c), to, frames); }
 
-	// Takes the prop and moves it to a point, still held (Let() releases it).
-	protected void Grab(Component c, Vector3 to, int frames = 10)
+	// Takes the prop to a point and holds it there; MoveTo moves the finger, Let lets go.
+	protected void Grab(Component c, Vector3 to)
 	{
-		Vector2 a = S.ScreenPoint(c.transform.position), b = S.ScreenPoint(to);
+		Vector2 a = S.ScreenPoint(P(c));
 		EngineHost.Press(a);
 		EngineHost.Step(1);
-		for (int i = 1; i <= frames; i++)
-		{
-			EngineHost.Move(Vector2.Lerp(a, b, (float)i / frames));
-			EngineHost.Step(1);
-		}
-	}
-
-	protected void MoveTo(Vector3 to) { EngineHost.Move(S.ScreenPoint(to)); EngineHost.Step(1); }
-	protected static void Let() { EngineHost.Release(); EngineHost.Step(1); }
-
-	// Drags the prop over one point and lets it go at another.
-	protected void Sweep(Component c, Vector3 via, Vector3 end)
-	{
-		Grab(c, via);
-		Vector2 b = S.ScreenPoint(via), e = S.ScreenPoint(end);
 		for (int i = 1; i <= 10; i++)
 		{
-			EngineHost.Move(Vector2.Lerp(b, e, i / 10f));
+			EngineHost.Move(Vector2.Lerp(a, S.ScreenPoint(to), i / 10f));
 			EngineHost.Step(1);
 		}
-		Let();
 	}
+	protected void MoveTo(Vector3 to) { EngineHost.Move(S.ScreenPoint(to)); EngineHost.Step(1); }
+	protected static void Let() { EngineHost.Release(); EngineHost.Step(1); }
+	protected void Sweep(Component c, Vector3 via, Vector3 end) { Grab(c, via); MoveTo(end); Let(); }
 
 	protected static void Clean() { Assert.Empty(EngineHost.Exceptions); }
 }

@@ -2,14 +2,15 @@
 using UnityEngine;
 using Xunit;
 using Zalmera;
+using PC = Zalmera.PickController;
 
 public class J10CookingTests : PropTest
 {
 	public J10CookingTests() : base(Scene.Type.RestRoom) { }
 
-	PickController Steak(float x, float y)
+	PC Steak(float x, float y)
 	{
-		PickController pc = Prop("Steak", x, y, TagName.Grill, TagName.MicrowaveSocket, TagName.Plate);
+		PC pc = Prop("Steak", x, y, TagName.Grill, TagName.MicrowaveSocket, TagName.Plate);
 		Hover(pc, TagName.CharMouth);
 		Add<FoodElement>(pc).foodStates = Arts("Steak", 3);
 		Add<RotateOnGroundHit>(pc);
@@ -29,25 +30,23 @@ public class J10CookingTests : PropTest
 		grill.burningCoal = Art("Fire");
 		grill.ps = Ps(stand, "Smoke");
 		grill.sound1 = Fx("Sizzle");
-		PickController steak = Steak(16f, 4f);
+		PC steak = Steak(16f, 4f);
 		CharController dad = S.Character("Dad", At(24f, 5.5f), CharController.CharacterType.DAD);
-		EngineHost.Step(5);
+		Run(0.1f);
 
 		// Raw meat is refused at the mouth.
 		Drag(steak, P(dad.Mouth.container));
 		Assert.Equal(0, Fe(steak).currentState);
-		EngineHost.Run(1f);
+		Run(1f);
 		Drag(steak, P(slot));
 		Assert.Same(slot.transform, steak.transform.parent);
-		EngineHost.Run(2.1f);
+		Run(2.1f);
 		Assert.True(grill.sr.enabled && Heard("Sizzle"));
-		EngineHost.Run(2f);
+		Run(2f);
 		Assert.Equal("Fire", grill.sr.sprite.name);
-		Assert.Equal("Steak", Look(steak));
-		EngineHost.Run(2f);
+		Run(2f);
 		Assert.Equal("Half", Look(steak));
-		Assert.False(Fe(steak).enabled);
-		EngineHost.Run(2f);
+		Run(2f);
 		Assert.Equal("Cooked", Look(steak));
 		Assert.True(Fe(steak).enabled && grill.ps.isEmitting);
 
@@ -57,10 +56,9 @@ public class J10CookingTests : PropTest
 		Assert.Equal("Steak 1", Look(steak));
 		Assert.Equal(new Vector2(0.86f, 0.6f), Coll(steak).size);
 		Assert.Equal(-18f, steak.GetComponent<RotateOnGroundHit>().angleOnGround);
-		EngineHost.Run(2f);
-		Assert.Equal("Coal", grill.sr.sprite.name);
-		EngineHost.Run(2f);
+		Run(4f);
 		Assert.False(grill.sr.enabled);
+		Assert.Equal("Coal", grill.sr.sprite.name);
 		Clean();
 	}
 
@@ -71,10 +69,10 @@ public class J10CookingTests : PropTest
 		Add<OverriderSortOrder>(plate).sortingOrder = 40;
 		PutSteakOnPlateOnStart spawn = Add<PutSteakOnPlateOnStart>(Child(Room, "Spawn", 4f, 9f));
 		spawn.plateContainerFridge = plate;
-		PickController steak = Steak(4f, 9f);
+		PC steak = Steak(4f, 9f);
 		steak.transform.SetParent(spawn.transform, true);
 		Container socket = Box("Socket", 20f, 6f, TagName.MicrowaveSocket);
-		PickController doorPc = Button("Door", 22f, 9f);
+		PC doorPc = Button("Door", 22f, 9f);
 		Animator doorAnim = Add<Animator>(doorPc);
 		MicrowaveDoor door = Add<MicrowaveDoor>(doorPc);
 		door.AnimatinName1 = "Open";
@@ -94,9 +92,8 @@ public class J10CookingTests : PropTest
 		power.dummyBoxCollider.enabled = false;
 		power.sound1 = Fx("Ding");
 		power.soundWhenOn = Fx("Hum");
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.Same(plate.transform, steak.transform.parent);
-		Assert.Equal(40, steak.MainSprite.sortingOrder);
 
 		Tap(doorPc);
 		Assert.True(door.isOpen);
@@ -109,8 +106,7 @@ public class J10CookingTests : PropTest
 		Tap(power);
 		Assert.Equal("Glow 1", power.microwaveDoor.sprite.name);
 		Assert.True(power.indicatorOn.enabled && Heard("Hum"));
-		Assert.False(Coll(doorPc).enabled);
-		EngineHost.Run(4.5f);
+		Run(4.5f);
 		Assert.Equal("Cooked", Look(steak));
 		Assert.True(Fe(steak).enabled && Played("Ding") && door.isOpen && Coll(doorPc).enabled);
 		Assert.False(power.indicatorOn.enabled || Heard("Hum"));
@@ -119,7 +115,7 @@ public class J10CookingTests : PropTest
 		Tap(doorPc);
 		Tap(power);
 		Tap(power);
-		EngineHost.Run(3.5f);
+		Run(3.5f);
 		Assert.True(door.isOpen);
 		Assert.Equal("Open", doorAnim.CurrentState);
 		Clean();

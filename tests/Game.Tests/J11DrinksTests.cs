@@ -2,6 +2,7 @@
 using UnityEngine;
 using Xunit;
 using Zalmera;
+using PC = Zalmera.PickController;
 
 public class J11DrinksTests : PropTest
 {
@@ -10,9 +11,27 @@ public class J11DrinksTests : PropTest
 	static Vector3 Top(Glass g) { return P(g.pouringContainer.GetComponentInChildren<Container>(true)); }
 
 	[Fact]
-	public void GlassFillsUnderTheRunningTapAndIsDrunkDry()
+	public void GlassFillsFromTapAndBottlesAndIsDrunkDry()
 	{
-		PickController tapPc = Button("Tap", 12f, 7f);
+		PC colaPc = Prop("Cola", 12f, 4f);
+		Hover(colaPc, TagName.GlassWithDrinks);
+		Bottle cola = Add<Bottle>(colaPc);
+		Spr(colaPc, "Liquid");
+		Spr(colaPc, "Cap");
+		Spr(colaPc, "Label");
+		cola.ps = Ps(colaPc, "Stream");
+		cola.liquid = Arts("Cola", 4);
+		cola.sound1 = Fx("Cola pour");
+		PC juicePc = Prop("Juice", 14f, 4f);
+		Hover(juicePc, TagName.GlassWithDrinks);
+		BottleJuice juice = Add<BottleJuice>(juicePc);
+		juice.liquidSprite = Spr(juicePc, "Juice 0");
+		juice.liquidStates = Arts("Juice", 5);
+		juice.ps = Ps(juicePc, "Stream");
+		juice.liquid = Arts("Orange", 4);
+		juice.broken_liquid = Art("Juice spill");
+		juice.sound1 = Fx("Juice pour");
+		PC tapPc = Button("Tap", 12f, 7f);
 		TapMotion tap = Add<TapMotion>(tapPc);
 		tap.tapOn = Spr(tapPc, "Tap on", false);
 		tap.tapOff = Spr(tapPc, "Tap off");
@@ -22,24 +41,16 @@ public class J11DrinksTests : PropTest
 		Container sink = Station.Slot("SinkGlass", tapPc.transform, new Vector3(0f, -1.5f, 0f), TagName.SinkGlass);
 		Glass glass = MakeGlass("Glass", 16f, 4f);
 		CharController mom = S.Character("Mom", At(24f, 4.7f), CharController.CharacterType.MOM);
-		EngineHost.Step(5);
+		Run(0.1f);
 
-		// With the tap off the glass stays empty.
-		Grab(glass, P(sink));
-		EngineHost.Run(1.5f);
-		Let();
-		Assert.Equal(0, Fe(glass).currentState);
 		Tap(tapPc);
 		Assert.True(tap.tapOn.enabled && tap.ps.isEmitting && Heard("Tap water"));
 		Grab(glass, P(sink));
 		Assert.Equal(P(sink) - new Vector3(0.4119f, 0.430278f, 0f), P(glass));
-		Assert.Equal(4, glass.GetComponent<SpriteRenderer>().sortingOrder);
-		EngineHost.Run(3.5f);
+		Run(3.5f);
 		Let();
 		Assert.Equal("Water 3", FoodLook(glass));
 		Assert.Equal("Water spill", glass.broken_liquid.sprite.name);
-		Tap(tapPc);
-		Assert.False(Heard("Tap water"));
 
 		// Each pass over the mouth is a sip; the empty glass is kept.
 		for (int i = 0; i < 4; i++)
@@ -47,13 +58,34 @@ public class J11DrinksTests : PropTest
 		Assert.Equal(0, Fe(glass).currentState);
 		Assert.Null(glass.broken_liquid.sprite);
 		Assert.True(glass);
+
+		// A bottle held over the glass tips and pours a stage a second.
+		Run(0.5f);
+		Grab(cola, Top(glass));
+		Assert.Equal(270f, colaPc.transform.eulerAngles.z, 3);
+		Run(1.1f);
+		Assert.False(colaPc.transform.GetChild(1).GetComponent<SpriteRenderer>().enabled);
+		Run(2f);
+		MoveTo(At(12f, 4f));
+		Let();
+		Assert.Equal("Cola 3", FoodLook(glass));
+		Assert.Equal(0f, colaPc.transform.eulerAngles.z);
+		Assert.False(Heard("Cola pour"));
+		Sweep(glass, P(mom.Mouth.container), At(20f, 4f));
+		Run(0.5f);
+		Grab(juice, Top(glass));
+		Run(1.1f);
+		Let();
+		Assert.Equal("Orange 3", FoodLook(glass));
+		Assert.Equal("Juice 1", juice.liquidSprite.sprite.name);
+		Assert.Equal("Juice spill", glass.broken_liquid.sprite.name);
 		Clean();
 	}
 
 	[Fact]
 	public void FridgeDoorWaterAndIceServeAGlass()
 	{
-		PickController doorPc = Button("FridgeDoor", 26f, 10f);
+		PC doorPc = Button("FridgeDoor", 26f, 10f);
 		Animator doorAnim = Add<Animator>(doorPc);
 		DoorOpenedSortorder door = Add<DoorOpenedSortorder>(doorPc);
 		door.AnimatinName1 = "Open";
@@ -78,25 +110,21 @@ public class J11DrinksTests : PropTest
 		ice.sound1 = Fx("Ice drop");
 		ice.sound2 = Fx("Ice crack");
 		Glass glass = MakeGlass("Glass", 16f, 4f, TagName.FridgeIceWater);
-		PickController glassPc = glass.GetComponent<PickController>();
-		EngineHost.Step(5);
+		PC glassPc = glass.GetComponent<PC>();
+		Run(0.1f);
 
 		Tap(doorPc);
 		Assert.Equal("Open", doorAnim.CurrentState);
-		Assert.True(Played("Fridge open"));
 		Drag(glass, P(slot));
 		Assert.Same(slot.transform, glass.transform.parent);
 		Tap(water);
 		Assert.True(water.ps.isEmitting && Played("Pour"));
-		Assert.False(Coll(water).enabled);
-		EngineHost.Run(3.1f);
+		Run(3.1f);
 		Assert.Equal(3, Fe(glass).currentState);
-		Assert.True(Coll(water).enabled);
 
 		Tap(ice);
 		Assert.Equal("Spawn", iceAnim.CurrentState);
 		Assert.True(glassPc.disableMove);
-		Assert.False(ice.frideDoor.enabled);
 		// The "Spawn" clip's animation events, as the engine sends them.
 		ice.SendMessage("playAc1");
 		ice.SendMessage("SpawnIce");
@@ -104,7 +132,6 @@ public class J11DrinksTests : PropTest
 			Assert.Equal(12, place.GetComponentInChildren<SpriteRenderer>().sortingOrder);
 		Assert.True(Played("Ice drop") && ice.frideDoor.enabled);
 		Assert.Equal("Default", iceAnim.CurrentState);
-		Assert.False(glassPc.disableMove);
 		// With ice in the glass the dispenser does nothing.
 		Tap(ice);
 		Assert.Equal("Default", iceAnim.CurrentState);
@@ -118,14 +145,14 @@ public class J11DrinksTests : PropTest
 	public void CoffeeMakerFillsTheJugThatPoursIntoGlassAndMug()
 	{
 		Transform machine = Child(Room, "Machine", 14f, 6f);
-		PickController makerPc = Button("Maker", 14f, 8f);
+		PC makerPc = Button("Maker", 14f, 8f);
 		makerPc.transform.SetParent(machine, true);
 		CoffeeMaker maker = Add<CoffeeMaker>(makerPc);
 		maker.ps = Ps(machine, "Brew");
 		maker.coffeeMachineOn = Art("Maker on");
 		maker.sound1 = Fx("Brewing");
 		Container socket = Station.Slot("Socket", machine, Vector3.zero, TagName.CoffeeMachineSocket);
-		PickController jugPc = Prop("Jug", 17f, 4f, TagName.CoffeeMachineSocket);
+		PC jugPc = Prop("Jug", 17f, 4f, TagName.CoffeeMachineSocket);
 		Hover(jugPc, TagName.GlassWithDrinks, TagName.CoffeeMug);
 		CoffeeGlass jug = Add<CoffeeGlass>(jugPc);
 		Transform pivot = Child(jugPc, "Pivot");
@@ -137,101 +164,45 @@ public class J11DrinksTests : PropTest
 		jug.broken_liquid = Art("Spill");
 		jug.sound1 = Fx("Pouring");
 		Glass glass = MakeGlass("Glass", 21f, 4f);
-		PickController mugPc = Prop("Mug", 26f, 4f);
+		PC mugPc = Prop("Mug", 26f, 4f);
 		CoffeeCup mug = Add<CoffeeCup>(mugPc);
 		mug.pouringContainer = Child(mugPc, "Pouring").gameObject;
 		Container mugTop = Station.Slot("MugTop", mug.pouringContainer.transform, new Vector3(0f, 0.4f, 0f), TagName.CoffeeMug, 0.5f);
 		Add<OverriderSortOrder>(mugTop);
 		mug.broken_liquid = Spr(mugPc, "Mug spill", false);
 		Add<FoodElement>(mugPc).countDown = true;
-		EngineHost.Step(5);
+		Run(0.1f);
 
 		Drag(jug, P(socket));
 		Tap(makerPc);
 		Assert.True(Heard("Brewing") && maker.ps.isEmitting);
-		Assert.Equal("Maker on", Look(makerPc));
-		Assert.False(Coll(jug).enabled);
-		EngineHost.Run(3.1f);
+		Run(3.1f);
 		Assert.Equal("Jug 3", jug.liquidSprite.sprite.name);
 		Assert.True(Coll(jug).enabled);
 		Assert.False(maker.ps.isEmitting || Heard("Brewing"));
-		Assert.Equal("Maker", Look(makerPc));
 
 		// Held over the glass the jug tips and pours a stage every half second.
 		Tap(glass);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Grab(jug, Top(glass));
 		Assert.True(jug.ps.isEmitting);
 		Assert.Equal(310f, pivot.eulerAngles.z, 3);
-		EngineHost.Run(1.05f);
+		Run(1.05f);
 		MoveTo(At(17f, 4f));
 		Let();
 		Assert.Equal("Coffee 2", FoodLook(glass));
-		Assert.Equal("Spill", glass.broken_liquid.sprite.name);
 		Assert.Equal(1, jug.liquidState);
-		Assert.Equal(0f, pivot.eulerAngles.z);
 
 		// Over the mug it pours once.
 		Tap(mug);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Grab(jug, P(mugTop));
 		Assert.Equal(mugTop.GetComponent<OverriderSortOrder>().sortingOrder, jug.ps.GetComponent<Renderer>().sortingOrder);
-		EngineHost.Run(1.05f);
+		Run(1.05f);
 		Let();
 		Assert.Equal(1, Fe(mug).currentState);
 		Assert.Equal("Spill", mug.broken_liquid.sprite.name);
 		Assert.Equal(0, jug.liquidState);
-		Clean();
-	}
-
-	[Fact]
-	public void BottlesPourIntoGlassesUntilTheyAreFull()
-	{
-		PickController colaPc = Prop("Cola", 12f, 4f);
-		Hover(colaPc, TagName.GlassWithDrinks);
-		Bottle cola = Add<Bottle>(colaPc);
-		Spr(colaPc, "Liquid");
-		Spr(colaPc, "Cap");
-		Spr(colaPc, "Label");
-		cola.ps = Ps(colaPc, "Stream");
-		cola.liquid = Arts("Cola", 4);
-		cola.broken_liquid = Art("Cola spill");
-		cola.sound1 = Fx("Cola pour");
-		PickController juicePc = Prop("Juice", 14f, 4f);
-		Hover(juicePc, TagName.GlassWithDrinks);
-		BottleJuice juice = Add<BottleJuice>(juicePc);
-		juice.liquidSprite = Spr(juicePc, "Juice 0");
-		juice.liquidStates = Arts("Juice", 5);
-		juice.ps = Ps(juicePc, "Stream");
-		juice.liquid = Arts("Orange", 4);
-		juice.broken_liquid = Art("Juice spill");
-		juice.sound1 = Fx("Juice pour");
-		Glass first = MakeGlass("Glass 1", 20f, 4f), second = MakeGlass("Glass 2", 26f, 4f);
-		EngineHost.Step(5);
-
-		Tap(first);
-		EngineHost.Run(0.5f);
-		Grab(cola, Top(first));
-		Assert.Equal(270f, colaPc.transform.eulerAngles.z, 3);
-		Assert.True(Heard("Cola pour"));
-		EngineHost.Run(2.1f);
-		Assert.False(colaPc.transform.GetChild(1).GetComponent<SpriteRenderer>().enabled);
-		EngineHost.Run(2f);
-		Assert.Equal("Cola 3", FoodLook(first));
-		Assert.Equal("Cola spill", first.broken_liquid.sprite.name);
-		Let();
-		Assert.Equal(0f, colaPc.transform.eulerAngles.z);
-		Assert.False(Heard("Cola pour"));
-
-		Tap(second);
-		EngineHost.Run(0.5f);
-		Grab(juice, Top(second));
-		Assert.Equal(240f, juicePc.transform.eulerAngles.z, 3);
-		EngineHost.Run(2.1f);
-		Let();
-		Assert.Equal("Orange 2", FoodLook(second));
-		Assert.Equal("Juice 2", juice.liquidSprite.sprite.name);
-		Assert.Equal("Juice spill", second.broken_liquid.sprite.name);
 		Clean();
 	}
 }

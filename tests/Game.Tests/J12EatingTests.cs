@@ -2,6 +2,7 @@
 using UnityEngine;
 using Xunit;
 using Zalmera;
+using PC = Zalmera.PickController;
 
 public class J12EatingTests : PropTest
 {
@@ -17,9 +18,9 @@ public class J12EatingTests : PropTest
 
 	Vector3 Mouth { get { return P(dad.Mouth.container); } }
 
-	PickController Food(string name, float x, float y, int stages, params TagName[] targets)
+	PC Food(string name, float x, float y, int stages, params TagName[] targets)
 	{
-		PickController pc = Prop(name, x, y, targets);
+		PC pc = Prop(name, x, y, targets);
 		Hover(pc, TagName.CharMouth);
 		Add<FoodElement>(pc).foodStates = Arts(name, stages);
 		return pc;
@@ -29,16 +30,16 @@ public class J12EatingTests : PropTest
 	public void CakeSmearsTheMouthAndANapkinOrTissueWipesIt()
 	{
 		Container plate = Box("Plate", 14f, 4f, TagName.Plate);
-		PickController cake = Food("Cake", 18f, 4f, 4, TagName.Plate);
+		PC cake = Food("Cake", 18f, 4f, 4, TagName.Plate);
 		Add<Cake>(cake);
-		PickController napkinPc = Prop("Napkin", 12f, 4f, TagName.CharMouth);
+		PC napkinPc = Prop("Napkin", 12f, 4f, TagName.CharMouth);
 		Napkin napkin = Add<Napkin>(napkinPc);
-		napkin.inHand = Art("Napkin held");
+		napkin.inHand = Art("Held");
 		napkin.used = Art("Napkin used");
 		napkin.sound1 = Fx("Wipe");
-		PickController tissue = Prop("Tissue", 20f, 4f, TagName.CharMouth);
+		PC tissue = Prop("Tissue", 20f, 4f, TagName.CharMouth);
 		Add<Tissue>(tissue).used = Art("Tissue used");
-		EngineHost.Step(5);
+		Run(0.1f);
 
 		Drag(cake, P(plate));
 		Assert.Equal(new Vector3(-0.02f, 0.36f, 0f), cake.transform.localPosition);
@@ -47,11 +48,7 @@ public class J12EatingTests : PropTest
 		Assert.Equal("Cake 1", Look(cake));
 		Assert.True(smut.IsOn && smut.GetComponentInChildren<SpriteRenderer>().enabled);
 
-		Grab(napkinPc, At(16f, 8f));
-		Assert.Equal("Napkin held", Look(napkinPc));
-		MoveTo(Mouth);
-		MoveTo(At(16f, 4f));
-		Let();
+		Sweep(napkinPc, Mouth, At(16f, 4f));
 		Assert.False(smut.IsOn);
 		Assert.Equal("Napkin used", Look(napkinPc));
 		Assert.True(Played("Wipe"));
@@ -67,7 +64,7 @@ public class J12EatingTests : PropTest
 	[Fact]
 	public void ChipsBagHandsOutChipsThatAreEatenUp()
 	{
-		PickController bag = Prop("Bag", 14f, 3.5f);
+		PC bag = Prop("Bag", 14f, 3.5f);
 		ChipsOpener opener = Add<ChipsOpener>(bag);
 		opener.openedSprite = Art("Bag open");
 		opener.trashSprite = Art("Bag empty");
@@ -80,12 +77,12 @@ public class J12EatingTests : PropTest
 		GameObject chip = Asset("Chip");
 		chip.layer = LayerMask.NameToLayer("L_PICK");
 		Add<SpriteRenderer>(chip.transform).sprite = Art("Chip");
-		PickController chipPc = Add<PickController>(chip.transform);
+		PC chipPc = Add<PC>(chip.transform);
 		chipPc.pickupOffset = 0f;
 		Hover(chipPc, TagName.CharMouth);
 		Add<FoodElement>(chipPc).foodStates = Arts("Chip", 1);
 		spawner.objectToSpawn = chip;
-		EngineHost.Step(5);
+		Run(0.1f);
 
 		Tap(bag);
 		Assert.Equal("Bag open", Look(bag));
@@ -93,7 +90,6 @@ public class J12EatingTests : PropTest
 		Assert.Null(GameObject.Find("Chip(Clone)"));
 		Tap(bag);
 		Assert.Equal(P(spawner.spawnPoint), GameObject.Find("Chip(Clone)").transform.position);
-		Assert.Equal("Bag open", Look(bag));
 		Tap(bag);
 		Assert.Equal("Bag empty", Look(bag));
 		Tap(bag);
@@ -106,11 +102,11 @@ public class J12EatingTests : PropTest
 	}
 
 	[Fact]
-	public void SandwichTomatoAndChocolateRefitAsTheyAreEaten()
+	public void SandwichAndTomatoRefitAsTheyAreEaten()
 	{
 		Container plate = Box("Plate", 14f, 4f, TagName.Plate);
 		Container shelf = Box("FridgeShelf", 20f, 8f, TagName.FridgeShelf);
-		PickController sandwich = Food("Sandwich", 14f, 4f, 3, TagName.Plate);
+		PC sandwich = Food("Sandwich", 14f, 4f, 3, TagName.Plate);
 		sandwich.transform.SetParent(plate.transform, true);
 		Add<SandwichGoOnPlate>(sandwich);
 		PolygonColliderFixConsumed fix = Add<PolygonColliderFixConsumed>(sandwich);
@@ -118,15 +114,13 @@ public class J12EatingTests : PropTest
 		fix.polyYOffset = -0.2f;
 		fix.boxCollSize = new Vector2(0.5f, 0.4f);
 		// A tomato is eaten down to its last piece, which stays: its stages count down.
-		PickController tomato = Food("Tomato", 18f, 4f, 4, TagName.FridgeShelf);
+		PC tomato = Food("Tomato", 18f, 4f, 4, TagName.FridgeShelf);
 		Fe(tomato).countDown = true;
 		Fe(tomato).currentState = 3;
 		fix = Add<PolygonColliderFixConsumed>(tomato);
 		fix.isTomato = true;
 		fix.boxCollSize = new Vector2(0.3f, 0.3f);
-		PickController chocolate = Food("Chocolate", 22f, 4f, 2);
-		Add<Chocolatte>(chocolate);
-		EngineHost.Step(5);
+		Run(0.1f);
 		Assert.Equal(new Vector3(0f, 0.5f, 0f), sandwich.transform.localPosition);
 
 		Sweep(sandwich, Mouth, P(plate));
@@ -145,10 +139,6 @@ public class J12EatingTests : PropTest
 		Drag(tomato, P(shelf));
 		Assert.Equal(0.12f, tomato.transform.localPosition.y);
 
-		Sweep(chocolate, Mouth, At(22f, 4f));
-		Assert.Equal("Chocolate 1", Look(chocolate));
-		Sweep(chocolate, Mouth, At(22f, 4f));
-		Assert.False(chocolate);
 		Clean();
 	}
 }

@@ -2,6 +2,7 @@
 using UnityEngine;
 using Xunit;
 using Zalmera;
+using PC = Zalmera.PickController;
 
 public class J13BreakingTests : PropTest
 {
@@ -10,30 +11,30 @@ public class J13BreakingTests : PropTest
 	[Fact]
 	public void DroppedFromHighTheyShatterFadeAndGo()
 	{
-		PickController platePc = Prop("Plate", 13f, 3.5f);
+		PC platePc = Prop("Plate", 13f, 3.5f);
 		PlateShatter plate = Add<PlateShatter>(platePc);
 		plate.plateContainer = Station.Slot("OnPlate", platePc.transform, Vector3.zero, TagName.Plate);
 		plate.plateContainer.dropPoint = new Vector2(0f, 1.05f);
 		plate.notBroken = Child(platePc, "Whole").gameObject;
 		plate.broken = Spr(platePc, "Shards", false).gameObject;
 		plate.sound1 = Fx("Plate break");
-		PickController cake = Prop("Cake", 20f, 3.5f, TagName.Plate);
+		PC cake = Prop("Cake", 20f, 3.5f, TagName.Plate);
 		Glass glass = MakeGlass("Glass", 16f, 3.5f);
-		PickController mugPc = Prop("Mug", 19f, 3.5f);
+		PC mugPc = Prop("Mug", 19f, 3.5f);
 		CoffeeCup mug = Add<CoffeeCup>(mugPc);
 		mug.pouringContainer = Child(mugPc, "Pouring").gameObject;
 		mug.notBroken = Child(mugPc, "Whole").gameObject;
 		mug.broken = Spr(mugPc, "Mug shards", false).gameObject;
 		mug.sound1 = Fx("Mug break");
 		Add<FoodElement>(mugPc);
-		PickController can = Prop("Soda", 25f, 3.5f);
+		PC can = Prop("Soda", 25f, 3.5f);
 		Hover(can, TagName.CharMouth);
 		Spr(can, "Body");
 		SpriteRenderer top = Spr(can, "Top");
 		Add<SoftDrinkCap>(can).shattered = Art("Burst");
 		Add<SoftDrinksShatter>(can);
 		CharController mom = S.Character("Mom", At(22f, 5.5f), CharController.CharacterType.MOM);
-		EngineHost.Step(5);
+		Run(0.1f);
 		Drag(cake, P(plate.plateContainer));
 		Assert.Same(plate.plateContainer.transform, cake.transform.parent);
 
@@ -45,13 +46,13 @@ public class J13BreakingTests : PropTest
 		Let();
 		// From low nothing breaks.
 		Drag(glass, At(16f, 6f));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.True(glass.notBroken.activeSelf);
 
-		PickController[] all = { platePc, glass.GetComponent<PickController>(), mugPc, can };
-		foreach (PickController pc in all)
+		PC[] all = { platePc, glass.GetComponent<PC>(), mugPc, can };
+		foreach (PC pc in all)
 			Drag(pc, new Vector3(P(pc).x, 11.5f, 0f));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.True(plate.broken.activeSelf && glass.broken.activeSelf && mug.broken.activeSelf);
 		Assert.False(plate.notBroken.activeSelf || glass.notBroken.activeSelf || mug.notBroken.activeSelf || top.enabled);
 		Assert.Equal("Burst", can.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
@@ -59,12 +60,12 @@ public class J13BreakingTests : PropTest
 		// The plate drops what it carried.
 		Assert.Null(cake.GetComponentInParent<PlateShatter>());
 		Assert.True(P(cake).y < 4f);
-		foreach (PickController pc in all)
+		foreach (PC pc in all)
 			Assert.True(pc.disableMove && !Coll(pc).enabled);
-		EngineHost.Run(2.5f);
+		Run(2.5f);
 		Assert.True(plate.broken.GetComponent<SpriteRenderer>().color.a < 1f);
-		EngineHost.Run(2f);
-		foreach (PickController pc in all)
+		Run(2f);
+		foreach (PC pc in all)
 			Assert.False(pc);
 		Assert.True(cake);
 		Clean();

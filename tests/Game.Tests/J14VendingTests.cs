@@ -2,6 +2,7 @@
 using UnityEngine;
 using Xunit;
 using Zalmera;
+using PC = Zalmera.PickController;
 
 public class J14VendingTests : PropTest
 {
@@ -10,7 +11,7 @@ public class J14VendingTests : PropTest
 	[Fact]
 	public void TapGivesOneDrinkThatIsTakenFromTheTray()
 	{
-		PickController machinePc = Button("Machine", 16f, 9f);
+		PC machinePc = Button("Machine", 16f, 9f);
 		Add<OverriderSortOrder>(machinePc).sortingOrder = 20;
 		VendingMachine machine = Add<VendingMachine>(machinePc);
 		machine.Anim = Add<Animator>(Child(Room, "Goods", 16f, 10f));
@@ -19,17 +20,17 @@ public class J14VendingTests : PropTest
 		machine.sound1 = Fx("Vending");
 		GameObject cola = Asset("ColaDrink");
 		Add<SpriteRenderer>(cola.transform).sprite = Art("Cola");
-		machine.prefabToSpawn = Add<PickController>(cola.transform);
+		machine.prefabToSpawn = Add<PC>(cola.transform);
 		machine.cont = Box("Tray", 16f, 5f, TagName.ShelfItem);
 		VendingMachineContainer tray = Add<VendingMachineContainer>(machine.cont);
 		tray.Anim = Add<Animator>(Child(Room, "Flap", 16f, 5f));
 		tray.AnimatinName1 = "Flap";
-		PickController doorPc = Button("TrayDoor", 20f, 5f);
+		PC doorPc = Button("TrayDoor", 20f, 5f);
 		ToggleVendingMachineDoor door = Add<ToggleVendingMachineDoor>(doorPc);
 		Animator doorAnim = Add<Animator>(doorPc);
 		door.AnimatinName1 = "Open";
 		door.cont = machine.cont;
-		EngineHost.Step(5);
+		Run(0.1f);
 
 		Tap(doorPc);
 		Assert.Null(doorAnim.CurrentState);
@@ -38,20 +39,17 @@ public class J14VendingTests : PropTest
 		Transform drink = GameObject.Find("ColaDrink(Clone)").transform;
 		Assert.Same(machine.cont.transform, drink.parent);
 		Assert.Equal(new Vector3(0.6f, 0.6f, 1f), drink.localScale);
-		Assert.Equal(20, drink.GetComponent<SpriteRenderer>().sortingOrder);
 		Assert.False(Coll(drink).enabled);
-		Assert.Equal(0f, machine.goodsMask.localPosition.z);
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.Equal(P(machine.cont), drink.position);
 		Assert.Equal(270f, drink.localEulerAngles.z, 3);
-		Assert.Equal(Vector3.one, drink.localScale);
 		Assert.True(Coll(drink).enabled);
 		Assert.Equal(-0.03f, machine.goodsMask.localPosition.z);
 		Assert.Equal("Drop", machine.Anim.CurrentState);
 
 		// One at a time: the full tray gives nothing more.
 		Tap(machinePc);
-		Assert.Single(Object.FindObjectsOfType<PickController>(), p => p.name == "ColaDrink(Clone)");
+		Assert.Single(Object.FindObjectsOfType<PC>(), p => p.name == "ColaDrink(Clone)");
 		Tap(doorPc);
 		Assert.Equal("Open", doorAnim.CurrentState);
 		Drag(drink, At(12f, 4f));

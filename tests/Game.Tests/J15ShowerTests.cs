@@ -2,6 +2,7 @@
 using UnityEngine;
 using Xunit;
 using Zalmera;
+using PC = Zalmera.PickController;
 
 public class J15ShowerTests : PropTest
 {
@@ -9,7 +10,7 @@ public class J15ShowerTests : PropTest
 
 	ShowerTap MakeTap(Transform taps, string name, float x)
 	{
-		PickController pc = Button(name, x, 10f);
+		PC pc = Button(name, x, 10f);
 		pc.transform.SetParent(taps, true);
 		ShowerTap tap = Add<ShowerTap>(pc);
 		tap.waterParticle = Ps(pc, "Water");
@@ -26,11 +27,11 @@ public class J15ShowerTests : PropTest
 		ShowerTap hot = MakeTap(taps, "Hot", 14f), cold = MakeTap(taps, "Cold", 16f);
 		PlayOneSoundShower sound = Add<PlayOneSoundShower>(stall);
 		sound.loop = Fx("Shower");
-		PickController jetsPc = Button("Jets", 18f, 10f);
+		PC jetsPc = Button("Jets", 18f, 10f);
 		ShowerMassageTap jets = Add<ShowerMassageTap>(jetsPc);
 		jets.jetsOn = Art("Jets on");
 		Ps(jetsPc, "Jet");
-		PickController doorPc = Button("Door", 26f, 7f);
+		PC doorPc = Button("Door", 26f, 7f);
 		Animator doorAnim = Add<Animator>(doorPc);
 		BathroomDoorToggle door = Add<BathroomDoorToggle>(doorPc);
 		door.AnimatinName1 = "Open";
@@ -49,10 +50,10 @@ public class J15ShowerTests : PropTest
 		stallIn.bathroomDoor = door;
 
 		CharController kid = S.Character("Kid", At(12f, 5.5f), CharController.CharacterType.BOY);
-		kid.GetComponent<PickController>().targetContainers.Add(new PickController.TargetContainer { tagName = TagName.StandingArea });
+		kid.GetComponent<PC>().targetContainers.Add(new PC.TargetContainer { tagName = TagName.StandingArea });
 		kid.Hair.container = Station.Slot("Hair", kid.transform, new Vector3(0f, 1.2f, 0f), TagName.CharHair, 0.2f);
 		Spr(kid.Hair.container, "Hair");
-		PickController shampooPc = Prop("Shampoo", 14f, 4f);
+		PC shampooPc = Prop("Shampoo", 14f, 4f);
 		Hover(shampooPc, TagName.CharHat);
 		Shampoo shampoo = Add<Shampoo>(shampooPc);
 		shampoo.sound1 = Fx("Squirt");
@@ -60,12 +61,12 @@ public class J15ShowerTests : PropTest
 		Add<ParticleSystemRenderer>(Add<ParticleSystem>(foam.transform));
 		foam.AddComponent<BubbleEmiting>().selfDestroyTimer = 60f;
 		shampoo.prefabParticleEffect = foam;
-		PickController soapPc = Prop("Soap", 16f, 4f);
+		PC soapPc = Prop("Soap", 16f, 4f);
 		Soap soap = Add<Soap>(soapPc);
 		soap.rayCastFilter = LayerMask.GetMask("L_PICK");
 		soap.soapEffect = Ps(soapPc, "Foam");
 		soap.soundToPlay = Fx("Scrub");
-		EngineHost.Step(5);
+		Run(0.1f);
 
 		Tap(doorPc);
 		Assert.Equal("Open", doorAnim.CurrentState);
@@ -92,9 +93,9 @@ public class J15ShowerTests : PropTest
 		Tap(jetsPc);
 		Assert.True(hot.isOn && jets.isOn && hot.waterParticle.isEmitting && Heard("Shower"));
 		Assert.Equal("Jets on", Look(jetsPc));
-		EngineHost.Run(1.1f);
+		Run(1.1f);
 		Assert.Equal(180f, hot.rotateThis.localEulerAngles.z, 3);
-		EngineHost.Run(3.1f);
+		Run(3.1f);
 		Assert.False(bubbles);
 
 		// Taking the character out turns the water off and opens the door.
@@ -102,13 +103,13 @@ public class J15ShowerTests : PropTest
 		Assert.Null(kid.GetComponentInParent<Container>());
 		Assert.False(hot.isOn || cold.isOn || jets.isOn || door.closed || Heard("Shower"));
 		Assert.False(kid.LeftHand.container.DoNotAcceptAnything);
-		EngineHost.Run(1.1f);
+		Run(1.1f);
 		Assert.Equal(0f, hot.rotateThis.localEulerAngles.z, 3);
 
 		// Out of the shower the soap foams on the character, with its scrubbing sound each second.
 		Grab(soapPc, P(kid));
 		Assert.True(soap.soapEffect.isEmitting);
-		EngineHost.Run(1.1f);
+		Run(1.1f);
 		Assert.Equal(2, Plays("Scrub"));
 		MoveTo(At(16f, 4f));
 		Assert.False(soap.soapEffect.isEmitting);

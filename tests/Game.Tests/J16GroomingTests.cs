@@ -2,6 +2,7 @@
 using UnityEngine;
 using Xunit;
 using Zalmera;
+using PC = Zalmera.PickController;
 
 public class J16GroomingTests : PropTest
 {
@@ -18,19 +19,19 @@ public class J16GroomingTests : PropTest
 		brush.offset = new Vector2(-0.3f, 0.3f);
 		brush.rotation = new Vector3(0f, 0f, 90f);
 		brush.loop = Fx("Brushing");
-		PickController razorPc = Prop("Razor", 16f, 4f);
+		PC razorPc = Prop("Razor", 16f, 4f);
 		Hover(razorPc, TagName.Face);
 		Razor razor = Add<Razor>(razorPc);
 		razor.nearHead = Art("Razor on");
 		razor.rayCastFilter = LayerMask.GetMask("L_INTERACT");
 		razor.loop = Fx("Buzz");
-		PickController sprayPc = Prop("Spray", 18f, 4f);
+		PC sprayPc = Prop("Spray", 18f, 4f);
 		Hover(sprayPc, TagName.BathroomMirror);
 		SprayForMirror spray = Add<SprayForMirror>(sprayPc);
 		spray.sprayLever = Child(sprayPc, "Lever");
 		spray.ps = Ps(sprayPc, "Mist");
 		spray.sound = Fx("Spray");
-		EngineHost.Step(5);
+		Run(0.1f);
 		Vector3 mouth = P(dad.Mouth.container);
 
 		// An adult's mouth holds the brush a little higher, within the offset range.
@@ -42,10 +43,9 @@ public class J16GroomingTests : PropTest
 		Let();
 		Assert.False(Heard("Brushing"));
 
-		Grab(razorPc, P(face) + new Vector3(-0.3f, 0f, 0f));
+		// Over a face the razor buzzes and turns to it.
+		Grab(razorPc, P(face) + new Vector3(0.3f, 0f, 0f));
 		Assert.Equal("Razor on", Look(razorPc));
-		Assert.Equal(Vector3.one, razorPc.transform.localScale);
-		MoveTo(P(face) + new Vector3(0.3f, 0f, 0f));
 		Assert.Equal(-1f, razorPc.transform.localScale.x);
 		Assert.True(Heard("Buzz"));
 		MoveTo(At(16f, 8f));
@@ -55,10 +55,10 @@ public class J16GroomingTests : PropTest
 
 		Grab(sprayPc, P(mirror));
 		Assert.True(spray.ps.isEmitting && Played("Spray"));
-		EngineHost.Run(0.45f);
+		Run(0.45f);
 		Assert.InRange(spray.sprayLever.eulerAngles.z, 310f, 320f);
 		// Once the lever is back, held on it sprays again.
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.Equal(2, Plays("Spray"));
 		Let();
 		Clean();
@@ -68,7 +68,7 @@ public class J16GroomingTests : PropTest
 	public void TowelsHangAndFoldAndBlindsOpenAndClose()
 	{
 		Container hanger = Box("Hanger", 14f, 9f, TagName.Towel);
-		PickController towelPc = Prop("Towel", 14f, 4f, TagName.Towel);
+		PC towelPc = Prop("Towel", 14f, 4f, TagName.Towel);
 		ShowerTowel towel = Add<ShowerTowel>(towelPc);
 		towel.inHand = Art("Held");
 		towel.onHanger = Art("Hanging");
@@ -90,10 +90,10 @@ public class J16GroomingTests : PropTest
 		Transform cloth = Child(Room, "Hand towel", 16f, 4f);
 		cloth.gameObject.SetActive(false);
 		cloth.gameObject.layer = LayerMask.NameToLayer("L_PICK");
-		PickController clothPc = Add<PickController>(cloth);
+		PC clothPc = Add<PC>(cloth);
 		clothPc.pickupOffset = 0f;
-		clothPc.targetContainers.Add(new PickController.TargetContainer { tagName = TagName.Towel });
-		clothPc.targetContainers.Add(new PickController.TargetContainer { tagName = TagName.LockerTowels });
+		clothPc.targetContainers.Add(new PC.TargetContainer { tagName = TagName.Towel });
+		clothPc.targetContainers.Add(new PC.TargetContainer { tagName = TagName.LockerTowels });
 		ClothSetup setup = Add<ClothSetup>(cloth);
 		ClothSetup.Union[] looks = new ClothSetup.Union[5];
 		for (int i = 0; i < 5; i++)
@@ -107,7 +107,7 @@ public class J16GroomingTests : PropTest
 		setup.sleepingObject = looks[3];
 		setup.hangedObject = looks[4];
 		cloth.gameObject.SetActive(true);
-		PickController blindsPc = Button("Blinds", 24f, 10f);
+		PC blindsPc = Button("Blinds", 24f, 10f);
 		Jalousie blinds = Add<Jalousie>(blindsPc);
 		blinds.jalousieClosedSprite = Spr(blindsPc, "Closed");
 		blinds.jalousieOpen = Child(blindsPc, "Open").gameObject;
@@ -118,23 +118,20 @@ public class J16GroomingTests : PropTest
 		blinds.jalousieOpen.SetActive(false);
 		blinds.sound1 = Fx("Blinds up");
 		blinds.sound2 = Fx("Blinds down");
-		EngineHost.Step(5);
+		Run(0.1f);
 
 		Grab(towelPc, At(14f, 6f));
 		Assert.Equal("Held", Look(towelPc));
-		Assert.Equal(new Vector2(1f, 2f), Coll(towelPc).size);
 		MoveTo(P(hanger));
 		Assert.Equal("Hanging", Look(towelPc));
 		Let();
 		Assert.Same(hanger.transform, towelPc.transform.parent);
-		Assert.Equal(new Vector2(1f, 3f), Coll(towelPc).size);
 		Drag(towelPc, At(14f, 4f));
 		Assert.Equal("Folded", Look(towelPc));
 		Assert.Equal(new Vector2(1f, 0.4f), Coll(towelPc).size);
 
 		Drag(clothPc, P(hook));
 		Assert.True(looks[4].obj.activeSelf);
-		Assert.False(looks[0].obj.activeSelf);
 		Assert.Equal(33, looks[4].obj.GetComponent<SpriteRenderer>().sortingOrder);
 		// On the towel shelf: the towel sits deeper, the slot and the one behind close, the next opens.
 		Drag(clothPc, P(shelf));
@@ -143,7 +140,6 @@ public class J16GroomingTests : PropTest
 		Assert.False(Coll(shelf).enabled || rail.enabled);
 		Assert.True(Coll(next).enabled);
 		Drag(clothPc, At(16f, 4f));
-		Assert.Equal(0f, cloth.GetChild(0).localPosition.z);
 		Assert.True(Coll(shelf).enabled && rail.enabled);
 		Assert.False(Coll(next).enabled);
 

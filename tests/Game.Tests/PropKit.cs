@@ -10,12 +10,7 @@ public abstract class PropTest : GameTest
 	protected readonly Scene.Type RoomType;
 	protected readonly Transform Room;
 
-	protected PropTest(Scene.Type room)
-	{
-		RoomType = room;
-		S = Station.Build(room);
-		Room = S.Rooms[room];
-	}
+	protected PropTest(Scene.Type room) { RoomType = room; S = Station.Build(room); Room = S.Rooms[room]; }
 
 	protected Vector3 At(float x, float y) { return S.At(RoomType, x, y); }
 	protected static Vector3 P(Component c) { return c.transform.position; }
@@ -25,7 +20,7 @@ public abstract class PropTest : GameTest
 	protected static T Add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
 	protected static Transform Child(Component parent, string name, float x = 0f, float y = 0f) { return Station.Child(parent.transform, name, new Vector3(x, y, 0f)); }
 
-	// A pickable prop in the room, held at the finger (no pick-up lift); tapped ones do not move.
+	// A pickable prop in the room, held at the finger; a Button is tapped, not moved.
 	protected PickController Prop(string name, float x, float y, params TagName[] targets)
 	{
 		PickController pc = S.Item(name, At(x, y), targets);
@@ -66,8 +61,7 @@ public abstract class PropTest : GameTest
 		return ps;
 	}
 
-	// A drinking glass: whole and broken looks, its pouring spot (GlassWithDrinks) shown once it is
-	// picked up, ice places, and a drink FoodElement shown on its liquid.
+	// A glass: whole and broken looks, pouring spot, ice places, a drink FoodElement on its liquid.
 	protected Glass MakeGlass(string name, float x, float y, params TagName[] targets)
 	{
 		PickController pc = Prop(name, x, y, targets);
@@ -94,7 +88,7 @@ public abstract class PropTest : GameTest
 	protected static FoodElement Fe(Component c) { return c.GetComponent<FoodElement>(); }
 	protected static string FoodLook(Component c) { return Fe(c).foodSprite.GetComponent<SpriteRenderer>().sprite.name; }
 
-	// An effect clip in the SoundManager's list, as the game's sound list holds it.
+	// An effect clip in the SoundManager's list.
 	protected AudioClip Fx(string name)
 	{
 		AudioClip clip = Station.Clip(name, 0.5f);
@@ -104,7 +98,7 @@ public abstract class PropTest : GameTest
 		return clip;
 	}
 
-	// How often a clip was started, on any source; whether a looping one is heard now (not muted).
+	// Starts of a clip on any source; whether it is heard now (playing, not muted).
 	protected static int Plays(string clip)
 	{
 		int n = 0;
@@ -120,7 +114,7 @@ public abstract class PropTest : GameTest
 		return false;
 	}
 
-	// A prefab asset: made under an inactive holder, so that it does not run until it is instantiated.
+	// A prefab asset: under an inactive holder, it runs only once instantiated.
 	protected static GameObject Asset(string name)
 	{
 		GameObject holder = new GameObject("Assets");
@@ -131,7 +125,7 @@ public abstract class PropTest : GameTest
 	protected void Tap(Component c) { S.Tap(P(c)); }
 	protected void Drag(Component c, Vector3 to, int frames = 10) { S.Drag(P(c), to, frames); }
 
-	// Takes the prop to a point and holds it there; MoveTo moves the finger, Let lets go.
+	// Takes a prop to a point and holds it; MoveTo moves the finger, Let lets go.
 	protected void Grab(Component c, Vector3 to)
 	{
 		Vector2 a = S.ScreenPoint(P(c));
@@ -144,6 +138,7 @@ public abstract class PropTest : GameTest
 		}
 	}
 	protected void MoveTo(Vector3 to) { EngineHost.Move(S.ScreenPoint(to)); EngineHost.Step(1); }
+	protected static void Run(float seconds) { EngineHost.Run(seconds); }
 	protected static void Let() { EngineHost.Release(); EngineHost.Step(1); }
 	protected void Sweep(Component c, Vector3 via, Vector3 end) { Grab(c, via); MoveTo(end); Let(); }
 

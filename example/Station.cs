@@ -90,6 +90,7 @@ public class Station
 		GameObject stars = new GameObject("Stars", typeof(RectTransform));
 		stars.transform.SetParent(canvas.transform, false);
 		Text starsText = stars.AddComponent<Text>();
+		starsText.raycastTarget = false;
 		s.Menu = canvas.AddComponent<MenuCanvas>();
 		s.Menu.StarsAmmount = starsText;
 		s.Menu.menuHeight = 2f;

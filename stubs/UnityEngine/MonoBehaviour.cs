@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, started;
+		[NonSerialized] internal bool awoken, started;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<EngineHost.PendingInvoke> invokes = new List<EngineHost.PendingInvoke>();
 

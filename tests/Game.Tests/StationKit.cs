@@ -1,0 +1,83 @@
+// Scene pieces for the tests of J17-J23 (gym, ping-pong, fire fighting, vehicles, helipad, doors,
+// alarm): sounds the SoundManager knows by name, props that react to taps, characters whose hands
+// sit in a body, and drops that land an item's pivot on a target.
+using System.Collections.Generic;
+using UnityEngine;
+using Zalmera;
+
+static class Kit
+{
+	// A clip listed in the SoundManager's effects, so Init/Play find it by name.
+	public static AudioClip Sound(Station s, string name, float seconds = 1f)
+	{
+		AudioClip clip = Station.Clip(name, seconds);
+		List<AudioClip> all = new List<AudioClip>(s.Sound.audioEffs);
+		all.Add(clip);
+		s.Sound.audioEffs = all.ToArray();
+		return clip;
+	}
+
+	// The AudioSource that plays the clip under the owner (SoundManager parents it there).
+	public static AudioSource Audio(Component owner, string clip)
+	{
+		foreach (AudioSource a in owner.GetComponentsInChildren<AudioSource>(true))
+			if (a.clip != null && a.clip.name == clip) return a;
+		return null;
+	}
+
+	public static bool Heard(Component owner, string clip)
+	{
+		AudioSource a = Audio(owner, clip);
+		return a != null && a.isPlaying && !a.mute;
+	}
+
+	// A prop that stays in place and takes taps (PickController with disableMove).
+	public static PickController Prop(Station s, string name, Vector3 position, float w = 1f, float h = 1f)
+	{
+		PickController pc = s.Item(name, position);
+		pc.disableMove = true;
+		pc.GetComponent<SpriteRenderer>().sprite = Station.Art(name, w, h);
+		return pc;
+	}
+
+	public static SpriteRenderer Sprite(Transform parent, string name, Vector3 local)
+	{
+		SpriteRenderer sr = Station.Child(parent, name, local).gameObject.AddComponent<SpriteRenderer>();
+		sr.sprite = Station.Art(name);
+		return sr;
+	}
+
+	public static ParticleSystem Particles(Transform parent, string name)
+	{
+		ParticleSystem ps = Station.Child(parent, name, Vector3.zero).gameObject.AddComponent<ParticleSystem>();
+		ps.playOnAwake = false;
+		return ps;
+	}
+
+	// A character whose hands sit in a body part carrying its Hand, as the game's characters have them.
+	public static CharController Person(Station s, string name, Vector3 position, CharController.CharacterType type = CharController.CharacterType.DAD)
+	{
+		CharController ch = s.Character(name, position, type);
+		Transform body = Station.Child(ch.transform, "Body", Vector3.zero);
+		body.gameObject.AddComponent<Hand>();
+		ch.LeftHand.container.transform.SetParent(body, false);
+		ch.RightHand.container.transform.SetParent(body, false);
+		ch.GetComponent<PickController>().targetContainers.Add(Target(TagName.SittingArea));
+		ch.GetComponent<PickController>().targetContainers.Add(Target(TagName.StandingArea));
+		return ch;
+	}
+
+	public static PickController.TargetContainer Target(TagName tag)
+	{
+		PickController.TargetContainer t = new PickController.TargetContainer();
+		t.tagName = tag;
+		return t;
+	}
+
+	// Drags the item by its pivot so that, lifted by its finger offset, the pivot ends on the target.
+	public static void DropOn(Station s, PickController item, Vector3 target)
+	{
+		float lift = item.IsCharacter ? 0f : item.pickupOffset;
+		s.Drag(item.transform.position, target - new Vector3(0f, lift, 0f), 15);
+	}
+}

@@ -104,6 +104,7 @@ namespace Zalmera
 			rightCont.OnReceivedObject += RightRecived;
 			leftCont.OnRemovedObject += LeftRemoved;
 			rightCont.OnRemovedObject += RightRemoved;
+			EventsManager.Instance.OnCharacterDragState += delegate(bool dragging) { if (dragging) CharDrag(); else CharMouseUp(); };
 
 			// The effect controller is created once and replayed with a random pitch at the start
 			// of every arc; without a clip ac stays null and BounceB skips it.
@@ -166,6 +167,7 @@ namespace Zalmera
 			// Clicking the seated character clears hasLeft and stops play; LeftRemoved
 			// unsubscribes this again.
 			char1.GetComponent<PickController>().OnMouseDown += Char1Clicked;
+			char1.visibilityObject.GetComponent<Visibiliti>().OnVisibility += HandleChar1OnCamera;
 
 			char1OnCamera = true;
 
@@ -202,6 +204,7 @@ namespace Zalmera
 			hasRight = true;
 			char2 = pc.transform.GetComponent<CharController>();
 			char2.GetComponent<PickController>().OnMouseDown += Char2Clicked;
+			char2.visibilityObject.GetComponent<Visibiliti>().OnVisibility += HandleChar2OnCamera;
 
 			char2OnCamera = true;
 
@@ -274,6 +277,7 @@ namespace Zalmera
 				StopPlaying();
 			}
 			char1.GetComponent<PickController>().OnMouseDown -= Char1Clicked;
+			char1.visibilityObject.GetComponent<Visibiliti>().OnVisibility -= HandleChar1OnCamera;
 		}
 
 		void RightRemoved(PickController pc)
@@ -286,6 +290,7 @@ namespace Zalmera
 				StopPlaying();
 			}
 			char2.GetComponent<PickController>().OnMouseDown -= Char2Clicked;
+			char2.visibilityObject.GetComponent<Visibiliti>().OnVisibility -= HandleChar2OnCamera;
 		}
 
 		/// <summary>

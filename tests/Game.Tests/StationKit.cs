@@ -80,4 +80,25 @@ static class Kit
 		float lift = item.IsCharacter ? 0f : item.pickupOffset;
 		s.Drag(item.transform.position, target - new Vector3(0f, lift, 0f), 15);
 	}
+
+	// A door that takes the player to another room when tapped.
+	public static PickController Door(Station s, Scene.Type room, float x, Scene.Type to)
+	{
+		PickController door = Prop(s, "Door to " + to, s.At(room, x, 11f));
+		door.gameObject.AddComponent<ButtonGoToScene>().GoToScene = to;
+		return door;
+	}
+
+	// The closest the object comes to a point over the next frames.
+	public static float Closest(System.Func<Transform> obj, Vector3 point, int frames)
+	{
+		float best = float.MaxValue;
+		for (int i = 0; i < frames; i++)
+		{
+			EngineHost.Step(1);
+			Transform t = obj();
+			if (t != null) best = Mathf.Min(best, Vector2.Distance(t.position, point));
+		}
+		return best;
+	}
 }

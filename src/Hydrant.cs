@@ -76,6 +76,7 @@ namespace Zalmera
             ac1.Mute = false;
 
             yield return new WaitForSeconds(5.0f);
+            isOn = false;
             StartCoroutine(CloseCaps());
         }
 

@@ -193,10 +193,10 @@ public class J17GymTests : GameTest
 		Transform room = s.Rooms[Gym];
 		Container hook = Station.Slot("GloveHook", room, new Vector3(13f, 7f, 0f), TagName.BoxingGlove);
 		Container seat = Station.Slot("Bench", room, new Vector3(26f, 5.5f, 0f), TagName.SittingArea, 1.5f);
-		GameObject go = new GameObject("Gloves");
-		go.layer = LayerMask.NameToLayer("L_PICK");
-		go.transform.SetParent(hook.transform, false);
-		SpriteRenderer glove = Kit.Sprite(go.transform, "Glove", Vector3.zero);
+		PickController pc = Kit.Holdable(s, "Gloves", hook.transform.position, TagName.CharHandL, TagName.CharHandR, TagName.BoxingGlove);
+		GameObject go = pc.gameObject;
+		go.transform.SetParent(hook.transform, true);
+		SpriteRenderer glove = pc.MainSprite;
 		Transform off = Station.Child(go.transform, "PairOff", Vector3.zero);
 		BoxingGlove bg = go.AddComponent<BoxingGlove>();
 		bg.OnHangerSprite = glove.sprite;
@@ -206,11 +206,6 @@ public class J17GymTests : GameTest
 		bg.rightGloveOff = Kit.Sprite(off, "RightOff", Vector3.zero);
 		bg.leftGloveOff.enabled = bg.rightGloveOff.enabled = false;
 		bg.sound1 = Kit.Sound(s, "Gloves on");
-		PickController pc = go.AddComponent<PickController>();
-		pc.MainSprite = glove;
-		pc.interactLayers = LayerMask.GetMask("L_FLOOR");
-		foreach (TagName t in new[] { TagName.CharHandL, TagName.CharHandR, TagName.BoxingGlove })
-			pc.targetContainers.Add(Kit.Target(t));
 		CharController dad = Kit.Person(s, "Boxer", s.At(Gym, 20f, 5.5f));
 		Hand hands = dad.GetComponentInChildren<Hand>();
 		EngineHost.Step(5);

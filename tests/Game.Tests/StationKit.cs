@@ -31,6 +31,21 @@ static class Kit
 		return a != null && a.isPlaying && !a.mute;
 	}
 
+	// A pickable item whose picture is its first child (scripts that move or swap child 0 need it so).
+	public static PickController Holdable(Station s, string name, Vector3 position, params TagName[] targets)
+	{
+		GameObject go = new GameObject(name);
+		go.layer = LayerMask.NameToLayer("L_PICK");
+		go.transform.position = position;
+		SpriteRenderer sr = Sprite(go.transform, name + " picture", Vector3.zero);
+		PickController pc = go.AddComponent<PickController>();
+		pc.MainSprite = sr;
+		pc.interactLayers = LayerMask.GetMask("L_FLOOR");
+		foreach (TagName tag in targets)
+			pc.targetContainers.Add(Target(tag));
+		return pc;
+	}
+
 	// A prop that stays in place and takes taps (PickController with disableMove).
 	public static PickController Prop(Station s, string name, Vector3 position, float w = 1f, float h = 1f)
 	{

@@ -1,0 +1,234 @@
+// J19: fire fighting (cannon, tank, refill lever, hose and rope, house fire, hydrant, extinguisher, water gun).
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class J19FireFightingTests : GameTest
+{
+	const Scene.Type G = Scene.Type.Garage;
+	Station s;
+	WaterLevel tank;
+	WaterCanon cannon;
+	LimitingTheHose hose;
+	RopeController rope;
+	Animator lever;
+
+	void BuildTruck()
+	{
+		s = Station.Build(G);
+		Transform truck = Station.Child(s.Rooms[G], "FireTruck", new Vector3(20f, 5f, 0f));
+		tank = Station.Child(truck, "Tank", new Vector3(-6f, 2f, 0f)).gameObject.AddComponent<WaterLevel>();
+		tank.transform.localScale = new Vector3(1f, 0.12f, 1f);
+		tank.sound1 = Kit.Sound(s, "Bubbling");
+		PickController pc = Kit.Prop(s, "Cannon", s.At(G, 24f, 9f));
+		cannon = pc.gameObject.AddComponent<WaterCanon>();
+		cannon.wL = tank;
+		cannon.ps = Kit.Particles(pc.transform, "Jet");
+		cannon.canonOff = Kit.Sprite(pc.transform, "CannonOff", Vector3.zero);
+		cannon.canonOn = Kit.Sprite(pc.transform, "CannonOn", Vector3.zero);
+		cannon.canonOn.enabled = false;
+		cannon.sound1 = Kit.Sound(s, "Cannon loop");
+		pc = Kit.Prop(s, "Valve", s.At(G, 14f, 9f));
+		lever = pc.gameObject.AddComponent<Animator>();
+		WaterLever wl = pc.gameObject.AddComponent<WaterLever>();
+		wl.wL = tank;
+		wl.AnimatinName1 = "Open";
+		GameObject ropeGo = Station.Child(truck, "Rope", new Vector3(2f, 0f, 0f)).gameObject;
+		ropeGo.SetActive(false);
+		rope = ropeGo.AddComponent<RopeController>();
+		rope.line = ropeGo.AddComponent<LineRenderer>();
+		rope.layerName = "S_PICK";
+		rope.minPoint = -3f;
+		Container socket = Station.Slot("HoseSocket", truck, new Vector3(3f, -0.5f, 0f), TagName.WaterPipe);
+		pc = s.Item("Nozzle", socket.transform.position);
+		pc.transform.SetParent(socket.transform, true);
+		rope.end = pc.gameObject;
+		ropeGo.SetActive(true);
+		Kit.Particles(pc.transform, "HoseWater");
+		pc.gameObject.AddComponent<example>().rc = rope;
+		hose = pc.gameObject.AddComponent<LimitingTheHose>();
+		hose.socket = socket;
+		hose.leftlimitX = s.At(G, 12f, 0f).x;
+		hose.rightlimitX = s.At(G, 28f, 0f).x;
+		hose.lowerlimitY = 3.5f;
+		hose.upperlimitY = 11f;
+		hose.lineRenderer = ropeGo.transform;
+		hose.sound2 = Kit.Sound(s, "Hose water");
+		hose.rc = rope;
+		hose.isWaterPipe = true;
+		hose.wL = tank;
+		tank.wC = cannon;
+		tank.wP = hose;
+		tank.wLr = wl;
+		EngineHost.Step(5);
+	}
+
+	[Fact]
+	public void CannonSpraysWhileTheTankHasWaterAndTheValveRefillsAnEmptyTank()
+	{
+		BuildTruck();
+		Vector3 nozzle = cannon.transform.position;
+		s.Drag(nozzle, nozzle + Vector3.left * 2f, 15);
+		Assert.Equal(90f, cannon.transform.localEulerAngles.z, 2);
+		Assert.True(cannon.canonOn.enabled && !cannon.canonOff.enabled && cannon.ps.isEmitting && tank.waterCannonOn);
+		Assert.True(Kit.Heard(cannon, "Cannon loop"));
+		EngineHost.Run(2.5f);
+		Assert.True(tank.transform.localScale.y <= 0.02f);
+		Assert.False(tank.isThereWater || cannon.ps.isEmitting || cannon.canonOn.enabled || Kit.Heard(cannon, "Cannon loop"));
+
+		s.Tap(lever.transform.position);
+		Assert.Equal("Open", lever.CurrentState);
+		EngineHost.Run(3f);
+		Assert.True(Kit.Heard(tank, "Bubbling"));
+		EngineHost.Run(11f);
+		Assert.True(tank.transform.localScale.y >= 1.15f && tank.isThereWater);
+		Assert.Equal("Close", lever.CurrentState);
+		Assert.False(Kit.Heard(tank, "Bubbling"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void HoseSpraysWhileHeldDrawsTheRopeAndPutsOutTheHouseFire()
+	{
+		BuildTruck();
+		Transform fire = Station.Child(s.Rooms[G], "HouseFire", new Vector3(27f, 9f, 0f));
+		ExtinguishHouseFire burn = Station.Child(fire, "Fire", Vector3.zero).gameObject.AddComponent<ExtinguishHouseFire>();
+		burn.smoke = Kit.Particles(burn.transform, "Smoke");
+		ParticleSystem flames = Kit.Particles(burn.transform, "Flames");
+		ParticleScaler scaler = flames.gameObject.AddComponent<ParticleScaler>();
+		scaler.particleScale = 1.5f;
+		ParticleSystem water = hose.GetComponentInChildren<ParticleSystem>();
+		Transform socket = hose.transform.parent;
+
+		EngineHost.Press(s.ScreenPoint(hose.transform.position));
+		EngineHost.Step(1);
+		EngineHost.Move(s.ScreenPoint(s.At(G, 30f, 6f)));
+		EngineHost.Step(3);
+		Assert.Equal(s.At(G, 28f, 0f).x, hose.transform.position.x, 3);
+		Assert.True(water.isEmitting && tank.waterPipeOn && Kit.Heard(hose, "Hose water"));
+		LineRenderer line = rope.line;
+		Assert.Equal((Vector2)(hose.transform.position - rope.transform.position), (Vector2)line.GetPosition(line.positionCount - 1));
+		// The engine reports each hit of the hose water on the fire's collider.
+		burn.gameObject.SendMessage("OnParticleCollision", water.gameObject);
+		Assert.Equal(1.47f, scaler.particleScale, 3);
+		Assert.True(burn.smoke.isEmitting);
+		for (int i = 0; i < 55; i++)
+			burn.gameObject.SendMessage("OnParticleCollision", water.gameObject);
+		EngineHost.Step(1);
+		Assert.False(fire);
+
+		EngineHost.Release();
+		EngineHost.Step(1);
+		Assert.Same(socket, hose.transform.parent);
+		Assert.False(water.isEmitting || tank.waterPipeOn || Kit.Heard(hose, "Hose water"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ArmTiltsUpAndDownWithTheDragBetweenItsLimits()
+	{
+		s = Station.Build(G);
+		PickController arm = Kit.Prop(s, "CannonArm", s.At(G, 20f, 8f));
+		arm.gameObject.AddComponent<MoveWaterCanon>();
+		EngineHost.Step(5);
+		s.Drag(arm.transform.position, arm.transform.position + Vector3.up * 2f, 20);
+		Assert.Equal(30f, arm.transform.localEulerAngles.z, 2);
+		s.Drag(arm.transform.position, arm.transform.position + Vector3.down, 5);
+		Assert.Equal(20f, arm.transform.localEulerAngles.z, 2);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void HydrantOpensOnATapAndClosesByItselfOrOnTheNextTap()
+	{
+		s = Station.Build(G);
+		PickController pc = Kit.Prop(s, "Hydrant", s.At(G, 20f, 4f));
+		Hydrant h = pc.gameObject.AddComponent<Hydrant>();
+		h.mainCap = Station.Child(pc.transform, "MainCap", Vector3.up);
+		h.leftCap = Station.Child(pc.transform, "LeftCap", Vector3.left);
+		h.rightCap = Station.Child(pc.transform, "RightCap", Vector3.right);
+		h.particles = new System.Collections.Generic.List<ParticleSystem> { Kit.Particles(pc.transform, "Spout") };
+		h.sound1 = Kit.Sound(s, "Hydrant water");
+		EngineHost.Step(5);
+		for (int round = 0; round < 2; round++)
+		{
+			s.Tap(pc.transform.position);
+			EngineHost.Run(0.6f);
+			Assert.InRange(h.mainCap.eulerAngles.z, 266f, 271f);
+			Assert.InRange(h.rightCap.eulerAngles.z, 86f, 91f);
+			Assert.True(h.particles[0].isEmitting && Kit.Heard(h, "Hydrant water"));
+			if (round == 0) EngineHost.Run(5.6f); else { s.Tap(pc.transform.position); EngineHost.Run(0.6f); }
+			Assert.Equal(0f, h.mainCap.eulerAngles.z, 1);
+			Assert.False(h.particles[0].isEmitting || Kit.Heard(h, "Hydrant water"));
+		}
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ExtinguisherHeldOnTheFireSpraysUntilItIsOut()
+	{
+		s = Station.Build(G);
+		Transform fire = Station.Child(s.Rooms[G], "BinFire", new Vector3(24f, 5f, 0f));
+		Container target = Station.Slot("FireTarget", fire, Vector3.zero, TagName.FireExtinguisher, 1.5f);
+		ParticleScaler scaler = Kit.Particles(fire, "Flames").gameObject.AddComponent<ParticleScaler>();
+		scaler.particleScale = 1.5f;
+		PickController pc = Kit.Holdable(s, "Extinguisher", s.At(G, 16f, 4f), TagName.FireExtinguisher);
+		FireExtinguisher fe = pc.gameObject.AddComponent<FireExtinguisher>();
+		fe.sprayEffect = Kit.Particles(pc.transform, "Foam");
+		fe.sound1 = Kit.Sound(s, "Foam");
+		EngineHost.Step(5);
+
+		EngineHost.Press(s.ScreenPoint(pc.transform.position));
+		EngineHost.Step(1);
+		EngineHost.Move(s.ScreenPoint(target.transform.position + Vector3.down));
+		EngineHost.Step(15);
+		Assert.Equal((Vector2)target.transform.position, (Vector2)pc.transform.position);
+		Assert.Equal(40f, pc.transform.localEulerAngles.z, 2);
+		Assert.True(fe.sprayEffect.isEmitting && Kit.Heard(fe, "Foam") && scaler.particleScale < 1.5f);
+		EngineHost.Run(5f);
+		Assert.False(fire.gameObject.activeSelf);
+		Assert.Equal(1.5f, scaler.particleScale);
+		EngineHost.Release();
+		EngineHost.Step(1);
+		Assert.False(fe.sprayEffect.isEmitting || Kit.Heard(fe, "Foam"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void WaterGunSpraysOnlyOverTheTruckAndIsMirroredInTheLeftHand()
+	{
+		s = Station.Build(G);
+		GameObject truck = Station.Child(s.Rooms[G], "Ambulance", new Vector3(24f, 6f, 0f)).gameObject;
+		truck.layer = LayerMask.NameToLayer("L_TRUCK");
+		truck.AddComponent<BoxCollider2D>().size = new Vector2(4f, 3f);
+		truck.AddComponent<FireAmbulanceTruck>();
+		PickController pc = s.Item("WaterGun", s.At(G, 14f, 4f), TagName.CharHandL, TagName.CharHandR);
+		WaterGun gun = pc.gameObject.AddComponent<WaterGun>();
+		gun.layerMask = LayerMask.GetMask("L_TRUCK");
+		Kit.Particles(pc.transform, "Squirt");
+		gun.sound1 = Kit.Sound(s, "Trigger");
+		gun.sound2 = Kit.Sound(s, "Trigger off");
+		gun.sound3 = Kit.Sound(s, "Squirt loop");
+		CharController kid = Kit.Person(s, "Kid", s.At(G, 18f, 5.5f));
+		EngineHost.Step(5);
+		ParticleSystem ps = pc.GetComponentInChildren<ParticleSystem>();
+
+		EngineHost.Press(s.ScreenPoint(pc.transform.position));
+		EngineHost.Step(1);
+		EngineHost.Move(s.ScreenPoint(truck.transform.position + Vector3.down));
+		EngineHost.Step(15);
+		Assert.True(ps.isEmitting && Kit.Heard(gun, "Squirt loop"));
+		Assert.Contains("Trigger", Kit.Audio(gun, "Trigger").PlayedClips);
+		EngineHost.Move(s.ScreenPoint(s.At(G, 14f, 6f)));
+		EngineHost.Step(3);
+		Assert.False(ps.isEmitting || Kit.Heard(gun, "Squirt loop"));
+		Assert.Contains("Trigger off", Kit.Audio(gun, "Trigger off").PlayedClips);
+		EngineHost.Release();
+		EngineHost.Step(1);
+
+		Kit.DropOn(s, pc, kid.LeftHand.container.transform.position);
+		Assert.Equal(new Vector3(0.8f, 0f, 0f), pc.transform.localPosition);
+		Assert.Equal(-1f, pc.transform.localScale.x);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

@@ -55,6 +55,18 @@ static class Kit
 		return pc;
 	}
 
+	// A tappable prop with an Animator and the given script.
+	public static T Tappable<T>(Station s, string name, Vector3 position, float w = 1f, float h = 1f) where T : Component
+	{
+		PickController pc = Prop(s, name, position, w, h);
+		pc.gameObject.AddComponent<Animator>();
+		return pc.gameObject.AddComponent<T>();
+	}
+
+	public static string State(Component c) { return c.GetComponent<Animator>().CurrentState; }
+
+	public static void Tap(Station s, Component c) { s.Tap(c.transform.position); }
+
 	public static SpriteRenderer Sprite(Transform parent, string name, Vector3 local)
 	{
 		SpriteRenderer sr = Station.Child(parent, name, local).gameObject.AddComponent<SpriteRenderer>();

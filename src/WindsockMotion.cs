@@ -12,7 +12,7 @@ namespace Zalmera
         public float FlickerTime;
 
         private PickController pc;
-        private bool isOff;
+        private bool isOff = true;
         private SpriteRenderer ren;
         private Sprite original;
         private Vector3 originalT;

@@ -1,0 +1,145 @@
+// J21: helicopter and helipad (control panel, take-off, paint, panel lever, pad lights, windsock).
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class J21HelipadTests : GameTest
+{
+	const Scene.Type H = Scene.Type.Helipad;
+
+	static ControlPanelButtons Button(Station s, string name, float x, string sound)
+	{
+		ControlPanelButtons b = Kit.Tappable<ControlPanelButtons>(s, name, s.At(H, x, 4f));
+		b.Anim = b.GetComponent<Animator>();
+		b.AnimatinName1 = name + "On";
+		b.AnimatinName2 = name + "Off";
+		b.onLoop = sound != null;
+		if (sound != null) b.sound1 = Kit.Sound(s, sound);
+		return b;
+	}
+
+	[Fact]
+	public void ChopperTakesOffOnlyWithRotorsOnAndDoorsShutAndIsRepaintedOnTheGround()
+	{
+		Station s = Station.Build(H);
+		ControlPanelButtons back = Button(s, "RotorBack", 14f, "Rotor back"), top = Button(s, "RotorTop", 16f, "Rotor top"), doors = Button(s, "Doors", 18f, null);
+		doors.isTheDoor = true;
+		TakeOffButton fly = Kit.Tappable<TakeOffButton>(s, "TakeOff", s.At(H, 20f, 4f));
+		fly.rotorBack = back;
+		fly.rotorTop = top;
+		fly.doors = doors;
+		ColorChopper chopper = Kit.Tappable<ColorChopper>(s, "Chopper", s.At(H, 22f, 9f), 5f, 2f);
+		fly.Anim = chopper.GetComponent<Animator>();
+		fly.AnimatinName1 = "TakeOff";
+		chopper.gameObject.AddComponent<Helicopater>().flyButton = fly;
+		chopper.gameObject.AddComponent<ChangeHelicopaterSortingLayer>();
+		chopper.inAir = fly;
+		chopper.doorClosed = Kit.Sprite(chopper.transform, "DoorClosed", Vector3.zero);
+		chopper.doorOpened = Kit.Sprite(chopper.transform, "DoorOpened", Vector3.zero);
+		chopper.bodyRenderer = Kit.Sprite(chopper.transform, "Body", Vector3.zero);
+		chopper.rotorBackRender = Kit.Sprite(chopper.transform, "TailRotor", Vector3.zero);
+		chopper.rotorsTop = new List<SpriteRenderer>();
+		chopper.choppers = new ColorChopper.ChopperParts[3];
+		for (int i = 0; i < 4; i++) chopper.rotorsTop.Add(Kit.Sprite(chopper.transform, "Blade" + i, Vector3.zero));
+		for (int c = 0; c < 3; c++)
+		{
+			ColorChopper.ChopperParts p = chopper.choppers[c] = new ColorChopper.ChopperParts();
+			p.doorClosed = p.doorOpened = p.body = p.rotorBack = Station.Art("Paint" + c);
+			p.topRotors = new List<Sprite> { p.body, p.body, p.body, p.body };
+		}
+		chopper.sound1 = Kit.Sound(s, "Spray paint");
+		EngineHost.Step(5);
+		Color red = fly.GetComponent<SpriteRenderer>().color;
+		Assert.Same(chopper.choppers[1].body, chopper.bodyRenderer.sprite);
+
+		Kit.Tap(s, fly);
+		Kit.Tap(s, back);
+		Kit.Tap(s, top);
+		Assert.True(Kit.Heard(back.Anim, "Rotor back") && Kit.Heard(top.Anim, "Rotor top"));
+		Assert.Equal("RotorTopOn", top.Anim.CurrentState);
+		Kit.Tap(s, doors);
+		Assert.Equal("DoorsOn", Kit.State(doors));
+		Kit.Tap(s, fly);
+		Assert.False(fly.isInAir);
+		Kit.Tap(s, doors);
+		Kit.Tap(s, fly);
+		Assert.True(fly.isInAir);
+		Assert.Equal("TakeOff", fly.Anim.CurrentState);
+		Assert.False(back.GetComponent<BoxCollider2D>().enabled || fly.GetComponent<BoxCollider2D>().enabled);
+		Assert.NotEqual(red, fly.GetComponent<SpriteRenderer>().color);
+		// The take-off clip calls these as animation events.
+		chopper.SendMessage("setToPick");
+		Kit.Tap(s, chopper);
+		Assert.Same(chopper.choppers[1].body, chopper.bodyRenderer.sprite);
+		EngineHost.Run(1.2f);
+		chopper.SendMessage("setToDefault");
+		Assert.False(fly.isInAir);
+		Assert.True(doors.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(red, fly.GetComponent<SpriteRenderer>().color);
+
+		Kit.Tap(s, chopper);
+		Assert.Same(chopper.choppers[2].body, chopper.bodyRenderer.sprite);
+		Assert.Same(chopper.choppers[2].topRotors[3], chopper.rotorsTop[3].sprite);
+		Assert.Contains("Spray paint", Kit.Audio(chopper, "Spray paint").PlayedClips);
+		Kit.Tap(s, chopper);
+		Assert.Same(chopper.choppers[0].body, chopper.bodyRenderer.sprite);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void PanelLeverPadLightsAndWindsockToggleOnTaps()
+	{
+		Station s = Station.Build(H);
+		ControlPanelToggle lever = Station.Child(s.Rooms[H], "PanelLever", Vector3.zero).gameObject.AddComponent<ControlPanelToggle>();
+		lever.Anim = lever.gameObject.AddComponent<Animator>();
+		lever.AnimatinName1 = "LeverDown";
+		lever.AnimatinName2 = "LeverUp";
+		lever.up = Kit.Prop(s, "LeverUpButton", s.At(H, 14f, 10f));
+		lever.down = Kit.Prop(s, "LeverDownButton", s.At(H, 14f, 8f));
+		HelipadLights pad = Kit.Tappable<HelipadLights>(s, "PadSwitch", s.At(H, 18f, 8f));
+		pad.helipadLights = Station.Child(s.Rooms[H], "PadLights", new Vector3(20f, 3f, 0f));
+		for (int i = 0; i < 3; i++) Kit.Sprite(pad.helipadLights, "PadLight" + i, Vector3.right * i).enabled = false;
+		SpriteRenderer[] lights = pad.helipadLights.GetComponentsInChildren<SpriteRenderer>();
+		PickController pole = Kit.Holdable(s, "Windsock", s.At(H, 24f, 8f));
+		pole.disableMove = true;
+		WindsockMotion sock = pole.gameObject.AddComponent<WindsockMotion>();
+		SpriteRenderer cloth = pole.MainSprite;
+		Sprite still = cloth.sprite;
+		sock.Sprite1 = Station.Art("Windsock 1");
+		sock.Sprite2 = Station.Art("Windsock 2");
+		sock.FlickerTime = 0.2f;
+		EngineHost.Step(5);
+
+		s.Tap(lever.up.transform.position);
+		Assert.Null(lever.Anim.CurrentState);
+		s.Tap(lever.down.transform.position);
+		s.Tap(lever.down.transform.position);
+		Assert.Single(lever.Anim.Played);
+		Assert.Equal("LeverDown", lever.Anim.CurrentState);
+		s.Tap(lever.up.transform.position);
+		Assert.Equal("LeverUp", lever.Anim.CurrentState);
+
+		Kit.Tap(s, pad);
+		EngineHost.Run(0.2f);
+		Assert.True(lights[0].enabled && lights[1].enabled && !lights[2].enabled);
+		Kit.Tap(s, pad);
+		EngineHost.Run(0.5f);
+		Assert.DoesNotContain(lights, l => l.enabled);
+		Kit.Tap(s, pad);
+		EngineHost.Run(0.25f);
+		Assert.DoesNotContain(lights, l => !l.enabled);
+		EngineHost.Run(0.5f);
+		Assert.DoesNotContain(lights, l => l.enabled);
+
+		Kit.Tap(s, sock);
+		EngineHost.Run(0.21f);
+		Assert.Same(sock.Sprite1, cloth.sprite);
+		EngineHost.Run(0.2f);
+		Assert.Same(sock.Sprite2, cloth.sprite);
+		Kit.Tap(s, sock);
+		EngineHost.Run(0.5f);
+		Assert.Same(still, cloth.sprite);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

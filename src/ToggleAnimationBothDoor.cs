@@ -59,7 +59,10 @@ namespace Zalmera
             {
                 closed = true;
                 Anim.Play(AnimatinName2);
-                ac2.Play();
+                if (!calledFromOtherside)
+                {
+                    ac2.Play();
+                }
 
                 otherSide.calledFromOtherside = true;
                 if (!otherSide.closed)

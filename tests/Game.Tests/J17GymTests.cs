@@ -8,8 +8,6 @@ public class J17GymTests : GameTest
 {
 	const Scene.Type Gym = Scene.Type.Gym;
 
-	static float Z(Transform t) { float z = t.localEulerAngles.z; return z > 180f ? z - 360f : z; }
-
 	[Fact]
 	public void TreadmillRunsOnlyWithACharacterOnItAndStopsWhenHeIsLifted()
 	{
@@ -69,16 +67,16 @@ public class J17GymTests : GameTest
 		Kit.DropOn(s, bell, dad.RightHand.container.transform.position);
 		Assert.Same(dad.RightHand.container.transform, bell.transform.parent);
 		Assert.Same(loose, bell.MainSprite.sprite);
-		Assert.Equal(-20f, Z(bell.transform), 3);
+		Assert.Equal(-20f, Kit.Z(bell.transform), 3);
 
 		Kit.DropOn(s, dad.GetComponent<PickController>(), seat.transform.position);
 		Assert.Equal(CharController.StanceTypes.SITTING, dad.CurrentStance);
-		Assert.Equal(-85f, Z(bell.transform), 3);
+		Assert.Equal(-85f, Kit.Z(bell.transform), 3);
 
 		Kit.DropOn(s, bell, rack.transform.position);
 		Assert.Same(rack.transform, bell.transform.parent);
 		Assert.Same(db.inDumbbellContainer, bell.MainSprite.sprite);
-		Assert.Equal(0f, Z(bell.transform), 3);
+		Assert.Equal(0f, Kit.Z(bell.transform), 3);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -63,6 +63,9 @@ static class Kit
 		return pc.gameObject.AddComponent<T>();
 	}
 
+	// The local z rotation as a signed angle (-180..180).
+	public static float Z(Transform t) { float z = t.localEulerAngles.z; return z > 180f ? z - 360f : z; }
+
 	public static string State(Component c) { return c.GetComponent<Animator>().CurrentState; }
 
 	public static void Tap(Station s, Component c) { s.Tap(c.transform.position); }

@@ -1,0 +1,148 @@
+// J22: doors and lids, double doors, chair, roof cord, garage doors, trash can.
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class J22DoorTests : GameTest
+{
+	const Scene.Type C = Scene.Type.ControlRoom, G = Scene.Type.Garage, E = Scene.Type.Exterior;
+
+	static int Plays(Component side, string clip)
+	{
+		AudioSource a = Kit.Audio(side, clip);
+		return a == null ? 0 : a.PlayedClips.Count;
+	}
+
+	[Fact]
+	public void DoorsLockersChairAndRoofCordToggleOnTaps()
+	{
+		Station s = Station.Build(C);
+		ToggleAnimation door = Kit.Tappable<ToggleAnimation>(s, "Cupboard", s.At(C, 13f, 6f));
+		door.AnimatinName1 = "Open";
+		door.AnimatinName2 = "Close";
+		door.sound1 = Kit.Sound(s, "Door open");
+		door.sound2 = Kit.Sound(s, "Door close");
+		door.particleEffect = Kit.Particles(door.transform, "Dust");
+		door.gameObject.AddComponent<DoorBoxColliders>().taNeighbour = door;
+		ToggleAnimationBothDoor left = Kit.Tappable<ToggleAnimationBothDoor>(s, "LockerLeft", s.At(C, 16f, 6f));
+		ToggleAnimationBothDoor right = Kit.Tappable<ToggleAnimationBothDoor>(s, "LockerRight", s.At(C, 17f, 6f));
+		foreach (ToggleAnimationBothDoor d in new[] { left, right })
+		{
+			d.AnimatinName1 = "Open";
+			d.AnimatinName2 = "Close";
+			d.sound1 = Kit.Sound(s, "Locker open");
+			d.sound2 = Kit.Sound(s, "Locker close");
+			d.otherSide = d == left ? right : left;
+		}
+		Chair chair = Kit.Tappable<Chair>(s, "OfficeChair", s.At(C, 20f, 5f));
+		ControlRoomLace cord = Kit.Tappable<ControlRoomLace>(s, "RoofCord", s.At(C, 24f, 9f));
+		cord.roofDoorOpened = Station.Child(s.Rooms[C], "RoofOpened", new Vector3(24f, 12f, 0f));
+		cord.roofDoorClosed = Station.Child(s.Rooms[C], "RoofClosed", new Vector3(24f, 12f, 0f));
+		GameObject opened = Kit.Sprite(cord.roofDoorOpened, "Hatch open", Vector3.zero).gameObject;
+		GameObject shut = Kit.Sprite(cord.roofDoorClosed, "Hatch shut", Vector3.zero).gameObject;
+		opened.SetActive(false);
+		EngineHost.Step(5);
+
+		Kit.Tap(s, door);
+		Assert.Equal("Open", Kit.State(door));
+		Assert.True(door.particleEffect.isEmitting && Plays(door, "Door open") == 1);
+		Kit.Tap(s, door);
+		Assert.Equal("Close", Kit.State(door));
+		Assert.False(door.particleEffect.isEmitting);
+		Assert.Equal(1, Plays(door, "Door close"));
+
+		Kit.Tap(s, left);
+		Assert.True(Kit.State(left) == "Open" && Kit.State(right) == "Open");
+		Assert.Equal(1, Plays(left, "Locker open") + Plays(right, "Locker open"));
+		Kit.Tap(s, right);
+		Assert.True(Kit.State(left) == "Close" && Kit.State(right) == "Close" && left.closed && right.closed);
+		Assert.Equal(1, Plays(left, "Locker close") + Plays(right, "Locker close"));
+
+		Kit.Tap(s, chair);
+		Assert.Equal("Lower", Kit.State(chair));
+		Kit.Tap(s, chair);
+		Assert.Equal("Upper", Kit.State(chair));
+
+		Kit.Tap(s, cord);
+		Assert.True(opened.activeSelf && !shut.activeSelf);
+		Kit.Tap(s, cord);
+		Assert.True(!opened.activeSelf && shut.activeSelf);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void GarageLeverOpensTheDoorAndTheOutsideSwitchesFollowIt()
+	{
+		Station s = Station.Build(G, E);
+		GarageDoorLever lever = Kit.Tappable<GarageDoorLever>(s, "GarageLever", s.At(G, 14f, 7f));
+		lever.AnimatinName1 = "LeverUp";
+		lever.AnimatinName2 = "LeverDown";
+		lever.AnimDoor = Station.Child(s.Rooms[G], "GarageDoor", new Vector3(22f, 7f, 0f)).gameObject.AddComponent<Animator>();
+		lever.AnimatinNameDoor1 = "DoorUp";
+		lever.AnimatinNameDoor2 = "DoorDown";
+		Animator outside = Station.Child(s.Rooms[E], "GarageFront", new Vector3(22f, 7f, 0f)).gameObject.AddComponent<Animator>();
+		GarageDoorOpenBoth up = lever.up = Kit.Tappable<GarageDoorOpenBoth>(s, "SwitchUp", s.At(E, 16f, 7f));
+		GarageDoorOpenBoth down = lever.down = Kit.Tappable<GarageDoorOpenBoth>(s, "SwitchDown", s.At(E, 17f, 7f));
+		foreach (GarageDoorOpenBoth sw in new[] { up, down })
+		{
+			sw.Anim = outside;
+			sw.AnimatinName = sw == up ? "FrontUp" : "FrontDown";
+			sw.otherSwitch = (sw == up ? down : up).GetComponent<BoxCollider2D>();
+			sw.insideDoor = lever;
+			sw.sound1 = Kit.Sound(s, "Garage motor");
+		}
+		down.GetComponent<BoxCollider2D>().enabled = false;
+		Kit.Door(s, G, 26f, E);
+		EngineHost.Step(5);
+
+		Kit.Tap(s, lever);
+		Assert.Equal("LeverUp", Kit.State(lever));
+		Assert.Equal("FrontUp", outside.CurrentState);
+		Assert.True(!lever.closed && Plays(up, "Garage motor") == 1);
+		EngineHost.Run(0.1f);
+		Assert.Equal("DoorUp", lever.AnimDoor.CurrentState);
+		EngineHost.Run(1f);
+		Assert.True(lever.GetComponent<BoxCollider2D>().enabled && down.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(up.GetComponent<BoxCollider2D>().enabled);
+
+		s.Tap(s.At(G, 26f, 11f));
+		EngineHost.Run(0.5f);
+		Kit.Tap(s, down);
+		EngineHost.Run(1.1f);
+		Assert.Equal("FrontDown", outside.CurrentState);
+		Assert.True(lever.closed && Kit.State(lever) == "LeverDown" && lever.AnimDoor.CurrentState == "DoorDown");
+		Assert.True(up.GetComponent<BoxCollider2D>().enabled && !down.GetComponent<BoxCollider2D>().enabled);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void TrashCanLidClosesOnTapAndSnapsShutOverADroppedItem()
+	{
+		Station s = Station.Build(G);
+		TrashCan can = Kit.Tappable<TrashCan>(s, "TrashCan", s.At(G, 16f, 4f));
+		can.trashCanTop = Station.Child(can.transform, "Lid", new Vector3(0f, 0.5f, 0f));
+		can.trashCanTop.eulerAngles = new Vector3(0f, 0f, -38f);
+		Container bin = Station.Slot("Bin", can.transform, new Vector3(0f, 1.5f, 0f), TagName.TrashCan);
+		can.sound1 = Kit.Sound(s, "Lid open");
+		can.sound2 = Kit.Sound(s, "Lid close");
+		PickController wrapper = s.Item("Wrapper", s.At(G, 22f, 4f), TagName.TrashCan);
+		EngineHost.Step(5);
+
+		Kit.Tap(s, can);
+		EngineHost.Run(0.6f);
+		Assert.InRange(Kit.Z(can.trashCanTop), -1.6f, 0f);
+		Kit.Tap(s, can);
+		EngineHost.Run(0.6f);
+		Assert.InRange(Kit.Z(can.trashCanTop), -38f, -36.4f);
+		Assert.True(can.GetComponent<BoxCollider2D>().enabled);
+
+		Kit.DropOn(s, wrapper, bin.transform.position);
+		Assert.Same(bin.transform, wrapper.transform.parent);
+		EngineHost.Run(0.45f);
+		Assert.InRange(Kit.Z(can.trashCanTop), -5f, 0f);
+		EngineHost.Run(0.6f);
+		Assert.InRange(Kit.Z(can.trashCanTop), -38f, -36.4f);
+		Assert.Equal(2, Plays(can, "Lid close"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

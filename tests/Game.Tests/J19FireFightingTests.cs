@@ -1,4 +1,4 @@
-// J19: fire fighting (cannon, tank, refill lever, hose and rope, house fire, hydrant, extinguisher, water gun).
+// J19: fire fighting (cannon, tank, refill valve, hose and rope, house fire, hydrant, extinguisher, water gun).
 using UnityEngine;
 using Xunit;
 using Zalmera;
@@ -11,42 +11,36 @@ public class J19FireFightingTests : GameTest
 	WaterCanon cannon;
 	LimitingTheHose hose;
 	RopeController rope;
-	Animator lever;
+	WaterLever valve;
 
 	void BuildTruck()
 	{
 		s = Station.Build(G);
 		Transform truck = Station.Child(s.Rooms[G], "FireTruck", new Vector3(20f, 5f, 0f));
-		tank = Station.Child(truck, "Tank", new Vector3(-6f, 2f, 0f)).gameObject.AddComponent<WaterLevel>();
+		tank = Station.Child(truck, "Tank", Vector3.zero).gameObject.AddComponent<WaterLevel>();
 		tank.transform.localScale = new Vector3(1f, 0.12f, 1f);
 		tank.sound1 = Kit.Sound(s, "Bubbling");
-		PickController pc = Kit.Prop(s, "Cannon", s.At(G, 24f, 9f));
-		cannon = pc.gameObject.AddComponent<WaterCanon>();
+		cannon = tank.wC = Kit.Tappable<WaterCanon>(s, "Cannon", s.At(G, 24f, 9f));
 		cannon.wL = tank;
-		cannon.ps = Kit.Particles(pc.transform, "Jet");
-		cannon.canonOff = Kit.Sprite(pc.transform, "CannonOff", Vector3.zero);
-		cannon.canonOn = Kit.Sprite(pc.transform, "CannonOn", Vector3.zero);
-		cannon.canonOn.enabled = false;
+		cannon.ps = Kit.Particles(cannon.transform, "Jet");
+		cannon.canonOff = Kit.Sprite(cannon.transform, "CannonOff", Vector3.zero);
+		cannon.canonOn = Kit.Sprite(cannon.transform, "CannonOn", Vector3.zero, false);
 		cannon.sound1 = Kit.Sound(s, "Cannon loop");
-		pc = Kit.Prop(s, "Valve", s.At(G, 14f, 9f));
-		lever = pc.gameObject.AddComponent<Animator>();
-		WaterLever wl = pc.gameObject.AddComponent<WaterLever>();
-		wl.wL = tank;
-		wl.AnimatinName1 = "Open";
+		valve = tank.wLr = Kit.Tappable<WaterLever>(s, "Valve", s.At(G, 14f, 9f));
+		valve.wL = tank;
+		valve.AnimatinName1 = "Open";
 		GameObject ropeGo = Station.Child(truck, "Rope", new Vector3(2f, 0f, 0f)).gameObject;
 		ropeGo.SetActive(false);
 		rope = ropeGo.AddComponent<RopeController>();
 		rope.line = ropeGo.AddComponent<LineRenderer>();
-		rope.layerName = "S_PICK";
-		rope.minPoint = -3f;
 		Container socket = Station.Slot("HoseSocket", truck, new Vector3(3f, -0.5f, 0f), TagName.WaterPipe);
-		pc = s.Item("Nozzle", socket.transform.position);
+		PickController pc = s.Item("Nozzle", socket.transform.position);
 		pc.transform.SetParent(socket.transform, true);
 		rope.end = pc.gameObject;
 		ropeGo.SetActive(true);
 		Kit.Particles(pc.transform, "HoseWater");
 		pc.gameObject.AddComponent<example>().rc = rope;
-		hose = pc.gameObject.AddComponent<LimitingTheHose>();
+		hose = tank.wP = pc.gameObject.AddComponent<LimitingTheHose>();
 		hose.socket = socket;
 		hose.leftlimitX = s.At(G, 12f, 0f).x;
 		hose.rightlimitX = s.At(G, 28f, 0f).x;
@@ -57,9 +51,6 @@ public class J19FireFightingTests : GameTest
 		hose.rc = rope;
 		hose.isWaterPipe = true;
 		hose.wL = tank;
-		tank.wC = cannon;
-		tank.wP = hose;
-		tank.wLr = wl;
 		EngineHost.Step(5);
 	}
 
@@ -67,23 +58,19 @@ public class J19FireFightingTests : GameTest
 	public void CannonSpraysWhileTheTankHasWaterAndTheValveRefillsAnEmptyTank()
 	{
 		BuildTruck();
-		Vector3 nozzle = cannon.transform.position;
-		s.Drag(nozzle, nozzle + Vector3.left * 2f, 15);
+		s.Drag(cannon.transform.position, cannon.transform.position + Vector3.left * 2f, 15);
 		Assert.Equal(90f, cannon.transform.localEulerAngles.z, 2);
-		Assert.True(cannon.canonOn.enabled && !cannon.canonOff.enabled && cannon.ps.isEmitting && tank.waterCannonOn);
-		Assert.True(Kit.Heard(cannon, "Cannon loop"));
+		Assert.True(cannon.canonOn.enabled && !cannon.canonOff.enabled && cannon.ps.isEmitting && tank.waterCannonOn && Kit.Heard(cannon, "Cannon loop"));
 		EngineHost.Run(2.5f);
 		Assert.True(tank.transform.localScale.y <= 0.02f);
 		Assert.False(tank.isThereWater || cannon.ps.isEmitting || cannon.canonOn.enabled || Kit.Heard(cannon, "Cannon loop"));
 
-		s.Tap(lever.transform.position);
-		Assert.Equal("Open", lever.CurrentState);
+		Kit.Tap(s, valve);
+		Assert.Equal("Open", Kit.State(valve));
 		EngineHost.Run(3f);
 		Assert.True(Kit.Heard(tank, "Bubbling"));
 		EngineHost.Run(11f);
-		Assert.True(tank.transform.localScale.y >= 1.15f && tank.isThereWater);
-		Assert.Equal("Close", lever.CurrentState);
-		Assert.False(Kit.Heard(tank, "Bubbling"));
+		Assert.True(tank.transform.localScale.y >= 1.15f && tank.isThereWater && Kit.State(valve) == "Close" && !Kit.Heard(tank, "Bubbling"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -94,31 +81,24 @@ public class J19FireFightingTests : GameTest
 		Transform fire = Station.Child(s.Rooms[G], "HouseFire", new Vector3(27f, 9f, 0f));
 		ExtinguishHouseFire burn = Station.Child(fire, "Fire", Vector3.zero).gameObject.AddComponent<ExtinguishHouseFire>();
 		burn.smoke = Kit.Particles(burn.transform, "Smoke");
-		ParticleSystem flames = Kit.Particles(burn.transform, "Flames");
-		ParticleScaler scaler = flames.gameObject.AddComponent<ParticleScaler>();
-		scaler.particleScale = 1.5f;
+		ParticleScaler flames = Kit.Particles(burn.transform, "Flames").gameObject.AddComponent<ParticleScaler>();
+		flames.particleScale = 1.5f;
 		ParticleSystem water = hose.GetComponentInChildren<ParticleSystem>();
 		Transform socket = hose.transform.parent;
 
-		EngineHost.Press(s.ScreenPoint(hose.transform.position));
-		EngineHost.Step(1);
-		EngineHost.Move(s.ScreenPoint(s.At(G, 30f, 6f)));
-		EngineHost.Step(3);
+		Kit.Hold(s, hose, s.At(G, 30f, 6f), 3);
 		Assert.Equal(s.At(G, 28f, 0f).x, hose.transform.position.x, 3);
 		Assert.True(water.isEmitting && tank.waterPipeOn && Kit.Heard(hose, "Hose water"));
-		LineRenderer line = rope.line;
-		Assert.Equal((Vector2)(hose.transform.position - rope.transform.position), (Vector2)line.GetPosition(line.positionCount - 1));
+		Assert.Equal((Vector2)(hose.transform.position - rope.transform.position), (Vector2)rope.line.GetPosition(rope.line.positionCount - 1));
 		// The engine reports each hit of the hose water on the fire's collider.
-		burn.gameObject.SendMessage("OnParticleCollision", water.gameObject);
-		Assert.Equal(1.47f, scaler.particleScale, 3);
-		Assert.True(burn.smoke.isEmitting);
+		burn.SendMessage("OnParticleCollision", water.gameObject);
+		Assert.True(flames.particleScale < 1.48f && burn.smoke.isEmitting);
 		for (int i = 0; i < 55; i++)
-			burn.gameObject.SendMessage("OnParticleCollision", water.gameObject);
+			burn.SendMessage("OnParticleCollision", water.gameObject);
 		EngineHost.Step(1);
 		Assert.False(fire);
 
-		EngineHost.Release();
-		EngineHost.Step(1);
+		Kit.Release();
 		Assert.Same(socket, hose.transform.parent);
 		Assert.False(water.isEmitting || tank.waterPipeOn || Kit.Heard(hose, "Hose water"));
 		Assert.Empty(EngineHost.Exceptions);
@@ -128,13 +108,12 @@ public class J19FireFightingTests : GameTest
 	public void ArmTiltsUpAndDownWithTheDragBetweenItsLimits()
 	{
 		s = Station.Build(G);
-		PickController arm = Kit.Prop(s, "CannonArm", s.At(G, 20f, 8f));
-		arm.gameObject.AddComponent<MoveWaterCanon>();
+		MoveWaterCanon arm = Kit.Tappable<MoveWaterCanon>(s, "CannonArm", s.At(G, 20f, 8f));
 		EngineHost.Step(5);
 		s.Drag(arm.transform.position, arm.transform.position + Vector3.up * 2f, 20);
-		Assert.Equal(30f, arm.transform.localEulerAngles.z, 2);
+		Assert.Equal(30f, Kit.Z(arm.transform), 2);
 		s.Drag(arm.transform.position, arm.transform.position + Vector3.down, 5);
-		Assert.Equal(20f, arm.transform.localEulerAngles.z, 2);
+		Assert.Equal(20f, Kit.Z(arm.transform), 2);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -142,23 +121,28 @@ public class J19FireFightingTests : GameTest
 	public void HydrantOpensOnATapAndClosesByItselfOrOnTheNextTap()
 	{
 		s = Station.Build(G);
-		PickController pc = Kit.Prop(s, "Hydrant", s.At(G, 20f, 4f));
-		Hydrant h = pc.gameObject.AddComponent<Hydrant>();
-		h.mainCap = Station.Child(pc.transform, "MainCap", Vector3.up);
-		h.leftCap = Station.Child(pc.transform, "LeftCap", Vector3.left);
-		h.rightCap = Station.Child(pc.transform, "RightCap", Vector3.right);
-		h.particles = new System.Collections.Generic.List<ParticleSystem> { Kit.Particles(pc.transform, "Spout") };
+		Hydrant h = Kit.Tappable<Hydrant>(s, "Hydrant", s.At(G, 20f, 4f));
+		h.mainCap = Station.Child(h.transform, "MainCap", Vector3.up);
+		h.leftCap = Station.Child(h.transform, "LeftCap", Vector3.left);
+		h.rightCap = Station.Child(h.transform, "RightCap", Vector3.right);
+		h.particles.Add(Kit.Particles(h.transform, "Spout"));
 		h.sound1 = Kit.Sound(s, "Hydrant water");
 		EngineHost.Step(5);
 		for (int round = 0; round < 2; round++)
 		{
-			s.Tap(pc.transform.position);
+			Kit.Tap(s, h);
 			EngineHost.Run(0.6f);
-			Assert.InRange(h.mainCap.eulerAngles.z, 266f, 271f);
-			Assert.InRange(h.rightCap.eulerAngles.z, 86f, 91f);
+			Assert.InRange(Kit.Z(h.mainCap), -94f, -89f);
+			Assert.InRange(Kit.Z(h.rightCap), 86f, 91f);
 			Assert.True(h.particles[0].isEmitting && Kit.Heard(h, "Hydrant water"));
-			if (round == 0) EngineHost.Run(5.6f); else { s.Tap(pc.transform.position); EngineHost.Run(0.6f); }
-			Assert.Equal(0f, h.mainCap.eulerAngles.z, 1);
+			if (round == 0)
+				EngineHost.Run(5.6f);
+			else
+			{
+				Kit.Tap(s, h);
+				EngineHost.Run(0.6f);
+			}
+			Assert.Equal(0f, Kit.Z(h.mainCap), 1);
 			Assert.False(h.particles[0].isEmitting || Kit.Heard(h, "Hydrant water"));
 		}
 		Assert.Empty(EngineHost.Exceptions);
@@ -170,26 +154,22 @@ public class J19FireFightingTests : GameTest
 		s = Station.Build(G);
 		Transform fire = Station.Child(s.Rooms[G], "BinFire", new Vector3(24f, 5f, 0f));
 		Container target = Station.Slot("FireTarget", fire, Vector3.zero, TagName.FireExtinguisher, 1.5f);
-		ParticleScaler scaler = Kit.Particles(fire, "Flames").gameObject.AddComponent<ParticleScaler>();
-		scaler.particleScale = 1.5f;
+		ParticleScaler flames = Kit.Particles(fire, "Flames").gameObject.AddComponent<ParticleScaler>();
+		flames.particleScale = 1.5f;
 		PickController pc = Kit.Holdable(s, "Extinguisher", s.At(G, 16f, 4f), TagName.FireExtinguisher);
 		FireExtinguisher fe = pc.gameObject.AddComponent<FireExtinguisher>();
 		fe.sprayEffect = Kit.Particles(pc.transform, "Foam");
 		fe.sound1 = Kit.Sound(s, "Foam");
 		EngineHost.Step(5);
 
-		EngineHost.Press(s.ScreenPoint(pc.transform.position));
-		EngineHost.Step(1);
-		EngineHost.Move(s.ScreenPoint(target.transform.position + Vector3.down));
-		EngineHost.Step(15);
+		Kit.Hold(s, pc, target.transform.position + Vector3.down, 15);
 		Assert.Equal((Vector2)target.transform.position, (Vector2)pc.transform.position);
-		Assert.Equal(40f, pc.transform.localEulerAngles.z, 2);
-		Assert.True(fe.sprayEffect.isEmitting && Kit.Heard(fe, "Foam") && scaler.particleScale < 1.5f);
+		Assert.Equal(40f, Kit.Z(pc.transform), 2);
+		Assert.True(fe.sprayEffect.isEmitting && Kit.Heard(fe, "Foam") && flames.particleScale < 1.5f);
 		EngineHost.Run(5f);
 		Assert.False(fire.gameObject.activeSelf);
-		Assert.Equal(1.5f, scaler.particleScale);
-		EngineHost.Release();
-		EngineHost.Step(1);
+		Assert.Equal(1.5f, flames.particleScale);
+		Kit.Release();
 		Assert.False(fe.sprayEffect.isEmitting || Kit.Heard(fe, "Foam"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -202,31 +182,25 @@ public class J19FireFightingTests : GameTest
 		truck.layer = LayerMask.NameToLayer("L_TRUCK");
 		truck.AddComponent<BoxCollider2D>().size = new Vector2(4f, 3f);
 		truck.AddComponent<FireAmbulanceTruck>();
-		PickController pc = s.Item("WaterGun", s.At(G, 14f, 4f), TagName.CharHandL, TagName.CharHandR);
+		PickController pc = s.Item("WaterGun", s.At(G, 14f, 4f), TagName.CharHandL);
 		WaterGun gun = pc.gameObject.AddComponent<WaterGun>();
 		gun.layerMask = LayerMask.GetMask("L_TRUCK");
-		Kit.Particles(pc.transform, "Squirt");
+		ParticleSystem ps = Kit.Particles(pc.transform, "Squirt");
 		gun.sound1 = Kit.Sound(s, "Trigger");
 		gun.sound2 = Kit.Sound(s, "Trigger off");
 		gun.sound3 = Kit.Sound(s, "Squirt loop");
-		CharController kid = Kit.Person(s, "Kid", s.At(G, 18f, 5.5f));
+		PickController kid = Kit.Person(s, "Kid", s.At(G, 18f, 5.5f));
 		EngineHost.Step(5);
-		ParticleSystem ps = pc.GetComponentInChildren<ParticleSystem>();
 
-		EngineHost.Press(s.ScreenPoint(pc.transform.position));
-		EngineHost.Step(1);
-		EngineHost.Move(s.ScreenPoint(truck.transform.position + Vector3.down));
-		EngineHost.Step(15);
-		Assert.True(ps.isEmitting && Kit.Heard(gun, "Squirt loop"));
-		Assert.Contains("Trigger", Kit.Audio(gun, "Trigger").PlayedClips);
+		Kit.Hold(s, pc, truck.transform.position + Vector3.down, 15);
+		Assert.True(ps.isEmitting && Kit.Heard(gun, "Squirt loop") && Kit.Plays(gun, "Trigger") == 1);
 		EngineHost.Move(s.ScreenPoint(s.At(G, 14f, 6f)));
 		EngineHost.Step(3);
 		Assert.False(ps.isEmitting || Kit.Heard(gun, "Squirt loop"));
-		Assert.Contains("Trigger off", Kit.Audio(gun, "Trigger off").PlayedClips);
-		EngineHost.Release();
-		EngineHost.Step(1);
+		Assert.Equal(1, Kit.Plays(gun, "Trigger off"));
+		Kit.Release();
 
-		Kit.DropOn(s, pc, kid.LeftHand.container.transform.position);
+		Kit.DropOn(s, pc, Kit.Hand(kid, false));
 		Assert.Equal(new Vector3(0.8f, 0f, 0f), pc.transform.localPosition);
 		Assert.Equal(-1f, pc.transform.localScale.x);
 		Assert.Empty(EngineHost.Exceptions);

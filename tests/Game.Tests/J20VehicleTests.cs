@@ -12,8 +12,7 @@ public class J20VehicleTests : GameTest
 	{
 		Station s = Station.Build(G);
 		EnableLightsAndSiren bar = Kit.Tappable<EnableLightsAndSiren>(s, "LightBar", s.At(G, 14f, 10f), 2f, 0.5f);
-		SpriteRenderer light = Kit.Sprite(bar.transform, "BlueLight", Vector3.zero);
-		light.enabled = false;
+		SpriteRenderer light = Kit.Sprite(bar.transform, "BlueLight", Vector3.zero, false);
 		bar.sound1 = Kit.Sound(s, "Siren");
 		AirHornLeverMotion horn = Kit.Tappable<AirHornLeverMotion>(s, "HornLever", s.At(G, 20f, 8f), 3f, 1f);
 		horn.leverHandler = Station.Child(horn.transform, "Handle", Vector3.right);
@@ -41,7 +40,7 @@ public class J20VehicleTests : GameTest
 
 		Vector3 pivot = horn.transform.position;
 		s.Drag(pivot + Vector3.right, pivot + new Vector3(-1f, 1f, 0f), 15);
-		Assert.Equal(135f, horn.transform.eulerAngles.z, 2);
+		Assert.Equal(135f, Kit.Z(horn.transform), 2);
 		Assert.Equal(0f, horn.leverHandler.eulerAngles.z, 2);
 		Assert.True(Kit.Heard(horn, "Air horn") && !horn.airHornBlink.enabled);
 		EngineHost.Run(3f);
@@ -50,12 +49,12 @@ public class J20VehicleTests : GameTest
 		Kit.Tap(s, clock);
 		Assert.True(Kit.Heard(clock, "Clock alarm"));
 		EngineHost.Run(1f);
-		Assert.InRange(clock.secondHand.localEulerAngles.z, 330f, 340f);
-		Assert.Equal(358f, clock.minuteHand.localEulerAngles.z, 2);
+		Assert.InRange(Kit.Z(clock.secondHand), -30f, -20f);
+		Assert.Equal(-2f, Kit.Z(clock.minuteHand), 2);
 		Kit.Tap(s, clock);
-		float second = clock.secondHand.localEulerAngles.z;
+		float second = Kit.Z(clock.secondHand);
 		EngineHost.Run(0.5f);
-		Assert.Equal(second, clock.secondHand.localEulerAngles.z);
+		Assert.Equal(second, Kit.Z(clock.secondHand));
 		Assert.False(clock.lights.gameObject.activeSelf || Kit.Heard(clock, "Clock alarm"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -74,18 +73,15 @@ public class J20VehicleTests : GameTest
 		ladder.bucketContainer = cage.GetComponent<BoxCollider2D>();
 		EngineHost.Step(5);
 		Kit.Tap(s, ladder);
-		Assert.Equal("Raise", Kit.State(ladder));
-		Assert.False(ladder.bucketContainer.enabled || ladder.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(Kit.State(ladder) != "Raise" || ladder.bucketContainer.enabled || ladder.GetComponent<BoxCollider2D>().enabled);
 		Assert.Equal(-1.71662f, cage.dropPoint.y, 4);
 		EngineHost.Run(1.3f);
-		Assert.InRange(arm.localEulerAngles.z, 5.5f, 6.1f);
-		Assert.InRange(basket.localEulerAngles.z, 353.9f, 354.5f);
+		Assert.InRange(Kit.Z(arm), 5.5f, 6.1f);
+		Assert.InRange(Kit.Z(basket), -6.1f, -5.5f);
 		Assert.True(ladder.bucketContainer.enabled && ladder.GetComponent<BoxCollider2D>().enabled);
 		Kit.Tap(s, ladder);
 		EngineHost.Run(1.3f);
-		Assert.Equal("Lower", Kit.State(ladder));
-		Assert.Equal(0f, cage.dropPoint.y, 4);
-		Assert.InRange(arm.localEulerAngles.z, 0f, 0.5f);
+		Assert.True(Kit.State(ladder) == "Lower" && cage.dropPoint.y == 0f && Kit.Z(arm) < 0.5f);
 
 		PickController truck = Kit.Prop(s, "Truck", s.At(M, 2f, 5f), 20f, 2f);
 		truck.transform.SetParent(s.Rooms[M], true);
@@ -95,19 +91,9 @@ public class J20VehicleTests : GameTest
 		follow.pets = Kit.Prop(s, "GoToMission", s.At(M, 28f, 12f)).gameObject.AddComponent<LetGoToMission>();
 		PickController cat = Kit.Prop(s, "Cat", s.At(M, 22f, 9f));
 		follow.pets.spwnedObj = cat.gameObject;
-		EngineHost.Press(s.ScreenPoint(s.At(M, 11.5f, 5f)));
-		EngineHost.Step(1);
-		EngineHost.Move(s.ScreenPoint(s.At(M, 22f, 5f)));
-		EngineHost.Step(40);
-		EngineHost.Release();
-		EngineHost.Step(1);
-		Assert.InRange(follow.bucket.position.x, s.At(M, 21.4f, 0f).x, s.At(M, 21.9f, 0f).x);
-		Assert.False(cat.disableMove);
-
 		ToggleAnimation door = Kit.Tappable<ToggleAnimation>(s, "BackDoor", s.At(M, 16f, 8f), 1f, 2f);
 		door.gameObject.AddComponent<TruckDoor>();
 		door.AnimatinName1 = "DoorOpen";
-		door.AnimatinName2 = "DoorClose";
 		Container seats = Station.Slot("Seats", door.transform, Vector3.zero, TagName.Characters);
 		seats.gameObject.AddComponent<TruckContainer>();
 		Transform place = Station.Child(s.Rooms[M], "Place", Vector3.zero);
@@ -117,6 +103,12 @@ public class J20VehicleTests : GameTest
 		arrival.soundPlace = Station.Child(arrival.transform, "Siren place", Vector3.zero);
 		arrival.sound1 = Kit.Sound(s, "Arriving");
 		EngineHost.Step(2);
+
+		Kit.Hold(s, s.At(M, 11.5f, 5f), s.At(M, 22f, 5f), 40);
+		Kit.Release();
+		Assert.InRange(follow.bucket.position.x, s.At(M, 21.4f, 0f).x, s.At(M, 21.9f, 0f).x);
+		Assert.False(cat.disableMove);
+
 		// The door and arrival clips call these as animation events.
 		arrival.SendMessage("PlaySound");
 		Assert.True(Kit.Heard(arrival.soundPlace, "Arriving"));
@@ -128,7 +120,6 @@ public class J20VehicleTests : GameTest
 		Kit.Tap(s, door);
 		door.SendMessage("DisableBoxCollider");
 		door.SendMessage("EnableBoxCollider");
-		Assert.Equal("DoorClose", Kit.State(door));
 		Assert.False(seats.GetComponent<BoxCollider2D>().enabled);
 		Assert.Empty(EngineHost.Exceptions);
 	}

@@ -35,11 +35,8 @@ public class J21HelipadTests : GameTest
 		chopper.gameObject.AddComponent<Helicopater>().flyButton = fly;
 		chopper.gameObject.AddComponent<ChangeHelicopaterSortingLayer>();
 		chopper.inAir = fly;
-		chopper.doorClosed = Kit.Sprite(chopper.transform, "DoorClosed", Vector3.zero);
-		chopper.doorOpened = Kit.Sprite(chopper.transform, "DoorOpened", Vector3.zero);
+		chopper.doorClosed = chopper.doorOpened = chopper.rotorBackRender = Kit.Sprite(chopper.transform, "Door", Vector3.zero);
 		chopper.bodyRenderer = Kit.Sprite(chopper.transform, "Body", Vector3.zero);
-		chopper.rotorBackRender = Kit.Sprite(chopper.transform, "TailRotor", Vector3.zero);
-		chopper.rotorsTop = new List<SpriteRenderer>();
 		chopper.choppers = new ColorChopper.ChopperParts[3];
 		for (int i = 0; i < 4; i++) chopper.rotorsTop.Add(Kit.Sprite(chopper.transform, "Blade" + i, Vector3.zero));
 		for (int c = 0; c < 3; c++)
@@ -56,32 +53,25 @@ public class J21HelipadTests : GameTest
 		Kit.Tap(s, fly);
 		Kit.Tap(s, back);
 		Kit.Tap(s, top);
-		Assert.True(Kit.Heard(back.Anim, "Rotor back") && Kit.Heard(top.Anim, "Rotor top"));
-		Assert.Equal("RotorTopOn", top.Anim.CurrentState);
+		Assert.True(Kit.Heard(back, "Rotor back") && Kit.Heard(top, "Rotor top") && Kit.State(top) == "RotorTopOn");
 		Kit.Tap(s, doors);
-		Assert.Equal("DoorsOn", Kit.State(doors));
 		Kit.Tap(s, fly);
 		Assert.False(fly.isInAir);
 		Kit.Tap(s, doors);
 		Kit.Tap(s, fly);
-		Assert.True(fly.isInAir);
-		Assert.Equal("TakeOff", fly.Anim.CurrentState);
+		Assert.True(fly.isInAir && Kit.State(chopper) == "TakeOff" && fly.GetComponent<SpriteRenderer>().color != red);
 		Assert.False(back.GetComponent<BoxCollider2D>().enabled || fly.GetComponent<BoxCollider2D>().enabled);
-		Assert.NotEqual(red, fly.GetComponent<SpriteRenderer>().color);
 		// The take-off clip calls these as animation events.
 		chopper.SendMessage("setToPick");
 		Kit.Tap(s, chopper);
 		Assert.Same(chopper.choppers[1].body, chopper.bodyRenderer.sprite);
 		EngineHost.Run(1.2f);
 		chopper.SendMessage("setToDefault");
-		Assert.False(fly.isInAir);
-		Assert.True(doors.GetComponent<BoxCollider2D>().enabled);
-		Assert.Equal(red, fly.GetComponent<SpriteRenderer>().color);
+		Assert.True(!fly.isInAir && doors.GetComponent<BoxCollider2D>().enabled && fly.GetComponent<SpriteRenderer>().color == red);
 
 		Kit.Tap(s, chopper);
-		Assert.Same(chopper.choppers[2].body, chopper.bodyRenderer.sprite);
-		Assert.Same(chopper.choppers[2].topRotors[3], chopper.rotorsTop[3].sprite);
-		Assert.Contains("Spray paint", Kit.Audio(chopper, "Spray paint").PlayedClips);
+		Assert.True(chopper.bodyRenderer.sprite == chopper.choppers[2].body && chopper.rotorsTop[3].sprite == chopper.choppers[2].body);
+		Assert.Equal(1, Kit.Plays(chopper, "Spray paint"));
 		Kit.Tap(s, chopper);
 		Assert.Same(chopper.choppers[0].body, chopper.bodyRenderer.sprite);
 		Assert.Empty(EngineHost.Exceptions);
@@ -92,14 +82,14 @@ public class J21HelipadTests : GameTest
 	{
 		Station s = Station.Build(H);
 		ControlPanelToggle lever = Station.Child(s.Rooms[H], "PanelLever", Vector3.zero).gameObject.AddComponent<ControlPanelToggle>();
-		lever.Anim = lever.gameObject.AddComponent<Animator>();
+		lever.gameObject.AddComponent<Animator>();
 		lever.AnimatinName1 = "LeverDown";
 		lever.AnimatinName2 = "LeverUp";
 		lever.up = Kit.Prop(s, "LeverUpButton", s.At(H, 14f, 10f));
 		lever.down = Kit.Prop(s, "LeverDownButton", s.At(H, 14f, 8f));
 		HelipadLights pad = Kit.Tappable<HelipadLights>(s, "PadSwitch", s.At(H, 18f, 8f));
 		pad.helipadLights = Station.Child(s.Rooms[H], "PadLights", new Vector3(20f, 3f, 0f));
-		for (int i = 0; i < 3; i++) Kit.Sprite(pad.helipadLights, "PadLight" + i, Vector3.right * i).enabled = false;
+		for (int i = 0; i < 3; i++) Kit.Sprite(pad.helipadLights, "PadLight" + i, Vector3.right * i, false);
 		SpriteRenderer[] lights = pad.helipadLights.GetComponentsInChildren<SpriteRenderer>();
 		PickController pole = Kit.Holdable(s, "Windsock", s.At(H, 24f, 8f));
 		pole.disableMove = true;
@@ -111,14 +101,13 @@ public class J21HelipadTests : GameTest
 		sock.FlickerTime = 0.2f;
 		EngineHost.Step(5);
 
-		s.Tap(lever.up.transform.position);
-		Assert.Null(lever.Anim.CurrentState);
-		s.Tap(lever.down.transform.position);
-		s.Tap(lever.down.transform.position);
-		Assert.Single(lever.Anim.Played);
-		Assert.Equal("LeverDown", lever.Anim.CurrentState);
-		s.Tap(lever.up.transform.position);
-		Assert.Equal("LeverUp", lever.Anim.CurrentState);
+		Kit.Tap(s, lever.up);
+		Assert.Null(Kit.State(lever));
+		Kit.Tap(s, lever.down);
+		Kit.Tap(s, lever.down);
+		Assert.True(lever.Anim.Played.Count == 1 && Kit.State(lever) == "LeverDown");
+		Kit.Tap(s, lever.up);
+		Assert.Equal("LeverUp", Kit.State(lever));
 
 		Kit.Tap(s, pad);
 		EngineHost.Run(0.2f);

@@ -7,12 +7,6 @@ public class J22DoorTests : GameTest
 {
 	const Scene.Type C = Scene.Type.ControlRoom, G = Scene.Type.Garage, E = Scene.Type.Exterior;
 
-	static int Plays(Component side, string clip)
-	{
-		AudioSource a = Kit.Audio(side, clip);
-		return a == null ? 0 : a.PlayedClips.Count;
-	}
-
 	[Fact]
 	public void DoorsLockersChairAndRoofCordToggleOnTaps()
 	{
@@ -38,30 +32,26 @@ public class J22DoorTests : GameTest
 		ControlRoomLace cord = Kit.Tappable<ControlRoomLace>(s, "RoofCord", s.At(C, 24f, 9f));
 		cord.roofDoorOpened = Station.Child(s.Rooms[C], "RoofOpened", new Vector3(24f, 12f, 0f));
 		cord.roofDoorClosed = Station.Child(s.Rooms[C], "RoofClosed", new Vector3(24f, 12f, 0f));
-		GameObject opened = Kit.Sprite(cord.roofDoorOpened, "Hatch open", Vector3.zero).gameObject;
-		GameObject shut = Kit.Sprite(cord.roofDoorClosed, "Hatch shut", Vector3.zero).gameObject;
+		GameObject opened = Station.Child(cord.roofDoorOpened, "Hatch open", Vector3.zero).gameObject;
+		GameObject shut = Station.Child(cord.roofDoorClosed, "Hatch shut", Vector3.zero).gameObject;
 		opened.SetActive(false);
 		EngineHost.Step(5);
 
 		Kit.Tap(s, door);
-		Assert.Equal("Open", Kit.State(door));
-		Assert.True(door.particleEffect.isEmitting && Plays(door, "Door open") == 1);
+		Assert.True(Kit.State(door) == "Open" && door.particleEffect.isEmitting && Kit.Plays(door, "Door open") == 1);
 		Kit.Tap(s, door);
-		Assert.Equal("Close", Kit.State(door));
-		Assert.False(door.particleEffect.isEmitting);
-		Assert.Equal(1, Plays(door, "Door close"));
+		Assert.True(Kit.State(door) == "Close" && !door.particleEffect.isEmitting && Kit.Plays(door, "Door close") == 1);
 
 		Kit.Tap(s, left);
 		Assert.True(Kit.State(left) == "Open" && Kit.State(right) == "Open");
-		Assert.Equal(1, Plays(left, "Locker open") + Plays(right, "Locker open"));
+		Assert.Equal(1, Kit.Plays(left, "Locker open") + Kit.Plays(right, "Locker open"));
 		Kit.Tap(s, right);
 		Assert.True(Kit.State(left) == "Close" && Kit.State(right) == "Close" && left.closed && right.closed);
-		Assert.Equal(1, Plays(left, "Locker close") + Plays(right, "Locker close"));
+		Assert.Equal(1, Kit.Plays(left, "Locker close") + Kit.Plays(right, "Locker close"));
 
 		Kit.Tap(s, chair);
-		Assert.Equal("Lower", Kit.State(chair));
 		Kit.Tap(s, chair);
-		Assert.Equal("Upper", Kit.State(chair));
+		Assert.Equal(new[] { "Lower", "Upper" }, chair.GetComponent<Animator>().Played);
 
 		Kit.Tap(s, cord);
 		Assert.True(opened.activeSelf && !shut.activeSelf);
@@ -96,9 +86,7 @@ public class J22DoorTests : GameTest
 		EngineHost.Step(5);
 
 		Kit.Tap(s, lever);
-		Assert.Equal("LeverUp", Kit.State(lever));
-		Assert.Equal("FrontUp", outside.CurrentState);
-		Assert.True(!lever.closed && Plays(up, "Garage motor") == 1);
+		Assert.True(Kit.State(lever) == "LeverUp" && outside.CurrentState == "FrontUp" && !lever.closed && Kit.Plays(up, "Garage motor") == 1);
 		EngineHost.Run(0.1f);
 		Assert.Equal("DoorUp", lever.AnimDoor.CurrentState);
 		EngineHost.Run(1f);
@@ -109,8 +97,7 @@ public class J22DoorTests : GameTest
 		EngineHost.Run(0.5f);
 		Kit.Tap(s, down);
 		EngineHost.Run(1.1f);
-		Assert.Equal("FrontDown", outside.CurrentState);
-		Assert.True(lever.closed && Kit.State(lever) == "LeverDown" && lever.AnimDoor.CurrentState == "DoorDown");
+		Assert.True(outside.CurrentState == "FrontDown" && lever.closed && Kit.State(lever) == "LeverDown" && lever.AnimDoor.CurrentState == "DoorDown");
 		Assert.True(up.GetComponent<BoxCollider2D>().enabled && !down.GetComponent<BoxCollider2D>().enabled);
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -136,13 +123,13 @@ public class J22DoorTests : GameTest
 		Assert.InRange(Kit.Z(can.trashCanTop), -38f, -36.4f);
 		Assert.True(can.GetComponent<BoxCollider2D>().enabled);
 
-		Kit.DropOn(s, wrapper, bin.transform.position);
+		Kit.DropOn(s, wrapper, bin);
 		Assert.Same(bin.transform, wrapper.transform.parent);
 		EngineHost.Run(0.45f);
 		Assert.InRange(Kit.Z(can.trashCanTop), -5f, 0f);
 		EngineHost.Run(0.6f);
 		Assert.InRange(Kit.Z(can.trashCanTop), -38f, -36.4f);
-		Assert.Equal(2, Plays(can, "Lid close"));
+		Assert.Equal(2, Kit.Plays(can, "Lid close"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

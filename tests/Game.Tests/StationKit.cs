@@ -1,6 +1,5 @@
-// Scene pieces for the tests of J17-J23 (gym, ping-pong, fire fighting, vehicles, helipad, doors,
-// alarm): sounds the SoundManager knows by name, props that react to taps, characters whose hands
-// sit in a body, and drops that land an item's pivot on a target.
+// Scene pieces for the tests of J17-J23: sounds the SoundManager knows by name, props that take taps,
+// items whose picture is their first child, characters whose hands sit in a body, drags and drops.
 using System.Collections.Generic;
 using UnityEngine;
 using Zalmera;
@@ -8,16 +7,15 @@ using Zalmera;
 static class Kit
 {
 	// A clip listed in the SoundManager's effects, so Init/Play find it by name.
-	public static AudioClip Sound(Station s, string name, float seconds = 1f)
+	public static AudioClip Sound(Station s, string name)
 	{
-		AudioClip clip = Station.Clip(name, seconds);
-		List<AudioClip> all = new List<AudioClip>(s.Sound.audioEffs);
-		all.Add(clip);
+		AudioClip clip = Station.Clip(name, 1f);
+		List<AudioClip> all = new List<AudioClip>(s.Sound.audioEffs) { clip };
 		s.Sound.audioEffs = all.ToArray();
 		return clip;
 	}
 
-	// The AudioSource that plays the clip under the owner (SoundManager parents it there).
+	// The AudioSource playing the clip under the owner (SoundManager parents it there).
 	public static AudioSource Audio(Component owner, string clip)
 	{
 		foreach (AudioSource a in owner.GetComponentsInChildren<AudioSource>(true))
@@ -31,6 +29,12 @@ static class Kit
 		return a != null && a.isPlaying && !a.mute;
 	}
 
+	public static int Plays(Component owner, string clip)
+	{
+		AudioSource a = Audio(owner, clip);
+		return a == null ? 0 : a.PlayedClips.Count;
+	}
+
 	// A pickable item whose picture is its first child (scripts that move or swap child 0 need it so).
 	public static PickController Holdable(Station s, string name, Vector3 position, params TagName[] targets)
 	{
@@ -41,9 +45,14 @@ static class Kit
 		PickController pc = go.AddComponent<PickController>();
 		pc.MainSprite = sr;
 		pc.interactLayers = LayerMask.GetMask("L_FLOOR");
-		foreach (TagName tag in targets)
-			pc.targetContainers.Add(Target(tag));
+		Take(pc, targets);
 		return pc;
+	}
+
+	static void Take(PickController pc, params TagName[] targets)
+	{
+		foreach (TagName tag in targets)
+			pc.targetContainers.Add(new PickController.TargetContainer { tagName = tag });
 	}
 
 	// A prop that stays in place and takes taps (PickController with disableMove).
@@ -63,60 +72,84 @@ static class Kit
 		return pc.gameObject.AddComponent<T>();
 	}
 
-	// The local z rotation as a signed angle (-180..180).
-	public static float Z(Transform t) { float z = t.localEulerAngles.z; return z > 180f ? z - 360f : z; }
-
 	public static string State(Component c) { return c.GetComponent<Animator>().CurrentState; }
 
 	public static void Tap(Station s, Component c) { s.Tap(c.transform.position); }
 
-	public static SpriteRenderer Sprite(Transform parent, string name, Vector3 local)
+	public static bool On(Component c) { return c.GetComponent<BoxCollider2D>().enabled; }
+
+	// The local z rotation as a signed angle (-180..180).
+	public static float Z(Transform t) { float z = t.localEulerAngles.z; return z > 180f ? z - 360f : z; }
+
+	public static Transform Child(Component parent, string name, float x = 0f, float y = 0f)
 	{
-		SpriteRenderer sr = Station.Child(parent, name, local).gameObject.AddComponent<SpriteRenderer>();
+		return Station.Child(parent.transform, name, new Vector3(x, y, 0f));
+	}
+
+	public static SpriteRenderer Sprite(Component parent, string name, Vector3 local, bool on = true)
+	{
+		SpriteRenderer sr = Station.Child(parent.transform, name, local).gameObject.AddComponent<SpriteRenderer>();
 		sr.sprite = Station.Art(name);
+		sr.enabled = on;
 		return sr;
 	}
 
-	public static ParticleSystem Particles(Transform parent, string name)
+	public static ParticleSystem Particles(Component parent, string name)
 	{
-		ParticleSystem ps = Station.Child(parent, name, Vector3.zero).gameObject.AddComponent<ParticleSystem>();
+		ParticleSystem ps = Child(parent, name).gameObject.AddComponent<ParticleSystem>();
 		ps.playOnAwake = false;
 		return ps;
 	}
 
-	// A character whose hands sit in a body part carrying its Hand, as the game's characters have them.
-	public static CharController Person(Station s, string name, Vector3 position, CharController.CharacterType type = CharController.CharacterType.DAD)
+	// A character whose hands sit in a body part carrying its Hand, as the game's characters have them;
+	// it can stand, sit or sleep in containers.
+	public static PickController Person(Station s, string name, Vector3 position)
 	{
-		CharController ch = s.Character(name, position, type);
-		Transform body = Station.Child(ch.transform, "Body", Vector3.zero);
+		CharController ch = s.Character(name, position, CharController.CharacterType.DAD);
+		Transform body = Child(ch, "Body");
 		body.gameObject.AddComponent<Hand>();
 		ch.LeftHand.container.transform.SetParent(body, false);
 		ch.RightHand.container.transform.SetParent(body, false);
-		ch.GetComponent<PickController>().targetContainers.Add(Target(TagName.SittingArea));
-		ch.GetComponent<PickController>().targetContainers.Add(Target(TagName.StandingArea));
-		return ch;
+		PickController pc = ch.GetComponent<PickController>();
+		Take(pc, TagName.SittingArea, TagName.StandingArea, TagName.SleepingArea);
+		return pc;
 	}
 
-	public static PickController.TargetContainer Target(TagName tag)
+	public static Vector3 Hand(PickController person, bool right)
 	{
-		PickController.TargetContainer t = new PickController.TargetContainer();
-		t.tagName = tag;
-		return t;
+		CharController ch = person.GetComponent<CharController>();
+		return (right ? ch.RightHand : ch.LeftHand).container.transform.position;
 	}
 
 	// Drags the item by its pivot so that, lifted by its finger offset, the pivot ends on the target.
+	public static void DropOn(Station s, PickController item, Component target) { DropOn(s, item, target.transform.position); }
+
 	public static void DropOn(Station s, PickController item, Vector3 target)
 	{
-		float lift = item.IsCharacter ? 0f : item.pickupOffset;
-		s.Drag(item.transform.position, target - new Vector3(0f, lift, 0f), 15);
+		s.Drag(item.transform.position, target - new Vector3(0f, item.IsCharacter ? 0f : item.pickupOffset, 0f), 15);
+	}
+
+	// Presses, moves the pointer to a point and holds it there for some frames.
+	public static void Hold(Station s, Component c, Vector3 to, int frames) { Hold(s, c.transform.position, to, frames); }
+
+	public static void Hold(Station s, Vector3 from, Vector3 to, int frames)
+	{
+		EngineHost.Press(s.ScreenPoint(from));
+		EngineHost.Step(1);
+		EngineHost.Move(s.ScreenPoint(to));
+		EngineHost.Step(frames);
+	}
+
+	public static void Release()
+	{
+		EngineHost.Release();
+		EngineHost.Step(1);
 	}
 
 	// A door that takes the player to another room when tapped.
-	public static PickController Door(Station s, Scene.Type room, float x, Scene.Type to)
+	public static void Door(Station s, Scene.Type room, float x, Scene.Type to)
 	{
-		PickController door = Prop(s, "Door to " + to, s.At(room, x, 11f));
-		door.gameObject.AddComponent<ButtonGoToScene>().GoToScene = to;
-		return door;
+		Prop(s, "Door to " + to, s.At(room, x, 11f)).gameObject.AddComponent<ButtonGoToScene>().GoToScene = to;
 	}
 
 	// The closest the object comes to a point over the next frames.

@@ -4,25 +4,25 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J17GymTests : GameTest
+public class J17GymTests : StationTest
 {
 	const Scene.Type Gym = Scene.Type.Gym;
 
 	[Fact]
 	public void TreadmillRunsWithACharacterOnItAndStopsWhenHeIsLifted()
 	{
-		Station s = Station.Build(Gym);
-		ThreadMill tm = Kit.Tappable<ThreadMill>(s, "Treadmill", s.At(Gym, 20f, 4f), 4f, 1.5f);
+		Build(Gym);
+		ThreadMill tm = Kit.Tappable<ThreadMill>(s, "Treadmill", At(20f, 4f), 4f, 1.5f);
 		tm.AnimatinName1 = "Run";
 		tm.AnimatinName2 = "Stop";
 		tm.onButton = Kit.Sprite(tm, "OnLight", Vector3.zero, false);
 		tm.ps = Kit.Particles(tm, "Sweat");
 		tm.sound1 = Kit.Sound(s, "Belt");
 		Container belt = Station.Slot("Belt", tm.transform, new Vector3(0f, 1.5f, 0f), TagName.StandingArea);
-		PickController dad = Kit.Person(s, "Runner", s.At(Gym, 12f, 5.5f));
+		PickController dad = Kit.Person(s, "Runner", At(12f, 5.5f));
 		Container feet = dad.GetComponent<CharController>().Feet.container;
 		EngineHost.Step(5);
-		Vector3 button = s.At(Gym, 18.5f, 3.5f);
+		Vector3 button = At(18.5f, 3.5f);
 		s.Tap(button);
 		Assert.Null(Kit.State(tm));
 		Kit.DropOn(s, dad, belt);
@@ -32,40 +32,38 @@ public class J17GymTests : GameTest
 		s.Tap(button);
 		Assert.False(Kit.State(tm) != "Stop" || tm.onButton.enabled || tm.ps.isEmitting || Kit.Heard(tm, "Belt"));
 		s.Tap(button);
-		s.Drag(dad.transform.position, s.At(Gym, 12f, 5.5f));
+		s.Drag(dad.transform.position, At(12f, 5.5f));
 		Assert.False(Kit.State(tm) != "Stop" || Kit.Heard(tm, "Belt") || feet.DoNotAcceptAnything);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void DumbbellLeavesTheRackForAHandAndTiltsWithTheStance()
 	{
-		Station s = Station.Build(Gym);
-		Container rack = Station.Slot("Rack", s.Rooms[Gym], new Vector3(14f, 4f, 0f), TagName.Dumbbells, 1.5f);
-		Container seat = Station.Slot("Bench", s.Rooms[Gym], new Vector3(26f, 5.5f, 0f), TagName.SittingArea, 1.5f);
+		Build(Gym);
+		Container rack = Station.Slot("Rack", Room, new Vector3(14f, 4f, 0f), TagName.Dumbbells, 1.5f);
+		Container seat = Station.Slot("Bench", Room, new Vector3(26f, 5.5f, 0f), TagName.SittingArea, 1.5f);
 		PickController bell = s.Item("Dumbbell", rack.transform.position, TagName.CharHandR);
 		bell.transform.SetParent(rack.transform, true);
 		Sprite loose = bell.MainSprite.sprite;
 		DumbbellController db = bell.gameObject.AddComponent<DumbbellController>();
 		db.inDumbbellContainer = Station.Art("Dumbbell on rack");
-		PickController dad = Kit.Person(s, "Lifter", s.At(Gym, 20f, 5.5f));
+		PickController dad = Kit.Person(s, "Lifter", At(20f, 5.5f));
 		EngineHost.Step(5);
 		Assert.True(bell.MainSprite.sprite == db.inDumbbellContainer && bell.GetComponent<BoxCollider2D>().size == new Vector2(1f, 1.9f));
 		Kit.DropOn(s, bell, Kit.Hand(dad, true));
 		Assert.True(bell.MainSprite.sprite == loose && Mathf.Abs(Kit.Z(bell.transform) + 20f) < 0.01f);
 		Kit.DropOn(s, dad, seat);
 		Assert.Equal(-85f, Kit.Z(bell.transform), 2);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void PlateMovesFromTheRackOntoTheBarAndOpensTheNextSlot()
 	{
-		Station s = Station.Build(Gym);
-		Container rack = Station.Slot("RackSmall", s.Rooms[Gym], new Vector3(14f, 5f, 0f), TagName.WeightsSmall);
+		Build(Gym);
+		Container rack = Station.Slot("RackSmall", Room, new Vector3(14f, 5f, 0f), TagName.WeightsSmall);
 		rack.gameObject.AddComponent<WeightsController>().backSpriteZ = 0.1f;
-		Container bar = Station.Slot("BarLeft", s.Rooms[Gym], new Vector3(24f, 6f, 0f), TagName.WeightsBar);
-		Container next = Station.Slot("BarLeft2", s.Rooms[Gym], new Vector3(23.5f, 6f, 0f), TagName.WeightsBar);
+		Container bar = Station.Slot("BarLeft", Room, new Vector3(24f, 6f, 0f), TagName.WeightsBar);
+		Container next = Station.Slot("BarLeft2", Room, new Vector3(23.5f, 6f, 0f), TagName.WeightsBar);
 		next.GetComponent<BoxCollider2D>().enabled = false;
 		WeightsController onBar = bar.gameObject.AddComponent<WeightsController>();
 		onBar.leftContainerOnBar = true;
@@ -86,16 +84,15 @@ public class J17GymTests : GameTest
 		Assert.True(!loose.gameObject.activeSelf && mounted.gameObject.activeSelf && mounted.localScale.x == -1f);
 		Assert.True(mounted.GetChild(1).localPosition.z == -0.05f && loose.GetChild(0).localPosition.z == 0f);
 		Assert.True(Kit.On(rack) && Kit.On(next) && !Kit.On(bar));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void BarbellStepsBetweenRackPositionsWhenDraggedUpOrDown()
 	{
-		Station s = Station.Build(Gym);
+		Build(Gym);
 		List<Transform> rests = new List<Transform>();
 		for (int i = 0; i < 3; i++)
-			rests.Add(Kit.Child(s.Rooms[Gym], "BarRest" + i, 20f, 9f - i));
+			rests.Add(Kit.Child(Room, "BarRest" + i, 20f, 9f - i));
 		PickController bar = Kit.Prop(s, "Barbell", rests[1].position, 4f, 0.4f);
 		bar.transform.SetParent(rests[1], true);
 		BarPolygonCollider bpc = bar.gameObject.AddComponent<BarPolygonCollider>();
@@ -109,13 +106,12 @@ public class J17GymTests : GameTest
 		Assert.True(bpc.rightLock.sortingOrder == 16 && bar.transform.parent == rests[2]);
 		s.Drag(bar.transform.position, bar.transform.position + Vector3.up);
 		Assert.Same(rests[1], bar.transform.parent);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void PunchedBagSwingsAwayAndShowsAFadingDentWhereItWasHit()
 	{
-		Station s = Station.Build(Scene.Type.Bathroom, Scene.Type.ControlRoom, Scene.Type.Exterior, Scene.Type.Garage, Gym);
+		Build(Scene.Type.Bathroom, Scene.Type.ControlRoom, Scene.Type.Exterior, Scene.Type.Garage, Gym);
 		s.Screen.SelectedScene = Gym;
 		GameObject bag = new GameObject("PunchBag");
 		bag.transform.position = new Vector3(210.5f, 8f, 0f);
@@ -133,15 +129,14 @@ public class J17GymTests : GameTest
 		Assert.True(pb.bagDent.enabled && pb.bagDent.color.a < 1f);
 		EngineHost.Run(0.6f);
 		Assert.False(pb.bagDent.enabled);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void GlovesGoOnBothHandsFollowTheStanceAndComeOffAsAPair()
 	{
-		Station s = Station.Build(Gym);
-		Container hook = Station.Slot("GloveHook", s.Rooms[Gym], new Vector3(13f, 7f, 0f), TagName.BoxingGlove);
-		Container seat = Station.Slot("Bench", s.Rooms[Gym], new Vector3(26f, 5.5f, 0f), TagName.SittingArea, 1.5f);
+		Build(Gym);
+		Container hook = Station.Slot("GloveHook", Room, new Vector3(13f, 7f, 0f), TagName.BoxingGlove);
+		Container seat = Station.Slot("Bench", Room, new Vector3(26f, 5.5f, 0f), TagName.SittingArea, 1.5f);
 		PickController pc = Kit.Holdable(s, "Gloves", hook.transform.position, TagName.CharHandR, TagName.BoxingGlove);
 		pc.transform.SetParent(hook.transform, true);
 		SpriteRenderer glove = pc.MainSprite;
@@ -152,7 +147,7 @@ public class J17GymTests : GameTest
 		bg.leftGloveOff = Kit.Sprite(bg.glovesOffRotation, "LeftOff", Vector3.zero, false);
 		bg.rightGloveOff = Kit.Sprite(bg.glovesOffRotation, "RightOff", Vector3.zero, false);
 		bg.sound1 = Kit.Sound(s, "Gloves on");
-		PickController dad = Kit.Person(s, "Boxer", s.At(Gym, 20f, 5.5f));
+		PickController dad = Kit.Person(s, "Boxer", At(20f, 5.5f));
 		Hand hands = dad.GetComponentInChildren<Hand>();
 		EngineHost.Step(5);
 
@@ -169,6 +164,5 @@ public class J17GymTests : GameTest
 		Kit.DropOn(s, pc, hook);
 		Assert.True(!other && pc.transform.parent == hook.transform && hands.leftHandItem == null && hands.rightHandItem == null);
 		Assert.True(glove.enabled && glove.sprite == bg.OnHangerSprite && !glove.flipX && !bg.leftGloveOff.enabled);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

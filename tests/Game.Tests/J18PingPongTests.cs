@@ -4,10 +4,9 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J18PingPongTests : GameTest
+public class J18PingPongTests : StationTest
 {
 	const Scene.Type Gym = Scene.Type.Gym;
-	Station s;
 	PingPongPlay play;
 	PingPongTableToggle rightHalf;
 	PickController green, red, p1, p2;
@@ -18,7 +17,7 @@ public class J18PingPongTests : GameTest
 
 	PingPongTableToggle Half(string name, float x)
 	{
-		PingPongTableToggle half = Kit.Tappable<PingPongTableToggle>(s, name, s.At(Gym, x, 4.5f), 3f, 0.5f);
+		PingPongTableToggle half = Kit.Tappable<PingPongTableToggle>(s, name, At(x, 4.5f), 3f, 0.5f);
 		half.AnimatinName1 = "Fold";
 		half.AnimatinName2 = "Unfold";
 		half.ppplay = play;
@@ -28,7 +27,7 @@ public class J18PingPongTests : GameTest
 
 	PickController Racket(string name, int id, float x)
 	{
-		PickController pc = s.Item(name, s.At(Gym, x, 3.5f), TagName.CharHandL, TagName.CharHandR);
+		PickController pc = s.Item(name, At(x, 3.5f), TagName.CharHandL, TagName.CharHandR);
 		Kit.Child(pc, "Handle");
 		Kit.Child(pc, "Contact", 0f, 0.3f);
 		PingPongRacket r = pc.gameObject.AddComponent<PingPongRacket>();
@@ -39,8 +38,8 @@ public class J18PingPongTests : GameTest
 
 	void BuildTable()
 	{
-		s = Station.Build(Gym, Scene.Type.Hallway);
-		play = Kit.Child(s.Rooms[Gym], "Table", 20f).gameObject.AddComponent<PingPongPlay>();
+		Build(Gym, Scene.Type.Hallway);
+		play = Kit.Child(Room, "Table", 20f).gameObject.AddComponent<PingPongPlay>();
 		Kit.Sprite(play, "Net", new Vector3(0f, 5f, 0f));
 		play.leftCont = Station.Slot("LeftSeat", play.transform, new Vector3(-5f, 5.5f, 0f), TagName.StandingArea, 1.5f);
 		play.rightCont = Station.Slot("RightSeat", play.transform, new Vector3(5f, 5.5f, 0f), TagName.StandingArea, 1.5f);
@@ -56,7 +55,7 @@ public class J18PingPongTests : GameTest
 		play.middleRedRacket = Mark("Red", 0f, 0f);
 		play.middleLeft = Kit.Child(play, "MiddleLeft");
 		play.middleRight = Kit.Child(play, "MiddleRight");
-		play.ppBallPrefab = Kit.Child(s.Rooms[Gym], "Ball", 0f, -50f).gameObject;
+		play.ppBallPrefab = Kit.Child(Room, "Ball", 0f, -50f).gameObject;
 		play.sound = Kit.Sound(s, "Ping");
 		Kit.Sound(s, "hit pingpong ball");
 		PingPongTableToggle leftHalf = play.leftSide = Half("LeftHalf", 18.5f);
@@ -65,8 +64,8 @@ public class J18PingPongTests : GameTest
 		rightHalf.otherSide = leftHalf;
 		green = Racket("GreenRacket", 1, 13.5f);
 		red = Racket("RedRacket", 2, 26.5f);
-		p1 = Kit.Person(s, "Player1", s.At(Gym, 12f, 5.5f));
-		p2 = Kit.Person(s, "Player2", s.At(Gym, 28f, 5.5f));
+		p1 = Kit.Person(s, "Player1", At(12f, 5.5f));
+		p2 = Kit.Person(s, "Player2", At(28f, 5.5f));
 		EngineHost.Step(5);
 	}
 
@@ -90,10 +89,9 @@ public class J18PingPongTests : GameTest
 		Assert.Equal("Unfold", Kit.State(rightHalf));
 		Assert.True(Kit.Closest(Ball, play.Point1.transform.position, 60) < 0.05f);
 		Assert.True(Kit.Closest(Ball, red.transform.GetChild(1).position, 30) < 0.05f);
-		s.Drag(p1.transform.position, s.At(Gym, 12f, 5.5f));
+		s.Drag(p1.transform.position, At(12f, 5.5f));
 		EngineHost.Run(1f);
 		Assert.Null(Ball());
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -103,7 +101,7 @@ public class J18PingPongTests : GameTest
 		Kit.Door(s, Gym, 27f, Scene.Type.Hallway);
 		Kit.Door(s, Scene.Type.Hallway, 20f, Gym);
 		Kit.DropOn(s, p1, play.leftCont);
-		Kit.Hold(s, p2, s.At(Gym, 28f, 6f), 2);
+		Kit.Hold(s, p2, At(28f, 6f), 2);
 		Assert.True(!play.leftSpr.activeSelf && play.rightSpr.activeSelf);
 		Kit.Release();
 		Assert.False(play.rightSpr.activeSelf);
@@ -113,27 +111,26 @@ public class J18PingPongTests : GameTest
 		Kit.DropOn(s, red, Kit.Hand(p2, true));
 		EngineHost.Run(1f);
 		Assert.NotNull(Ball());
-		s.Tap(s.At(Gym, 27f, 11f));
+		s.Tap(At(27f, 11f));
 		EngineHost.Run(0.5f);
 		Assert.Null(Ball());
 		s.Tap(s.At(Scene.Type.Hallway, 20f, 11f));
 		EngineHost.Run(0.5f);
 		Assert.NotNull(Ball());
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void PlayingBallFollowsThePathWhileBothSidesAreTaken()
 	{
-		s = Station.Build(Gym);
-		Transform table = Kit.Child(s.Rooms[Gym], "Table", 20f, 5f);
+		Build(Gym);
+		Transform table = Kit.Child(Room, "Table", 20f, 5f);
 		PingPongPlaying pp = table.gameObject.AddComponent<PingPongPlaying>();
-		pp.leftCont = Station.Slot("Left", s.Rooms[Gym], new Vector3(15f, 5.5f, 0f), TagName.StandingArea, 1.5f);
-		pp.rightCont = Station.Slot("Right", s.Rooms[Gym], new Vector3(25f, 5.5f, 0f), TagName.StandingArea, 1.5f);
+		pp.leftCont = Station.Slot("Left", Room, new Vector3(15f, 5.5f, 0f), TagName.StandingArea, 1.5f);
+		pp.rightCont = Station.Slot("Right", Room, new Vector3(25f, 5.5f, 0f), TagName.StandingArea, 1.5f);
 		pp.path = new List<Vector2> { new Vector2(-3f, 0f), new Vector2(3f, 0f) };
 		pp.ballToSpawn = new GameObject("Ball");
-		p1 = Kit.Person(s, "Player1", s.At(Gym, 12f, 5.5f));
-		p2 = Kit.Person(s, "Player2", s.At(Gym, 28f, 5.5f));
+		p1 = Kit.Person(s, "Player1", At(12f, 5.5f));
+		p2 = Kit.Person(s, "Player2", At(28f, 5.5f));
 		EngineHost.Step(5);
 		Kit.DropOn(s, p1, pp.leftCont);
 		Assert.Null(table.Find("Ball(Clone)"));
@@ -143,8 +140,7 @@ public class J18PingPongTests : GameTest
 		Assert.Equal(180f, ball.localEulerAngles.z, 2);
 		Assert.True(Kit.Closest(() => ball, table.TransformPoint(3f, 0f, 0f), 40) < 0.05f);
 		Assert.True(Kit.Closest(() => ball, table.TransformPoint(-3f, 0f, 0f), 50) < 0.05f);
-		s.Drag(p2.transform.position, s.At(Gym, 28f, 5.5f));
+		s.Drag(p2.transform.position, At(28f, 5.5f));
 		Assert.False(ball);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -3,10 +3,9 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J19FireFightingTests : GameTest
+public class J19FireFightingTests : StationTest
 {
 	const Scene.Type G = Scene.Type.Garage;
-	Station s;
 	WaterLevel tank;
 	WaterCanon cannon;
 	LimitingTheHose hose;
@@ -15,21 +14,21 @@ public class J19FireFightingTests : GameTest
 
 	void BuildTruck()
 	{
-		s = Station.Build(G);
-		Transform truck = Station.Child(s.Rooms[G], "FireTruck", new Vector3(20f, 5f, 0f));
-		tank = Station.Child(truck, "Tank", Vector3.zero).gameObject.AddComponent<WaterLevel>();
+		Build(G);
+		Transform truck = Kit.Child(Room, "FireTruck", 20f, 5f);
+		tank = Kit.Child(truck, "Tank").gameObject.AddComponent<WaterLevel>();
 		tank.transform.localScale = new Vector3(1f, 0.12f, 1f);
 		tank.sound1 = Kit.Sound(s, "Bubbling");
-		cannon = tank.wC = Kit.Tappable<WaterCanon>(s, "Cannon", s.At(G, 24f, 9f));
+		cannon = tank.wC = Kit.Tappable<WaterCanon>(s, "Cannon", At(24f, 9f));
 		cannon.wL = tank;
-		cannon.ps = Kit.Particles(cannon.transform, "Jet");
-		cannon.canonOff = Kit.Sprite(cannon.transform, "CannonOff", Vector3.zero);
-		cannon.canonOn = Kit.Sprite(cannon.transform, "CannonOn", Vector3.zero, false);
+		cannon.ps = Kit.Particles(cannon, "Jet");
+		cannon.canonOff = Kit.Sprite(cannon, "CannonOff", Vector3.zero);
+		cannon.canonOn = Kit.Sprite(cannon, "CannonOn", Vector3.zero, false);
 		cannon.sound1 = Kit.Sound(s, "Cannon loop");
-		valve = tank.wLr = Kit.Tappable<WaterLever>(s, "Valve", s.At(G, 14f, 9f));
+		valve = tank.wLr = Kit.Tappable<WaterLever>(s, "Valve", At(14f, 9f));
 		valve.wL = tank;
 		valve.AnimatinName1 = "Open";
-		GameObject ropeGo = Station.Child(truck, "Rope", new Vector3(2f, 0f, 0f)).gameObject;
+		GameObject ropeGo = Kit.Child(truck, "Rope", 2f, 0f).gameObject;
 		ropeGo.SetActive(false);
 		rope = ropeGo.AddComponent<RopeController>();
 		rope.line = ropeGo.AddComponent<LineRenderer>();
@@ -38,12 +37,12 @@ public class J19FireFightingTests : GameTest
 		pc.transform.SetParent(socket.transform, true);
 		rope.end = pc.gameObject;
 		ropeGo.SetActive(true);
-		Kit.Particles(pc.transform, "HoseWater");
+		Kit.Particles(pc, "HoseWater");
 		pc.gameObject.AddComponent<example>().rc = rope;
 		hose = tank.wP = pc.gameObject.AddComponent<LimitingTheHose>();
 		hose.socket = socket;
-		hose.leftlimitX = s.At(G, 12f, 0f).x;
-		hose.rightlimitX = s.At(G, 28f, 0f).x;
+		hose.leftlimitX = At(12f, 0f).x;
+		hose.rightlimitX = At(28f, 0f).x;
 		hose.lowerlimitY = 3.5f;
 		hose.upperlimitY = 11f;
 		hose.lineRenderer = ropeGo.transform;
@@ -71,23 +70,22 @@ public class J19FireFightingTests : GameTest
 		Assert.True(Kit.Heard(tank, "Bubbling"));
 		EngineHost.Run(11f);
 		Assert.True(tank.transform.localScale.y >= 1.15f && tank.isThereWater && Kit.State(valve) == "Close" && !Kit.Heard(tank, "Bubbling"));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void HoseSpraysWhileHeldDrawsTheRopeAndPutsOutTheHouseFire()
 	{
 		BuildTruck();
-		Transform fire = Station.Child(s.Rooms[G], "HouseFire", new Vector3(27f, 9f, 0f));
-		ExtinguishHouseFire burn = Station.Child(fire, "Fire", Vector3.zero).gameObject.AddComponent<ExtinguishHouseFire>();
-		burn.smoke = Kit.Particles(burn.transform, "Smoke");
-		ParticleScaler flames = Kit.Particles(burn.transform, "Flames").gameObject.AddComponent<ParticleScaler>();
+		Transform fire = Kit.Child(Room, "HouseFire", 27f, 9f);
+		ExtinguishHouseFire burn = Kit.Child(fire, "Fire").gameObject.AddComponent<ExtinguishHouseFire>();
+		burn.smoke = Kit.Particles(burn, "Smoke");
+		ParticleScaler flames = Kit.Particles(burn, "Flames").gameObject.AddComponent<ParticleScaler>();
 		flames.particleScale = 1.5f;
 		ParticleSystem water = hose.GetComponentInChildren<ParticleSystem>();
 		Transform socket = hose.transform.parent;
 
-		Kit.Hold(s, hose, s.At(G, 30f, 6f), 3);
-		Assert.Equal(s.At(G, 28f, 0f).x, hose.transform.position.x, 3);
+		Kit.Hold(s, hose, At(30f, 6f), 3);
+		Assert.Equal(At(28f, 0f).x, hose.transform.position.x, 3);
 		Assert.True(water.isEmitting && tank.waterPipeOn && Kit.Heard(hose, "Hose water"));
 		Assert.Equal((Vector2)(hose.transform.position - rope.transform.position), (Vector2)rope.line.GetPosition(rope.line.positionCount - 1));
 		// The engine reports each hit of the hose water on the fire's collider.
@@ -101,31 +99,29 @@ public class J19FireFightingTests : GameTest
 		Kit.Release();
 		Assert.Same(socket, hose.transform.parent);
 		Assert.False(water.isEmitting || tank.waterPipeOn || Kit.Heard(hose, "Hose water"));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void ArmTiltsUpAndDownWithTheDragBetweenItsLimits()
 	{
-		s = Station.Build(G);
-		MoveWaterCanon arm = Kit.Tappable<MoveWaterCanon>(s, "CannonArm", s.At(G, 20f, 8f));
+		Build(G);
+		MoveWaterCanon arm = Kit.Tappable<MoveWaterCanon>(s, "CannonArm", At(20f, 8f));
 		EngineHost.Step(5);
 		s.Drag(arm.transform.position, arm.transform.position + Vector3.up * 2f, 20);
 		Assert.Equal(30f, Kit.Z(arm.transform), 2);
 		s.Drag(arm.transform.position, arm.transform.position + Vector3.down, 5);
 		Assert.Equal(20f, Kit.Z(arm.transform), 2);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void HydrantOpensOnATapAndClosesByItselfOrOnTheNextTap()
 	{
-		s = Station.Build(G);
-		Hydrant h = Kit.Tappable<Hydrant>(s, "Hydrant", s.At(G, 20f, 4f));
+		Build(G);
+		Hydrant h = Kit.Tappable<Hydrant>(s, "Hydrant", At(20f, 4f));
 		h.mainCap = Station.Child(h.transform, "MainCap", Vector3.up);
 		h.leftCap = Station.Child(h.transform, "LeftCap", Vector3.left);
 		h.rightCap = Station.Child(h.transform, "RightCap", Vector3.right);
-		h.particles.Add(Kit.Particles(h.transform, "Spout"));
+		h.particles.Add(Kit.Particles(h, "Spout"));
 		h.sound1 = Kit.Sound(s, "Hydrant water");
 		EngineHost.Step(5);
 		for (int round = 0; round < 2; round++)
@@ -145,20 +141,19 @@ public class J19FireFightingTests : GameTest
 			Assert.Equal(0f, Kit.Z(h.mainCap), 1);
 			Assert.False(h.particles[0].isEmitting || Kit.Heard(h, "Hydrant water"));
 		}
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void ExtinguisherHeldOnTheFireSpraysUntilItIsOut()
 	{
-		s = Station.Build(G);
-		Transform fire = Station.Child(s.Rooms[G], "BinFire", new Vector3(24f, 5f, 0f));
+		Build(G);
+		Transform fire = Kit.Child(Room, "BinFire", 24f, 5f);
 		Container target = Station.Slot("FireTarget", fire, Vector3.zero, TagName.FireExtinguisher, 1.5f);
 		ParticleScaler flames = Kit.Particles(fire, "Flames").gameObject.AddComponent<ParticleScaler>();
 		flames.particleScale = 1.5f;
-		PickController pc = Kit.Holdable(s, "Extinguisher", s.At(G, 16f, 4f), TagName.FireExtinguisher);
+		PickController pc = Kit.Holdable(s, "Extinguisher", At(16f, 4f), TagName.FireExtinguisher);
 		FireExtinguisher fe = pc.gameObject.AddComponent<FireExtinguisher>();
-		fe.sprayEffect = Kit.Particles(pc.transform, "Foam");
+		fe.sprayEffect = Kit.Particles(pc, "Foam");
 		fe.sound1 = Kit.Sound(s, "Foam");
 		EngineHost.Step(5);
 
@@ -171,30 +166,29 @@ public class J19FireFightingTests : GameTest
 		Assert.Equal(1.5f, flames.particleScale);
 		Kit.Release();
 		Assert.False(fe.sprayEffect.isEmitting || Kit.Heard(fe, "Foam"));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void WaterGunSpraysOnlyOverTheTruckAndIsMirroredInTheLeftHand()
 	{
-		s = Station.Build(G);
-		GameObject truck = Station.Child(s.Rooms[G], "Ambulance", new Vector3(24f, 6f, 0f)).gameObject;
+		Build(G);
+		GameObject truck = Kit.Child(Room, "Ambulance", 24f, 6f).gameObject;
 		truck.layer = LayerMask.NameToLayer("L_TRUCK");
 		truck.AddComponent<BoxCollider2D>().size = new Vector2(4f, 3f);
 		truck.AddComponent<FireAmbulanceTruck>();
-		PickController pc = s.Item("WaterGun", s.At(G, 14f, 4f), TagName.CharHandL);
+		PickController pc = s.Item("WaterGun", At(14f, 4f), TagName.CharHandL);
 		WaterGun gun = pc.gameObject.AddComponent<WaterGun>();
 		gun.layerMask = LayerMask.GetMask("L_TRUCK");
-		ParticleSystem ps = Kit.Particles(pc.transform, "Squirt");
+		ParticleSystem ps = Kit.Particles(pc, "Squirt");
 		gun.sound1 = Kit.Sound(s, "Trigger");
 		gun.sound2 = Kit.Sound(s, "Trigger off");
 		gun.sound3 = Kit.Sound(s, "Squirt loop");
-		PickController kid = Kit.Person(s, "Kid", s.At(G, 18f, 5.5f));
+		PickController kid = Kit.Person(s, "Kid", At(18f, 5.5f));
 		EngineHost.Step(5);
 
 		Kit.Hold(s, pc, truck.transform.position + Vector3.down, 15);
 		Assert.True(ps.isEmitting && Kit.Heard(gun, "Squirt loop") && Kit.Plays(gun, "Trigger") == 1);
-		EngineHost.Move(s.ScreenPoint(s.At(G, 14f, 6f)));
+		EngineHost.Move(s.ScreenPoint(At(14f, 6f)));
 		EngineHost.Step(3);
 		Assert.False(ps.isEmitting || Kit.Heard(gun, "Squirt loop"));
 		Assert.Equal(1, Kit.Plays(gun, "Trigger off"));
@@ -203,6 +197,5 @@ public class J19FireFightingTests : GameTest
 		Kit.DropOn(s, pc, Kit.Hand(kid, false));
 		Assert.Equal(new Vector3(0.8f, 0f, 0f), pc.transform.localPosition);
 		Assert.Equal(-1f, pc.transform.localScale.x);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

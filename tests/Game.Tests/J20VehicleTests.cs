@@ -3,26 +3,26 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J20VehicleTests : GameTest
+public class J20VehicleTests : StationTest
 {
 	const Scene.Type G = Scene.Type.Garage, M = Scene.Type.Mission;
 
 	[Fact]
 	public void LightBarSirenHornAndClockAnswerTapsAndDrags()
 	{
-		Station s = Station.Build(G);
-		EnableLightsAndSiren bar = Kit.Tappable<EnableLightsAndSiren>(s, "LightBar", s.At(G, 14f, 10f), 2f, 0.5f);
-		SpriteRenderer light = Kit.Sprite(bar.transform, "BlueLight", Vector3.zero, false);
+		Build(G);
+		EnableLightsAndSiren bar = Kit.Tappable<EnableLightsAndSiren>(s, "LightBar", At(14f, 10f), 2f, 0.5f);
+		SpriteRenderer light = Kit.Sprite(bar, "BlueLight", Vector3.zero, false);
 		bar.sound1 = Kit.Sound(s, "Siren");
-		AirHornLeverMotion horn = Kit.Tappable<AirHornLeverMotion>(s, "HornLever", s.At(G, 20f, 8f), 3f, 1f);
+		AirHornLeverMotion horn = Kit.Tappable<AirHornLeverMotion>(s, "HornLever", At(20f, 8f), 3f, 1f);
 		horn.leverHandler = Station.Child(horn.transform, "Handle", Vector3.right);
-		horn.airHornBlink = Kit.Sprite(s.Rooms[G], "HornBlink", new Vector3(20f, 12f, 0f));
+		horn.airHornBlink = Kit.Sprite(Room, "HornBlink", new Vector3(20f, 12f, 0f));
 		horn.sound1 = Kit.Sound(s, "Air horn");
-		ClockFiretruck clock = Kit.Tappable<ClockFiretruck>(s, "Clock", s.At(G, 26f, 10f));
-		clock.secondHand = Station.Child(clock.transform, "Seconds", Vector3.zero);
-		clock.minuteHand = Station.Child(clock.transform, "Minutes", Vector3.zero);
-		clock.hourHand = Station.Child(clock.transform, "Hours", Vector3.zero);
-		clock.lights = Station.Child(clock.transform, "ClockLights", Vector3.zero);
+		ClockFiretruck clock = Kit.Tappable<ClockFiretruck>(s, "Clock", At(26f, 10f));
+		clock.secondHand = Kit.Child(clock, "Seconds");
+		clock.minuteHand = Kit.Child(clock, "Minutes");
+		clock.hourHand = Kit.Child(clock, "Hours");
+		clock.lights = Kit.Child(clock, "ClockLights");
 		clock.lights.gameObject.SetActive(false);
 		clock.loop = Kit.Sound(s, "Clock alarm");
 		EngineHost.Step(5);
@@ -56,15 +56,14 @@ public class J20VehicleTests : GameTest
 		EngineHost.Run(0.5f);
 		Assert.Equal(second, Kit.Z(clock.secondHand));
 		Assert.False(clock.lights.gameObject.activeSelf || Kit.Heard(clock, "Clock alarm"));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void LadderRaisesTheBucketWhichChasesThePointerAndTheBackDoorGatesTheSeats()
 	{
-		Station s = Station.Build(M);
-		Ledder ladder = Kit.Tappable<Ledder>(s, "Ladder", s.At(M, 24f, 11f), 3f, 0.5f);
-		Transform arm = Station.Child(ladder.transform, "Arm", Vector3.zero);
+		Build(M);
+		Ledder ladder = Kit.Tappable<Ledder>(s, "Ladder", At(24f, 11f), 3f, 0.5f);
+		Transform arm = Kit.Child(ladder, "Arm");
 		Transform basket = Station.Child(Station.Child(arm, "Joint", Vector3.right), "Basket", Vector3.zero);
 		ladder.ledder = ladder.transform;
 		ladder.AnimatinName1 = "Raise";
@@ -83,30 +82,30 @@ public class J20VehicleTests : GameTest
 		EngineHost.Run(1.3f);
 		Assert.True(Kit.State(ladder) == "Lower" && cage.dropPoint.y == 0f && Kit.Z(arm) < 0.5f);
 
-		PickController truck = Kit.Prop(s, "Truck", s.At(M, 2f, 5f), 20f, 2f);
-		truck.transform.SetParent(s.Rooms[M], true);
+		PickController truck = Kit.Prop(s, "Truck", At(2f, 5f), 20f, 2f);
+		truck.transform.SetParent(Room, true);
 		FollowMouseFiretruckBucket follow = truck.gameObject.AddComponent<FollowMouseFiretruckBucket>();
 		follow.bucket = Station.Slot("Bucket", truck.transform, new Vector3(12f, 4f, 0f), TagName.Characters).transform;
-		Station.Child(follow.bucket, "Rescuer", Vector3.zero);
-		follow.pets = Kit.Prop(s, "GoToMission", s.At(M, 28f, 12f)).gameObject.AddComponent<LetGoToMission>();
-		PickController cat = Kit.Prop(s, "Cat", s.At(M, 22f, 9f));
+		Kit.Child(follow.bucket, "Rescuer");
+		follow.pets = Kit.Prop(s, "GoToMission", At(28f, 12f)).gameObject.AddComponent<LetGoToMission>();
+		PickController cat = Kit.Prop(s, "Cat", At(22f, 9f));
 		follow.pets.spwnedObj = cat.gameObject;
-		ToggleAnimation door = Kit.Tappable<ToggleAnimation>(s, "BackDoor", s.At(M, 16f, 8f), 1f, 2f);
+		ToggleAnimation door = Kit.Tappable<ToggleAnimation>(s, "BackDoor", At(16f, 8f), 1f, 2f);
 		door.gameObject.AddComponent<TruckDoor>();
 		door.AnimatinName1 = "DoorOpen";
 		Container seats = Station.Slot("Seats", door.transform, Vector3.zero, TagName.Characters);
 		seats.gameObject.AddComponent<TruckContainer>();
-		Transform place = Station.Child(s.Rooms[M], "Place", Vector3.zero);
-		Station.Child(place, "Seat", Vector3.zero);
+		Transform place = Kit.Child(Room, "Place");
+		Kit.Child(place, "Seat");
 		seats.gameObject.AddComponent<ContainerSlipToPosition>().positions.Add(place);
-		SoundAtArriving arrival = Station.Child(s.Rooms[M], "Arrival", Vector3.zero).gameObject.AddComponent<SoundAtArriving>();
-		arrival.soundPlace = Station.Child(arrival.transform, "Siren place", Vector3.zero);
+		SoundAtArriving arrival = Kit.Child(Room, "Arrival").gameObject.AddComponent<SoundAtArriving>();
+		arrival.soundPlace = Kit.Child(arrival, "Siren place");
 		arrival.sound1 = Kit.Sound(s, "Arriving");
 		EngineHost.Step(2);
 
-		Kit.Hold(s, s.At(M, 11.5f, 5f), s.At(M, 22f, 5f), 40);
+		Kit.Hold(s, At(11.5f, 5f), At(22f, 5f), 40);
 		Kit.Release();
-		Assert.InRange(follow.bucket.position.x, s.At(M, 21.4f, 0f).x, s.At(M, 21.9f, 0f).x);
+		Assert.InRange(follow.bucket.position.x, At(21.4f, 0f).x, At(21.9f, 0f).x);
 		Assert.False(cat.disableMove);
 
 		// The door and arrival clips call these as animation events.
@@ -121,6 +120,5 @@ public class J20VehicleTests : GameTest
 		door.SendMessage("DisableBoxCollider");
 		door.SendMessage("EnableBoxCollider");
 		Assert.False(seats.GetComponent<BoxCollider2D>().enabled);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -4,13 +4,13 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J21HelipadTests : GameTest
+public class J21HelipadTests : StationTest
 {
 	const Scene.Type H = Scene.Type.Helipad;
 
-	static ControlPanelButtons Button(Station s, string name, float x, string sound)
+	ControlPanelButtons Button(string name, float x, string sound)
 	{
-		ControlPanelButtons b = Kit.Tappable<ControlPanelButtons>(s, name, s.At(H, x, 4f));
+		ControlPanelButtons b = Kit.Tappable<ControlPanelButtons>(s, name, At(x, 4f));
 		b.Anim = b.GetComponent<Animator>();
 		b.AnimatinName1 = name + "On";
 		b.AnimatinName2 = name + "Off";
@@ -22,23 +22,23 @@ public class J21HelipadTests : GameTest
 	[Fact]
 	public void ChopperTakesOffOnlyWithRotorsOnAndDoorsShutAndIsRepaintedOnTheGround()
 	{
-		Station s = Station.Build(H);
-		ControlPanelButtons back = Button(s, "RotorBack", 14f, "Rotor back"), top = Button(s, "RotorTop", 16f, "Rotor top"), doors = Button(s, "Doors", 18f, null);
+		Build(H);
+		ControlPanelButtons back = Button("RotorBack", 14f, "Rotor back"), top = Button("RotorTop", 16f, "Rotor top"), doors = Button("Doors", 18f, null);
 		doors.isTheDoor = true;
-		TakeOffButton fly = Kit.Tappable<TakeOffButton>(s, "TakeOff", s.At(H, 20f, 4f));
+		TakeOffButton fly = Kit.Tappable<TakeOffButton>(s, "TakeOff", At(20f, 4f));
 		fly.rotorBack = back;
 		fly.rotorTop = top;
 		fly.doors = doors;
-		ColorChopper chopper = Kit.Tappable<ColorChopper>(s, "Chopper", s.At(H, 22f, 9f), 5f, 2f);
+		ColorChopper chopper = Kit.Tappable<ColorChopper>(s, "Chopper", At(22f, 9f), 5f, 2f);
 		fly.Anim = chopper.GetComponent<Animator>();
 		fly.AnimatinName1 = "TakeOff";
 		chopper.gameObject.AddComponent<Helicopater>().flyButton = fly;
 		chopper.gameObject.AddComponent<ChangeHelicopaterSortingLayer>();
 		chopper.inAir = fly;
-		chopper.doorClosed = chopper.doorOpened = chopper.rotorBackRender = Kit.Sprite(chopper.transform, "Door", Vector3.zero);
-		chopper.bodyRenderer = Kit.Sprite(chopper.transform, "Body", Vector3.zero);
+		chopper.doorClosed = chopper.doorOpened = chopper.rotorBackRender = Kit.Sprite(chopper, "Door", Vector3.zero);
+		chopper.bodyRenderer = Kit.Sprite(chopper, "Body", Vector3.zero);
 		chopper.choppers = new ColorChopper.ChopperParts[3];
-		for (int i = 0; i < 4; i++) chopper.rotorsTop.Add(Kit.Sprite(chopper.transform, "Blade" + i, Vector3.zero));
+		for (int i = 0; i < 4; i++) chopper.rotorsTop.Add(Kit.Sprite(chopper, "Blade" + i, Vector3.zero));
 		for (int c = 0; c < 3; c++)
 		{
 			ColorChopper.ChopperParts p = chopper.choppers[c] = new ColorChopper.ChopperParts();
@@ -74,24 +74,23 @@ public class J21HelipadTests : GameTest
 		Assert.Equal(1, Kit.Plays(chopper, "Spray paint"));
 		Kit.Tap(s, chopper);
 		Assert.Same(chopper.choppers[0].body, chopper.bodyRenderer.sprite);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void PanelLeverPadLightsAndWindsockToggleOnTaps()
 	{
-		Station s = Station.Build(H);
-		ControlPanelToggle lever = Station.Child(s.Rooms[H], "PanelLever", Vector3.zero).gameObject.AddComponent<ControlPanelToggle>();
+		Build(H);
+		ControlPanelToggle lever = Kit.Child(Room, "PanelLever").gameObject.AddComponent<ControlPanelToggle>();
 		lever.gameObject.AddComponent<Animator>();
 		lever.AnimatinName1 = "LeverDown";
 		lever.AnimatinName2 = "LeverUp";
-		lever.up = Kit.Prop(s, "LeverUpButton", s.At(H, 14f, 10f));
-		lever.down = Kit.Prop(s, "LeverDownButton", s.At(H, 14f, 8f));
-		HelipadLights pad = Kit.Tappable<HelipadLights>(s, "PadSwitch", s.At(H, 18f, 8f));
-		pad.helipadLights = Station.Child(s.Rooms[H], "PadLights", new Vector3(20f, 3f, 0f));
+		lever.up = Kit.Prop(s, "LeverUpButton", At(14f, 10f));
+		lever.down = Kit.Prop(s, "LeverDownButton", At(14f, 8f));
+		HelipadLights pad = Kit.Tappable<HelipadLights>(s, "PadSwitch", At(18f, 8f));
+		pad.helipadLights = Kit.Child(Room, "PadLights", 20f, 3f);
 		for (int i = 0; i < 3; i++) Kit.Sprite(pad.helipadLights, "PadLight" + i, Vector3.right * i, false);
 		SpriteRenderer[] lights = pad.helipadLights.GetComponentsInChildren<SpriteRenderer>();
-		PickController pole = Kit.Holdable(s, "Windsock", s.At(H, 24f, 8f));
+		PickController pole = Kit.Holdable(s, "Windsock", At(24f, 8f));
 		pole.disableMove = true;
 		WindsockMotion sock = pole.gameObject.AddComponent<WindsockMotion>();
 		SpriteRenderer cloth = pole.MainSprite;
@@ -129,6 +128,5 @@ public class J21HelipadTests : GameTest
 		Kit.Tap(s, sock);
 		EngineHost.Run(0.5f);
 		Assert.Same(still, cloth.sprite);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -3,23 +3,23 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J22DoorTests : GameTest
+public class J22DoorTests : StationTest
 {
 	const Scene.Type C = Scene.Type.ControlRoom, G = Scene.Type.Garage, E = Scene.Type.Exterior;
 
 	[Fact]
 	public void DoorsLockersChairAndRoofCordToggleOnTaps()
 	{
-		Station s = Station.Build(C);
-		ToggleAnimation door = Kit.Tappable<ToggleAnimation>(s, "Cupboard", s.At(C, 13f, 6f));
+		Build(C);
+		ToggleAnimation door = Kit.Tappable<ToggleAnimation>(s, "Cupboard", At(13f, 6f));
 		door.AnimatinName1 = "Open";
 		door.AnimatinName2 = "Close";
 		door.sound1 = Kit.Sound(s, "Door open");
 		door.sound2 = Kit.Sound(s, "Door close");
-		door.particleEffect = Kit.Particles(door.transform, "Dust");
+		door.particleEffect = Kit.Particles(door, "Dust");
 		door.gameObject.AddComponent<DoorBoxColliders>().taNeighbour = door;
-		ToggleAnimationBothDoor left = Kit.Tappable<ToggleAnimationBothDoor>(s, "LockerLeft", s.At(C, 16f, 6f));
-		ToggleAnimationBothDoor right = Kit.Tappable<ToggleAnimationBothDoor>(s, "LockerRight", s.At(C, 17f, 6f));
+		ToggleAnimationBothDoor left = Kit.Tappable<ToggleAnimationBothDoor>(s, "LockerLeft", At(16f, 6f));
+		ToggleAnimationBothDoor right = Kit.Tappable<ToggleAnimationBothDoor>(s, "LockerRight", At(17f, 6f));
 		foreach (ToggleAnimationBothDoor d in new[] { left, right })
 		{
 			d.AnimatinName1 = "Open";
@@ -28,12 +28,12 @@ public class J22DoorTests : GameTest
 			d.sound2 = Kit.Sound(s, "Locker close");
 			d.otherSide = d == left ? right : left;
 		}
-		Chair chair = Kit.Tappable<Chair>(s, "OfficeChair", s.At(C, 20f, 5f));
-		ControlRoomLace cord = Kit.Tappable<ControlRoomLace>(s, "RoofCord", s.At(C, 24f, 9f));
-		cord.roofDoorOpened = Station.Child(s.Rooms[C], "RoofOpened", new Vector3(24f, 12f, 0f));
-		cord.roofDoorClosed = Station.Child(s.Rooms[C], "RoofClosed", new Vector3(24f, 12f, 0f));
-		GameObject opened = Station.Child(cord.roofDoorOpened, "Hatch open", Vector3.zero).gameObject;
-		GameObject shut = Station.Child(cord.roofDoorClosed, "Hatch shut", Vector3.zero).gameObject;
+		Chair chair = Kit.Tappable<Chair>(s, "OfficeChair", At(20f, 5f));
+		ControlRoomLace cord = Kit.Tappable<ControlRoomLace>(s, "RoofCord", At(24f, 9f));
+		cord.roofDoorOpened = Kit.Child(Room, "RoofOpened", 24f, 12f);
+		cord.roofDoorClosed = Kit.Child(Room, "RoofClosed", 24f, 12f);
+		GameObject opened = Kit.Child(cord.roofDoorOpened, "Hatch open").gameObject;
+		GameObject shut = Kit.Child(cord.roofDoorClosed, "Hatch shut").gameObject;
 		opened.SetActive(false);
 		EngineHost.Step(5);
 
@@ -57,20 +57,19 @@ public class J22DoorTests : GameTest
 		Assert.True(opened.activeSelf && !shut.activeSelf);
 		Kit.Tap(s, cord);
 		Assert.True(!opened.activeSelf && shut.activeSelf);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void GarageLeverOpensTheDoorAndTheOutsideSwitchesFollowIt()
 	{
-		Station s = Station.Build(G, E);
-		GarageDoorLever lever = Kit.Tappable<GarageDoorLever>(s, "GarageLever", s.At(G, 14f, 7f));
+		Build(G, E);
+		GarageDoorLever lever = Kit.Tappable<GarageDoorLever>(s, "GarageLever", At(14f, 7f));
 		lever.AnimatinName1 = "LeverUp";
 		lever.AnimatinName2 = "LeverDown";
-		lever.AnimDoor = Station.Child(s.Rooms[G], "GarageDoor", new Vector3(22f, 7f, 0f)).gameObject.AddComponent<Animator>();
+		lever.AnimDoor = Kit.Child(Room, "GarageDoor", 22f, 7f).gameObject.AddComponent<Animator>();
 		lever.AnimatinNameDoor1 = "DoorUp";
 		lever.AnimatinNameDoor2 = "DoorDown";
-		Animator outside = Station.Child(s.Rooms[E], "GarageFront", new Vector3(22f, 7f, 0f)).gameObject.AddComponent<Animator>();
+		Animator outside = Kit.Child(s.Rooms[E], "GarageFront", 22f, 7f).gameObject.AddComponent<Animator>();
 		GarageDoorOpenBoth up = lever.up = Kit.Tappable<GarageDoorOpenBoth>(s, "SwitchUp", s.At(E, 16f, 7f));
 		GarageDoorOpenBoth down = lever.down = Kit.Tappable<GarageDoorOpenBoth>(s, "SwitchDown", s.At(E, 17f, 7f));
 		foreach (GarageDoorOpenBoth sw in new[] { up, down })
@@ -93,26 +92,25 @@ public class J22DoorTests : GameTest
 		Assert.True(lever.GetComponent<BoxCollider2D>().enabled && down.GetComponent<BoxCollider2D>().enabled);
 		Assert.False(up.GetComponent<BoxCollider2D>().enabled);
 
-		s.Tap(s.At(G, 26f, 11f));
+		s.Tap(At(26f, 11f));
 		EngineHost.Run(0.5f);
 		Kit.Tap(s, down);
 		EngineHost.Run(1.1f);
 		Assert.True(outside.CurrentState == "FrontDown" && lever.closed && Kit.State(lever) == "LeverDown" && lever.AnimDoor.CurrentState == "DoorDown");
 		Assert.True(up.GetComponent<BoxCollider2D>().enabled && !down.GetComponent<BoxCollider2D>().enabled);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void TrashCanLidClosesOnTapAndSnapsShutOverADroppedItem()
 	{
-		Station s = Station.Build(G);
-		TrashCan can = Kit.Tappable<TrashCan>(s, "TrashCan", s.At(G, 16f, 4f));
-		can.trashCanTop = Station.Child(can.transform, "Lid", new Vector3(0f, 0.5f, 0f));
+		Build(G);
+		TrashCan can = Kit.Tappable<TrashCan>(s, "TrashCan", At(16f, 4f));
+		can.trashCanTop = Kit.Child(can, "Lid", 0f, 0.5f);
 		can.trashCanTop.eulerAngles = new Vector3(0f, 0f, -38f);
 		Container bin = Station.Slot("Bin", can.transform, new Vector3(0f, 1.5f, 0f), TagName.TrashCan);
 		can.sound1 = Kit.Sound(s, "Lid open");
 		can.sound2 = Kit.Sound(s, "Lid close");
-		PickController wrapper = s.Item("Wrapper", s.At(G, 22f, 4f), TagName.TrashCan);
+		PickController wrapper = s.Item("Wrapper", At(22f, 4f), TagName.TrashCan);
 		EngineHost.Step(5);
 
 		Kit.Tap(s, can);
@@ -130,6 +128,5 @@ public class J22DoorTests : GameTest
 		EngineHost.Run(0.6f);
 		Assert.InRange(Kit.Z(can.trashCanTop), -38f, -36.4f);
 		Assert.Equal(2, Kit.Plays(can, "Lid close"));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

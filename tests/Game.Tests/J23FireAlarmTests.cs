@@ -4,14 +4,14 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J23FireAlarmTests : GameTest
+public class J23FireAlarmTests : StationTest
 {
 	const Scene.Type C = Scene.Type.ControlRoom;
 
-	static GameObject Radar(Station s, string name, int count)
+	GameObject Radar(string name, int count)
 	{
-		Transform r = Station.Child(s.Rooms[C], name, new Vector3(20f, 12f, 0f));
-		for (int i = 0; i < count; i++) Station.Child(r, name + i, Vector3.zero).gameObject.SetActive(false);
+		Transform r = Kit.Child(Room, name, 20f, 12f);
+		for (int i = 0; i < count; i++) Kit.Child(r, name + i).gameObject.SetActive(false);
 		return r.gameObject;
 	}
 
@@ -25,40 +25,39 @@ public class J23FireAlarmTests : GameTest
 	[Fact]
 	public void AnyComputerTogglesBellsRadarAndSpeakerAndSleepersOpenTheirEyes()
 	{
-		Station s = Station.Build(C);
-		Transform room = s.Rooms[C];
-		AlarmButton alarm = Station.Child(room, "Alarm", Vector3.zero).gameObject.AddComponent<AlarmButton>();
-		alarm.controlRoomPc = Kit.Prop(s, "ControlRoomPC", s.At(C, 13f, 8f));
-		alarm.garagePc = Kit.Prop(s, "GaragePC", s.At(C, 15f, 8f));
-		alarm.restRoomPc = Kit.Prop(s, "RestRoomPC", s.At(C, 2f, 8f));
-		alarm.hallwayPc = Kit.Prop(s, "HallwayPC", s.At(C, 4f, 8f));
-		GameObject lampOn = Station.Child(room, "LampOn", Vector3.zero).gameObject, lampOff = Station.Child(room, "LampOff", Vector3.zero).gameObject;
+		Build(C);
+		AlarmButton alarm = Kit.Child(Room, "Alarm").gameObject.AddComponent<AlarmButton>();
+		alarm.controlRoomPc = Kit.Prop(s, "ControlRoomPC", At(13f, 8f));
+		alarm.garagePc = Kit.Prop(s, "GaragePC", At(15f, 8f));
+		alarm.restRoomPc = Kit.Prop(s, "RestRoomPC", At(2f, 8f));
+		alarm.hallwayPc = Kit.Prop(s, "HallwayPC", At(4f, 8f));
+		GameObject lampOn = Kit.Child(Room, "LampOn").gameObject, lampOff = Kit.Child(Room, "LampOff").gameObject;
 		lampOn.SetActive(false);
 		alarm.switchOn = new List<GameObject> { lampOn };
 		alarm.switchOff = new List<GameObject> { lampOff };
-		SpriteRenderer flash = Kit.Sprite(room, "Flash", new Vector3(18f, 11f, 0f), false);
+		SpriteRenderer flash = Kit.Sprite(Room, "Flash", new Vector3(18f, 11f, 0f), false);
 		alarm.alarmBlink = new List<SpriteRenderer> { flash };
-		Animator bell = Station.Child(room, "Bell", new Vector3(20f, 11f, 0f)).gameObject.AddComponent<Animator>();
+		Animator bell = Kit.Child(Room, "Bell", 20f, 11f).gameObject.AddComponent<Animator>();
 		AlarmBellSound ring = bell.gameObject.AddComponent<AlarmBellSound>();
 		ring.sound1 = Kit.Sound(s, "Bell ring");
 		ring.sound2 = Kit.Sound(s, "Bell end");
 		alarm.anims = new List<Animator> { bell };
-		alarm.radarDots = Radar(s, "Dot", 8);
-		alarm.radarLines = Radar(s, "Line", 7);
-		alarm.radarButtons = Radar(s, "Blip", 3);
-		alarm.garageSpeaker = Station.Child(room, "Speaker", new Vector3(22f, 11f, 0f)).gameObject.AddComponent<Animator>();
-		Station.Child(alarm.garageSpeaker.transform, "Cone", Vector3.zero).localScale = Vector3.one * 1.2f;
-		AlarmButtonSound key = Kit.Tappable<AlarmButtonSound>(s, "AlarmKey", s.At(C, 26f, 8f));
+		alarm.radarDots = Radar("Dot", 8);
+		alarm.radarLines = Radar("Line", 7);
+		alarm.radarButtons = Radar("Blip", 3);
+		alarm.garageSpeaker = Kit.Child(Room, "Speaker", 22f, 11f).gameObject.AddComponent<Animator>();
+		Kit.Child(alarm.garageSpeaker.transform, "Cone").localScale = Vector3.one * 1.2f;
+		AlarmButtonSound key = Kit.Tappable<AlarmButtonSound>(s, "AlarmKey", At(26f, 8f));
 		key.sound1 = Kit.Sound(s, "Key on");
 		key.sound2 = Kit.Sound(s, "Key off");
-		PickController sleeper = Kit.Person(s, "Sleeper", s.At(C, 20f, 5.5f));
+		PickController sleeper = Kit.Person(s, "Sleeper", At(20f, 5.5f));
 		Emotion face = sleeper.gameObject.AddComponent<Emotion>();
 		face.NormalEyes = Station.Art("Open eyes");
-		SpriteRenderer eyes = Kit.Sprite(sleeper.transform, "Eyes", Vector3.up);
+		SpriteRenderer eyes = Kit.Sprite(sleeper, "Eyes", Vector3.up);
 		eyes.sprite = face.NormalEyes;
 		EyeBlinking blink = eyes.gameObject.AddComponent<EyeBlinking>();
 		blink.ClosedEyes = Station.Art("Closed eyes");
-		Container bed = Station.Slot("Bed", room, new Vector3(24f, 5.5f, 0f), TagName.SleepingArea, 1.5f);
+		Container bed = Station.Slot("Bed", Room, new Vector3(24f, 5.5f, 0f), TagName.SleepingArea, 1.5f);
 		EngineHost.Step(5);
 		Kit.DropOn(s, sleeper, bed);
 		Assert.Same(blink.ClosedEyes, eyes.sprite);
@@ -84,6 +83,5 @@ public class J23FireAlarmTests : GameTest
 		Kit.Tap(s, key);
 		Kit.Tap(s, key);
 		Assert.True(Kit.Plays(key, "Key on") == 1 && Kit.Plays(key, "Key off") == 1);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

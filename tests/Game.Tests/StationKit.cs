@@ -2,7 +2,32 @@
 // items whose picture is their first child, characters whose hands sit in a body, drags and drops.
 using System.Collections.Generic;
 using UnityEngine;
+using Xunit;
 using Zalmera;
+
+// Base of these tests: the station is built in the first room given (At measures from its left edge),
+// and every test must run without script exceptions.
+public abstract class StationTest : GameTest
+{
+	protected Station s;
+	Scene.Type first;
+
+	protected void Build(params Scene.Type[] rooms)
+	{
+		s = Station.Build(rooms);
+		first = rooms[0];
+	}
+
+	protected Transform Room { get { return s.Rooms[first]; } }
+
+	protected Vector3 At(float x, float y) { return s.At(first, x, y); }
+
+	public override void Dispose()
+	{
+		try { Assert.Empty(EngineHost.Exceptions); }
+		finally { base.Dispose(); }
+	}
+}
 
 static class Kit
 {

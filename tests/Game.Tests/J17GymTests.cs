@@ -12,28 +12,28 @@ public class J17GymTests : StationTest
 	public void TreadmillRunsWithACharacterOnItAndStopsWhenHeIsLifted()
 	{
 		Build(Gym);
-		ThreadMill tm = Kit.Tappable<ThreadMill>(s, "Treadmill", At(20f, 4f), 4f, 1.5f);
+		ThreadMill tm = Tappable<ThreadMill>("Treadmill", At(20f, 4f), 4f, 1.5f);
 		tm.AnimatinName1 = "Run";
 		tm.AnimatinName2 = "Stop";
-		tm.onButton = Kit.Sprite(tm, "OnLight", Vector3.zero, false);
-		tm.ps = Kit.Particles(tm, "Sweat");
-		tm.sound1 = Kit.Sound(s, "Belt");
+		tm.onButton = Sprite(tm, "OnLight", Vector3.zero, false);
+		tm.ps = Particles(tm, "Sweat");
+		tm.sound1 = Sound("Belt");
 		Container belt = Station.Slot("Belt", tm.transform, new Vector3(0f, 1.5f, 0f), TagName.StandingArea);
-		PickController dad = Kit.Person(s, "Runner", At(12f, 5.5f));
+		PickController dad = Person("Runner", At(12f, 5.5f));
 		Container feet = dad.GetComponent<CharController>().Feet.container;
 		EngineHost.Step(5);
 		Vector3 button = At(18.5f, 3.5f);
 		s.Tap(button);
-		Assert.Null(Kit.State(tm));
-		Kit.DropOn(s, dad, belt);
+		Assert.Null(State(tm));
+		DropOn(dad, belt);
 		Assert.True(feet.DoNotAcceptAnything);
 		s.Tap(button);
-		Assert.True(Kit.State(tm) == "Run" && tm.onButton.enabled && tm.ps.isEmitting && Kit.Heard(tm, "Belt"));
+		Assert.True(State(tm) == "Run" && tm.onButton.enabled && tm.ps.isEmitting && Heard(tm, "Belt"));
 		s.Tap(button);
-		Assert.False(Kit.State(tm) != "Stop" || tm.onButton.enabled || tm.ps.isEmitting || Kit.Heard(tm, "Belt"));
+		Assert.False(State(tm) != "Stop" || tm.onButton.enabled || tm.ps.isEmitting || Heard(tm, "Belt"));
 		s.Tap(button);
 		s.Drag(dad.transform.position, At(12f, 5.5f));
-		Assert.False(Kit.State(tm) != "Stop" || Kit.Heard(tm, "Belt") || feet.DoNotAcceptAnything);
+		Assert.False(State(tm) != "Stop" || Heard(tm, "Belt") || feet.DoNotAcceptAnything);
 	}
 
 	[Fact]
@@ -47,13 +47,13 @@ public class J17GymTests : StationTest
 		Sprite loose = bell.MainSprite.sprite;
 		DumbbellController db = bell.gameObject.AddComponent<DumbbellController>();
 		db.inDumbbellContainer = Station.Art("Dumbbell on rack");
-		PickController dad = Kit.Person(s, "Lifter", At(20f, 5.5f));
+		PickController dad = Person("Lifter", At(20f, 5.5f));
 		EngineHost.Step(5);
 		Assert.True(bell.MainSprite.sprite == db.inDumbbellContainer && bell.GetComponent<BoxCollider2D>().size == new Vector2(1f, 1.9f));
-		Kit.DropOn(s, bell, Kit.Hand(dad, true));
-		Assert.True(bell.MainSprite.sprite == loose && Mathf.Abs(Kit.Z(bell.transform) + 20f) < 0.01f);
-		Kit.DropOn(s, dad, seat);
-		Assert.Equal(-85f, Kit.Z(bell.transform), 2);
+		DropOn(bell, Hand(dad, true));
+		Assert.True(bell.MainSprite.sprite == loose && Mathf.Abs(Z(bell.transform) + 20f) < 0.01f);
+		DropOn(dad, seat);
+		Assert.Equal(-85f, Z(bell.transform), 2);
 	}
 
 	[Fact]
@@ -70,20 +70,20 @@ public class J17GymTests : StationTest
 		onBar.frontSpriteZ = -0.05f;
 		onBar.nextSlots = next.gameObject;
 		PickController plate = s.Item("Plate", rack.transform.position, TagName.WeightsBar);
-		Transform loose = Kit.Child(plate, "Loose"), mounted = Kit.Child(plate, "OnBar");
+		Transform loose = Child(plate, "Loose"), mounted = Child(plate, "OnBar");
 		foreach (Transform form in new[] { loose, mounted })
 		{
-			Kit.Child(form, "Back");
-			Kit.Child(form, "Front");
+			Child(form, "Back");
+			Child(form, "Front");
 		}
 		mounted.gameObject.SetActive(false);
 		plate.transform.SetParent(rack.transform, true);
 		EngineHost.Step(5);
-		Assert.True(!Kit.On(rack) && loose.GetChild(0).localPosition.z == 0.1f);
-		Kit.DropOn(s, plate, bar);
+		Assert.True(!On(rack) && loose.GetChild(0).localPosition.z == 0.1f);
+		DropOn(plate, bar);
 		Assert.True(!loose.gameObject.activeSelf && mounted.gameObject.activeSelf && mounted.localScale.x == -1f);
 		Assert.True(mounted.GetChild(1).localPosition.z == -0.05f && loose.GetChild(0).localPosition.z == 0f);
-		Assert.True(Kit.On(rack) && Kit.On(next) && !Kit.On(bar));
+		Assert.True(On(rack) && On(next) && !On(bar));
 	}
 
 	[Fact]
@@ -92,17 +92,17 @@ public class J17GymTests : StationTest
 		Build(Gym);
 		List<Transform> rests = new List<Transform>();
 		for (int i = 0; i < 3; i++)
-			rests.Add(Kit.Child(Room, "BarRest" + i, 20f, 9f - i));
-		PickController bar = Kit.Prop(s, "Barbell", rests[1].position, 4f, 0.4f);
+			rests.Add(Child(Room, "BarRest" + i, 20f, 9f - i));
+		PickController bar = Prop("Barbell", rests[1].position, 4f, 0.4f);
 		bar.transform.SetParent(rests[1], true);
 		BarPolygonCollider bpc = bar.gameObject.AddComponent<BarPolygonCollider>();
 		bpc.barPositions = rests;
-		bpc.leftLock = Kit.Sprite(bar, "LeftLock", Vector3.left);
-		bpc.rightLock = Kit.Sprite(bar, "RightLock", Vector3.right);
+		bpc.leftLock = Sprite(bar, "LeftLock", Vector3.left);
+		bpc.rightLock = Sprite(bar, "RightLock", Vector3.right);
 		EngineHost.Step(5);
-		Kit.Hold(s, bar, bar.transform.position + Vector3.down, 15);
+		Hold(bar, bar.transform.position + Vector3.down, 15);
 		Assert.True(bpc.leftLock.sortingOrder == 18 && bar.transform.position == rests[2].position);
-		Kit.Release();
+		Release();
 		Assert.True(bpc.rightLock.sortingOrder == 16 && bar.transform.parent == rests[2]);
 		s.Drag(bar.transform.position, bar.transform.position + Vector3.up);
 		Assert.Same(rests[1], bar.transform.parent);
@@ -119,12 +119,12 @@ public class J17GymTests : StationTest
 		bag.AddComponent<BoxCollider2D>();
 		bag.AddComponent<Rigidbody2D>().gravityScale = 0f;
 		PunchBag pb = bag.AddComponent<PunchBag>();
-		pb.bagDent = Kit.Sprite(bag.transform, "Dent", Vector3.zero, false);
-		pb.sound1 = Kit.Sound(s, "Punch");
+		pb.bagDent = Sprite(bag.transform, "Dent", Vector3.zero, false);
+		pb.sound1 = Sound("Punch");
 		EngineHost.Step(5);
 		s.Tap(new Vector3(210f, 7.2f, 0f));
 		Assert.True(bag.transform.position.x > 210.5f && pb.bagDent.enabled && pb.bagDent.transform.localScale.x == -1f);
-		Assert.True((Vector2)pb.bagDent.transform.localPosition == new Vector2(-0.5f, 0.5f) && Kit.Plays(pb, "Punch") == 1);
+		Assert.True((Vector2)pb.bagDent.transform.localPosition == new Vector2(-0.5f, 0.5f) && Plays(pb, "Punch") == 1);
 		EngineHost.Run(1.5f);
 		Assert.True(pb.bagDent.enabled && pb.bagDent.color.a < 1f);
 		EngineHost.Run(0.6f);
@@ -137,31 +137,31 @@ public class J17GymTests : StationTest
 		Build(Gym);
 		Container hook = Station.Slot("GloveHook", Room, new Vector3(13f, 7f, 0f), TagName.BoxingGlove);
 		Container seat = Station.Slot("Bench", Room, new Vector3(26f, 5.5f, 0f), TagName.SittingArea, 1.5f);
-		PickController pc = Kit.Holdable(s, "Gloves", hook.transform.position, TagName.CharHandR, TagName.BoxingGlove);
+		PickController pc = Holdable("Gloves", hook.transform.position, TagName.CharHandR, TagName.BoxingGlove);
 		pc.transform.SetParent(hook.transform, true);
 		SpriteRenderer glove = pc.MainSprite;
 		BoxingGlove bg = pc.gameObject.AddComponent<BoxingGlove>();
 		bg.OnHangerSprite = glove.sprite;
 		bg.OnHandSprite = Station.Art("Glove on hand");
-		bg.glovesOffRotation = Kit.Child(pc, "PairOff");
-		bg.leftGloveOff = Kit.Sprite(bg.glovesOffRotation, "LeftOff", Vector3.zero, false);
-		bg.rightGloveOff = Kit.Sprite(bg.glovesOffRotation, "RightOff", Vector3.zero, false);
-		bg.sound1 = Kit.Sound(s, "Gloves on");
-		PickController dad = Kit.Person(s, "Boxer", At(20f, 5.5f));
+		bg.glovesOffRotation = Child(pc, "PairOff");
+		bg.leftGloveOff = Sprite(bg.glovesOffRotation, "LeftOff", Vector3.zero, false);
+		bg.rightGloveOff = Sprite(bg.glovesOffRotation, "RightOff", Vector3.zero, false);
+		bg.sound1 = Sound("Gloves on");
+		PickController dad = Person("Boxer", At(20f, 5.5f));
 		Hand hands = dad.GetComponentInChildren<Hand>();
 		EngineHost.Step(5);
 
-		Kit.DropOn(s, pc, Kit.Hand(dad, true));
+		DropOn(pc, Hand(dad, true));
 		EngineHost.Step(1);
 		Transform other = hands.rightHandItem.transform;
 		SpriteRenderer otherGlove = other.GetChild(0).GetComponent<SpriteRenderer>();
 		Assert.True(hands.leftHandItem == pc && pc.transform.parent == hands.transform && other.parent == hands.transform);
-		Assert.True((Vector2)pc.transform.position == (Vector2)Kit.Hand(dad, false) && (Vector2)other.position == (Vector2)Kit.Hand(dad, true));
+		Assert.True((Vector2)pc.transform.position == (Vector2)Hand(dad, false) && (Vector2)other.position == (Vector2)Hand(dad, true));
 		Assert.True(glove.sprite == bg.OnHandSprite && glove.flipX && otherGlove.sprite == bg.OnHandSprite && !otherGlove.flipX);
-		Assert.Equal(1, Kit.Plays(bg, "Gloves on"));
-		Kit.DropOn(s, dad, seat);
+		Assert.Equal(1, Plays(bg, "Gloves on"));
+		DropOn(dad, seat);
 		Assert.Equal(290f, other.GetChild(0).eulerAngles.z, 2);
-		Kit.DropOn(s, pc, hook);
+		DropOn(pc, hook);
 		Assert.True(!other && pc.transform.parent == hook.transform && hands.leftHandItem == null && hands.rightHandItem == null);
 		Assert.True(glove.enabled && glove.sprite == bg.OnHangerSprite && !glove.flipX && !bg.leftGloveOff.enabled);
 	}

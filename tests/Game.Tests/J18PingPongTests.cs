@@ -13,11 +13,11 @@ public class J18PingPongTests : StationTest
 
 	Transform Ball() { return play.transform.Find("Ball(Clone)"); }
 
-	GameObject Mark(string name, float x, float y) { return Kit.Child(play, name, x, y).gameObject; }
+	GameObject Mark(string name, float x, float y) { return Child(play, name, x, y).gameObject; }
 
 	PingPongTableToggle Half(string name, float x)
 	{
-		PingPongTableToggle half = Kit.Tappable<PingPongTableToggle>(s, name, At(x, 4.5f), 3f, 0.5f);
+		PingPongTableToggle half = Tappable<PingPongTableToggle>(name, At(x, 4.5f), 3f, 0.5f);
 		half.AnimatinName1 = "Fold";
 		half.AnimatinName2 = "Unfold";
 		half.ppplay = play;
@@ -28,8 +28,8 @@ public class J18PingPongTests : StationTest
 	PickController Racket(string name, int id, float x)
 	{
 		PickController pc = s.Item(name, At(x, 3.5f), TagName.CharHandL, TagName.CharHandR);
-		Kit.Child(pc, "Handle");
-		Kit.Child(pc, "Contact", 0f, 0.3f);
+		Child(pc, "Handle");
+		Child(pc, "Contact", 0f, 0.3f);
 		PingPongRacket r = pc.gameObject.AddComponent<PingPongRacket>();
 		r.ppGame = play;
 		r.id = id;
@@ -39,8 +39,8 @@ public class J18PingPongTests : StationTest
 	void BuildTable()
 	{
 		Build(Gym, Scene.Type.Hallway);
-		play = Kit.Child(Room, "Table", 20f).gameObject.AddComponent<PingPongPlay>();
-		Kit.Sprite(play, "Net", new Vector3(0f, 5f, 0f));
+		play = Child(Room, "Table", 20f).gameObject.AddComponent<PingPongPlay>();
+		Sprite(play, "Net", new Vector3(0f, 5f, 0f));
 		play.leftCont = Station.Slot("LeftSeat", play.transform, new Vector3(-5f, 5.5f, 0f), TagName.StandingArea, 1.5f);
 		play.rightCont = Station.Slot("RightSeat", play.transform, new Vector3(5f, 5.5f, 0f), TagName.StandingArea, 1.5f);
 		play.leftCont.gameObject.AddComponent<PingPongContainer>().side = Side.Left;
@@ -53,19 +53,19 @@ public class J18PingPongTests : StationTest
 		play.PointRight = Mark("PointRight", 1f, 7f);
 		play.middleGreenRacket = Mark("Green", 0f, 0f);
 		play.middleRedRacket = Mark("Red", 0f, 0f);
-		play.middleLeft = Kit.Child(play, "MiddleLeft");
-		play.middleRight = Kit.Child(play, "MiddleRight");
-		play.ppBallPrefab = Kit.Child(Room, "Ball", 0f, -50f).gameObject;
-		play.sound = Kit.Sound(s, "Ping");
-		Kit.Sound(s, "hit pingpong ball");
+		play.middleLeft = Child(play, "MiddleLeft");
+		play.middleRight = Child(play, "MiddleRight");
+		play.ppBallPrefab = Child(Room, "Ball", 0f, -50f).gameObject;
+		play.sound = Sound("Ping");
+		Sound("hit pingpong ball");
 		PingPongTableToggle leftHalf = play.leftSide = Half("LeftHalf", 18.5f);
 		rightHalf = play.rightSide = Half("RightHalf", 21.5f);
 		leftHalf.otherSide = rightHalf;
 		rightHalf.otherSide = leftHalf;
 		green = Racket("GreenRacket", 1, 13.5f);
 		red = Racket("RedRacket", 2, 26.5f);
-		p1 = Kit.Person(s, "Player1", At(12f, 5.5f));
-		p2 = Kit.Person(s, "Player2", At(28f, 5.5f));
+		p1 = Person("Player1", At(12f, 5.5f));
+		p2 = Person("Player2", At(28f, 5.5f));
 		EngineHost.Step(5);
 	}
 
@@ -73,22 +73,22 @@ public class J18PingPongTests : StationTest
 	public void RallyAgainstTheFoldedHalfThenBetweenTwoPlayersUntilOneLeaves()
 	{
 		BuildTable();
-		Kit.DropOn(s, p1, play.leftCont);
-		Kit.DropOn(s, green, Kit.Hand(p1, true));
+		DropOn(p1, play.leftCont);
+		DropOn(green, Hand(p1, true));
 		Assert.Equal(new Vector3(-0.09f, 0.03f, 0f), green.transform.localPosition);
-		Kit.Tap(s, rightHalf);
-		Assert.True(Kit.State(rightHalf) == "Fold" && !rightHalf.closed && rightHalf.net.enabled);
-		Assert.True(Kit.Closest(Ball, play.Point3.transform.position, 60) < 0.05f);
-		Assert.True(Kit.Closest(Ball, play.PointLeft.transform.position, 30) < 0.05f);
-		Assert.True(Kit.Plays(play, "hit pingpong ball") > 0);
+		Tap(rightHalf);
+		Assert.True(State(rightHalf) == "Fold" && !rightHalf.closed && rightHalf.net.enabled);
+		Assert.True(Closest(Ball, play.Point3.transform.position, 60) < 0.05f);
+		Assert.True(Closest(Ball, play.PointLeft.transform.position, 30) < 0.05f);
+		Assert.True(Plays(play, "hit pingpong ball") > 0);
 
-		Kit.DropOn(s, p2, play.rightCont);
-		Kit.DropOn(s, red, Kit.Hand(p2, false));
+		DropOn(p2, play.rightCont);
+		DropOn(red, Hand(p2, false));
 		Assert.Equal(-1f, red.transform.localScale.x);
-		Kit.Tap(s, rightHalf);
-		Assert.Equal("Unfold", Kit.State(rightHalf));
-		Assert.True(Kit.Closest(Ball, play.Point1.transform.position, 60) < 0.05f);
-		Assert.True(Kit.Closest(Ball, red.transform.GetChild(1).position, 30) < 0.05f);
+		Tap(rightHalf);
+		Assert.Equal("Unfold", State(rightHalf));
+		Assert.True(Closest(Ball, play.Point1.transform.position, 60) < 0.05f);
+		Assert.True(Closest(Ball, red.transform.GetChild(1).position, 30) < 0.05f);
 		s.Drag(p1.transform.position, At(12f, 5.5f));
 		EngineHost.Run(1f);
 		Assert.Null(Ball());
@@ -98,17 +98,17 @@ public class J18PingPongTests : StationTest
 	public void FreeSeatsLightUpWhileACharacterIsDraggedAndTheRallyPausesOutOfView()
 	{
 		BuildTable();
-		Kit.Door(s, Gym, 27f, Scene.Type.Hallway);
-		Kit.Door(s, Scene.Type.Hallway, 20f, Gym);
-		Kit.DropOn(s, p1, play.leftCont);
-		Kit.Hold(s, p2, At(28f, 6f), 2);
+		Door(Gym, 27f, Scene.Type.Hallway);
+		Door(Scene.Type.Hallway, 20f, Gym);
+		DropOn(p1, play.leftCont);
+		Hold(p2, At(28f, 6f), 2);
 		Assert.True(!play.leftSpr.activeSelf && play.rightSpr.activeSelf);
-		Kit.Release();
+		Release();
 		Assert.False(play.rightSpr.activeSelf);
 
-		Kit.DropOn(s, p2, play.rightCont);
-		Kit.DropOn(s, green, Kit.Hand(p1, true));
-		Kit.DropOn(s, red, Kit.Hand(p2, true));
+		DropOn(p2, play.rightCont);
+		DropOn(green, Hand(p1, true));
+		DropOn(red, Hand(p2, true));
 		EngineHost.Run(1f);
 		Assert.NotNull(Ball());
 		s.Tap(At(27f, 11f));
@@ -123,23 +123,23 @@ public class J18PingPongTests : StationTest
 	public void PlayingBallFollowsThePathWhileBothSidesAreTaken()
 	{
 		Build(Gym);
-		Transform table = Kit.Child(Room, "Table", 20f, 5f);
+		Transform table = Child(Room, "Table", 20f, 5f);
 		PingPongPlaying pp = table.gameObject.AddComponent<PingPongPlaying>();
 		pp.leftCont = Station.Slot("Left", Room, new Vector3(15f, 5.5f, 0f), TagName.StandingArea, 1.5f);
 		pp.rightCont = Station.Slot("Right", Room, new Vector3(25f, 5.5f, 0f), TagName.StandingArea, 1.5f);
 		pp.path = new List<Vector2> { new Vector2(-3f, 0f), new Vector2(3f, 0f) };
 		pp.ballToSpawn = new GameObject("Ball");
-		p1 = Kit.Person(s, "Player1", At(12f, 5.5f));
-		p2 = Kit.Person(s, "Player2", At(28f, 5.5f));
+		p1 = Person("Player1", At(12f, 5.5f));
+		p2 = Person("Player2", At(28f, 5.5f));
 		EngineHost.Step(5);
-		Kit.DropOn(s, p1, pp.leftCont);
+		DropOn(p1, pp.leftCont);
 		Assert.Null(table.Find("Ball(Clone)"));
-		Kit.DropOn(s, p2, pp.rightCont);
+		DropOn(p2, pp.rightCont);
 		Transform ball = table.Find("Ball(Clone)");
 		EngineHost.Run(0.4f);
 		Assert.Equal(180f, ball.localEulerAngles.z, 2);
-		Assert.True(Kit.Closest(() => ball, table.TransformPoint(3f, 0f, 0f), 40) < 0.05f);
-		Assert.True(Kit.Closest(() => ball, table.TransformPoint(-3f, 0f, 0f), 50) < 0.05f);
+		Assert.True(Closest(() => ball, table.TransformPoint(3f, 0f, 0f), 40) < 0.05f);
+		Assert.True(Closest(() => ball, table.TransformPoint(-3f, 0f, 0f), 50) < 0.05f);
 		s.Drag(p2.transform.position, At(28f, 5.5f));
 		Assert.False(ball);
 	}

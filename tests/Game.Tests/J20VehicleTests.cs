@@ -11,59 +11,59 @@ public class J20VehicleTests : StationTest
 	public void LightBarSirenHornAndClockAnswerTapsAndDrags()
 	{
 		Build(G);
-		EnableLightsAndSiren bar = Kit.Tappable<EnableLightsAndSiren>(s, "LightBar", At(14f, 10f), 2f, 0.5f);
-		SpriteRenderer light = Kit.Sprite(bar, "BlueLight", Vector3.zero, false);
-		bar.sound1 = Kit.Sound(s, "Siren");
-		AirHornLeverMotion horn = Kit.Tappable<AirHornLeverMotion>(s, "HornLever", At(20f, 8f), 3f, 1f);
+		EnableLightsAndSiren bar = Tappable<EnableLightsAndSiren>("LightBar", At(14f, 10f), 2f, 0.5f);
+		SpriteRenderer light = Sprite(bar, "BlueLight", Vector3.zero, false);
+		bar.sound1 = Sound("Siren");
+		AirHornLeverMotion horn = Tappable<AirHornLeverMotion>("HornLever", At(20f, 8f), 3f, 1f);
 		horn.leverHandler = Station.Child(horn.transform, "Handle", Vector3.right);
-		horn.airHornBlink = Kit.Sprite(Room, "HornBlink", new Vector3(20f, 12f, 0f));
-		horn.sound1 = Kit.Sound(s, "Air horn");
-		ClockFiretruck clock = Kit.Tappable<ClockFiretruck>(s, "Clock", At(26f, 10f));
-		clock.secondHand = Kit.Child(clock, "Seconds");
-		clock.minuteHand = Kit.Child(clock, "Minutes");
-		clock.hourHand = Kit.Child(clock, "Hours");
-		clock.lights = Kit.Child(clock, "ClockLights");
+		horn.airHornBlink = Sprite(Room, "HornBlink", new Vector3(20f, 12f, 0f));
+		horn.sound1 = Sound("Air horn");
+		ClockFiretruck clock = Tappable<ClockFiretruck>("Clock", At(26f, 10f));
+		clock.secondHand = Child(clock, "Seconds");
+		clock.minuteHand = Child(clock, "Minutes");
+		clock.hourHand = Child(clock, "Hours");
+		clock.lights = Child(clock, "ClockLights");
 		clock.lights.gameObject.SetActive(false);
-		clock.loop = Kit.Sound(s, "Clock alarm");
+		clock.loop = Sound("Clock alarm");
 		EngineHost.Step(5);
 
-		Kit.Tap(s, bar);
+		Tap(bar);
 		EngineHost.Run(0.55f);
 		Assert.True(light.enabled);
 		EngineHost.Run(0.5f);
-		Assert.False(light.enabled || Kit.Heard(bar, "Siren"));
-		Kit.Tap(s, bar);
-		Assert.True(Kit.Heard(bar, "Siren"));
-		Kit.Tap(s, bar);
+		Assert.False(light.enabled || Heard(bar, "Siren"));
+		Tap(bar);
+		Assert.True(Heard(bar, "Siren"));
+		Tap(bar);
 		EngineHost.Run(1f);
-		Assert.False(light.enabled || Kit.Heard(bar, "Siren"));
+		Assert.False(light.enabled || Heard(bar, "Siren"));
 
 		Vector3 pivot = horn.transform.position;
 		s.Drag(pivot + Vector3.right, pivot + new Vector3(-1f, 1f, 0f), 15);
-		Assert.Equal(135f, Kit.Z(horn.transform), 2);
+		Assert.Equal(135f, Z(horn.transform), 2);
 		Assert.Equal(0f, horn.leverHandler.eulerAngles.z, 2);
-		Assert.True(Kit.Heard(horn, "Air horn") && !horn.airHornBlink.enabled);
+		Assert.True(Heard(horn, "Air horn") && !horn.airHornBlink.enabled);
 		EngineHost.Run(3f);
-		Assert.False(Kit.Audio(horn, "Air horn").isPlaying);
+		Assert.False(Audio(horn, "Air horn").isPlaying);
 
-		Kit.Tap(s, clock);
-		Assert.True(Kit.Heard(clock, "Clock alarm"));
+		Tap(clock);
+		Assert.True(Heard(clock, "Clock alarm"));
 		EngineHost.Run(1f);
-		Assert.InRange(Kit.Z(clock.secondHand), -30f, -20f);
-		Assert.Equal(-2f, Kit.Z(clock.minuteHand), 2);
-		Kit.Tap(s, clock);
-		float second = Kit.Z(clock.secondHand);
+		Assert.InRange(Z(clock.secondHand), -30f, -20f);
+		Assert.Equal(-2f, Z(clock.minuteHand), 2);
+		Tap(clock);
+		float second = Z(clock.secondHand);
 		EngineHost.Run(0.5f);
-		Assert.Equal(second, Kit.Z(clock.secondHand));
-		Assert.False(clock.lights.gameObject.activeSelf || Kit.Heard(clock, "Clock alarm"));
+		Assert.Equal(second, Z(clock.secondHand));
+		Assert.False(clock.lights.gameObject.activeSelf || Heard(clock, "Clock alarm"));
 	}
 
 	[Fact]
 	public void LadderRaisesTheBucketWhichChasesThePointerAndTheBackDoorGatesTheSeats()
 	{
 		Build(M);
-		Ledder ladder = Kit.Tappable<Ledder>(s, "Ladder", At(24f, 11f), 3f, 0.5f);
-		Transform arm = Kit.Child(ladder, "Arm");
+		Ledder ladder = Tappable<Ledder>("Ladder", At(24f, 11f), 3f, 0.5f);
+		Transform arm = Child(ladder, "Arm");
 		Transform basket = Station.Child(Station.Child(arm, "Joint", Vector3.right), "Basket", Vector3.zero);
 		ladder.ledder = ladder.transform;
 		ladder.AnimatinName1 = "Raise";
@@ -71,52 +71,52 @@ public class J20VehicleTests : StationTest
 		Container cage = Station.Slot("Cage", basket, Vector3.zero, TagName.Characters);
 		ladder.bucketContainer = cage.GetComponent<BoxCollider2D>();
 		EngineHost.Step(5);
-		Kit.Tap(s, ladder);
-		Assert.False(Kit.State(ladder) != "Raise" || ladder.bucketContainer.enabled || ladder.GetComponent<BoxCollider2D>().enabled);
+		Tap(ladder);
+		Assert.False(State(ladder) != "Raise" || ladder.bucketContainer.enabled || ladder.GetComponent<BoxCollider2D>().enabled);
 		Assert.Equal(-1.71662f, cage.dropPoint.y, 4);
 		EngineHost.Run(1.3f);
-		Assert.InRange(Kit.Z(arm), 5.5f, 6.1f);
-		Assert.InRange(Kit.Z(basket), -6.1f, -5.5f);
+		Assert.InRange(Z(arm), 5.5f, 6.1f);
+		Assert.InRange(Z(basket), -6.1f, -5.5f);
 		Assert.True(ladder.bucketContainer.enabled && ladder.GetComponent<BoxCollider2D>().enabled);
-		Kit.Tap(s, ladder);
+		Tap(ladder);
 		EngineHost.Run(1.3f);
-		Assert.True(Kit.State(ladder) == "Lower" && cage.dropPoint.y == 0f && Kit.Z(arm) < 0.5f);
+		Assert.True(State(ladder) == "Lower" && cage.dropPoint.y == 0f && Z(arm) < 0.5f);
 
-		PickController truck = Kit.Prop(s, "Truck", At(2f, 5f), 20f, 2f);
+		PickController truck = Prop("Truck", At(2f, 5f), 20f, 2f);
 		truck.transform.SetParent(Room, true);
 		FollowMouseFiretruckBucket follow = truck.gameObject.AddComponent<FollowMouseFiretruckBucket>();
 		follow.bucket = Station.Slot("Bucket", truck.transform, new Vector3(12f, 4f, 0f), TagName.Characters).transform;
-		Kit.Child(follow.bucket, "Rescuer");
-		follow.pets = Kit.Prop(s, "GoToMission", At(28f, 12f)).gameObject.AddComponent<LetGoToMission>();
-		PickController cat = Kit.Prop(s, "Cat", At(22f, 9f));
+		Child(follow.bucket, "Rescuer");
+		follow.pets = Prop("GoToMission", At(28f, 12f)).gameObject.AddComponent<LetGoToMission>();
+		PickController cat = Prop("Cat", At(22f, 9f));
 		follow.pets.spwnedObj = cat.gameObject;
-		ToggleAnimation door = Kit.Tappable<ToggleAnimation>(s, "BackDoor", At(16f, 8f), 1f, 2f);
+		ToggleAnimation door = Tappable<ToggleAnimation>("BackDoor", At(16f, 8f), 1f, 2f);
 		door.gameObject.AddComponent<TruckDoor>();
 		door.AnimatinName1 = "DoorOpen";
 		Container seats = Station.Slot("Seats", door.transform, Vector3.zero, TagName.Characters);
 		seats.gameObject.AddComponent<TruckContainer>();
-		Transform place = Kit.Child(Room, "Place");
-		Kit.Child(place, "Seat");
+		Transform place = Child(Room, "Place");
+		Child(place, "Seat");
 		seats.gameObject.AddComponent<ContainerSlipToPosition>().positions.Add(place);
-		SoundAtArriving arrival = Kit.Child(Room, "Arrival").gameObject.AddComponent<SoundAtArriving>();
-		arrival.soundPlace = Kit.Child(arrival, "Siren place");
-		arrival.sound1 = Kit.Sound(s, "Arriving");
+		SoundAtArriving arrival = Child(Room, "Arrival").gameObject.AddComponent<SoundAtArriving>();
+		arrival.soundPlace = Child(arrival, "Siren place");
+		arrival.sound1 = Sound("Arriving");
 		EngineHost.Step(2);
 
-		Kit.Hold(s, At(11.5f, 5f), At(22f, 5f), 40);
-		Kit.Release();
+		Hold(At(11.5f, 5f), At(22f, 5f), 40);
+		Release();
 		Assert.InRange(follow.bucket.position.x, At(21.4f, 0f).x, At(21.9f, 0f).x);
 		Assert.False(cat.disableMove);
 
 		// The door and arrival clips call these as animation events.
 		arrival.SendMessage("PlaySound");
-		Assert.True(Kit.Heard(arrival.soundPlace, "Arriving"));
-		Kit.Tap(s, door);
+		Assert.True(Heard(arrival.soundPlace, "Arriving"));
+		Tap(door);
 		door.SendMessage("DisableBoxCollider");
 		Assert.False(seats.GetComponent<BoxCollider2D>().enabled);
 		door.SendMessage("EnableBoxCollider");
 		Assert.True(seats.GetComponent<BoxCollider2D>().enabled);
-		Kit.Tap(s, door);
+		Tap(door);
 		door.SendMessage("DisableBoxCollider");
 		door.SendMessage("EnableBoxCollider");
 		Assert.False(seats.GetComponent<BoxCollider2D>().enabled);

@@ -11,51 +11,51 @@ public class J22DoorTests : StationTest
 	public void DoorsLockersChairAndRoofCordToggleOnTaps()
 	{
 		Build(C);
-		ToggleAnimation door = Kit.Tappable<ToggleAnimation>(s, "Cupboard", At(13f, 6f));
+		ToggleAnimation door = Tappable<ToggleAnimation>("Cupboard", At(13f, 6f));
 		door.AnimatinName1 = "Open";
 		door.AnimatinName2 = "Close";
-		door.sound1 = Kit.Sound(s, "Door open");
-		door.sound2 = Kit.Sound(s, "Door close");
-		door.particleEffect = Kit.Particles(door, "Dust");
+		door.sound1 = Sound("Door open");
+		door.sound2 = Sound("Door close");
+		door.particleEffect = Particles(door, "Dust");
 		door.gameObject.AddComponent<DoorBoxColliders>().taNeighbour = door;
-		ToggleAnimationBothDoor left = Kit.Tappable<ToggleAnimationBothDoor>(s, "LockerLeft", At(16f, 6f));
-		ToggleAnimationBothDoor right = Kit.Tappable<ToggleAnimationBothDoor>(s, "LockerRight", At(17f, 6f));
+		ToggleAnimationBothDoor left = Tappable<ToggleAnimationBothDoor>("LockerLeft", At(16f, 6f));
+		ToggleAnimationBothDoor right = Tappable<ToggleAnimationBothDoor>("LockerRight", At(17f, 6f));
 		foreach (ToggleAnimationBothDoor d in new[] { left, right })
 		{
 			d.AnimatinName1 = "Open";
 			d.AnimatinName2 = "Close";
-			d.sound1 = Kit.Sound(s, "Locker open");
-			d.sound2 = Kit.Sound(s, "Locker close");
+			d.sound1 = Sound("Locker open");
+			d.sound2 = Sound("Locker close");
 			d.otherSide = d == left ? right : left;
 		}
-		Chair chair = Kit.Tappable<Chair>(s, "OfficeChair", At(20f, 5f));
-		ControlRoomLace cord = Kit.Tappable<ControlRoomLace>(s, "RoofCord", At(24f, 9f));
-		cord.roofDoorOpened = Kit.Child(Room, "RoofOpened", 24f, 12f);
-		cord.roofDoorClosed = Kit.Child(Room, "RoofClosed", 24f, 12f);
-		GameObject opened = Kit.Child(cord.roofDoorOpened, "Hatch open").gameObject;
-		GameObject shut = Kit.Child(cord.roofDoorClosed, "Hatch shut").gameObject;
+		Chair chair = Tappable<Chair>("OfficeChair", At(20f, 5f));
+		ControlRoomLace cord = Tappable<ControlRoomLace>("RoofCord", At(24f, 9f));
+		cord.roofDoorOpened = Child(Room, "RoofOpened", 24f, 12f);
+		cord.roofDoorClosed = Child(Room, "RoofClosed", 24f, 12f);
+		GameObject opened = Child(cord.roofDoorOpened, "Hatch open").gameObject;
+		GameObject shut = Child(cord.roofDoorClosed, "Hatch shut").gameObject;
 		opened.SetActive(false);
 		EngineHost.Step(5);
 
-		Kit.Tap(s, door);
-		Assert.True(Kit.State(door) == "Open" && door.particleEffect.isEmitting && Kit.Plays(door, "Door open") == 1);
-		Kit.Tap(s, door);
-		Assert.True(Kit.State(door) == "Close" && !door.particleEffect.isEmitting && Kit.Plays(door, "Door close") == 1);
+		Tap(door);
+		Assert.True(State(door) == "Open" && door.particleEffect.isEmitting && Plays(door, "Door open") == 1);
+		Tap(door);
+		Assert.True(State(door) == "Close" && !door.particleEffect.isEmitting && Plays(door, "Door close") == 1);
 
-		Kit.Tap(s, left);
-		Assert.True(Kit.State(left) == "Open" && Kit.State(right) == "Open");
-		Assert.Equal(1, Kit.Plays(left, "Locker open") + Kit.Plays(right, "Locker open"));
-		Kit.Tap(s, right);
-		Assert.True(Kit.State(left) == "Close" && Kit.State(right) == "Close" && left.closed && right.closed);
-		Assert.Equal(1, Kit.Plays(left, "Locker close") + Kit.Plays(right, "Locker close"));
+		Tap(left);
+		Assert.True(State(left) == "Open" && State(right) == "Open");
+		Assert.Equal(1, Plays(left, "Locker open") + Plays(right, "Locker open"));
+		Tap(right);
+		Assert.True(State(left) == "Close" && State(right) == "Close" && left.closed && right.closed);
+		Assert.Equal(1, Plays(left, "Locker close") + Plays(right, "Locker close"));
 
-		Kit.Tap(s, chair);
-		Kit.Tap(s, chair);
+		Tap(chair);
+		Tap(chair);
 		Assert.Equal(new[] { "Lower", "Upper" }, chair.GetComponent<Animator>().Played);
 
-		Kit.Tap(s, cord);
+		Tap(cord);
 		Assert.True(opened.activeSelf && !shut.activeSelf);
-		Kit.Tap(s, cord);
+		Tap(cord);
 		Assert.True(!opened.activeSelf && shut.activeSelf);
 	}
 
@@ -63,29 +63,29 @@ public class J22DoorTests : StationTest
 	public void GarageLeverOpensTheDoorAndTheOutsideSwitchesFollowIt()
 	{
 		Build(G, E);
-		GarageDoorLever lever = Kit.Tappable<GarageDoorLever>(s, "GarageLever", At(14f, 7f));
+		GarageDoorLever lever = Tappable<GarageDoorLever>("GarageLever", At(14f, 7f));
 		lever.AnimatinName1 = "LeverUp";
 		lever.AnimatinName2 = "LeverDown";
-		lever.AnimDoor = Kit.Child(Room, "GarageDoor", 22f, 7f).gameObject.AddComponent<Animator>();
+		lever.AnimDoor = Child(Room, "GarageDoor", 22f, 7f).gameObject.AddComponent<Animator>();
 		lever.AnimatinNameDoor1 = "DoorUp";
 		lever.AnimatinNameDoor2 = "DoorDown";
-		Animator outside = Kit.Child(s.Rooms[E], "GarageFront", 22f, 7f).gameObject.AddComponent<Animator>();
-		GarageDoorOpenBoth up = lever.up = Kit.Tappable<GarageDoorOpenBoth>(s, "SwitchUp", s.At(E, 16f, 7f));
-		GarageDoorOpenBoth down = lever.down = Kit.Tappable<GarageDoorOpenBoth>(s, "SwitchDown", s.At(E, 17f, 7f));
+		Animator outside = Child(s.Rooms[E], "GarageFront", 22f, 7f).gameObject.AddComponent<Animator>();
+		GarageDoorOpenBoth up = lever.up = Tappable<GarageDoorOpenBoth>("SwitchUp", s.At(E, 16f, 7f));
+		GarageDoorOpenBoth down = lever.down = Tappable<GarageDoorOpenBoth>("SwitchDown", s.At(E, 17f, 7f));
 		foreach (GarageDoorOpenBoth sw in new[] { up, down })
 		{
 			sw.Anim = outside;
 			sw.AnimatinName = sw == up ? "FrontUp" : "FrontDown";
 			sw.otherSwitch = (sw == up ? down : up).GetComponent<BoxCollider2D>();
 			sw.insideDoor = lever;
-			sw.sound1 = Kit.Sound(s, "Garage motor");
+			sw.sound1 = Sound("Garage motor");
 		}
 		down.GetComponent<BoxCollider2D>().enabled = false;
-		Kit.Door(s, G, 26f, E);
+		Door(G, 26f, E);
 		EngineHost.Step(5);
 
-		Kit.Tap(s, lever);
-		Assert.True(Kit.State(lever) == "LeverUp" && outside.CurrentState == "FrontUp" && !lever.closed && Kit.Plays(up, "Garage motor") == 1);
+		Tap(lever);
+		Assert.True(State(lever) == "LeverUp" && outside.CurrentState == "FrontUp" && !lever.closed && Plays(up, "Garage motor") == 1);
 		EngineHost.Run(0.1f);
 		Assert.Equal("DoorUp", lever.AnimDoor.CurrentState);
 		EngineHost.Run(1f);
@@ -94,9 +94,9 @@ public class J22DoorTests : StationTest
 
 		s.Tap(At(26f, 11f));
 		EngineHost.Run(0.5f);
-		Kit.Tap(s, down);
+		Tap(down);
 		EngineHost.Run(1.1f);
-		Assert.True(outside.CurrentState == "FrontDown" && lever.closed && Kit.State(lever) == "LeverDown" && lever.AnimDoor.CurrentState == "DoorDown");
+		Assert.True(outside.CurrentState == "FrontDown" && lever.closed && State(lever) == "LeverDown" && lever.AnimDoor.CurrentState == "DoorDown");
 		Assert.True(up.GetComponent<BoxCollider2D>().enabled && !down.GetComponent<BoxCollider2D>().enabled);
 	}
 
@@ -104,29 +104,29 @@ public class J22DoorTests : StationTest
 	public void TrashCanLidClosesOnTapAndSnapsShutOverADroppedItem()
 	{
 		Build(G);
-		TrashCan can = Kit.Tappable<TrashCan>(s, "TrashCan", At(16f, 4f));
-		can.trashCanTop = Kit.Child(can, "Lid", 0f, 0.5f);
+		TrashCan can = Tappable<TrashCan>("TrashCan", At(16f, 4f));
+		can.trashCanTop = Child(can, "Lid", 0f, 0.5f);
 		can.trashCanTop.eulerAngles = new Vector3(0f, 0f, -38f);
 		Container bin = Station.Slot("Bin", can.transform, new Vector3(0f, 1.5f, 0f), TagName.TrashCan);
-		can.sound1 = Kit.Sound(s, "Lid open");
-		can.sound2 = Kit.Sound(s, "Lid close");
+		can.sound1 = Sound("Lid open");
+		can.sound2 = Sound("Lid close");
 		PickController wrapper = s.Item("Wrapper", At(22f, 4f), TagName.TrashCan);
 		EngineHost.Step(5);
 
-		Kit.Tap(s, can);
+		Tap(can);
 		EngineHost.Run(0.6f);
-		Assert.InRange(Kit.Z(can.trashCanTop), -1.6f, 0f);
-		Kit.Tap(s, can);
+		Assert.InRange(Z(can.trashCanTop), -1.6f, 0f);
+		Tap(can);
 		EngineHost.Run(0.6f);
-		Assert.InRange(Kit.Z(can.trashCanTop), -38f, -36.4f);
+		Assert.InRange(Z(can.trashCanTop), -38f, -36.4f);
 		Assert.True(can.GetComponent<BoxCollider2D>().enabled);
 
-		Kit.DropOn(s, wrapper, bin);
+		DropOn(wrapper, bin);
 		Assert.Same(bin.transform, wrapper.transform.parent);
 		EngineHost.Run(0.45f);
-		Assert.InRange(Kit.Z(can.trashCanTop), -5f, 0f);
+		Assert.InRange(Z(can.trashCanTop), -5f, 0f);
 		EngineHost.Run(0.6f);
-		Assert.InRange(Kit.Z(can.trashCanTop), -38f, -36.4f);
-		Assert.Equal(2, Kit.Plays(can, "Lid close"));
+		Assert.InRange(Z(can.trashCanTop), -38f, -36.4f);
+		Assert.Equal(2, Plays(can, "Lid close"));
 	}
 }

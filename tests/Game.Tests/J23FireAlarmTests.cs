@@ -10,8 +10,8 @@ public class J23FireAlarmTests : StationTest
 
 	GameObject Radar(string name, int count)
 	{
-		Transform r = Kit.Child(Room, name, 20f, 12f);
-		for (int i = 0; i < count; i++) Kit.Child(r, name + i).gameObject.SetActive(false);
+		Transform r = Child(Room, name, 20f, 12f);
+		for (int i = 0; i < count; i++) Child(r, name + i).gameObject.SetActive(false);
 		return r.gameObject;
 	}
 
@@ -26,40 +26,40 @@ public class J23FireAlarmTests : StationTest
 	public void AnyComputerTogglesBellsRadarAndSpeakerAndSleepersOpenTheirEyes()
 	{
 		Build(C);
-		AlarmButton alarm = Kit.Child(Room, "Alarm").gameObject.AddComponent<AlarmButton>();
-		alarm.controlRoomPc = Kit.Prop(s, "ControlRoomPC", At(13f, 8f));
-		alarm.garagePc = Kit.Prop(s, "GaragePC", At(15f, 8f));
-		alarm.restRoomPc = Kit.Prop(s, "RestRoomPC", At(2f, 8f));
-		alarm.hallwayPc = Kit.Prop(s, "HallwayPC", At(4f, 8f));
-		GameObject lampOn = Kit.Child(Room, "LampOn").gameObject, lampOff = Kit.Child(Room, "LampOff").gameObject;
+		AlarmButton alarm = Child(Room, "Alarm").gameObject.AddComponent<AlarmButton>();
+		alarm.controlRoomPc = Prop("ControlRoomPC", At(13f, 8f));
+		alarm.garagePc = Prop("GaragePC", At(15f, 8f));
+		alarm.restRoomPc = Prop("RestRoomPC", At(2f, 8f));
+		alarm.hallwayPc = Prop("HallwayPC", At(4f, 8f));
+		GameObject lampOn = Child(Room, "LampOn").gameObject, lampOff = Child(Room, "LampOff").gameObject;
 		lampOn.SetActive(false);
 		alarm.switchOn = new List<GameObject> { lampOn };
 		alarm.switchOff = new List<GameObject> { lampOff };
-		SpriteRenderer flash = Kit.Sprite(Room, "Flash", new Vector3(18f, 11f, 0f), false);
+		SpriteRenderer flash = Sprite(Room, "Flash", new Vector3(18f, 11f, 0f), false);
 		alarm.alarmBlink = new List<SpriteRenderer> { flash };
-		Animator bell = Kit.Child(Room, "Bell", 20f, 11f).gameObject.AddComponent<Animator>();
+		Animator bell = Child(Room, "Bell", 20f, 11f).gameObject.AddComponent<Animator>();
 		AlarmBellSound ring = bell.gameObject.AddComponent<AlarmBellSound>();
-		ring.sound1 = Kit.Sound(s, "Bell ring");
-		ring.sound2 = Kit.Sound(s, "Bell end");
+		ring.sound1 = Sound("Bell ring");
+		ring.sound2 = Sound("Bell end");
 		alarm.anims = new List<Animator> { bell };
 		alarm.radarDots = Radar("Dot", 8);
 		alarm.radarLines = Radar("Line", 7);
 		alarm.radarButtons = Radar("Blip", 3);
-		alarm.garageSpeaker = Kit.Child(Room, "Speaker", 22f, 11f).gameObject.AddComponent<Animator>();
-		Kit.Child(alarm.garageSpeaker.transform, "Cone").localScale = Vector3.one * 1.2f;
-		AlarmButtonSound key = Kit.Tappable<AlarmButtonSound>(s, "AlarmKey", At(26f, 8f));
-		key.sound1 = Kit.Sound(s, "Key on");
-		key.sound2 = Kit.Sound(s, "Key off");
-		PickController sleeper = Kit.Person(s, "Sleeper", At(20f, 5.5f));
+		alarm.garageSpeaker = Child(Room, "Speaker", 22f, 11f).gameObject.AddComponent<Animator>();
+		Child(alarm.garageSpeaker.transform, "Cone").localScale = Vector3.one * 1.2f;
+		AlarmButtonSound key = Tappable<AlarmButtonSound>("AlarmKey", At(26f, 8f));
+		key.sound1 = Sound("Key on");
+		key.sound2 = Sound("Key off");
+		PickController sleeper = Person("Sleeper", At(20f, 5.5f));
 		Emotion face = sleeper.gameObject.AddComponent<Emotion>();
 		face.NormalEyes = Station.Art("Open eyes");
-		SpriteRenderer eyes = Kit.Sprite(sleeper, "Eyes", Vector3.up);
+		SpriteRenderer eyes = Sprite(sleeper, "Eyes", Vector3.up);
 		eyes.sprite = face.NormalEyes;
 		EyeBlinking blink = eyes.gameObject.AddComponent<EyeBlinking>();
 		blink.ClosedEyes = Station.Art("Closed eyes");
 		Container bed = Station.Slot("Bed", Room, new Vector3(24f, 5.5f, 0f), TagName.SleepingArea, 1.5f);
 		EngineHost.Step(5);
-		Kit.DropOn(s, sleeper, bed);
+		DropOn(sleeper, bed);
 		Assert.Same(blink.ClosedEyes, eyes.sprite);
 
 		s.Tap(alarm.controlRoomPc.transform.position);
@@ -69,19 +69,19 @@ public class J23FireAlarmTests : StationTest
 		EngineHost.Run(0.5f);
 		Assert.False(flash.enabled || Lit(alarm.radarDots) > 0);
 		EngineHost.Run(0.6f);
-		Assert.True(flash.enabled && Kit.Heard(ring, "Bell ring") && Kit.Audio(ring, "Bell ring").volume > 0.9f);
+		Assert.True(flash.enabled && Heard(ring, "Bell ring") && Audio(ring, "Bell ring").volume > 0.9f);
 
 		s.Tap(alarm.garagePc.transform.position);
 		Assert.True(!alarm.isOn && !lampOn.activeSelf && lampOff.activeSelf && !flash.enabled);
 		Assert.Equal(0, Lit(alarm.radarDots) + Lit(alarm.radarLines) + Lit(alarm.radarButtons));
 		Assert.True(bell.CurrentState == "Default" && alarm.garageSpeaker.CurrentState == "Default" && eyes.sprite == blink.ClosedEyes);
 		Assert.Equal(Vector3.one, alarm.garageSpeaker.transform.GetChild(0).localScale);
-		Assert.Equal(1, Kit.Plays(ring, "Bell end"));
+		Assert.Equal(1, Plays(ring, "Bell end"));
 		EngineHost.Run(1.2f);
-		Assert.False(Kit.Heard(ring, "Bell ring") || flash.enabled);
+		Assert.False(Heard(ring, "Bell ring") || flash.enabled);
 
-		Kit.Tap(s, key);
-		Kit.Tap(s, key);
-		Assert.True(Kit.Plays(key, "Key on") == 1 && Kit.Plays(key, "Key off") == 1);
+		Tap(key);
+		Tap(key);
+		Assert.True(Plays(key, "Key on") == 1 && Plays(key, "Key off") == 1);
 	}
 }

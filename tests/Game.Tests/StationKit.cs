@@ -1,12 +1,12 @@
-// Scene pieces for the tests of J17-J23: sounds the SoundManager knows by name, props that take taps,
+// Base of the tests of J17-J23, with the scene pieces they share: the station built in the first room
+// given (At measures from its left edge), sounds the SoundManager knows by name, props that take taps,
 // items whose picture is their first child, characters whose hands sit in a body, drags and drops.
+// Every test must run without script exceptions (checked when it ends).
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Zalmera;
 
-// Base of these tests: the station is built in the first room given (At measures from its left edge),
-// and every test must run without script exceptions.
 public abstract class StationTest : GameTest
 {
 	protected Station s;
@@ -27,41 +27,37 @@ public abstract class StationTest : GameTest
 		try { Assert.Empty(EngineHost.Exceptions); }
 		finally { base.Dispose(); }
 	}
-}
 
-static class Kit
-{
 	// A clip listed in the SoundManager's effects, so Init/Play find it by name.
-	public static AudioClip Sound(Station s, string name)
+	protected AudioClip Sound(string name)
 	{
 		AudioClip clip = Station.Clip(name, 1f);
-		List<AudioClip> all = new List<AudioClip>(s.Sound.audioEffs) { clip };
-		s.Sound.audioEffs = all.ToArray();
+		s.Sound.audioEffs = new List<AudioClip>(s.Sound.audioEffs) { clip }.ToArray();
 		return clip;
 	}
 
 	// The AudioSource playing the clip under the owner (SoundManager parents it there).
-	public static AudioSource Audio(Component owner, string clip)
+	protected static AudioSource Audio(Component owner, string clip)
 	{
 		foreach (AudioSource a in owner.GetComponentsInChildren<AudioSource>(true))
 			if (a.clip != null && a.clip.name == clip) return a;
 		return null;
 	}
 
-	public static bool Heard(Component owner, string clip)
+	protected static bool Heard(Component owner, string clip)
 	{
 		AudioSource a = Audio(owner, clip);
 		return a != null && a.isPlaying && !a.mute;
 	}
 
-	public static int Plays(Component owner, string clip)
+	protected static int Plays(Component owner, string clip)
 	{
 		AudioSource a = Audio(owner, clip);
 		return a == null ? 0 : a.PlayedClips.Count;
 	}
 
 	// A pickable item whose picture is its first child (scripts that move or swap child 0 need it so).
-	public static PickController Holdable(Station s, string name, Vector3 position, params TagName[] targets)
+	protected static PickController Holdable(string name, Vector3 position, params TagName[] targets)
 	{
 		GameObject go = new GameObject(name);
 		go.layer = LayerMask.NameToLayer("L_PICK");
@@ -81,7 +77,7 @@ static class Kit
 	}
 
 	// A prop that stays in place and takes taps (PickController with disableMove).
-	public static PickController Prop(Station s, string name, Vector3 position, float w = 1f, float h = 1f)
+	protected PickController Prop(string name, Vector3 position, float w = 1f, float h = 1f)
 	{
 		PickController pc = s.Item(name, position);
 		pc.disableMove = true;
@@ -90,28 +86,28 @@ static class Kit
 	}
 
 	// A tappable prop with an Animator and the given script.
-	public static T Tappable<T>(Station s, string name, Vector3 position, float w = 1f, float h = 1f) where T : Component
+	protected T Tappable<T>(string name, Vector3 position, float w = 1f, float h = 1f) where T : Component
 	{
-		PickController pc = Prop(s, name, position, w, h);
+		PickController pc = Prop(name, position, w, h);
 		pc.gameObject.AddComponent<Animator>();
 		return pc.gameObject.AddComponent<T>();
 	}
 
-	public static string State(Component c) { return c.GetComponent<Animator>().CurrentState; }
+	protected static string State(Component c) { return c.GetComponent<Animator>().CurrentState; }
 
-	public static void Tap(Station s, Component c) { s.Tap(c.transform.position); }
+	protected void Tap(Component c) { s.Tap(c.transform.position); }
 
-	public static bool On(Component c) { return c.GetComponent<BoxCollider2D>().enabled; }
+	protected static bool On(Component c) { return c.GetComponent<BoxCollider2D>().enabled; }
 
 	// The local z rotation as a signed angle (-180..180).
-	public static float Z(Transform t) { float z = t.localEulerAngles.z; return z > 180f ? z - 360f : z; }
+	protected static float Z(Transform t) { float z = t.localEulerAngles.z; return z > 180f ? z - 360f : z; }
 
-	public static Transform Child(Component parent, string name, float x = 0f, float y = 0f)
+	protected static Transform Child(Component parent, string name, float x = 0f, float y = 0f)
 	{
 		return Station.Child(parent.transform, name, new Vector3(x, y, 0f));
 	}
 
-	public static SpriteRenderer Sprite(Component parent, string name, Vector3 local, bool on = true)
+	protected static SpriteRenderer Sprite(Component parent, string name, Vector3 local, bool on = true)
 	{
 		SpriteRenderer sr = Station.Child(parent.transform, name, local).gameObject.AddComponent<SpriteRenderer>();
 		sr.sprite = Station.Art(name);
@@ -119,7 +115,7 @@ static class Kit
 		return sr;
 	}
 
-	public static ParticleSystem Particles(Component parent, string name)
+	protected static ParticleSystem Particles(Component parent, string name)
 	{
 		ParticleSystem ps = Child(parent, name).gameObject.AddComponent<ParticleSystem>();
 		ps.playOnAwake = false;
@@ -128,7 +124,7 @@ static class Kit
 
 	// A character whose hands sit in a body part carrying its Hand, as the game's characters have them;
 	// it can stand, sit or sleep in containers.
-	public static PickController Person(Station s, string name, Vector3 position)
+	protected PickController Person(string name, Vector3 position)
 	{
 		CharController ch = s.Character(name, position, CharController.CharacterType.DAD);
 		Transform body = Child(ch, "Body");
@@ -140,24 +136,24 @@ static class Kit
 		return pc;
 	}
 
-	public static Vector3 Hand(PickController person, bool right)
+	protected static Vector3 Hand(PickController person, bool right)
 	{
 		CharController ch = person.GetComponent<CharController>();
 		return (right ? ch.RightHand : ch.LeftHand).container.transform.position;
 	}
 
 	// Drags the item by its pivot so that, lifted by its finger offset, the pivot ends on the target.
-	public static void DropOn(Station s, PickController item, Component target) { DropOn(s, item, target.transform.position); }
+	protected void DropOn(PickController item, Component target) { DropOn(item, target.transform.position); }
 
-	public static void DropOn(Station s, PickController item, Vector3 target)
+	protected void DropOn(PickController item, Vector3 target)
 	{
 		s.Drag(item.transform.position, target - new Vector3(0f, item.IsCharacter ? 0f : item.pickupOffset, 0f), 15);
 	}
 
 	// Presses, moves the pointer to a point and holds it there for some frames.
-	public static void Hold(Station s, Component c, Vector3 to, int frames) { Hold(s, c.transform.position, to, frames); }
+	protected void Hold(Component c, Vector3 to, int frames) { Hold(c.transform.position, to, frames); }
 
-	public static void Hold(Station s, Vector3 from, Vector3 to, int frames)
+	protected void Hold(Vector3 from, Vector3 to, int frames)
 	{
 		EngineHost.Press(s.ScreenPoint(from));
 		EngineHost.Step(1);
@@ -165,20 +161,20 @@ static class Kit
 		EngineHost.Step(frames);
 	}
 
-	public static void Release()
+	protected static void Release()
 	{
 		EngineHost.Release();
 		EngineHost.Step(1);
 	}
 
 	// A door that takes the player to another room when tapped.
-	public static void Door(Station s, Scene.Type room, float x, Scene.Type to)
+	protected void Door(Scene.Type room, float x, Scene.Type to)
 	{
-		Prop(s, "Door to " + to, s.At(room, x, 11f)).gameObject.AddComponent<ButtonGoToScene>().GoToScene = to;
+		Prop("Door to " + to, s.At(room, x, 11f)).gameObject.AddComponent<ButtonGoToScene>().GoToScene = to;
 	}
 
 	// The closest the object comes to a point over the next frames.
-	public static float Closest(System.Func<Transform> obj, Vector3 point, int frames)
+	protected static float Closest(System.Func<Transform> obj, Vector3 point, int frames)
 	{
 		float best = float.MaxValue;
 		for (int i = 0; i < frames; i++)

@@ -21,7 +21,7 @@ public class J17GymTests : StationTest
 		Container belt = Station.Slot("Belt", tm.transform, new Vector3(0f, 1.5f, 0f), TagName.StandingArea);
 		PickController dad = Person("Runner", At(12f, 5.5f));
 		Container feet = dad.GetComponent<CharController>().Feet.container;
-		EngineHost.Step(5);
+		Ready();
 		Vector3 button = At(18.5f, 3.5f);
 		s.Tap(button);
 		Assert.Null(State(tm));
@@ -40,15 +40,15 @@ public class J17GymTests : StationTest
 	public void DumbbellLeavesTheRackForAHandAndTiltsWithTheStance()
 	{
 		Build(Gym);
-		Container rack = Station.Slot("Rack", Room, new Vector3(14f, 4f, 0f), TagName.Dumbbells, 1.5f);
-		Container seat = Station.Slot("Bench", Room, new Vector3(26f, 5.5f, 0f), TagName.SittingArea, 1.5f);
+		Container rack = Slot("Rack", 14f, 4f, TagName.Dumbbells, 1.5f);
+		Container seat = Slot("Bench", 26f, 5.5f, TagName.SittingArea, 1.5f);
 		PickController bell = s.Item("Dumbbell", rack.transform.position, TagName.CharHandR);
 		bell.transform.SetParent(rack.transform, true);
 		Sprite loose = bell.MainSprite.sprite;
-		DumbbellController db = bell.gameObject.AddComponent<DumbbellController>();
+		DumbbellController db = Add<DumbbellController>(bell);
 		db.inDumbbellContainer = Station.Art("Dumbbell on rack");
 		PickController dad = Person("Lifter", At(20f, 5.5f));
-		EngineHost.Step(5);
+		Ready();
 		Assert.True(bell.MainSprite.sprite == db.inDumbbellContainer && bell.GetComponent<BoxCollider2D>().size == new Vector2(1f, 1.9f));
 		DropOn(bell, Hand(dad, true));
 		Assert.True(bell.MainSprite.sprite == loose && Mathf.Abs(Z(bell.transform) + 20f) < 0.01f);
@@ -60,12 +60,12 @@ public class J17GymTests : StationTest
 	public void PlateMovesFromTheRackOntoTheBarAndOpensTheNextSlot()
 	{
 		Build(Gym);
-		Container rack = Station.Slot("RackSmall", Room, new Vector3(14f, 5f, 0f), TagName.WeightsSmall);
-		rack.gameObject.AddComponent<WeightsController>().backSpriteZ = 0.1f;
-		Container bar = Station.Slot("BarLeft", Room, new Vector3(24f, 6f, 0f), TagName.WeightsBar);
-		Container next = Station.Slot("BarLeft2", Room, new Vector3(23.5f, 6f, 0f), TagName.WeightsBar);
+		Container rack = Slot("RackSmall", 14f, 5f, TagName.WeightsSmall);
+		Add<WeightsController>(rack).backSpriteZ = 0.1f;
+		Container bar = Slot("BarLeft", 24f, 6f, TagName.WeightsBar);
+		Container next = Slot("BarLeft2", 23.5f, 6f, TagName.WeightsBar);
 		next.GetComponent<BoxCollider2D>().enabled = false;
-		WeightsController onBar = bar.gameObject.AddComponent<WeightsController>();
+		WeightsController onBar = Add<WeightsController>(bar);
 		onBar.leftContainerOnBar = true;
 		onBar.frontSpriteZ = -0.05f;
 		onBar.nextSlots = next.gameObject;
@@ -78,7 +78,7 @@ public class J17GymTests : StationTest
 		}
 		mounted.gameObject.SetActive(false);
 		plate.transform.SetParent(rack.transform, true);
-		EngineHost.Step(5);
+		Ready();
 		Assert.True(!On(rack) && loose.GetChild(0).localPosition.z == 0.1f);
 		DropOn(plate, bar);
 		Assert.True(!loose.gameObject.activeSelf && mounted.gameObject.activeSelf && mounted.localScale.x == -1f);
@@ -95,11 +95,11 @@ public class J17GymTests : StationTest
 			rests.Add(Child(Room, "BarRest" + i, 20f, 9f - i));
 		PickController bar = Prop("Barbell", rests[1].position, 4f, 0.4f);
 		bar.transform.SetParent(rests[1], true);
-		BarPolygonCollider bpc = bar.gameObject.AddComponent<BarPolygonCollider>();
+		BarPolygonCollider bpc = Add<BarPolygonCollider>(bar);
 		bpc.barPositions = rests;
 		bpc.leftLock = Sprite(bar, "LeftLock", Vector3.left);
 		bpc.rightLock = Sprite(bar, "RightLock", Vector3.right);
-		EngineHost.Step(5);
+		Ready();
 		Hold(bar, bar.transform.position + Vector3.down, 15);
 		Assert.True(bpc.leftLock.sortingOrder == 18 && bar.transform.position == rests[2].position);
 		Release();
@@ -121,7 +121,7 @@ public class J17GymTests : StationTest
 		PunchBag pb = bag.AddComponent<PunchBag>();
 		pb.bagDent = Sprite(bag.transform, "Dent", Vector3.zero, false);
 		pb.sound1 = Sound("Punch");
-		EngineHost.Step(5);
+		Ready();
 		s.Tap(new Vector3(210f, 7.2f, 0f));
 		Assert.True(bag.transform.position.x > 210.5f && pb.bagDent.enabled && pb.bagDent.transform.localScale.x == -1f);
 		Assert.True((Vector2)pb.bagDent.transform.localPosition == new Vector2(-0.5f, 0.5f) && Plays(pb, "Punch") == 1);
@@ -135,12 +135,12 @@ public class J17GymTests : StationTest
 	public void GlovesGoOnBothHandsFollowTheStanceAndComeOffAsAPair()
 	{
 		Build(Gym);
-		Container hook = Station.Slot("GloveHook", Room, new Vector3(13f, 7f, 0f), TagName.BoxingGlove);
-		Container seat = Station.Slot("Bench", Room, new Vector3(26f, 5.5f, 0f), TagName.SittingArea, 1.5f);
+		Container hook = Slot("GloveHook", 13f, 7f, TagName.BoxingGlove);
+		Container seat = Slot("Bench", 26f, 5.5f, TagName.SittingArea, 1.5f);
 		PickController pc = Holdable("Gloves", hook.transform.position, TagName.CharHandR, TagName.BoxingGlove);
 		pc.transform.SetParent(hook.transform, true);
 		SpriteRenderer glove = pc.MainSprite;
-		BoxingGlove bg = pc.gameObject.AddComponent<BoxingGlove>();
+		BoxingGlove bg = Add<BoxingGlove>(pc);
 		bg.OnHangerSprite = glove.sprite;
 		bg.OnHandSprite = Station.Art("Glove on hand");
 		bg.glovesOffRotation = Child(pc, "PairOff");
@@ -149,7 +149,7 @@ public class J17GymTests : StationTest
 		bg.sound1 = Sound("Gloves on");
 		PickController dad = Person("Boxer", At(20f, 5.5f));
 		Hand hands = dad.GetComponentInChildren<Hand>();
-		EngineHost.Step(5);
+		Ready();
 
 		DropOn(pc, Hand(dad, true));
 		EngineHost.Step(1);

@@ -30,7 +30,7 @@ public class J18PingPongTests : StationTest
 		PickController pc = s.Item(name, At(x, 3.5f), TagName.CharHandL, TagName.CharHandR);
 		Child(pc, "Handle");
 		Child(pc, "Contact", 0f, 0.3f);
-		PingPongRacket r = pc.gameObject.AddComponent<PingPongRacket>();
+		PingPongRacket r = Add<PingPongRacket>(pc);
 		r.ppGame = play;
 		r.id = id;
 		return pc;
@@ -39,12 +39,12 @@ public class J18PingPongTests : StationTest
 	void BuildTable()
 	{
 		Build(Gym, Scene.Type.Hallway);
-		play = Child(Room, "Table", 20f).gameObject.AddComponent<PingPongPlay>();
+		play = Add<PingPongPlay>(Child(Room, "Table", 20f));
 		Sprite(play, "Net", new Vector3(0f, 5f, 0f));
 		play.leftCont = Station.Slot("LeftSeat", play.transform, new Vector3(-5f, 5.5f, 0f), TagName.StandingArea, 1.5f);
 		play.rightCont = Station.Slot("RightSeat", play.transform, new Vector3(5f, 5.5f, 0f), TagName.StandingArea, 1.5f);
-		play.leftCont.gameObject.AddComponent<PingPongContainer>().side = Side.Left;
-		play.rightCont.gameObject.AddComponent<PingPongContainer>().side = Side.Right;
+		Add<PingPongContainer>(play.leftCont).side = Side.Left;
+		Add<PingPongContainer>(play.rightCont).side = Side.Right;
 		(play.leftSpr = Mark("LeftFree", -5f, 4f)).SetActive(false);
 		(play.rightSpr = Mark("RightFree", 5f, 4f)).SetActive(false);
 		play.Point1 = Mark("Point1", -2f, 5f);
@@ -66,7 +66,7 @@ public class J18PingPongTests : StationTest
 		red = Racket("RedRacket", 2, 26.5f);
 		p1 = Person("Player1", At(12f, 5.5f));
 		p2 = Person("Player2", At(28f, 5.5f));
-		EngineHost.Step(5);
+		Ready();
 	}
 
 	[Fact]
@@ -124,14 +124,14 @@ public class J18PingPongTests : StationTest
 	{
 		Build(Gym);
 		Transform table = Child(Room, "Table", 20f, 5f);
-		PingPongPlaying pp = table.gameObject.AddComponent<PingPongPlaying>();
-		pp.leftCont = Station.Slot("Left", Room, new Vector3(15f, 5.5f, 0f), TagName.StandingArea, 1.5f);
-		pp.rightCont = Station.Slot("Right", Room, new Vector3(25f, 5.5f, 0f), TagName.StandingArea, 1.5f);
+		PingPongPlaying pp = Add<PingPongPlaying>(table);
+		pp.leftCont = Slot("Left", 15f, 5.5f, TagName.StandingArea, 1.5f);
+		pp.rightCont = Slot("Right", 25f, 5.5f, TagName.StandingArea, 1.5f);
 		pp.path = new List<Vector2> { new Vector2(-3f, 0f), new Vector2(3f, 0f) };
 		pp.ballToSpawn = new GameObject("Ball");
 		p1 = Person("Player1", At(12f, 5.5f));
 		p2 = Person("Player2", At(28f, 5.5f));
-		EngineHost.Step(5);
+		Ready();
 		DropOn(p1, pp.leftCont);
 		Assert.Null(table.Find("Ball(Clone)"));
 		DropOn(p2, pp.rightCont);

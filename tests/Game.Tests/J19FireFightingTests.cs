@@ -16,7 +16,7 @@ public class J19FireFightingTests : StationTest
 	{
 		Build(G);
 		Transform truck = Child(Room, "FireTruck", 20f, 5f);
-		tank = Child(truck, "Tank").gameObject.AddComponent<WaterLevel>();
+		tank = Add<WaterLevel>(Child(truck, "Tank"));
 		tank.transform.localScale = new Vector3(1f, 0.12f, 1f);
 		tank.sound1 = Sound("Bubbling");
 		cannon = tank.wC = Tappable<WaterCanon>("Cannon", At(24f, 9f));
@@ -38,8 +38,8 @@ public class J19FireFightingTests : StationTest
 		rope.end = pc.gameObject;
 		ropeGo.SetActive(true);
 		Particles(pc, "HoseWater");
-		pc.gameObject.AddComponent<example>().rc = rope;
-		hose = tank.wP = pc.gameObject.AddComponent<LimitingTheHose>();
+		Add<example>(pc).rc = rope;
+		hose = tank.wP = Add<LimitingTheHose>(pc);
 		hose.socket = socket;
 		hose.leftlimitX = At(12f, 0f).x;
 		hose.rightlimitX = At(28f, 0f).x;
@@ -50,7 +50,7 @@ public class J19FireFightingTests : StationTest
 		hose.rc = rope;
 		hose.isWaterPipe = true;
 		hose.wL = tank;
-		EngineHost.Step(5);
+		Ready();
 	}
 
 	[Fact]
@@ -77,9 +77,9 @@ public class J19FireFightingTests : StationTest
 	{
 		BuildTruck();
 		Transform fire = Child(Room, "HouseFire", 27f, 9f);
-		ExtinguishHouseFire burn = Child(fire, "Fire").gameObject.AddComponent<ExtinguishHouseFire>();
+		ExtinguishHouseFire burn = Add<ExtinguishHouseFire>(Child(fire, "Fire"));
 		burn.smoke = Particles(burn, "Smoke");
-		ParticleScaler flames = Particles(burn, "Flames").gameObject.AddComponent<ParticleScaler>();
+		ParticleScaler flames = Add<ParticleScaler>(Particles(burn, "Flames"));
 		flames.particleScale = 1.5f;
 		ParticleSystem water = hose.GetComponentInChildren<ParticleSystem>();
 		Transform socket = hose.transform.parent;
@@ -106,7 +106,7 @@ public class J19FireFightingTests : StationTest
 	{
 		Build(G);
 		MoveWaterCanon arm = Tappable<MoveWaterCanon>("CannonArm", At(20f, 8f));
-		EngineHost.Step(5);
+		Ready();
 		s.Drag(arm.transform.position, arm.transform.position + Vector3.up * 2f, 20);
 		Assert.Equal(30f, Z(arm.transform), 2);
 		s.Drag(arm.transform.position, arm.transform.position + Vector3.down, 5);
@@ -123,7 +123,7 @@ public class J19FireFightingTests : StationTest
 		h.rightCap = Station.Child(h.transform, "RightCap", Vector3.right);
 		h.particles.Add(Particles(h, "Spout"));
 		h.sound1 = Sound("Hydrant water");
-		EngineHost.Step(5);
+		Ready();
 		for (int round = 0; round < 2; round++)
 		{
 			Tap(h);
@@ -149,13 +149,13 @@ public class J19FireFightingTests : StationTest
 		Build(G);
 		Transform fire = Child(Room, "BinFire", 24f, 5f);
 		Container target = Station.Slot("FireTarget", fire, Vector3.zero, TagName.FireExtinguisher, 1.5f);
-		ParticleScaler flames = Particles(fire, "Flames").gameObject.AddComponent<ParticleScaler>();
+		ParticleScaler flames = Add<ParticleScaler>(Particles(fire, "Flames"));
 		flames.particleScale = 1.5f;
 		PickController pc = Holdable("Extinguisher", At(16f, 4f), TagName.FireExtinguisher);
-		FireExtinguisher fe = pc.gameObject.AddComponent<FireExtinguisher>();
+		FireExtinguisher fe = Add<FireExtinguisher>(pc);
 		fe.sprayEffect = Particles(pc, "Foam");
 		fe.sound1 = Sound("Foam");
-		EngineHost.Step(5);
+		Ready();
 
 		Hold(pc, target.transform.position + Vector3.down, 15);
 		Assert.Equal((Vector2)target.transform.position, (Vector2)pc.transform.position);
@@ -177,14 +177,14 @@ public class J19FireFightingTests : StationTest
 		truck.AddComponent<BoxCollider2D>().size = new Vector2(4f, 3f);
 		truck.AddComponent<FireAmbulanceTruck>();
 		PickController pc = s.Item("WaterGun", At(14f, 4f), TagName.CharHandL);
-		WaterGun gun = pc.gameObject.AddComponent<WaterGun>();
+		WaterGun gun = Add<WaterGun>(pc);
 		gun.layerMask = LayerMask.GetMask("L_TRUCK");
 		ParticleSystem ps = Particles(pc, "Squirt");
 		gun.sound1 = Sound("Trigger");
 		gun.sound2 = Sound("Trigger off");
 		gun.sound3 = Sound("Squirt loop");
 		PickController kid = Person("Kid", At(18f, 5.5f));
-		EngineHost.Step(5);
+		Ready();
 
 		Hold(pc, truck.transform.position + Vector3.down, 15);
 		Assert.True(ps.isEmitting && Heard(gun, "Squirt loop") && Plays(gun, "Trigger") == 1);

@@ -25,7 +25,7 @@ public class J20VehicleTests : StationTest
 		clock.lights = Child(clock, "ClockLights");
 		clock.lights.gameObject.SetActive(false);
 		clock.loop = Sound("Clock alarm");
-		EngineHost.Step(5);
+		Ready();
 
 		Tap(bar);
 		EngineHost.Run(0.55f);
@@ -70,7 +70,7 @@ public class J20VehicleTests : StationTest
 		ladder.AnimatinName2 = "Lower";
 		Container cage = Station.Slot("Cage", basket, Vector3.zero, TagName.Characters);
 		ladder.bucketContainer = cage.GetComponent<BoxCollider2D>();
-		EngineHost.Step(5);
+		Ready();
 		Tap(ladder);
 		Assert.False(State(ladder) != "Raise" || ladder.bucketContainer.enabled || ladder.GetComponent<BoxCollider2D>().enabled);
 		Assert.Equal(-1.71662f, cage.dropPoint.y, 4);
@@ -84,21 +84,21 @@ public class J20VehicleTests : StationTest
 
 		PickController truck = Prop("Truck", At(2f, 5f), 20f, 2f);
 		truck.transform.SetParent(Room, true);
-		FollowMouseFiretruckBucket follow = truck.gameObject.AddComponent<FollowMouseFiretruckBucket>();
+		FollowMouseFiretruckBucket follow = Add<FollowMouseFiretruckBucket>(truck);
 		follow.bucket = Station.Slot("Bucket", truck.transform, new Vector3(12f, 4f, 0f), TagName.Characters).transform;
 		Child(follow.bucket, "Rescuer");
-		follow.pets = Prop("GoToMission", At(28f, 12f)).gameObject.AddComponent<LetGoToMission>();
+		follow.pets = Add<LetGoToMission>(Prop("GoToMission", At(28f, 12f)));
 		PickController cat = Prop("Cat", At(22f, 9f));
 		follow.pets.spwnedObj = cat.gameObject;
 		ToggleAnimation door = Tappable<ToggleAnimation>("BackDoor", At(16f, 8f), 1f, 2f);
-		door.gameObject.AddComponent<TruckDoor>();
+		Add<TruckDoor>(door);
 		door.AnimatinName1 = "DoorOpen";
 		Container seats = Station.Slot("Seats", door.transform, Vector3.zero, TagName.Characters);
-		seats.gameObject.AddComponent<TruckContainer>();
+		Add<TruckContainer>(seats);
 		Transform place = Child(Room, "Place");
 		Child(place, "Seat");
-		seats.gameObject.AddComponent<ContainerSlipToPosition>().positions.Add(place);
-		SoundAtArriving arrival = Child(Room, "Arrival").gameObject.AddComponent<SoundAtArriving>();
+		Add<ContainerSlipToPosition>(seats).positions.Add(place);
+		SoundAtArriving arrival = Add<SoundAtArriving>(Child(Room, "Arrival"));
 		arrival.soundPlace = Child(arrival, "Siren place");
 		arrival.sound1 = Sound("Arriving");
 		EngineHost.Step(2);

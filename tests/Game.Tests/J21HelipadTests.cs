@@ -32,8 +32,8 @@ public class J21HelipadTests : StationTest
 		ColorChopper chopper = Tappable<ColorChopper>("Chopper", At(22f, 9f), 5f, 2f);
 		fly.Anim = chopper.GetComponent<Animator>();
 		fly.AnimatinName1 = "TakeOff";
-		chopper.gameObject.AddComponent<Helicopater>().flyButton = fly;
-		chopper.gameObject.AddComponent<ChangeHelicopaterSortingLayer>();
+		Add<Helicopater>(chopper).flyButton = fly;
+		Add<ChangeHelicopaterSortingLayer>(chopper);
 		chopper.inAir = fly;
 		chopper.doorClosed = chopper.doorOpened = chopper.rotorBackRender = Sprite(chopper, "Door", Vector3.zero);
 		chopper.bodyRenderer = Sprite(chopper, "Body", Vector3.zero);
@@ -46,7 +46,7 @@ public class J21HelipadTests : StationTest
 			p.topRotors = new List<Sprite> { p.body, p.body, p.body, p.body };
 		}
 		chopper.sound1 = Sound("Spray paint");
-		EngineHost.Step(5);
+		Ready();
 		Color red = fly.GetComponent<SpriteRenderer>().color;
 		Assert.Same(chopper.choppers[1].body, chopper.bodyRenderer.sprite);
 
@@ -80,8 +80,8 @@ public class J21HelipadTests : StationTest
 	public void PanelLeverPadLightsAndWindsockToggleOnTaps()
 	{
 		Build(H);
-		ControlPanelToggle lever = Child(Room, "PanelLever").gameObject.AddComponent<ControlPanelToggle>();
-		lever.gameObject.AddComponent<Animator>();
+		ControlPanelToggle lever = Add<ControlPanelToggle>(Child(Room, "PanelLever"));
+		Add<Animator>(lever);
 		lever.AnimatinName1 = "LeverDown";
 		lever.AnimatinName2 = "LeverUp";
 		lever.up = Prop("LeverUpButton", At(14f, 10f));
@@ -92,13 +92,13 @@ public class J21HelipadTests : StationTest
 		SpriteRenderer[] lights = pad.helipadLights.GetComponentsInChildren<SpriteRenderer>();
 		PickController pole = Holdable("Windsock", At(24f, 8f));
 		pole.disableMove = true;
-		WindsockMotion sock = pole.gameObject.AddComponent<WindsockMotion>();
+		WindsockMotion sock = Add<WindsockMotion>(pole);
 		SpriteRenderer cloth = pole.MainSprite;
 		Sprite still = cloth.sprite;
 		sock.Sprite1 = Station.Art("Windsock 1");
 		sock.Sprite2 = Station.Art("Windsock 2");
 		sock.FlickerTime = 0.2f;
-		EngineHost.Step(5);
+		Ready();
 
 		Tap(lever.up);
 		Assert.Null(State(lever));

@@ -17,7 +17,7 @@ public class J22DoorTests : StationTest
 		door.sound1 = Sound("Door open");
 		door.sound2 = Sound("Door close");
 		door.particleEffect = Particles(door, "Dust");
-		door.gameObject.AddComponent<DoorBoxColliders>().taNeighbour = door;
+		Add<DoorBoxColliders>(door).taNeighbour = door;
 		ToggleAnimationBothDoor left = Tappable<ToggleAnimationBothDoor>("LockerLeft", At(16f, 6f));
 		ToggleAnimationBothDoor right = Tappable<ToggleAnimationBothDoor>("LockerRight", At(17f, 6f));
 		foreach (ToggleAnimationBothDoor d in new[] { left, right })
@@ -35,7 +35,7 @@ public class J22DoorTests : StationTest
 		GameObject opened = Child(cord.roofDoorOpened, "Hatch open").gameObject;
 		GameObject shut = Child(cord.roofDoorClosed, "Hatch shut").gameObject;
 		opened.SetActive(false);
-		EngineHost.Step(5);
+		Ready();
 
 		Tap(door);
 		Assert.True(State(door) == "Open" && door.particleEffect.isEmitting && Plays(door, "Door open") == 1);
@@ -66,10 +66,10 @@ public class J22DoorTests : StationTest
 		GarageDoorLever lever = Tappable<GarageDoorLever>("GarageLever", At(14f, 7f));
 		lever.AnimatinName1 = "LeverUp";
 		lever.AnimatinName2 = "LeverDown";
-		lever.AnimDoor = Child(Room, "GarageDoor", 22f, 7f).gameObject.AddComponent<Animator>();
+		lever.AnimDoor = Add<Animator>(Child(Room, "GarageDoor", 22f, 7f));
 		lever.AnimatinNameDoor1 = "DoorUp";
 		lever.AnimatinNameDoor2 = "DoorDown";
-		Animator outside = Child(s.Rooms[E], "GarageFront", 22f, 7f).gameObject.AddComponent<Animator>();
+		Animator outside = Add<Animator>(Child(s.Rooms[E], "GarageFront", 22f, 7f));
 		GarageDoorOpenBoth up = lever.up = Tappable<GarageDoorOpenBoth>("SwitchUp", s.At(E, 16f, 7f));
 		GarageDoorOpenBoth down = lever.down = Tappable<GarageDoorOpenBoth>("SwitchDown", s.At(E, 17f, 7f));
 		foreach (GarageDoorOpenBoth sw in new[] { up, down })
@@ -82,7 +82,7 @@ public class J22DoorTests : StationTest
 		}
 		down.GetComponent<BoxCollider2D>().enabled = false;
 		Door(G, 26f, E);
-		EngineHost.Step(5);
+		Ready();
 
 		Tap(lever);
 		Assert.True(State(lever) == "LeverUp" && outside.CurrentState == "FrontUp" && !lever.closed && Plays(up, "Garage motor") == 1);
@@ -111,7 +111,7 @@ public class J22DoorTests : StationTest
 		can.sound1 = Sound("Lid open");
 		can.sound2 = Sound("Lid close");
 		PickController wrapper = s.Item("Wrapper", At(22f, 4f), TagName.TrashCan);
-		EngineHost.Step(5);
+		Ready();
 
 		Tap(can);
 		EngineHost.Run(0.6f);

@@ -26,7 +26,7 @@ public class J23FireAlarmTests : StationTest
 	public void AnyComputerTogglesBellsRadarAndSpeakerAndSleepersOpenTheirEyes()
 	{
 		Build(C);
-		AlarmButton alarm = Child(Room, "Alarm").gameObject.AddComponent<AlarmButton>();
+		AlarmButton alarm = Add<AlarmButton>(Child(Room, "Alarm"));
 		alarm.controlRoomPc = Prop("ControlRoomPC", At(13f, 8f));
 		alarm.garagePc = Prop("GaragePC", At(15f, 8f));
 		alarm.restRoomPc = Prop("RestRoomPC", At(2f, 8f));
@@ -37,28 +37,28 @@ public class J23FireAlarmTests : StationTest
 		alarm.switchOff = new List<GameObject> { lampOff };
 		SpriteRenderer flash = Sprite(Room, "Flash", new Vector3(18f, 11f, 0f), false);
 		alarm.alarmBlink = new List<SpriteRenderer> { flash };
-		Animator bell = Child(Room, "Bell", 20f, 11f).gameObject.AddComponent<Animator>();
-		AlarmBellSound ring = bell.gameObject.AddComponent<AlarmBellSound>();
+		Animator bell = Add<Animator>(Child(Room, "Bell", 20f, 11f));
+		AlarmBellSound ring = Add<AlarmBellSound>(bell);
 		ring.sound1 = Sound("Bell ring");
 		ring.sound2 = Sound("Bell end");
 		alarm.anims = new List<Animator> { bell };
 		alarm.radarDots = Radar("Dot", 8);
 		alarm.radarLines = Radar("Line", 7);
 		alarm.radarButtons = Radar("Blip", 3);
-		alarm.garageSpeaker = Child(Room, "Speaker", 22f, 11f).gameObject.AddComponent<Animator>();
+		alarm.garageSpeaker = Add<Animator>(Child(Room, "Speaker", 22f, 11f));
 		Child(alarm.garageSpeaker.transform, "Cone").localScale = Vector3.one * 1.2f;
 		AlarmButtonSound key = Tappable<AlarmButtonSound>("AlarmKey", At(26f, 8f));
 		key.sound1 = Sound("Key on");
 		key.sound2 = Sound("Key off");
 		PickController sleeper = Person("Sleeper", At(20f, 5.5f));
-		Emotion face = sleeper.gameObject.AddComponent<Emotion>();
+		Emotion face = Add<Emotion>(sleeper);
 		face.NormalEyes = Station.Art("Open eyes");
 		SpriteRenderer eyes = Sprite(sleeper, "Eyes", Vector3.up);
 		eyes.sprite = face.NormalEyes;
-		EyeBlinking blink = eyes.gameObject.AddComponent<EyeBlinking>();
+		EyeBlinking blink = Add<EyeBlinking>(eyes);
 		blink.ClosedEyes = Station.Art("Closed eyes");
-		Container bed = Station.Slot("Bed", Room, new Vector3(24f, 5.5f, 0f), TagName.SleepingArea, 1.5f);
-		EngineHost.Step(5);
+		Container bed = Slot("Bed", 24f, 5.5f, TagName.SleepingArea, 1.5f);
+		Ready();
 		DropOn(sleeper, bed);
 		Assert.Same(blink.ClosedEyes, eyes.sprite);
 

@@ -22,6 +22,15 @@ public abstract class StationTest : GameTest
 
 	protected Vector3 At(float x, float y) { return s.At(first, x, y); }
 
+	protected static void Ready() { EngineHost.Step(5); }
+
+	protected static T Add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
+
+	protected Container Slot(string name, float x, float y, TagName tag, float size = 1f)
+	{
+		return Station.Slot(name, Room, new Vector3(x, y, 0f), tag, size);
+	}
+
 	public override void Dispose()
 	{
 		try { Assert.Empty(EngineHost.Exceptions); }

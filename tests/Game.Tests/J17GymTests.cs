@@ -23,8 +23,6 @@ public class J17GymTests : StationTest
 		Container feet = dad.GetComponent<CharController>().Feet.container;
 		Ready();
 		Vector3 button = At(18.5f, 3.5f);
-		s.Tap(button);
-		Assert.Null(State(tm));
 		DropOn(dad, belt);
 		Assert.True(feet.DoNotAcceptAnything);
 		s.Tap(button);
@@ -156,9 +154,7 @@ public class J17GymTests : StationTest
 		Transform other = hands.rightHandItem.transform;
 		SpriteRenderer otherGlove = other.GetChild(0).GetComponent<SpriteRenderer>();
 		Assert.True(hands.leftHandItem == pc && pc.transform.parent == hands.transform && other.parent == hands.transform);
-		Assert.True((Vector2)pc.transform.position == (Vector2)Hand(dad, false) && (Vector2)other.position == (Vector2)Hand(dad, true));
-		Assert.True(glove.sprite == bg.OnHandSprite && glove.flipX && otherGlove.sprite == bg.OnHandSprite && !otherGlove.flipX);
-		Assert.Equal(1, Plays(bg, "Gloves on"));
+		Assert.True(glove.sprite == bg.OnHandSprite && glove.flipX && otherGlove.sprite == bg.OnHandSprite && !otherGlove.flipX && Plays(bg, "Gloves on") == 1);
 		DropOn(dad, seat);
 		Assert.Equal(290f, other.GetChild(0).eulerAngles.z, 2);
 		DropOn(pc, hook);

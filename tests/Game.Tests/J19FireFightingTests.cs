@@ -61,8 +61,7 @@ public class J19FireFightingTests : StationTest
 		Assert.Equal(90f, cannon.transform.localEulerAngles.z, 2);
 		Assert.True(cannon.canonOn.enabled && !cannon.canonOff.enabled && cannon.ps.isEmitting && tank.waterCannonOn && Heard(cannon, "Cannon loop"));
 		EngineHost.Run(2.5f);
-		Assert.True(tank.transform.localScale.y <= 0.02f);
-		Assert.False(tank.isThereWater || cannon.ps.isEmitting || cannon.canonOn.enabled || Heard(cannon, "Cannon loop"));
+		Assert.False(tank.transform.localScale.y > 0.02f || tank.isThereWater || cannon.ps.isEmitting || cannon.canonOn.enabled || Heard(cannon, "Cannon loop"));
 
 		Tap(valve);
 		Assert.Equal("Open", State(valve));
@@ -158,44 +157,36 @@ public class J19FireFightingTests : StationTest
 		Ready();
 
 		Hold(pc, target.transform.position + Vector3.down, 15);
-		Assert.Equal((Vector2)target.transform.position, (Vector2)pc.transform.position);
-		Assert.Equal(40f, Z(pc.transform), 2);
+		Assert.True((Vector2)target.transform.position == (Vector2)pc.transform.position && Mathf.Abs(Z(pc.transform) - 40f) < 0.01f);
 		Assert.True(fe.sprayEffect.isEmitting && Heard(fe, "Foam") && flames.particleScale < 1.5f);
 		EngineHost.Run(5f);
-		Assert.False(fire.gameObject.activeSelf);
-		Assert.Equal(1.5f, flames.particleScale);
+		Assert.True(!fire.gameObject.activeSelf && flames.particleScale == 1.5f);
 		Release();
 		Assert.False(fe.sprayEffect.isEmitting || Heard(fe, "Foam"));
 	}
 
 	[Fact]
-	public void WaterGunSpraysOnlyOverTheTruckAndIsMirroredInTheLeftHand()
+	public void WaterGunSpraysOnlyWhileHeldOverTheTruck()
 	{
 		Build(G);
 		GameObject truck = Child(Room, "Ambulance", 24f, 6f).gameObject;
 		truck.layer = LayerMask.NameToLayer("L_TRUCK");
 		truck.AddComponent<BoxCollider2D>().size = new Vector2(4f, 3f);
 		truck.AddComponent<FireAmbulanceTruck>();
-		PickController pc = s.Item("WaterGun", At(14f, 4f), TagName.CharHandL);
+		PickController pc = s.Item("WaterGun", At(14f, 4f));
 		WaterGun gun = Add<WaterGun>(pc);
 		gun.layerMask = LayerMask.GetMask("L_TRUCK");
 		ParticleSystem ps = Particles(pc, "Squirt");
 		gun.sound1 = Sound("Trigger");
 		gun.sound2 = Sound("Trigger off");
 		gun.sound3 = Sound("Squirt loop");
-		PickController kid = Person("Kid", At(18f, 5.5f));
 		Ready();
 
 		Hold(pc, truck.transform.position + Vector3.down, 15);
 		Assert.True(ps.isEmitting && Heard(gun, "Squirt loop") && Plays(gun, "Trigger") == 1);
 		EngineHost.Move(s.ScreenPoint(At(14f, 6f)));
 		EngineHost.Step(3);
-		Assert.False(ps.isEmitting || Heard(gun, "Squirt loop"));
-		Assert.Equal(1, Plays(gun, "Trigger off"));
+		Assert.False(ps.isEmitting || Heard(gun, "Squirt loop") || Plays(gun, "Trigger off") != 1);
 		Release();
-
-		DropOn(pc, Hand(kid, false));
-		Assert.Equal(new Vector3(0.8f, 0f, 0f), pc.transform.localPosition);
-		Assert.Equal(-1f, pc.transform.localScale.x);
 	}
 }

@@ -1,7 +1,11 @@
-// Base of the tests of J17-J23, with the scene pieces they share: the station built in the first room
-// given (At measures from its left edge), sounds the SoundManager knows by name, props that take taps,
-// items whose picture is their first child, characters whose hands sit in a body, drags and drops.
-// Every test must run without script exceptions (checked when it ends).
+// Base of the tests of J17-J23 and the scene pieces they share. Build makes the station; At measures
+// from the first room's left edge. Sound lists a clip in the SoundManager's effects (Init/Play look it
+// up by name); Audio/Heard/Plays read the AudioSource it made under its owner. Prop is a tap target
+// that stays put (disableMove), Tappable adds an Animator and a script; Holdable is an item whose
+// picture is its first child (scripts move or swap child 0). Person is a character whose hands sit in a
+// "Body" with its Hand, who can stand, sit or sleep. DropOn drags an item so that its pivot, lifted by
+// pickupOffset, ends on the target; Hold presses, moves and keeps holding. A test fails if any script
+// threw (checked when it ends).
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -37,7 +41,6 @@ public abstract class StationTest : GameTest
 		finally { base.Dispose(); }
 	}
 
-	// A clip listed in the SoundManager's effects, so Init/Play find it by name.
 	protected AudioClip Sound(string name)
 	{
 		AudioClip clip = Station.Clip(name, 1f);
@@ -45,7 +48,6 @@ public abstract class StationTest : GameTest
 		return clip;
 	}
 
-	// The AudioSource playing the clip under the owner (SoundManager parents it there).
 	protected static AudioSource Audio(Component owner, string clip)
 	{
 		foreach (AudioSource a in owner.GetComponentsInChildren<AudioSource>(true))
@@ -65,7 +67,6 @@ public abstract class StationTest : GameTest
 		return a == null ? 0 : a.PlayedClips.Count;
 	}
 
-	// A pickable item whose picture is its first child (scripts that move or swap child 0 need it so).
 	protected static PickController Holdable(string name, Vector3 position, params TagName[] targets)
 	{
 		GameObject go = new GameObject(name);
@@ -85,7 +86,6 @@ public abstract class StationTest : GameTest
 			pc.targetContainers.Add(new PickController.TargetContainer { tagName = tag });
 	}
 
-	// A prop that stays in place and takes taps (PickController with disableMove).
 	protected PickController Prop(string name, Vector3 position, float w = 1f, float h = 1f)
 	{
 		PickController pc = s.Item(name, position);
@@ -94,7 +94,6 @@ public abstract class StationTest : GameTest
 		return pc;
 	}
 
-	// A tappable prop with an Animator and the given script.
 	protected T Tappable<T>(string name, Vector3 position, float w = 1f, float h = 1f) where T : Component
 	{
 		PickController pc = Prop(name, position, w, h);
@@ -108,7 +107,6 @@ public abstract class StationTest : GameTest
 
 	protected static bool On(Component c) { return c.GetComponent<BoxCollider2D>().enabled; }
 
-	// The local z rotation as a signed angle (-180..180).
 	protected static float Z(Transform t) { float z = t.localEulerAngles.z; return z > 180f ? z - 360f : z; }
 
 	protected static Transform Child(Component parent, string name, float x = 0f, float y = 0f)
@@ -131,8 +129,6 @@ public abstract class StationTest : GameTest
 		return ps;
 	}
 
-	// A character whose hands sit in a body part carrying its Hand, as the game's characters have them;
-	// it can stand, sit or sleep in containers.
 	protected PickController Person(string name, Vector3 position)
 	{
 		CharController ch = s.Character(name, position, CharController.CharacterType.DAD);
@@ -151,7 +147,6 @@ public abstract class StationTest : GameTest
 		return (right ? ch.RightHand : ch.LeftHand).container.transform.position;
 	}
 
-	// Drags the item by its pivot so that, lifted by its finger offset, the pivot ends on the target.
 	protected void DropOn(PickController item, Component target) { DropOn(item, target.transform.position); }
 
 	protected void DropOn(PickController item, Vector3 target)
@@ -159,7 +154,6 @@ public abstract class StationTest : GameTest
 		s.Drag(item.transform.position, target - new Vector3(0f, item.IsCharacter ? 0f : item.pickupOffset, 0f), 15);
 	}
 
-	// Presses, moves the pointer to a point and holds it there for some frames.
 	protected void Hold(Component c, Vector3 to, int frames) { Hold(c.transform.position, to, frames); }
 
 	protected void Hold(Vector3 from, Vector3 to, int frames)
@@ -176,13 +170,11 @@ public abstract class StationTest : GameTest
 		EngineHost.Step(1);
 	}
 
-	// A door that takes the player to another room when tapped.
 	protected void Door(Scene.Type room, float x, Scene.Type to)
 	{
 		Prop("Door to " + to, s.At(room, x, 11f)).gameObject.AddComponent<ButtonGoToScene>().GoToScene = to;
 	}
 
-	// The closest the object comes to a point over the next frames.
 	protected static float Closest(System.Func<Transform> obj, Vector3 point, int frames)
 	{
 		float best = float.MaxValue;

@@ -123,9 +123,9 @@ public class J17GymTests : StationTest
 		s.Tap(new Vector3(210f, 7.2f, 0f));
 		Assert.True(bag.transform.position.x > 210.5f && pb.bagDent.enabled && pb.bagDent.transform.localScale.x == -1f);
 		Assert.True((Vector2)pb.bagDent.transform.localPosition == new Vector2(-0.5f, 0.5f) && Plays(pb, "Punch") == 1);
-		EngineHost.Run(1.5f);
+		Run(1.5f);
 		Assert.True(pb.bagDent.enabled && pb.bagDent.color.a < 1f);
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.False(pb.bagDent.enabled);
 	}
 
@@ -150,7 +150,7 @@ public class J17GymTests : StationTest
 		Ready();
 
 		DropOn(pc, Hand(dad, true));
-		EngineHost.Step(1);
+		Step(1);
 		Transform other = hands.rightHandItem.transform;
 		SpriteRenderer otherGlove = other.GetChild(0).GetComponent<SpriteRenderer>();
 		Assert.True(hands.leftHandItem == pc && pc.transform.parent == hands.transform && other.parent == hands.transform);

@@ -90,7 +90,7 @@ public class J18PingPongTests : StationTest
 		Assert.True(Closest(Ball, play.Point1.transform.position, 60) < 0.05f);
 		Assert.True(Closest(Ball, red.transform.GetChild(1).position, 30) < 0.05f);
 		s.Drag(p1.transform.position, At(12f, 5.5f));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Null(Ball());
 	}
 
@@ -109,13 +109,13 @@ public class J18PingPongTests : StationTest
 		DropOn(p2, play.rightCont);
 		DropOn(green, Hand(p1, true));
 		DropOn(red, Hand(p2, true));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.NotNull(Ball());
 		s.Tap(At(27f, 11f));
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.Null(Ball());
 		s.Tap(s.At(Scene.Type.Hallway, 20f, 11f));
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.NotNull(Ball());
 	}
 
@@ -136,7 +136,7 @@ public class J18PingPongTests : StationTest
 		Assert.Null(table.Find("Ball(Clone)"));
 		DropOn(p2, pp.rightCont);
 		Transform ball = table.Find("Ball(Clone)");
-		EngineHost.Run(0.4f);
+		Run(0.4f);
 		Assert.Equal(180f, ball.localEulerAngles.z, 2);
 		Assert.True(Closest(() => ball, table.TransformPoint(3f, 0f, 0f), 40) < 0.05f);
 		Assert.True(Closest(() => ball, table.TransformPoint(-3f, 0f, 0f), 50) < 0.05f);

@@ -60,14 +60,14 @@ public class J19FireFightingTests : StationTest
 		s.Drag(cannon.transform.position, cannon.transform.position + Vector3.left * 2f, 15);
 		Assert.Equal(90f, cannon.transform.localEulerAngles.z, 2);
 		Assert.True(cannon.canonOn.enabled && !cannon.canonOff.enabled && cannon.ps.isEmitting && tank.waterCannonOn && Heard(cannon, "Cannon loop"));
-		EngineHost.Run(2.5f);
+		Run(2.5f);
 		Assert.False(tank.transform.localScale.y > 0.02f || tank.isThereWater || cannon.ps.isEmitting || cannon.canonOn.enabled || Heard(cannon, "Cannon loop"));
 
 		Tap(valve);
 		Assert.Equal("Open", State(valve));
-		EngineHost.Run(3f);
+		Run(3f);
 		Assert.True(Heard(tank, "Bubbling"));
-		EngineHost.Run(11f);
+		Run(11f);
 		Assert.True(tank.transform.localScale.y >= 1.15f && tank.isThereWater && State(valve) == "Close" && !Heard(tank, "Bubbling"));
 	}
 
@@ -87,12 +87,12 @@ public class J19FireFightingTests : StationTest
 		Assert.Equal(At(28f, 0f).x, hose.transform.position.x, 3);
 		Assert.True(water.isEmitting && tank.waterPipeOn && Heard(hose, "Hose water"));
 		Assert.Equal((Vector2)(hose.transform.position - rope.transform.position), (Vector2)rope.line.GetPosition(rope.line.positionCount - 1));
-		// The engine reports each hit of the hose water on the fire's collider.
-		burn.SendMessage("OnParticleCollision", water.gameObject);
+		// The engine reports each hit of the cannon's or the hose's water on the fire's collider.
+		burn.SendMessage("OnParticleCollision", cannon.ps.gameObject);
 		Assert.True(flames.particleScale < 1.48f && burn.smoke.isEmitting);
 		for (int i = 0; i < 55; i++)
 			burn.SendMessage("OnParticleCollision", water.gameObject);
-		EngineHost.Step(1);
+		Step(1);
 		Assert.False(fire);
 
 		Release();
@@ -126,16 +126,16 @@ public class J19FireFightingTests : StationTest
 		for (int round = 0; round < 2; round++)
 		{
 			Tap(h);
-			EngineHost.Run(0.6f);
+			Run(0.6f);
 			Assert.InRange(Z(h.mainCap), -94f, -89f);
 			Assert.InRange(Z(h.rightCap), 86f, 91f);
 			Assert.True(h.particles[0].isEmitting && Heard(h, "Hydrant water"));
 			if (round == 0)
-				EngineHost.Run(5.6f);
+				Run(5.6f);
 			else
 			{
 				Tap(h);
-				EngineHost.Run(0.6f);
+				Run(0.6f);
 			}
 			Assert.Equal(0f, Z(h.mainCap), 1);
 			Assert.False(h.particles[0].isEmitting || Heard(h, "Hydrant water"));
@@ -159,7 +159,7 @@ public class J19FireFightingTests : StationTest
 		Hold(pc, target.transform.position + Vector3.down, 15);
 		Assert.True((Vector2)target.transform.position == (Vector2)pc.transform.position && Mathf.Abs(Z(pc.transform) - 40f) < 0.01f);
 		Assert.True(fe.sprayEffect.isEmitting && Heard(fe, "Foam") && flames.particleScale < 1.5f);
-		EngineHost.Run(5f);
+		Run(5f);
 		Assert.True(!fire.gameObject.activeSelf && flames.particleScale == 1.5f);
 		Release();
 		Assert.False(fe.sprayEffect.isEmitting || Heard(fe, "Foam"));
@@ -185,7 +185,7 @@ public class J19FireFightingTests : StationTest
 		Hold(pc, truck.transform.position + Vector3.down, 15);
 		Assert.True(ps.isEmitting && Heard(gun, "Squirt loop") && Plays(gun, "Trigger") == 1);
 		EngineHost.Move(s.ScreenPoint(At(14f, 6f)));
-		EngineHost.Step(3);
+		Step(3);
 		Assert.False(ps.isEmitting || Heard(gun, "Squirt loop") || Plays(gun, "Trigger off") != 1);
 		Release();
 	}

@@ -28,14 +28,14 @@ public class J20VehicleTests : StationTest
 		Ready();
 
 		Tap(bar);
-		EngineHost.Run(0.55f);
+		Run(0.55f);
 		Assert.True(light.enabled);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.False(light.enabled || Heard(bar, "Siren"));
 		Tap(bar);
 		Assert.True(Heard(bar, "Siren"));
 		Tap(bar);
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.False(light.enabled || Heard(bar, "Siren"));
 
 		Vector3 pivot = horn.transform.position;
@@ -43,17 +43,17 @@ public class J20VehicleTests : StationTest
 		Assert.Equal(135f, Z(horn.transform), 2);
 		Assert.Equal(0f, horn.leverHandler.eulerAngles.z, 2);
 		Assert.True(Heard(horn, "Air horn") && !horn.airHornBlink.enabled);
-		EngineHost.Run(3f);
+		Run(3f);
 		Assert.False(Audio(horn, "Air horn").isPlaying);
 
 		Tap(clock);
 		Assert.True(Heard(clock, "Clock alarm"));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.InRange(Z(clock.secondHand), -30f, -20f);
 		Assert.Equal(-2f, Z(clock.minuteHand), 2);
 		Tap(clock);
 		float second = Z(clock.secondHand);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.Equal(second, Z(clock.secondHand));
 		Assert.False(clock.lights.gameObject.activeSelf || Heard(clock, "Clock alarm"));
 	}
@@ -72,14 +72,14 @@ public class J20VehicleTests : StationTest
 		ladder.bucketContainer = cage.GetComponent<BoxCollider2D>();
 		Ready();
 		Tap(ladder);
-		Assert.False(State(ladder) != "Raise" || ladder.bucketContainer.enabled || ladder.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(State(ladder) != "Raise" || ladder.bucketContainer.enabled || On(ladder));
 		Assert.Equal(-1.71662f, cage.dropPoint.y, 4);
-		EngineHost.Run(1.3f);
+		Run(1.3f);
 		Assert.InRange(Z(arm), 5.5f, 6.1f);
 		Assert.InRange(Z(basket), -6.1f, -5.5f);
-		Assert.True(ladder.bucketContainer.enabled && ladder.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(ladder.bucketContainer.enabled && On(ladder));
 		Tap(ladder);
-		EngineHost.Run(1.3f);
+		Run(1.3f);
 		Assert.True(State(ladder) == "Lower" && cage.dropPoint.y == 0f && Z(arm) < 0.5f);
 
 		PickController truck = Prop("Truck", At(2f, 5f), 20f, 2f);
@@ -101,7 +101,7 @@ public class J20VehicleTests : StationTest
 		SoundAtArriving arrival = Add<SoundAtArriving>(Child(Room, "Arrival"));
 		arrival.soundPlace = Child(arrival, "Siren place");
 		arrival.sound1 = Sound("Arriving");
-		EngineHost.Step(2);
+		Step(2);
 
 		Hold(At(11.5f, 5f), At(22f, 5f), 40);
 		Release();
@@ -113,12 +113,12 @@ public class J20VehicleTests : StationTest
 		Assert.True(Heard(arrival.soundPlace, "Arriving"));
 		Tap(door);
 		door.SendMessage("DisableBoxCollider");
-		Assert.False(seats.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(On(seats));
 		door.SendMessage("EnableBoxCollider");
-		Assert.True(seats.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(On(seats));
 		Tap(door);
 		door.SendMessage("DisableBoxCollider");
 		door.SendMessage("EnableBoxCollider");
-		Assert.False(seats.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(On(seats));
 	}
 }

@@ -60,14 +60,14 @@ public class J21HelipadTests : StationTest
 		Tap(doors);
 		Tap(fly);
 		Assert.True(fly.isInAir && State(chopper) == "TakeOff" && fly.GetComponent<SpriteRenderer>().color != red);
-		Assert.False(back.GetComponent<BoxCollider2D>().enabled || fly.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(On(back) || On(fly));
 		// The take-off clip calls these as animation events.
 		chopper.SendMessage("setToPick");
 		Tap(chopper);
 		Assert.Same(chopper.choppers[1].body, chopper.bodyRenderer.sprite);
-		EngineHost.Run(1.2f);
+		Run(1.2f);
 		chopper.SendMessage("setToDefault");
-		Assert.True(!fly.isInAir && doors.GetComponent<BoxCollider2D>().enabled && fly.GetComponent<SpriteRenderer>().color == red);
+		Assert.True(!fly.isInAir && On(doors) && fly.GetComponent<SpriteRenderer>().color == red);
 
 		Tap(chopper);
 		Assert.True(chopper.bodyRenderer.sprite == chopper.choppers[2].body && chopper.rotorsTop[3].sprite == chopper.choppers[2].body);
@@ -109,24 +109,24 @@ public class J21HelipadTests : StationTest
 		Assert.Equal("LeverUp", State(lever));
 
 		Tap(pad);
-		EngineHost.Run(0.2f);
+		Run(0.2f);
 		Assert.True(lights[0].enabled && lights[1].enabled && !lights[2].enabled);
 		Tap(pad);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.DoesNotContain(lights, l => l.enabled);
 		Tap(pad);
-		EngineHost.Run(0.25f);
+		Run(0.25f);
 		Assert.DoesNotContain(lights, l => !l.enabled);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.DoesNotContain(lights, l => l.enabled);
 
 		Tap(sock);
-		EngineHost.Run(0.21f);
+		Run(0.21f);
 		Assert.Same(sock.Sprite1, cloth.sprite);
-		EngineHost.Run(0.2f);
+		Run(0.2f);
 		Assert.Same(sock.Sprite2, cloth.sprite);
 		Tap(sock);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.Same(still, cloth.sprite);
 	}
 }

@@ -86,18 +86,18 @@ public class J22DoorTests : StationTest
 
 		Tap(lever);
 		Assert.True(State(lever) == "LeverUp" && outside.CurrentState == "FrontUp" && !lever.closed && Plays(up, "Garage motor") == 1);
-		EngineHost.Run(0.1f);
+		Run(0.1f);
 		Assert.Equal("DoorUp", lever.AnimDoor.CurrentState);
-		EngineHost.Run(1f);
-		Assert.True(lever.GetComponent<BoxCollider2D>().enabled && down.GetComponent<BoxCollider2D>().enabled);
-		Assert.False(up.GetComponent<BoxCollider2D>().enabled);
+		Run(1f);
+		Assert.True(On(lever) && On(down));
+		Assert.False(On(up));
 
 		s.Tap(At(26f, 11f));
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Tap(down);
-		EngineHost.Run(1.1f);
+		Run(1.1f);
 		Assert.True(outside.CurrentState == "FrontDown" && lever.closed && State(lever) == "LeverDown" && lever.AnimDoor.CurrentState == "DoorDown");
-		Assert.True(up.GetComponent<BoxCollider2D>().enabled && !down.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(On(up) && !On(down));
 	}
 
 	[Fact]
@@ -114,18 +114,18 @@ public class J22DoorTests : StationTest
 		Ready();
 
 		Tap(can);
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.InRange(Z(can.trashCanTop), -1.6f, 0f);
 		Tap(can);
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.InRange(Z(can.trashCanTop), -38f, -36.4f);
-		Assert.True(can.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(On(can));
 
 		DropOn(wrapper, bin);
 		Assert.Same(bin.transform, wrapper.transform.parent);
-		EngineHost.Run(0.45f);
+		Run(0.45f);
 		Assert.InRange(Z(can.trashCanTop), -5f, 0f);
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.InRange(Z(can.trashCanTop), -38f, -36.4f);
 		Assert.Equal(2, Plays(can, "Lid close"));
 	}

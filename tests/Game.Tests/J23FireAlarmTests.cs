@@ -66,9 +66,9 @@ public class J23FireAlarmTests : StationTest
 		Assert.True(alarm.isOn && lampOn.activeSelf && !lampOff.activeSelf && flash.enabled);
 		Assert.Equal(3, Lit(alarm.radarDots) + Lit(alarm.radarLines) + Lit(alarm.radarButtons));
 		Assert.True(bell.CurrentState == "AlarmBell" && alarm.garageSpeaker.CurrentState == "On" && eyes.sprite == face.NormalEyes);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.False(flash.enabled || Lit(alarm.radarDots) > 0);
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.True(flash.enabled && Heard(ring, "Bell ring") && Audio(ring, "Bell ring").volume > 0.9f);
 
 		s.Tap(alarm.garagePc.transform.position);
@@ -77,7 +77,7 @@ public class J23FireAlarmTests : StationTest
 		Assert.True(bell.CurrentState == "Default" && alarm.garageSpeaker.CurrentState == "Default" && eyes.sprite == blink.ClosedEyes);
 		Assert.Equal(Vector3.one, alarm.garageSpeaker.transform.GetChild(0).localScale);
 		Assert.Equal(1, Plays(ring, "Bell end"));
-		EngineHost.Run(1.2f);
+		Run(1.2f);
 		Assert.False(Heard(ring, "Bell ring") || flash.enabled);
 
 		Tap(key);

@@ -28,6 +28,10 @@ public abstract class StationTest : GameTest
 
 	protected static void Ready() { EngineHost.Step(5); }
 
+	protected static void Run(float seconds) { EngineHost.Run(seconds); }
+
+	protected static void Step(int frames) { EngineHost.Step(frames); }
+
 	protected static T Add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
 
 	protected Container Slot(string name, float x, float y, TagName tag, float size = 1f)

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J17GymTests : StationTest
+public class J17GymTests : J17To23Test
 {
 	const Scene.Type Gym = Scene.Type.Gym;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J18PingPongTests : StationTest
+public class J18PingPongTests : J17To23Test
 {
 	const Scene.Type Gym = Scene.Type.Gym;
 	PingPongPlay play;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J19FireFightingTests : StationTest
+public class J19FireFightingTests : J17To23Test
 {
 	const Scene.Type G = Scene.Type.Garage;
 	WaterLevel tank;

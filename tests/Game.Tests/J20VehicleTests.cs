@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J20VehicleTests : StationTest
+public class J20VehicleTests : J17To23Test
 {
 	const Scene.Type G = Scene.Type.Garage, M = Scene.Type.Mission;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J21HelipadTests : StationTest
+public class J21HelipadTests : J17To23Test
 {
 	const Scene.Type H = Scene.Type.Helipad;
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J22DoorTests : StationTest
+public class J22DoorTests : J17To23Test
 {
 	const Scene.Type C = Scene.Type.ControlRoom, G = Scene.Type.Garage, E = Scene.Type.Exterior;
 

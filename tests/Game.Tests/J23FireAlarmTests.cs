@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J23FireAlarmTests : StationTest
+public class J23FireAlarmTests : J17To23Test
 {
 	const Scene.Type C = Scene.Type.ControlRoom;
 

@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public abstract class StationTest : GameTest
+public abstract class J17To23Test : GameTest
 {
 	protected Station s;
 	Scene.Type first;

@@ -93,6 +93,7 @@ public class Station
 		RectTransform starsRect = (RectTransform)stars.transform;
 		starsRect.anchorMin = starsRect.anchorMax = starsRect.pivot = Vector2.one;
 		Text starsText = stars.AddComponent<Text>();
+		starsText.raycastTarget = false;
 		s.Menu = canvas.AddComponent<MenuCanvas>();
 		s.Menu.StarsAmmount = starsText;
 		s.Menu.menuHeight = 2f;

@@ -1,0 +1,192 @@
+// J19: fire fighting (cannon, tank, refill valve, hose and rope, house fire, hydrant, extinguisher, water gun).
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class J19FireFightingTests : J17To23Test
+{
+	const Scene.Type G = Scene.Type.Garage;
+	WaterLevel tank;
+	WaterCanon cannon;
+	LimitingTheHose hose;
+	RopeController rope;
+	WaterLever valve;
+
+	void BuildTruck()
+	{
+		Build(G);
+		Transform truck = Child(Room, "FireTruck", 20f, 5f);
+		tank = Add<WaterLevel>(Child(truck, "Tank"));
+		tank.transform.localScale = new Vector3(1f, 0.12f, 1f);
+		tank.sound1 = Sound("Bubbling");
+		cannon = tank.wC = Tappable<WaterCanon>("Cannon", At(24f, 9f));
+		cannon.wL = tank;
+		cannon.ps = Particles(cannon, "Jet");
+		cannon.canonOff = Sprite(cannon, "CannonOff", Vector3.zero);
+		cannon.canonOn = Sprite(cannon, "CannonOn", Vector3.zero, false);
+		cannon.sound1 = Sound("Cannon loop");
+		valve = tank.wLr = Tappable<WaterLever>("Valve", At(14f, 9f));
+		valve.wL = tank;
+		valve.AnimatinName1 = "Open";
+		GameObject ropeGo = Child(truck, "Rope", 2f, 0f).gameObject;
+		ropeGo.SetActive(false);
+		rope = ropeGo.AddComponent<RopeController>();
+		rope.line = ropeGo.AddComponent<LineRenderer>();
+		Container socket = Station.Slot("HoseSocket", truck, new Vector3(3f, -0.5f, 0f), TagName.WaterPipe);
+		PickController pc = s.Item("Nozzle", socket.transform.position);
+		pc.transform.SetParent(socket.transform, true);
+		rope.end = pc.gameObject;
+		ropeGo.SetActive(true);
+		Particles(pc, "HoseWater");
+		Add<example>(pc).rc = rope;
+		hose = tank.wP = Add<LimitingTheHose>(pc);
+		hose.socket = socket;
+		hose.leftlimitX = At(12f, 0f).x;
+		hose.rightlimitX = At(28f, 0f).x;
+		hose.lowerlimitY = 3.5f;
+		hose.upperlimitY = 11f;
+		hose.lineRenderer = ropeGo.transform;
+		hose.sound2 = Sound("Hose water");
+		hose.rc = rope;
+		hose.isWaterPipe = true;
+		hose.wL = tank;
+		Ready();
+	}
+
+	[Fact]
+	public void CannonSpraysWhileTheTankHasWaterAndTheValveRefillsAnEmptyTank()
+	{
+		BuildTruck();
+		s.Drag(cannon.transform.position, cannon.transform.position + Vector3.left * 2f, 15);
+		Assert.Equal(90f, cannon.transform.localEulerAngles.z, 2);
+		Assert.True(cannon.canonOn.enabled && !cannon.canonOff.enabled && cannon.ps.isEmitting && tank.waterCannonOn && Heard(cannon, "Cannon loop"));
+		Run(2.5f);
+		Assert.False(tank.transform.localScale.y > 0.02f || tank.isThereWater || cannon.ps.isEmitting || cannon.canonOn.enabled || Heard(cannon, "Cannon loop"));
+
+		Tap(valve);
+		Assert.Equal("Open", State(valve));
+		Run(3f);
+		Assert.True(Heard(tank, "Bubbling"));
+		Run(11f);
+		Assert.True(tank.transform.localScale.y >= 1.15f && tank.isThereWater && State(valve) == "Close" && !Heard(tank, "Bubbling"));
+	}
+
+	[Fact]
+	public void HoseSpraysWhileHeldDrawsTheRopeAndPutsOutTheHouseFire()
+	{
+		BuildTruck();
+		Transform fire = Child(Room, "HouseFire", 27f, 9f);
+		ExtinguishHouseFire burn = Add<ExtinguishHouseFire>(Child(fire, "Fire"));
+		burn.smoke = Particles(burn, "Smoke");
+		ParticleScaler flames = Add<ParticleScaler>(Particles(burn, "Flames"));
+		flames.particleScale = 1.5f;
+		ParticleSystem water = hose.GetComponentInChildren<ParticleSystem>();
+		Transform socket = hose.transform.parent;
+
+		Hold(hose, At(30f, 6f), 3);
+		Assert.Equal(At(28f, 0f).x, hose.transform.position.x, 3);
+		Assert.True(water.isEmitting && tank.waterPipeOn && Heard(hose, "Hose water"));
+		Assert.Equal((Vector2)(hose.transform.position - rope.transform.position), (Vector2)rope.line.GetPosition(rope.line.positionCount - 1));
+		// The engine reports each hit of the cannon's or the hose's water on the fire's collider.
+		burn.SendMessage("OnParticleCollision", cannon.ps.gameObject);
+		Assert.True(flames.particleScale < 1.48f && burn.smoke.isEmitting);
+		for (int i = 0; i < 55; i++)
+			burn.SendMessage("OnParticleCollision", water.gameObject);
+		Step(1);
+		Assert.False(fire);
+
+		Release();
+		Assert.Same(socket, hose.transform.parent);
+		Assert.False(water.isEmitting || tank.waterPipeOn || Heard(hose, "Hose water"));
+	}
+
+	[Fact]
+	public void ArmTiltsUpAndDownWithTheDragBetweenItsLimits()
+	{
+		Build(G);
+		MoveWaterCanon arm = Tappable<MoveWaterCanon>("CannonArm", At(20f, 8f));
+		Ready();
+		s.Drag(arm.transform.position, arm.transform.position + Vector3.up * 2f, 20);
+		Assert.Equal(30f, Z(arm.transform), 2);
+		s.Drag(arm.transform.position, arm.transform.position + Vector3.down, 5);
+		Assert.Equal(20f, Z(arm.transform), 2);
+	}
+
+	[Fact]
+	public void HydrantOpensOnATapAndClosesByItselfOrOnTheNextTap()
+	{
+		Build(G);
+		Hydrant h = Tappable<Hydrant>("Hydrant", At(20f, 4f));
+		h.mainCap = Station.Child(h.transform, "MainCap", Vector3.up);
+		h.leftCap = Station.Child(h.transform, "LeftCap", Vector3.left);
+		h.rightCap = Station.Child(h.transform, "RightCap", Vector3.right);
+		h.particles.Add(Particles(h, "Spout"));
+		h.sound1 = Sound("Hydrant water");
+		Ready();
+		for (int round = 0; round < 2; round++)
+		{
+			Tap(h);
+			Run(0.6f);
+			Assert.InRange(Z(h.mainCap), -94f, -89f);
+			Assert.InRange(Z(h.rightCap), 86f, 91f);
+			Assert.True(h.particles[0].isEmitting && Heard(h, "Hydrant water"));
+			if (round == 0)
+				Run(5.6f);
+			else
+			{
+				Tap(h);
+				Run(0.6f);
+			}
+			Assert.Equal(0f, Z(h.mainCap), 1);
+			Assert.False(h.particles[0].isEmitting || Heard(h, "Hydrant water"));
+		}
+	}
+
+	[Fact]
+	public void ExtinguisherHeldOnTheFireSpraysUntilItIsOut()
+	{
+		Build(G);
+		Transform fire = Child(Room, "BinFire", 24f, 5f);
+		Container target = Station.Slot("FireTarget", fire, Vector3.zero, TagName.FireExtinguisher, 1.5f);
+		ParticleScaler flames = Add<ParticleScaler>(Particles(fire, "Flames"));
+		flames.particleScale = 1.5f;
+		PickController pc = Holdable("Extinguisher", At(16f, 4f), TagName.FireExtinguisher);
+		FireExtinguisher fe = Add<FireExtinguisher>(pc);
+		fe.sprayEffect = Particles(pc, "Foam");
+		fe.sound1 = Sound("Foam");
+		Ready();
+
+		Hold(pc, target.transform.position + Vector3.down, 15);
+		Assert.True((Vector2)target.transform.position == (Vector2)pc.transform.position && Mathf.Abs(Z(pc.transform) - 40f) < 0.01f);
+		Assert.True(fe.sprayEffect.isEmitting && Heard(fe, "Foam") && flames.particleScale < 1.5f);
+		Run(5f);
+		Assert.True(!fire.gameObject.activeSelf && flames.particleScale == 1.5f);
+		Release();
+		Assert.False(fe.sprayEffect.isEmitting || Heard(fe, "Foam"));
+	}
+
+	[Fact]
+	public void WaterGunSpraysOnlyWhileHeldOverTheTruck()
+	{
+		Build(G);
+		GameObject truck = Child(Room, "Ambulance", 24f, 6f).gameObject;
+		truck.layer = LayerMask.NameToLayer("L_TRUCK");
+		truck.AddComponent<BoxCollider2D>().size = new Vector2(4f, 3f);
+		truck.AddComponent<FireAmbulanceTruck>();
+		PickController pc = s.Item("WaterGun", At(14f, 4f));
+		WaterGun gun = Add<WaterGun>(pc);
+		gun.layerMask = LayerMask.GetMask("L_TRUCK");
+		ParticleSystem ps = Particles(pc, "Squirt");
+		gun.sound1 = Sound("Trigger");
+		gun.sound2 = Sound("Trigger off");
+		gun.sound3 = Sound("Squirt loop");
+		Ready();
+
+		Hold(pc, truck.transform.position + Vector3.down, 15);
+		Assert.True(ps.isEmitting && Heard(gun, "Squirt loop") && Plays(gun, "Trigger") == 1);
+		EngineHost.Move(s.ScreenPoint(At(14f, 6f)));
+		Step(3);
+		Assert.False(ps.isEmitting || Heard(gun, "Squirt loop") || Plays(gun, "Trigger off") != 1);
+		Release();
+	}
+}

@@ -1,0 +1,132 @@
+// J22: doors and lids, double doors, chair, roof cord, garage doors, trash can.
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class J22DoorTests : J17To23Test
+{
+	const Scene.Type C = Scene.Type.ControlRoom, G = Scene.Type.Garage, E = Scene.Type.Exterior;
+
+	[Fact]
+	public void DoorsLockersChairAndRoofCordToggleOnTaps()
+	{
+		Build(C);
+		ToggleAnimation door = Tappable<ToggleAnimation>("Cupboard", At(13f, 6f));
+		door.AnimatinName1 = "Open";
+		door.AnimatinName2 = "Close";
+		door.sound1 = Sound("Door open");
+		door.sound2 = Sound("Door close");
+		door.particleEffect = Particles(door, "Dust");
+		Add<DoorBoxColliders>(door).taNeighbour = door;
+		ToggleAnimationBothDoor left = Tappable<ToggleAnimationBothDoor>("LockerLeft", At(16f, 6f));
+		ToggleAnimationBothDoor right = Tappable<ToggleAnimationBothDoor>("LockerRight", At(17f, 6f));
+		foreach (ToggleAnimationBothDoor d in new[] { left, right })
+		{
+			d.AnimatinName1 = "Open";
+			d.AnimatinName2 = "Close";
+			d.sound1 = Sound("Locker open");
+			d.sound2 = Sound("Locker close");
+			d.otherSide = d == left ? right : left;
+		}
+		Chair chair = Tappable<Chair>("OfficeChair", At(20f, 5f));
+		ControlRoomLace cord = Tappable<ControlRoomLace>("RoofCord", At(24f, 9f));
+		cord.roofDoorOpened = Child(Room, "RoofOpened", 24f, 12f);
+		cord.roofDoorClosed = Child(Room, "RoofClosed", 24f, 12f);
+		GameObject opened = Child(cord.roofDoorOpened, "Hatch open").gameObject;
+		GameObject shut = Child(cord.roofDoorClosed, "Hatch shut").gameObject;
+		opened.SetActive(false);
+		Ready();
+
+		Tap(door);
+		Assert.True(State(door) == "Open" && door.particleEffect.isEmitting && Plays(door, "Door open") == 1);
+		Tap(door);
+		Assert.True(State(door) == "Close" && !door.particleEffect.isEmitting && Plays(door, "Door close") == 1);
+
+		Tap(left);
+		Assert.True(State(left) == "Open" && State(right) == "Open");
+		Assert.Equal(1, Plays(left, "Locker open") + Plays(right, "Locker open"));
+		Tap(right);
+		Assert.True(State(left) == "Close" && State(right) == "Close" && left.closed && right.closed);
+		Assert.Equal(1, Plays(left, "Locker close") + Plays(right, "Locker close"));
+
+		Tap(chair);
+		Tap(chair);
+		Assert.Equal(new[] { "Lower", "Upper" }, chair.GetComponent<Animator>().Played);
+
+		Tap(cord);
+		Assert.True(opened.activeSelf && !shut.activeSelf);
+		Tap(cord);
+		Assert.True(!opened.activeSelf && shut.activeSelf);
+	}
+
+	[Fact]
+	public void GarageLeverOpensTheDoorAndTheOutsideSwitchesFollowIt()
+	{
+		Build(G, E);
+		GarageDoorLever lever = Tappable<GarageDoorLever>("GarageLever", At(14f, 7f));
+		lever.AnimatinName1 = "LeverUp";
+		lever.AnimatinName2 = "LeverDown";
+		lever.AnimDoor = Add<Animator>(Child(Room, "GarageDoor", 22f, 7f));
+		lever.AnimatinNameDoor1 = "DoorUp";
+		lever.AnimatinNameDoor2 = "DoorDown";
+		Animator outside = Add<Animator>(Child(s.Rooms[E], "GarageFront", 22f, 7f));
+		GarageDoorOpenBoth up = lever.up = Tappable<GarageDoorOpenBoth>("SwitchUp", s.At(E, 16f, 7f));
+		GarageDoorOpenBoth down = lever.down = Tappable<GarageDoorOpenBoth>("SwitchDown", s.At(E, 17f, 7f));
+		foreach (GarageDoorOpenBoth sw in new[] { up, down })
+		{
+			sw.Anim = outside;
+			sw.AnimatinName = sw == up ? "FrontUp" : "FrontDown";
+			sw.otherSwitch = (sw == up ? down : up).GetComponent<BoxCollider2D>();
+			sw.insideDoor = lever;
+			sw.sound1 = Sound("Garage motor");
+		}
+		down.GetComponent<BoxCollider2D>().enabled = false;
+		Door(G, 26f, E);
+		Ready();
+
+		Tap(lever);
+		Assert.True(State(lever) == "LeverUp" && outside.CurrentState == "FrontUp" && !lever.closed && Plays(up, "Garage motor") == 1);
+		Run(0.1f);
+		Assert.Equal("DoorUp", lever.AnimDoor.CurrentState);
+		Run(1f);
+		Assert.True(On(lever) && On(down));
+		Assert.False(On(up));
+
+		s.Tap(At(26f, 11f));
+		Run(0.5f);
+		Tap(down);
+		Run(1.1f);
+		Assert.True(outside.CurrentState == "FrontDown" && lever.closed && State(lever) == "LeverDown" && lever.AnimDoor.CurrentState == "DoorDown");
+		Assert.True(On(up) && !On(down));
+	}
+
+	[Fact]
+	public void TrashCanLidClosesOnTapAndSnapsShutOverADroppedItem()
+	{
+		Build(G);
+		TrashCan can = Tappable<TrashCan>("TrashCan", At(16f, 4f));
+		can.trashCanTop = Child(can, "Lid", 0f, 0.5f);
+		can.trashCanTop.eulerAngles = new Vector3(0f, 0f, -38f);
+		Container bin = Station.Slot("Bin", can.transform, new Vector3(0f, 1.5f, 0f), TagName.TrashCan);
+		can.sound1 = Sound("Lid open");
+		can.sound2 = Sound("Lid close");
+		PickController wrapper = s.Item("Wrapper", At(22f, 4f), TagName.TrashCan);
+		Ready();
+
+		Tap(can);
+		Run(0.6f);
+		Assert.InRange(Z(can.trashCanTop), -1.6f, 0f);
+		Tap(can);
+		Run(0.6f);
+		Assert.InRange(Z(can.trashCanTop), -38f, -36.4f);
+		Assert.True(On(can));
+
+		DropOn(wrapper, bin);
+		Assert.Same(bin.transform, wrapper.transform.parent);
+		Run(0.45f);
+		Assert.InRange(Z(can.trashCanTop), -5f, 0f);
+		Run(0.6f);
+		Assert.InRange(Z(can.trashCanTop), -38f, -36.4f);
+		Assert.Equal(2, Plays(can, "Lid close"));
+	}
+}

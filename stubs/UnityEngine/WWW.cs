@@ -2,7 +2,9 @@
 // that a coroutine can wait for (`yield return www`).
 //
 // new WWW(url) starts at once on a background task: http:// and https:// through HttpClient; file://
-// addresses and plain paths are read from disk. isDone turns true when it ends; then bytes and text hold
+// addresses and plain paths are read from disk. The first look at isDone (or a `yield return www`)
+// waits for the request to end (at most 10 s), so a run does not depend on how fast the machine is:
+// a request is seen to end at the first frame that asks. Then bytes and text hold
 // the body and error is null, or error holds the reason (a non-2xx answer gives "404 Not Found"; an
 // unknown host "Cannot resolve destination host"; a refused connection "Cannot connect to destination
 // host"; a missing file "Couldn't open file <path>").
@@ -37,11 +39,12 @@ namespace UnityEngine
 		{
 			urlValue = url;
 			string target = MapUrl(url);
-			Task.Run(() => Fetch(target));
+			fetch = Task.Run(() => Fetch(target));
 		}
+		readonly Task fetch;
 
 		public string url { get { return urlValue; } }
-		public bool isDone { get { return done; } }
+		public bool isDone { get { if (!done) fetch.Wait(10000); return done; } }
 		public float progress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? errorValue : null; } }
 		public byte[] bytes { get { return done && body != null ? body : new byte[0]; } }
@@ -70,7 +73,7 @@ namespace UnityEngine
 			}
 		}
 
-		public override bool keepWaiting { get { return !done; } }
+		public override bool keepWaiting { get { return !isDone; } }
 
 		public void Dispose() { cancel.Cancel(); }
 

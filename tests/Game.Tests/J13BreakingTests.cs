@@ -59,7 +59,7 @@ public class J13BreakingTests : PropTest
 		Assert.True(Played("Plate break") && Played("Glass break") && Played("Mug break"));
 		// The plate drops what it carried.
 		Assert.Null(cake.GetComponentInParent<PlateShatter>());
-		Assert.True(P(cake).y < 4f);
+		Assert.Equal("Floor", cake.transform.parent.name);
 		foreach (PC pc in all)
 			Assert.True(pc.disableMove && !Coll(pc).enabled);
 		Run(2.5f);

@@ -42,6 +42,7 @@ namespace Zalmera
 			}
 
 			currentCharacter = con.transform.GetChild (0).GetComponent<CharController> ();
+			currentCharacter.visibilityObject.GetComponent<Visibiliti> ().OnVisibility += HandleVisibility;
 
 			if (currentCharacter.CharType == CharController.CharacterType.DAD || currentCharacter.CharType == CharController.CharacterType.MOM) {
 			
@@ -72,6 +73,7 @@ namespace Zalmera
 			ShowClothes (pc);
 
 			if (currentCharacter != null) {
+				currentCharacter.visibilityObject.GetComponent<Visibiliti> ().OnVisibility -= HandleVisibility;
 				currentCharacter = null;
 			}
 		}

@@ -27,8 +27,8 @@ static class Kit
 		return all;
 	}
 
-	// The player presses the item and lets it go over the target (a held item rides pickupOffset
-	// above the finger).
+	// The player presses the item and lets it go over the target (a held item, not a character,
+	// rides pickupOffset above the finger).
 	public static void Drop(Station s, PickController pc, Vector3 target)
 	{
 		Hold(s, pc, target);
@@ -40,7 +40,7 @@ static class Kit
 	public static void Hold(Station s, PickController pc, Vector3 target)
 	{
 		Vector2 from = s.ScreenPoint(pc.transform.position);
-		Vector2 to = s.ScreenPoint(target - new Vector3(0f, pc.pickupOffset, 0f));
+		Vector2 to = s.ScreenPoint(target - new Vector3(0f, pc.IsCharacter ? 0f : pc.pickupOffset, 0f));
 		EngineHost.Press(from);
 		EngineHost.Step(1);
 		for (int i = 1; i <= 12; i++)
@@ -69,6 +69,18 @@ static class Kit
 		return sr;
 	}
 
+	// The project's physics settings, which the stand-in has no matrix for: picked objects pass
+	// through each other (a discarded hat falls past its wearer) and land on the floors only.
+	public static void PassThrough()
+	{
+		PickController[] all = Object.FindObjectsOfType<PickController>();
+		foreach (PickController a in all)
+			foreach (PickController b in all)
+				foreach (Collider2D ca in a.GetComponents<Collider2D>())
+					foreach (Collider2D cb in b.GetComponents<Collider2D>())
+						if (a != b) Physics2D.IgnoreCollision(ca, cb);
+	}
+
 	// A small tappable part of a prop (a switch, a lid).
 	public static PickController Knob(Transform parent, string name, Vector3 local)
 	{
@@ -89,7 +101,7 @@ static class Kit
 	}
 
 	// A scene character: Station's slots plus hair, glasses, neck, accessory, mask, face, oxygen
-	// socket, the feet's Feet, the eyes and the Hand marker.
+	// socket, the feet (under their Legs, with Feet), the eyes and the Hand marker.
 	public static CharController Person(Station s, string name, Vector3 at, CharController.CharacterType type)
 	{
 		CharController ch = s.Character(name, at, type);
@@ -104,11 +116,36 @@ static class Kit
 		mask.gameObject.AddComponent<OverriderSortOrder>();
 		Station.Slot("Face", t, new Vector3(0f, 1.1f, 0f), TagName.Face, 0.3f).gameObject.AddComponent<FaceOnChar>();
 		Station.Slot("OxygenCilinder", t, new Vector3(0f, 0.3f, 0f), TagName.OxygenCilinder, 0.3f).gameObject.AddComponent<OxygenCilinderSocket>();
+		ch.Feet.container.transform.SetParent(Station.Child(t, "Legs", new Vector3(0f, -1.3f, 0f)), false);
+		ch.Feet.container.transform.localPosition = Vector3.zero;
 		ch.Feet.container.gameObject.AddComponent<Feet>();
 		ch.Feet.container.gameObject.AddComponent<OverriderSortOrder>();
 		SpriteRenderer eyes = Art(t, "Eyes");
 		eyes.gameObject.AddComponent<EyeBlinking>().ClosedEyes = Station.Art("ClosedEyes");
+		ch.gameObject.AddComponent<Emotion>().NormalEyes = eyes.sprite;
 		Station.Child(t, "Hands", Vector3.zero).gameObject.AddComponent<Hand>();
 		return ch;
+	}
+
+	// The fire alarm with its computer (one for all four rooms), radar and garage speaker.
+	public static AlarmButton Alarm(Station s, PickController computer)
+	{
+		AlarmButton a = new GameObject("Alarm").AddComponent<AlarmButton>();
+		a.controlRoomPc = computer;
+		a.restRoomPc = a.hallwayPc = a.garagePc = Knob(a.transform, "Other rooms' computer", Vector3.zero);
+		a.radarDots = Radar(8);
+		a.radarLines = Radar(7);
+		a.radarButtons = Radar(3);
+		a.garageSpeaker = new GameObject("Speaker").AddComponent<Animator>();
+		Station.Child(a.garageSpeaker.transform, "Cone", Vector3.zero);
+		return a;
+	}
+
+	static GameObject Radar(int marks)
+	{
+		Transform t = new GameObject("Radar").transform;
+		for (int i = 0; i < marks; i++)
+			Station.Child(t, "Mark", Vector3.zero).gameObject.SetActive(false);
+		return t.gameObject;
 	}
 }

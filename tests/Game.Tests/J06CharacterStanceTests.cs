@@ -1,0 +1,85 @@
+// J06: characters sit, stand, lie in bed and ride in vehicles; their faces and eyes follow.
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class J06CharacterStanceTests : GameTest
+{
+	const Scene.Type R = Scene.Type.RestRoom;
+	Station s;
+	Transform room;
+	CharController dad;
+	PickController dpc, cup;
+
+	void Build(CharController.CharacterType type = CharController.CharacterType.DAD)
+	{
+		s = Station.Build(R);
+		room = s.Rooms[R];
+		dad = Kit.Person(s, "Dad", s.At(R, 16f, 6f), type);
+		dpc = dad.GetComponent<PickController>();
+		foreach (TagName t in new[] { TagName.SleepingArea, TagName.SittingArea, TagName.StandingArea })
+			dpc.targetContainers.Add(new PickController.TargetContainer { tagName = t });
+		dad.gameObject.AddComponent<CustomCharacter>();
+		cup = s.Item("Cup", Vector3.zero, TagName.CharHandL);
+		dad.LeftHand.container.Receive(cup);
+	}
+
+	// Frames, over the given time, in which the eyes show closed.
+	int ClosedFrames(float seconds)
+	{
+		SpriteRenderer eyes = dad.GetComponentInChildren<EyeBlinking>().GetComponent<SpriteRenderer>();
+		int closed = 0;
+		for (int i = 0; i < seconds / EngineHost.FrameSeconds; i++)
+		{
+			EngineHost.Step(1);
+			if (eyes.sprite.name == "ClosedEyes") closed++;
+		}
+		return closed;
+	}
+
+	[Fact]
+	public void CharacterSleepsInBedWithEyesClosedAndGetsUpAgain()
+	{
+		Build();
+		PickController hat = s.Item("Cap", Vector3.zero, TagName.CharHat);
+		dad.Hat.container.Receive(hat);
+		Container bed = Station.Slot("Bed", Station.Child(room, "Bed frame", new Vector3(15f, 4f, 0f)), new Vector3(0f, 0.5f, 0f), TagName.SleepingArea, 2f);
+		bed.gameObject.AddComponent<OverriderSortOrder>();
+		HandleSleepingCharacter sleep = bed.gameObject.AddComponent<HandleSleepingCharacter>();
+		sleep.blanket = Kit.Art(room, "Blanket", true).gameObject.AddComponent<Blanket>();
+		sleep.blanket.Active = false;
+		sleep.adultPosition = 0.3f;
+		Container chair = Station.Slot("Chair", room, new Vector3(22f, 5f, 0f), TagName.SittingArea, 2f);
+		PickController computer = Kit.Knob(room, "Computer", new Vector3(26f, 10f, 0f));
+		Kit.Alarm(s, computer);
+		Kit.PassThrough();
+		EngineHost.Step(2);
+		Assert.InRange(ClosedFrames(6f), 1, 30);
+
+		Kit.Drop(s, dpc, bed);
+		Assert.Equal(CharController.StanceTypes.SLEEPING, dad.CurrentStance);
+		Assert.Same(bed.transform, dad.transform.parent);
+		Assert.Equal(0.3f, dad.transform.localPosition.x, 3);
+		Assert.True(sleep.blanket.Active);
+		Assert.False(dad.Outfit.container.gameObject.activeSelf);
+		Assert.Null(cup.GetComponentInParent<CharController>());
+		Assert.Null(hat.GetComponentInParent<CharController>());
+		Assert.True(dad.LeftHand.container.DoNotAcceptAnything && dad.Hat.container.DoNotAcceptAnything);
+		Assert.Equal(150, ClosedFrames(3f));
+
+		// The alarm wakes the sleeper: eyes open and blink; once he is seen again (the room scrolls
+		// away and back) he no longer blinks.
+		s.Tap(computer.transform.position);
+		Assert.InRange(ClosedFrames(6f), 1, 30);
+		s.Drag(s.At(R, 30f, 11f), s.At(R, 19f, 11f), 20);
+		s.Drag(s.At(R, 10f, 11f), s.At(R, 25f, 11f), 20);
+		Assert.Equal(0, ClosedFrames(6f));
+
+		Kit.Drop(s, dpc, chair);
+		Assert.Equal(CharController.StanceTypes.SITTING, dad.CurrentStance);
+		Assert.False(sleep.blanket.Active);
+		Assert.True(dad.Outfit.container.gameObject.activeSelf);
+		Assert.False(dad.LeftHand.container.DoNotAcceptAnything || dad.Hat.container.DoNotAcceptAnything);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

@@ -82,4 +82,81 @@ public class J06CharacterStanceTests : GameTest
 		Assert.False(dad.LeftHand.container.DoNotAcceptAnything || dad.Hat.container.DoNotAcceptAnything);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void VehiclesAndTheScaleLookAfterTheirRider()
+	{
+		Build(CharController.CharacterType.MOM);
+		AudioClip[] clips = Kit.Sounds(s, "click on", "click off");
+		Flashlight torch = Kit.Prop<Flashlight>(s, "Torch", Vector3.zero, TagName.CharHandR);
+		torch.tr = Kit.Art(torch.transform, "Torch art").transform;
+		SwitchHandler sw = Kit.Knob(torch.transform, "Torch switch", new Vector3(0f, 0.3f, 0f)).gameObject.AddComponent<SwitchHandler>();
+		sw.sound1 = clips[0];
+		sw.sound2 = clips[1];
+		sw.isOn = true;
+		dad.RightHand.container.Receive(torch.GetComponent<PickController>());
+
+		Container stretcher = Station.Slot("Stretcher", room, new Vector3(14f, 5f, 0f), TagName.SleepingArea, 2f);
+		stretcher.gameObject.AddComponent<OverriderSortOrder>();
+		stretcher.gameObject.AddComponent<HandleSleepingCharacter>().isBed = false;
+		stretcher.gameObject.AddComponent<OnRecieveDisableHands>();
+		Kit.Alarm(s, Kit.Knob(room, "Computer", new Vector3(26f, 10f, 0f)));
+		SpriteRenderer flasher = Kit.Art(room, "Flasher", false);
+		stretcher.gameObject.AddComponent<OnReceiveEnableLights>().flashers.Add(flasher);
+
+		PickController door = Kit.Knob(room, "Truck door", new Vector3(22f, 10f, 0f));
+		door.gameObject.AddComponent<ToggleAnimation>().closed = false;
+		Container truck = Station.Slot("Truck seats", door.transform, new Vector3(0f, -4f, 0f), TagName.SittingArea, 2f);
+		ContainerSlipToPosition slip = truck.gameObject.AddComponent<ContainerSlipToPosition>();
+		slip.isFireTruck = true;
+		Transform seat = Station.Child(door.transform, "Seat", new Vector3(0.5f, -4f, 0f));
+		Station.Child(seat, "Seat mark", Vector3.zero);
+		seat.gameObject.AddComponent<CharTracker>().containerSlip = slip;
+		slip.positions.Add(seat);
+
+		Container scale = Station.Slot("Scale", room, new Vector3(18f, 4f, 0f), TagName.StandingArea, 1.5f);
+		WeightMachine weight = scale.gameObject.AddComponent<WeightMachine>();
+		weight.machineArrow = Station.Child(room, "Needle", Vector3.zero);
+		scale.gameObject.AddComponent<AdjustHeightFemaleChar>();
+		Kit.PassThrough();
+		EngineHost.Step(2);
+
+		// The truck hides what she holds in the left hand, locks it and puts the torch out.
+		Kit.Drop(s, dpc, truck);
+		Assert.Same(seat, dad.transform.parent);
+		Assert.Equal(CharController.StanceTypes.SITTING, dad.CurrentStance);
+		Assert.False(cup.gameObject.activeSelf);
+		Assert.True(dad.LeftHand.container.DoNotAcceptAnything);
+		Assert.False(sw.isOn || sw.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(truck.GetComponent<BoxCollider2D>().enabled);
+
+		// The scale weighs her, a little lower as she is a woman; the truck gets ready for the next.
+		Kit.Drop(s, dpc, scale);
+		Assert.True(cup.gameObject.activeSelf && sw.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(dad.LeftHand.container.DoNotAcceptAnything);
+		Assert.True(truck.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(-0.18f, dad.transform.localPosition.y, 3);
+		EngineHost.Run(1.2f);
+		Assert.InRange(weight.machineArrow.localEulerAngles.z, 360f - 217f, 360f - 13.3f);
+
+		// The stretcher empties her hands, locks her slots but the oxygen mask's, and blinks its
+		// lights until she leaves.
+		Kit.Drop(s, dpc, stretcher);
+		Assert.Equal(0f, weight.machineArrow.localEulerAngles.z);
+		Assert.Equal(CharController.StanceTypes.SLEEPING, dad.CurrentStance);
+		Assert.Null(cup.GetComponentInParent<CharController>());
+		Assert.Null(torch.GetComponentInParent<CharController>());
+		Assert.True(dad.RightHand.container.DoNotAcceptAnything && dad.Glasess.container.DoNotAcceptAnything);
+		EngineHost.Run(0.6f);
+		Assert.True(flasher.enabled);
+		Assert.False(dad.GetComponentInChildren<MaskOnChar>().GetComponent<Container>().DoNotAcceptAnything);
+		EngineHost.Run(0.5f);
+		Assert.False(flasher.enabled);
+		Kit.Drop(s, dpc, scale);
+		EngineHost.Run(0.5f);
+		Assert.False(flasher.enabled);
+		Assert.False(dad.RightHand.container.DoNotAcceptAnything || dad.Glasess.container.DoNotAcceptAnything);
+		Assert.True(dad.Outfit.container.gameObject.activeInHierarchy && dad.Feet.container.gameObject.activeInHierarchy);
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }

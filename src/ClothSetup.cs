@@ -225,11 +225,11 @@ namespace Zalmera
             {
                 if (Baby.standing != null)
                 {
-                    standingObject.obj.transform.localPosition = Baby.sittingPos;
+                    standingObject.obj.transform.localPosition = Baby.standingPos;
                     standingObject.renderer.sprite = Baby.standing;
                 }
             }
-            if (!GetComponentInParent<CharController>().isDummy)
+            if (GetComponentInParent<CharController>() != null && !GetComponentInParent<CharController>().isDummy)
             {
                 BoxColl.enabled = false;
                 PolygonColl.enabled = false;

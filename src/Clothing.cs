@@ -160,13 +160,11 @@ namespace Zalmera
             {
                 currentClothPosition = current_outfit.transform.position;
                 current_outfit.FoldedSetup(ren.sortingOrder);
-                if(removeAnim && !character.GetComponent<CharController>().isDummy)
-                StartCoroutine(drop(current_outfit));
             }
             else if(container.tagName!=TagName.Mannequin)
             {
                 current_outfit = cs;
-                current_outfit.StandingSetup(ren.sortingOrder, this.character.CharType);
+                current_outfit.StandingSetup(ren.sortingOrder, cs.compattible_character[0]);
             }else if(container.tagName==TagName.Mannequin)
             {
                 cs.StandingSetup(ren.sortingOrder, CharController.CharacterType.BABAYGIRL);
@@ -262,7 +260,7 @@ namespace Zalmera
             // check the point where the collider base point is now, we'll see if it's sensing the freeze layout there
             Collider2D floorCol = Physics2D.OverlapPoint(colliderBasePoint, LayerMask.GetMask("L_FREEZE"));
 
-            GetComponent<Rigidbody2D>().isKinematic = true;
+            currentCloth.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             character.onFreezeLayer = true;
             //Finally:
             currentCloth.transform.position = new Vector3(currentCloth.transform.position.x, targetPosition, currentCloth.transform.position.z);

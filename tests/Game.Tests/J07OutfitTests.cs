@@ -1,0 +1,180 @@
+// J07: outfits and shoes.
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class J07OutfitTests : GameTest
+{
+	const Scene.Type R = Scene.Type.RestRoom;
+	Station s;
+	CharController mom;
+
+	void Build()
+	{
+		s = Station.Build(R);
+		Kit.Sounds(s, "put on clothes - generic op1", "drop hanger with outfit on floor op3", "drop clothes - generic");
+		mom = Kit.Person(s, "Mom", s.At(R, 16f, 6f), CharController.CharacterType.MOM);
+		mom.GetComponent<PickController>().targetContainers.Add(new PickController.TargetContainer { tagName = TagName.SittingArea });
+		mom.Outfit.container.AcceptMultipleObj = true;
+		mom.Outfit.container.gameObject.AddComponent<OverriderSortOrder>();
+		mom.Outfit.container.gameObject.AddComponent<Clothing>();
+	}
+
+	// An outfit lying folded, with its five poses (their colliders only give sizes).
+	ClothSetup Outfit(string name, float x, TagName target, params CharController.CharacterType[] fits)
+	{
+		PickController pc = s.Item(name, s.At(R, x, 5f), target);
+		pc.gameObject.SetActive(false);
+		ClothSetup c = pc.gameObject.AddComponent<ClothSetup>();
+		c.compattible_character = fits;
+		GameObject[] poses = new GameObject[5];
+		string[] names = { "standing", "sitting", "sleeping", "folded", "hanged" };
+		for (int i = 0; i < 5; i++)
+		{
+			poses[i] = Kit.Art(pc.transform, names[i], true).gameObject;
+			poses[i].AddComponent<BoxCollider2D>().enabled = false;
+			poses[i].SetActive(i == 3);
+		}
+		c.standingObject.obj = poses[0];
+		c.sittingObject.obj = poses[1];
+		c.sleepingObject.obj = poses[2];
+		c.foldedObject.obj = poses[3];
+		c.hangedObject.obj = poses[4];
+		pc.gameObject.SetActive(true);
+		return c;
+	}
+
+	static string Pose(ClothSetup c)
+	{
+		foreach (Transform t in c.transform)
+			if (t.gameObject.activeSelf) return t.name;
+		return null;
+	}
+
+	[Fact]
+	public void OutfitsFitTheWearerFollowHerStanceAndHangOnHooks()
+	{
+		Build();
+		Container chair = Station.Slot("Chair", s.Rooms[R], new Vector3(22f, 5f, 0f), TagName.SittingArea, 2f);
+		ClothSetup dress = Outfit("Dress", 19f, TagName.CharOutfit, CharController.CharacterType.MOM, CharController.CharacterType.DAD);
+		dress.momMultiply = 0.9f;
+		ClothSetup shirt = Outfit("Shirt", 21f, TagName.CharOutfit, CharController.CharacterType.BOY);
+		ClothSetup suit = Outfit("Suit", 23f, TagName.CharOutfit, CharController.CharacterType.MOM);
+		SnapToSupport snap = suit.gameObject.AddComponent<SnapToSupport>();
+		snap.supports.Add(Station.Child(s.Rooms[R], "Hook", new Vector3(26f, 10f, 0f)));
+		Kit.PassThrough();
+		EngineHost.Step(2);
+
+		Kit.Hold(s, dress.GetComponent<PickController>(), s.At(R, 19f, 9f));
+		Assert.Equal("hanged", Pose(dress));
+		EngineHost.Release();
+		EngineHost.Run(1f);
+		Assert.Equal("folded", Pose(dress));
+		Assert.Contains("drop clothes - generic", Kit.Played());
+
+		Kit.Drop(s, dress.GetComponent<PickController>(), mom.Outfit.container);
+		Assert.Equal("standing", Pose(dress));
+		Assert.Equal(new Vector3(0.9f, 0.9f, 1f), dress.transform.localScale);
+		Assert.Contains("put on clothes - generic op1", Kit.Played());
+		Kit.Drop(s, mom.GetComponent<PickController>(), chair);
+		Assert.Equal("sitting", Pose(dress));
+
+		// A boy's shirt does not fit her: it falls folded to her seat.
+		Kit.Drop(s, shirt.GetComponent<PickController>(), mom.Outfit.container);
+		EngineHost.Run(1f);
+		Assert.Equal("folded", Pose(shirt));
+		Assert.Null(shirt.GetComponentInParent<CharController>());
+		Assert.Equal(chair.transform.position.y, shirt.transform.position.y, 3);
+
+		Kit.Drop(s, suit.GetComponent<PickController>(), s.At(R, 26.3f, 10f));
+		EngineHost.Run(1f);
+		Assert.Equal("hanged", Pose(suit));
+		Assert.Equal(s.At(R, 26f, 10f), suit.transform.position - new Vector3(0f, 0f, suit.transform.position.z));
+
+		// Her own suit takes the place of the dress, which falls off to her seat.
+		Kit.Drop(s, suit.GetComponent<PickController>(), mom.Outfit.container);
+		EngineHost.Run(1f);
+		Assert.Equal("sitting", Pose(suit));
+		Assert.Equal("folded", Pose(dress));
+		Assert.Null(dress.GetComponentInParent<CharController>());
+		Assert.Equal(chair.transform.position.y, dress.transform.position.y, 3);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ShoesSplitOnTheFeetSitWithTheWearerAndPairUpWhenTakenOff()
+	{
+		Build();
+		Feet feet = mom.Feet.container.GetComponent<Feet>();
+		feet.standingRightHeelPointX = 0.2f;
+		feet.sittingRightHeelPoint = new Vector2(0.25f, 0.1f);
+		Container chair = Station.Slot("Chair", s.Rooms[R], new Vector3(22f, 5f, 0f), TagName.SittingArea, 2f);
+		AutShoeItem shoes = Kit.Prop<AutShoeItem>(s, "Shoes", s.At(R, 20f, 5f), TagName.CharFeet);
+		PickController pc = shoes.GetComponent<PickController>();
+		shoes.rightShoe = Kit.Art(shoes.transform, "Right shoe", false).transform;
+		shoes.leftShoe = Kit.Art(shoes.transform, "Left shoe", false).transform;
+		Shoe worn = shoes.gameObject.AddComponent<Shoe>();
+		worn.rightShoeOn = shoes.rightShoe.GetComponent<SpriteRenderer>();
+		worn.leftShoeOn = shoes.leftShoe.GetComponent<SpriteRenderer>();
+		worn.shoesOff = pc.MainSprite;
+		Kit.PassThrough();
+		EngineHost.Step(2);
+		PolygonCollider2D body = mom.GetComponent<PolygonCollider2D>();
+		float sole = body.points[0].y;
+
+		Kit.Drop(s, pc, mom.Feet.container);
+		Assert.Same(mom.Feet.container.transform, shoes.transform.parent);
+		Assert.Equal(new Vector3(0.9f, 0.9f, 0.9f), shoes.transform.localScale);
+		Assert.Equal(new Vector3(0.2f, 0f, 0f), shoes.rightShoe.localPosition);
+		Assert.Equal(new Vector3(-0.2f, 0f, 0f), shoes.leftShoe.localPosition);
+		Assert.Equal(-1f, shoes.leftShoe.localScale.x);
+		Assert.True(worn.leftShoeOn.enabled && !worn.shoesOff.enabled);
+		Assert.Equal(pc.PolyColliderObj.bounds.min.y, body.bounds.min.y, 3);
+
+		Kit.Drop(s, mom.GetComponent<PickController>(), chair);
+		Assert.Equal(new Vector3(0.25f, 0.1f, 0f), shoes.rightShoe.localPosition);
+		Assert.Equal(9f, shoes.rightShoe.localEulerAngles.z, 3);
+		Assert.Equal(-9f, shoes.leftShoe.localEulerAngles.z - 360f, 3);
+
+		Kit.Drop(s, pc, s.At(R, 26f, 6f));
+		Assert.Equal(new Vector3(0.4f, 0.1f, 0f), shoes.rightShoe.localPosition);
+		Assert.Equal(Vector3.one, shoes.leftShoe.localScale);
+		Assert.True(worn.shoesOff.enabled && !worn.rightShoeOn.enabled);
+		Assert.Equal(sole, body.points[0].y, 3);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void StandsWithoutAWearerShowTheOutfitStanding()
+	{
+		s = Station.Build(R);
+		Kit.Sounds(s, "drop clothes - generic");
+		Container mannequin = Station.Slot("Mannequin", s.Rooms[R], new Vector3(20f, 6f, 0f), TagName.Mannequin, 1.5f);
+		Container rack = Station.Slot("Rack", s.Rooms[R], new Vector3(24f, 6f, 0f), TagName.Cabinet, 1.5f);
+		foreach (Container c in new[] { mannequin, rack })
+		{
+			c.gameObject.AddComponent<OverriderSortOrder>();
+			c.gameObject.AddComponent<Clothing>();
+		}
+		ClothSetup romper = Outfit("Romper", 16f, TagName.Mannequin, CharController.CharacterType.BABAYGIRL);
+		romper.Baby.standing = Station.Art("Baby standing");
+		romper.Baby.standingPos = new Vector3(0f, 0.4f, 0f);
+		romper.Baby.sittingPos = new Vector3(0f, -0.3f, 0f);
+		ClothSetup coat = Outfit("Coat", 18f, TagName.Cabinet, CharController.CharacterType.DAD);
+		ClothSetup jacket = Outfit("Jacket", 26f, TagName.Cabinet, CharController.CharacterType.DAD);
+		rack.AcceptMultipleObj = true;
+		EngineHost.Step(2);
+
+		// The mannequin wears it at baby size, standing, and it can still be taken off.
+		Kit.Drop(s, romper.GetComponent<PickController>(), mannequin);
+		Assert.Equal("standing", Pose(romper));
+		Assert.Equal("Baby standing", romper.standingObject.renderer.sprite.name);
+		Assert.Equal(new Vector3(0f, 0.4f, 0f), romper.standingObject.obj.transform.localPosition);
+		Assert.True(romper.GetComponent<BoxCollider2D>().enabled);
+		Kit.Drop(s, coat.GetComponent<PickController>(), rack);
+		Assert.Equal("standing", Pose(coat));
+		Kit.Drop(s, jacket.GetComponent<PickController>(), rack);
+		Assert.Equal("folded", Pose(coat));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}

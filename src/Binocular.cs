@@ -36,6 +36,8 @@ namespace Zalmera
             pc.OnWasAccepted += HandleWasAccepted;
             pc.OnWasRemoved += HandleWasRemoved;
             pc.OnWasDiscarded += HandleWasRemoved;
+            pc.OnWasDiscarded += HandleDiscard;
+            pc.OnMouseUp += HandleMouseUp;
         }
 
         //######### MAIN METHODS ########

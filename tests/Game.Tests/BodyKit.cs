@@ -100,7 +100,31 @@ static class Kit
 		return s.Item(name, at, targets).gameObject.AddComponent<T>();
 	}
 
-	// A scene character: Station's slots plus hair, glasses, neck, accessory, mask, face, oxygen
+	// An outfit lying folded, with its five poses (their colliders only give sizes).
+	public static ClothSetup Outfit(Station s, string name, Vector3 at, TagName target, params CharController.CharacterType[] fits)
+	{
+		PickController pc = s.Item(name, at, target);
+		pc.gameObject.SetActive(false);
+		ClothSetup c = pc.gameObject.AddComponent<ClothSetup>();
+		c.compattible_character = fits;
+		GameObject[] poses = new GameObject[5];
+		string[] names = { "standing", "sitting", "sleeping", "folded", "hanged" };
+		for (int i = 0; i < 5; i++)
+		{
+			poses[i] = Art(pc.transform, names[i]).gameObject;
+			poses[i].AddComponent<BoxCollider2D>().enabled = false;
+			poses[i].SetActive(i == 3);
+		}
+		c.standingObject.obj = poses[0];
+		c.sittingObject.obj = poses[1];
+		c.sleepingObject.obj = poses[2];
+		c.foldedObject.obj = poses[3];
+		c.hangedObject.obj = poses[4];
+		pc.gameObject.SetActive(true);
+		return c;
+	}
+
+	// A scene character: Station's slots (the outfit's dresses the wearer, Clothing) plus hair, glasses, neck, accessory, mask, face, oxygen
 	// socket, the feet (under their Legs, with Feet), the eyes and the Hand marker.
 	public static CharController Person(Station s, string name, Vector3 at, CharController.CharacterType type)
 	{
@@ -116,6 +140,9 @@ static class Kit
 		mask.gameObject.AddComponent<OverriderSortOrder>();
 		Station.Slot("Face", t, new Vector3(0f, 1.1f, 0f), TagName.Face, 0.3f).gameObject.AddComponent<FaceOnChar>();
 		Station.Slot("OxygenCilinder", t, new Vector3(0f, 0.3f, 0f), TagName.OxygenCilinder, 0.3f).gameObject.AddComponent<OxygenCilinderSocket>();
+		ch.Outfit.container.AcceptMultipleObj = true;
+		ch.Outfit.container.gameObject.AddComponent<OverriderSortOrder>();
+		ch.Outfit.container.gameObject.AddComponent<Clothing>();
 		ch.Feet.container.transform.SetParent(Station.Child(t, "Legs", new Vector3(0f, -1.3f, 0f)), false);
 		ch.Feet.container.transform.localPosition = Vector3.zero;
 		ch.Feet.container.gameObject.AddComponent<Feet>();

@@ -15,33 +15,6 @@ public class J07OutfitTests : GameTest
 		Kit.Sounds(s, "put on clothes - generic op1", "drop hanger with outfit on floor op3", "drop clothes - generic");
 		mom = Kit.Person(s, "Mom", s.At(R, 16f, 6f), CharController.CharacterType.MOM);
 		mom.GetComponent<PickController>().targetContainers.Add(new PickController.TargetContainer { tagName = TagName.SittingArea });
-		mom.Outfit.container.AcceptMultipleObj = true;
-		mom.Outfit.container.gameObject.AddComponent<OverriderSortOrder>();
-		mom.Outfit.container.gameObject.AddComponent<Clothing>();
-	}
-
-	// An outfit lying folded, with its five poses (their colliders only give sizes).
-	ClothSetup Outfit(string name, float x, TagName target, params CharController.CharacterType[] fits)
-	{
-		PickController pc = s.Item(name, s.At(R, x, 5f), target);
-		pc.gameObject.SetActive(false);
-		ClothSetup c = pc.gameObject.AddComponent<ClothSetup>();
-		c.compattible_character = fits;
-		GameObject[] poses = new GameObject[5];
-		string[] names = { "standing", "sitting", "sleeping", "folded", "hanged" };
-		for (int i = 0; i < 5; i++)
-		{
-			poses[i] = Kit.Art(pc.transform, names[i], true).gameObject;
-			poses[i].AddComponent<BoxCollider2D>().enabled = false;
-			poses[i].SetActive(i == 3);
-		}
-		c.standingObject.obj = poses[0];
-		c.sittingObject.obj = poses[1];
-		c.sleepingObject.obj = poses[2];
-		c.foldedObject.obj = poses[3];
-		c.hangedObject.obj = poses[4];
-		pc.gameObject.SetActive(true);
-		return c;
 	}
 
 	static string Pose(ClothSetup c)
@@ -56,10 +29,10 @@ public class J07OutfitTests : GameTest
 	{
 		Build();
 		Container chair = Station.Slot("Chair", s.Rooms[R], new Vector3(22f, 5f, 0f), TagName.SittingArea, 2f);
-		ClothSetup dress = Outfit("Dress", 19f, TagName.CharOutfit, CharController.CharacterType.MOM, CharController.CharacterType.DAD);
+		ClothSetup dress = Kit.Outfit(s, "Dress", s.At(R, 19f, 5f), TagName.CharOutfit, CharController.CharacterType.MOM, CharController.CharacterType.DAD);
 		dress.momMultiply = 0.9f;
-		ClothSetup shirt = Outfit("Shirt", 21f, TagName.CharOutfit, CharController.CharacterType.BOY);
-		ClothSetup suit = Outfit("Suit", 23f, TagName.CharOutfit, CharController.CharacterType.MOM);
+		ClothSetup shirt = Kit.Outfit(s, "Shirt", s.At(R, 21f, 5f), TagName.CharOutfit, CharController.CharacterType.BOY);
+		ClothSetup suit = Kit.Outfit(s, "Suit", s.At(R, 23f, 5f), TagName.CharOutfit, CharController.CharacterType.MOM);
 		SnapToSupport snap = suit.gameObject.AddComponent<SnapToSupport>();
 		snap.supports.Add(Station.Child(s.Rooms[R], "Hook", new Vector3(26f, 10f, 0f)));
 		Kit.PassThrough();
@@ -156,12 +129,12 @@ public class J07OutfitTests : GameTest
 			c.gameObject.AddComponent<OverriderSortOrder>();
 			c.gameObject.AddComponent<Clothing>();
 		}
-		ClothSetup romper = Outfit("Romper", 16f, TagName.Mannequin, CharController.CharacterType.BABAYGIRL);
+		ClothSetup romper = Kit.Outfit(s, "Romper", s.At(R, 16f, 5f), TagName.Mannequin, CharController.CharacterType.BABAYGIRL);
 		romper.Baby.standing = Station.Art("Baby standing");
 		romper.Baby.standingPos = new Vector3(0f, 0.4f, 0f);
 		romper.Baby.sittingPos = new Vector3(0f, -0.3f, 0f);
-		ClothSetup coat = Outfit("Coat", 18f, TagName.Cabinet, CharController.CharacterType.DAD);
-		ClothSetup jacket = Outfit("Jacket", 26f, TagName.Cabinet, CharController.CharacterType.DAD);
+		ClothSetup coat = Kit.Outfit(s, "Coat", s.At(R, 18f, 5f), TagName.Cabinet, CharController.CharacterType.DAD);
+		ClothSetup jacket = Kit.Outfit(s, "Jacket", s.At(R, 26f, 5f), TagName.Cabinet, CharController.CharacterType.DAD);
 		rack.AcceptMultipleObj = true;
 		EngineHost.Step(2);
 

@@ -1,8 +1,8 @@
 /*
  * Turns the pointer into the game's touches, once a frame in Update.
  * Press: unless the pointer is over UI, the top-most pickable object under it becomes TopMost and
- * gets MouseDown. "Pickable" is an enabled PickController on the GameObject of a collider that
- * overlaps the point (Physics2D.OverlapPointAll). "Top-most" compares the sorting of the renderers
+ * gets MouseDown. "Pickable" is an enabled PickController on the GameObject of a BoxCollider2D that
+ * overlaps the point (Physics2D.OverlapPointAll): the box is its touch area, switched off to lock it. "Top-most" compares the sorting of the renderers
  * the object owns (those whose nearest PickController is this one; enabled ones; its
  * OverriderSortOrders if it has none): the highest sorting layer first (by SortingLayerOrder, unknown
  * names rank as Default), then the highest sortingOrder; on a tie an object inside the other wins
@@ -144,7 +144,7 @@ namespace Zalmera
 				if (col == null)
 					continue;
 				PickController pc = col.GetComponent<PickController>();
-				if (pc == null || !pc.enabled || pc == best)
+				if (pc == null || !pc.enabled || pc == best || !(col is BoxCollider2D))
 					continue;
 
 				int layer, order;

@@ -145,6 +145,7 @@ static class Kit
 		ch.Outfit.container.gameObject.AddComponent<Clothing>();
 		ch.Feet.container.transform.SetParent(Station.Child(t, "Legs", new Vector3(0f, -1.3f, 0f)), false);
 		ch.Feet.container.transform.localPosition = Vector3.zero;
+		ch.Feet.container.AcceptMultipleObj = true; // a new pair replaces the worn one
 		ch.Feet.container.gameObject.AddComponent<Feet>();
 		ch.Feet.container.gameObject.AddComponent<OverriderSortOrder>();
 		SpriteRenderer eyes = Art(t, "Eyes");

@@ -82,18 +82,13 @@ public class J07OutfitTests : GameTest
 		feet.standingRightHeelPointX = 0.2f;
 		feet.sittingRightHeelPoint = new Vector2(0.25f, 0.1f);
 		Container chair = Station.Slot("Chair", s.Rooms[R], new Vector3(22f, 5f, 0f), TagName.SittingArea, 2f);
-		AutShoeItem shoes = Kit.Prop<AutShoeItem>(s, "Shoes", s.At(R, 20f, 5f), TagName.CharFeet);
+		AutShoeItem shoes = Pair("Shoes", s.At(R, 20f, 5f));
+		AutShoeItem other = Pair("Other shoes", s.At(R, 30f, 5f));
 		PickController pc = shoes.GetComponent<PickController>();
-		shoes.rightShoe = Kit.Art(shoes.transform, "Right shoe", false).transform;
-		shoes.leftShoe = Kit.Art(shoes.transform, "Left shoe", false).transform;
-		Shoe worn = shoes.gameObject.AddComponent<Shoe>();
-		worn.rightShoeOn = shoes.rightShoe.GetComponent<SpriteRenderer>();
-		worn.leftShoeOn = shoes.leftShoe.GetComponent<SpriteRenderer>();
-		worn.shoesOff = pc.MainSprite;
+		Shoe worn = shoes.GetComponent<Shoe>();
 		Kit.PassThrough();
 		EngineHost.Step(2);
 		PolygonCollider2D body = mom.GetComponent<PolygonCollider2D>();
-		float sole = body.points[0].y;
 
 		Kit.Drop(s, pc, mom.Feet.container);
 		Assert.Same(mom.Feet.container.transform, shoes.transform.parent);
@@ -109,12 +104,26 @@ public class J07OutfitTests : GameTest
 		Assert.Equal(9f, shoes.rightShoe.localEulerAngles.z, 3);
 		Assert.Equal(-9f, shoes.leftShoe.localEulerAngles.z - 360f, 3);
 
-		Kit.Drop(s, pc, s.At(R, 26f, 6f));
+		// Worn by one who is not a dummy, shoes are swapped, not lifted.
+		Kit.Drop(s, other.GetComponent<PickController>(), mom.Feet.container);
+		Assert.Same(other.transform, mom.Feet.container.transform.GetChild(0));
+		Assert.NotSame(mom.Feet.container.transform, shoes.transform.parent);
 		Assert.Equal(new Vector3(0.4f, 0.1f, 0f), shoes.rightShoe.localPosition);
 		Assert.Equal(Vector3.one, shoes.leftShoe.localScale);
 		Assert.True(worn.shoesOff.enabled && !worn.rightShoeOn.enabled);
-		Assert.Equal(sole, body.points[0].y, 3);
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	AutShoeItem Pair(string name, Vector3 at)
+	{
+		AutShoeItem shoes = Kit.Prop<AutShoeItem>(s, name, at, TagName.CharFeet);
+		shoes.rightShoe = Kit.Art(shoes.transform, "Right shoe", false).transform;
+		shoes.leftShoe = Kit.Art(shoes.transform, "Left shoe", false).transform;
+		Shoe worn = shoes.gameObject.AddComponent<Shoe>();
+		worn.rightShoeOn = shoes.rightShoe.GetComponent<SpriteRenderer>();
+		worn.leftShoeOn = shoes.leftShoe.GetComponent<SpriteRenderer>();
+		worn.shoesOff = shoes.GetComponent<PickController>().MainSprite;
+		return shoes;
 	}
 
 	[Fact]

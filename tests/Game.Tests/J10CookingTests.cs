@@ -106,6 +106,8 @@ public class J10CookingTests : PropTest
 		Tap(power);
 		Assert.Equal("Glow 1", power.microwaveDoor.sprite.name);
 		Assert.True(power.indicatorOn.enabled && Heard("Hum"));
+		Tap(doorPc); // locked while it cooks
+		Assert.False(door.isOpen);
 		Run(4.5f);
 		Assert.Equal("Cooked", Look(steak));
 		Assert.True(Fe(steak).enabled && Played("Ding") && door.isOpen && Coll(doorPc).enabled);

@@ -273,7 +273,7 @@ public class J24MissionTests : GameTest
 	}
 
 	[Fact]
-	public void MissionTrashCanOpensClosesAndSwallowsWhatIsDropped()
+	public void MissionTrashCanSwallowsWhatIsDroppedAndOpensOnATap()
 	{
 		Station s = Station.Build(Scene.Type.Mission);
 		PickController can = Button("MissionTrashCan", s.At(Scene.Type.Mission, 15f, 5f));
@@ -287,12 +287,6 @@ public class J24MissionTests : GameTest
 		PickController cup = s.Item("PaperCup", s.At(Scene.Type.Mission, 24f, 5f), TagName.TrashCan);
 		EngineHost.Step(2);
 
-		s.Tap(can.transform.position);
-		Assert.Equal("TrashOpen", anim.CurrentState);
-		s.Tap(can.transform.position);
-		Assert.Equal("TrashClose", anim.CurrentState);
-		Assert.Equal(new[] { "Trash Open", "Trash Close" }, Played().FindAll(n => n.StartsWith("Trash")).ToArray());
-
 		// Dropped into the shut can: it opens for it and shuts again a second later.
 		s.Drag(cup.transform.position, inside.transform.position - new Vector3(0f, cup.pickupOffset, 0f));
 		Assert.Same(inside.transform, cup.transform.parent);
@@ -300,8 +294,13 @@ public class J24MissionTests : GameTest
 		Assert.Equal("TrashOpen", anim.CurrentState);
 		EngineHost.Run(1.1f);
 		Assert.Equal("TrashClose", anim.CurrentState);
+
+		// A tap opens it and switches its touch box off: a second tap finds nothing to take it.
 		s.Tap(can.transform.position);
 		Assert.Equal("TrashOpen", anim.CurrentState);
+		s.Tap(can.transform.position);
+		Assert.Equal("TrashOpen", anim.CurrentState);
+		Assert.Equal(new[] { "Trash Open" }, Played().FindAll(n => n.StartsWith("Trash")).ToArray());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -57,10 +57,7 @@ namespace Zalmera
 				return;
 
 			if (DoNotAcceptAnything)
-			{
-				Debug.Log("### Container " + name + " refused " + pc.name);
 				return;
-			}
 
 			if (pc.transform.parent == transform && held.Contains(pc))
 				return;

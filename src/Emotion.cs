@@ -12,7 +12,6 @@ namespace Zalmera
 	public class Emotion : MonoBehaviour
 	{
 		public Sprite NormalEyes;
-		public Sprite NormalMouth;
 
 		public SpriteRenderer eyes;
 		public SpriteRenderer mouth;

@@ -38,10 +38,8 @@ namespace Zalmera
 			mouthRenderer = null;
 			populatedCharacter = selectedCharacter;
 
-			if (selectedCharacter == null) {
-				Debug.Log ("### EmotionManager: no character selected");
+			if (selectedCharacter == null)
 				return;
-			}
 
 			Emotion emotion = selectedCharacter.GetComponent<Emotion> ();
 			if (emotion == null) {

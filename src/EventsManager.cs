@@ -1,8 +1,7 @@
 /*
  * The game's event hub. Instance is found or made on first use, so scripts may subscribe from their
  * own Awake whatever order the engine wakes them in: the first read finds the scene's EventsManager
- * or, if there is none yet, makes one on a new GameObject "EventsManager". A second EventsManager
- * that wakes later removes itself, so every listener stays on the one that Instance returns.
+ * or, if there is none yet, makes one on a new GameObject "EventsManager".
  * Each Trigger method raises its Action field when it has listeners.
  */
 using System;
@@ -38,14 +37,7 @@ namespace Zalmera
 		void Awake()
 		{
 			if (instance == null)
-			{
 				instance = this;
-			}
-			else if (instance != this)
-			{
-				Debug.Log("### EventsManager: a second EventsManager on " + gameObject.name + " was removed");
-				Destroy(this);
-			}
 		}
 
 		void OnDestroy()
@@ -56,7 +48,6 @@ namespace Zalmera
 
 		public void TriggerLoadScene(Scene.Type type)
 		{
-			Debug.Log("### EventsManager: load scene " + type);
 			if (OnLoadScene != null)
 				OnLoadScene(type);
 		}

@@ -126,7 +126,6 @@ namespace Zalmera
 				if (currentState <= 0)
 					return;
 				SetStageto (currentState - 1);
-				Debug.Log ("### FoodElement: " + name + " sip, stage " + currentState);
 				TriggerConsumed ();
 				return;
 			}
@@ -134,12 +133,10 @@ namespace Zalmera
 			int lastStage = foodStates != null ? foodStates.Count - 1 : 0;
 			if (currentState < lastStage) {
 				SetStageto (currentState + 1);
-				Debug.Log ("### FoodElement: " + name + " bite, stage " + currentState);
 				TriggerConsumed ();
 				return;
 			}
 
-			Debug.Log ("### FoodElement: " + name + " eaten up");
 			TriggerConsumed ();
 			EatenUp ();
 		}

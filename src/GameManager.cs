@@ -66,7 +66,6 @@ namespace Zalmera
 		/// </summary>
 		public void Reset()
 		{
-			Debug.Log("### GameManager: reset locked items");
 			if (lockedItems.Count > 0)
 				lockedItems[0].ResetToDefault();
 		}

@@ -48,7 +48,6 @@ namespace Zalmera
 			if (!go.activeSelf)
 				go.SetActive (true);
 			nrOfSpawns--;
-			Debug.Log ("### ObjectSpawner: " + name + " spawned " + go.name + ", " + nrOfSpawns + " left");
 			TriggerObjSpawn (go);
 		}
 

@@ -58,7 +58,6 @@ namespace Zalmera
 
 			string baseUrl = BaseUrl ();
 			if (string.IsNullOrEmpty (baseUrl)) {
-				Debug.Log ("### ParseController: " + UrlSetting + " is not set, no cross promotion");
 				Finish (newIcons, newGames);
 				yield break;
 			}
@@ -98,7 +97,6 @@ namespace Zalmera
 				newGames.Add (game);
 			}
 
-			Debug.Log ("### ParseController: " + newGames.Count + " games read");
 			Finish (newIcons, newGames);
 		}
 

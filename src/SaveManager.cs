@@ -43,7 +43,6 @@ namespace Zalmera
 			gm.LastRecivied = PlayerPrefs.GetInt(LastReciviedKey, 0);
 			gm.HeartsBarIsFull = PlayerPrefs.GetInt(HeartsBarIsFullKey, 0) == 1;
 			gm.UnlockedItemsID = Utils.ConvertStringToIntList(PlayerPrefs.GetString(UnlockedItemsKey, string.Empty));
-			Debug.Log("### SaveManager: loaded hearts " + gm.HeartsCollected + ", stars " + gm.StarsColected + ", day " + gm.CurrentDay);
 		}
 
 		public void SaveGame()

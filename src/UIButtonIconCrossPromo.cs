@@ -18,11 +18,8 @@ namespace Zalmera
 
 		public void OpenStorePage ()
 		{
-			if (GameID == null || string.IsNullOrEmpty (GameID.store_url)) {
-				Debug.Log ("### CROSSPROMO: no store page for " + name);
+			if (GameID == null || string.IsNullOrEmpty (GameID.store_url))
 				return;
-			}
-			Debug.Log ("### CROSSPROMO: open game " + GameID.game_id + " " + GameID.store_url);
 			Application.OpenURL (GameID.store_url);
 		}
 	}

@@ -7,7 +7,9 @@
 // Host surface (not Unity's): CurrentState (the last state played, null before any), Played (every state name
 // or "#hash" passed to Play/CrossFade, in order), Parameters (name -> value of the SetBool/SetFloat/
 // SetInteger/SetTrigger calls; a trigger is true until ResetTrigger), Stopped (Stop was called and no Play
-// since), SetStateLength(state, seconds).
+// since), SetStateLength(state, seconds), AddEvent(state, time, functionName): the state's clip has that
+// animation event; when the state's clock passes time (seconds), functionName is sent to the Animator's
+// GameObject as SendMessage sends it (in time order; an event that plays a state ends that frame's events).
 using System;
 using System.Collections.Generic;
 
@@ -53,6 +55,8 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
+		struct ClipEvent { public string state, functionName; public float time; }
+
 		static readonly Dictionary<int, string> hashNames = new Dictionary<int, string>();
 
 		int stateId;
@@ -62,6 +66,7 @@ namespace UnityEngine
 		List<string> played = new List<string>();
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		Dictionary<string, float> stateLengths = new Dictionary<string, float>();
+		List<ClipEvent> events = new List<ClipEvent>();
 		float speedValue = 1f;
 
 		public float speed { get { return speedValue; } set { speedValue = value; } }
@@ -79,6 +84,17 @@ namespace UnityEngine
 		public Dictionary<string, object> Parameters { get { Own(); return parameters; } }
 		public bool Stopped { get { Own(); return stopped; } }
 		public void SetStateLength(string state, float seconds) { Own(); stateLengths[state] = Math.Max(0.0001f, seconds); }
+		public void AddEvent(string state, float time, string functionName)
+		{
+			Own();
+			ClipEvent e = new ClipEvent();
+			e.state = state;
+			e.time = time;
+			e.functionName = functionName;
+			int i = events.Count;
+			while (i > 0 && events[i - 1].time > time) i--;
+			events.Insert(i, e);
+		}
 
 		// The recorded state belongs to this instance: a copy made by Instantiate starts with none.
 		void Own()
@@ -91,6 +107,7 @@ namespace UnityEngine
 			played = new List<string>();
 			parameters = new Dictionary<string, object>();
 			stateLengths = new Dictionary<string, float>(stateLengths);
+			events = new List<ClipEvent>(events);
 		}
 
 		float LengthOf(string state)
@@ -204,7 +221,12 @@ namespace UnityEngine
 		void Step(float deltaTime)
 		{
 			if (currentState == null || stopped) return;
+			float from = stateTime;
 			stateTime += deltaTime * speedValue;
+			int plays = played.Count;
+			foreach (ClipEvent e in events.ToArray())
+				if (e.state == currentState && e.time >= from && e.time < stateTime && played.Count == plays)
+					gameObject.SendMessage(e.functionName);
 		}
 
 		// One frame (EngineHost.RenderFrame).

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (plain, for running the game's scripts off-engine): ParticleSystem as play /
 // pause / stop state with a particle count worked out from the emission rate and the lifetime, its modules
-// (main, emission, shape) and the old Unity 5 properties (startSize, startSpeed, ...), and ParticleSystemRenderer.
+// (main, emission, shape, collision) and the old Unity 5 properties (startSize, startSpeed, ...), and
+// ParticleSystemRenderer.
 //
 // States, as Unity has them: Play starts emitting (or resumes a paused system); Stop ends the emission, and the
 // system stays playing (isPlaying, not isStopped) until its last particles have lived their startLifetime —
@@ -8,6 +9,11 @@
 // duration. playOnAwake (default on) plays a system when it is first used or first seen active by the frame
 // loop, and again each time its object is activated; deactivating the object stops and clears it. The
 // simulation runs in EngineHost.RenderFrame at simulationSpeed.
+//
+// Collisions: with the collision module enabled and sendCollisionMessages on, each frame the system is emitting
+// its particles are taken to fly straight along its emission direction (the transform's forward, the cone's
+// axis, seen in 2D) as far as startSpeed * startLifetime; every 2D collider on that line (any layer) gets
+// OnParticleCollision sent to its GameObject's scripts, with the system's GameObject as the argument.
 using System;
 using System.Collections.Generic;
 
@@ -135,6 +141,15 @@ namespace UnityEngine
 			public Vector3 scale { get { return ps.shapeBox; } set { ps.shapeBox = value; } }
 		}
 
+		public struct CollisionModule
+		{
+			internal ParticleSystem ps;
+			internal CollisionModule(ParticleSystem ps) { this.ps = ps; }
+
+			public bool enabled { get { return ps.collisionEnabled; } set { ps.collisionEnabled = value; } }
+			public bool sendCollisionMessages { get { return ps.collisionMessages; } set { ps.collisionMessages = value; } }
+		}
+
 		// Settings (Unity's defaults for a new system).
 		float durationValue = 5f;
 		bool loopValue = true, prewarmValue, playOnAwakeValue = true;
@@ -158,6 +173,7 @@ namespace UnityEngine
 		Vector3 shapeBox = new Vector3(1f, 1f, 1f);
 		uint randomSeedValue;
 		bool autoRandomSeed = true;
+		bool collisionEnabled, collisionMessages;
 
 		// Run state; stateId is the instance it belongs to, so a copy made by Instantiate starts afresh.
 		int stateId;
@@ -170,6 +186,7 @@ namespace UnityEngine
 		public MainModule main { get { return new MainModule(this); } }
 		public EmissionModule emission { get { return new EmissionModule(this); } }
 		public ShapeModule shape { get { return new ShapeModule(this); } }
+		public CollisionModule collision { get { return new CollisionModule(this); } }
 
 		// The Unity 5 properties.
 		public float duration { get { return durationValue; } }
@@ -354,6 +371,10 @@ namespace UnityEngine
 			}
 			activeSeen = true;
 			Step(deltaTime * simulationSpeedValue);
+			if (!collisionEnabled || !collisionMessages || !isEmitting) return;
+			Vector3 d = transform.forward;
+			foreach (RaycastHit2D hit in Physics2D.RaycastAll(transform.position, new Vector2(d.x, d.y), startSpeed * startLifetime, Physics2D.AllLayers))
+				hit.collider.gameObject.SendMessage("OnParticleCollision", gameObject, SendMessageOptions.DontRequireReceiver);
 		}
 
 		internal bool HasParticles() { Touch(); return Count() > 0; }

@@ -103,6 +103,9 @@ public class J11DrinksTests : PropTest
 		water.sound1 = Fx("Pour");
 		FridgeIce ice = Add<FridgeIce>(Button("Ice", 27.5f, 7f));
 		Animator iceAnim = Add<Animator>(ice);
+		iceAnim.AddEvent("Spawn", 0.1f, "playAc1");
+		iceAnim.AddEvent("Spawn", 0.5f, "playAc2");
+		iceAnim.AddEvent("Spawn", 0.9f, "SpawnIce");
 		ice.iceWater = slot;
 		ice.frideDoor = Coll(doorPc);
 		ice.prefabToSpawn = Asset("Cube");
@@ -124,13 +127,11 @@ public class J11DrinksTests : PropTest
 
 		Tap(ice);
 		Assert.Equal("Spawn", iceAnim.CurrentState);
-		Assert.True(glassPc.disableMove);
-		// The "Spawn" clip's animation events, as the engine sends them.
-		ice.SendMessage("playAc1");
-		ice.SendMessage("SpawnIce");
+		Assert.True(glassPc.disableMove && !ice.frideDoor.enabled);
+		Run(1f);
 		foreach (Transform place in glass.positions)
 			Assert.Equal(12, place.GetComponentInChildren<SpriteRenderer>().sortingOrder);
-		Assert.True(Played("Ice drop") && ice.frideDoor.enabled);
+		Assert.True(Played("Ice drop") && Played("Ice crack") && ice.frideDoor.enabled && !glassPc.disableMove);
 		Assert.Equal("Default", iceAnim.CurrentState);
 		// With ice in the glass the dispenser does nothing.
 		Tap(ice);

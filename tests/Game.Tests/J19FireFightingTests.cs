@@ -12,6 +12,17 @@ public class J19FireFightingTests : J17To23Test
 	RopeController rope;
 	WaterLever valve;
 
+	// A jet of water as the scene holds it: it points down its nozzle (out of the raised cannon and of the
+	// held hose) and its particles report what they hit.
+	static ParticleSystem Jet(ParticleSystem ps)
+	{
+		ps.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
+		ParticleSystem.CollisionModule collision = ps.collision;
+		collision.enabled = true;
+		collision.sendCollisionMessages = true;
+		return ps;
+	}
+
 	void BuildTruck()
 	{
 		Build(G);
@@ -21,7 +32,7 @@ public class J19FireFightingTests : J17To23Test
 		tank.sound1 = Sound("Bubbling");
 		cannon = tank.wC = Tappable<WaterCanon>("Cannon", At(24f, 9f));
 		cannon.wL = tank;
-		cannon.ps = Particles(cannon, "Jet");
+		cannon.ps = Jet(Particles(cannon, "Jet"));
 		cannon.canonOff = Sprite(cannon, "CannonOff", Vector3.zero);
 		cannon.canonOn = Sprite(cannon, "CannonOn", Vector3.zero, false);
 		cannon.sound1 = Sound("Cannon loop");
@@ -37,7 +48,7 @@ public class J19FireFightingTests : J17To23Test
 		pc.transform.SetParent(socket.transform, true);
 		rope.end = pc.gameObject;
 		ropeGo.SetActive(true);
-		Particles(pc, "HoseWater");
+		Jet(Particles(pc, "HoseWater"));
 		Add<example>(pc).rc = rope;
 		hose = tank.wP = Add<LimitingTheHose>(pc);
 		hose.socket = socket;
@@ -75,24 +86,26 @@ public class J19FireFightingTests : J17To23Test
 	public void HoseSpraysWhileHeldDrawsTheRopeAndPutsOutTheHouseFire()
 	{
 		BuildTruck();
-		Transform fire = Child(Room, "HouseFire", 27f, 9f);
+		Transform fire = Child(Room, "HouseFire", 32f, 8f);
 		ExtinguishHouseFire burn = Add<ExtinguishHouseFire>(Child(fire, "Fire"));
+		Add<BoxCollider2D>(burn).size = new Vector2(2f, 6f);
 		burn.smoke = Particles(burn, "Smoke");
 		ParticleScaler flames = Add<ParticleScaler>(Particles(burn, "Flames"));
 		flames.particleScale = 1.5f;
 		ParticleSystem water = hose.GetComponentInChildren<ParticleSystem>();
 		Transform socket = hose.transform.parent;
 
+		// The raised cannon's jet reaches the fire, which shrinks and smokes until the cannon is lowered.
+		s.Drag(cannon.transform.position, cannon.transform.position + Vector3.left * 2f, 15);
+		Assert.True(flames.particleScale < 1.5f && burn.smoke.isEmitting);
+		s.Drag(cannon.transform.position, cannon.transform.position + Vector3.right * 2f, 15);
+		float left = flames.particleScale;
 		Hold(hose, At(30f, 6f), 3);
 		Assert.Equal(At(28f, 0f).x, hose.transform.position.x, 3);
 		Assert.True(water.isEmitting && tank.waterPipeOn && Heard(hose, "Hose water"));
 		Assert.Equal((Vector2)(hose.transform.position - rope.transform.position), (Vector2)rope.line.GetPosition(rope.line.positionCount - 1));
-		// The engine reports each hit of the cannon's or the hose's water on the fire's collider.
-		burn.SendMessage("OnParticleCollision", cannon.ps.gameObject);
-		Assert.True(flames.particleScale < 1.48f && burn.smoke.isEmitting);
-		for (int i = 0; i < 55; i++)
-			burn.SendMessage("OnParticleCollision", water.gameObject);
-		Step(1);
+		Assert.True(flames.particleScale < left && fire && !cannon.ps.isEmitting);
+		Run(1f);
 		Assert.False(fire);
 
 		Release();

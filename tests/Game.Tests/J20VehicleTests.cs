@@ -1,4 +1,4 @@
-// J20: vehicles (light bar and siren, air horn, station clock, ladder, bucket, back door, arrival sound).
+// J20: vehicles (light bar and siren, air horn, station clock, ladder, bucket, back door); the arrival sound is in J24.
 using UnityEngine;
 using Xunit;
 using Zalmera;
@@ -93,14 +93,17 @@ public class J20VehicleTests : J17To23Test
 		ToggleAnimation door = Tappable<ToggleAnimation>("BackDoor", At(16f, 8f), 1f, 2f);
 		Add<TruckDoor>(door);
 		door.AnimatinName1 = "DoorOpen";
+		door.AnimatinName2 = "DoorClose";
+		foreach (string clip in new[] { "DoorOpen", "DoorClose" })
+		{
+			door.GetComponent<Animator>().AddEvent(clip, 0f, "DisableBoxCollider");
+			door.GetComponent<Animator>().AddEvent(clip, 1f, "EnableBoxCollider");
+		}
 		Container seats = Station.Slot("Seats", door.transform, Vector3.zero, TagName.Characters);
 		Add<TruckContainer>(seats);
 		Transform place = Child(Room, "Place");
 		Child(place, "Seat");
 		Add<ContainerSlipToPosition>(seats).positions.Add(place);
-		SoundAtArriving arrival = Add<SoundAtArriving>(Child(Room, "Arrival"));
-		arrival.soundPlace = Child(arrival, "Siren place");
-		arrival.sound1 = Sound("Arriving");
 		Step(2);
 
 		Hold(At(11.5f, 5f), At(22f, 5f), 40);
@@ -108,17 +111,15 @@ public class J20VehicleTests : J17To23Test
 		Assert.InRange(follow.bucket.position.x, At(21.4f, 0f).x, At(21.9f, 0f).x);
 		Assert.False(cat.disableMove);
 
-		// The door and arrival clips call these as animation events.
-		arrival.SendMessage("PlaySound");
-		Assert.True(Heard(arrival.soundPlace, "Arriving"));
-		Tap(door);
-		door.SendMessage("DisableBoxCollider");
-		Assert.False(On(seats));
-		door.SendMessage("EnableBoxCollider");
+		// The door's clips switch the seats off as they start and on at their end if the door is open.
 		Assert.True(On(seats));
 		Tap(door);
-		door.SendMessage("DisableBoxCollider");
-		door.SendMessage("EnableBoxCollider");
+		Step(2);
+		Assert.False(On(seats));
+		Run(1f);
+		Assert.True(On(seats));
+		Tap(door);
+		Run(1.1f);
 		Assert.False(On(seats));
 	}
 }

@@ -1,5 +1,5 @@
 // J24: missions: pick one on the control-room monitor, drive out, rescue, come back (MissionButton,
-// MissionControll, LetGoToMission, MoveCarBackToPlace, ScreenChanging, TrashCanOnMission).
+// MissionControll, LetGoToMission, MoveCarBackToPlace, SoundAtArriving, ScreenChanging, TrashCanOnMission).
 using UnityEngine;
 using Xunit;
 using Zalmera;
@@ -125,9 +125,14 @@ public class J24MissionTests : GameTest
 		monitor.picturesRenderer.sprite = monitor.missions[0];
 		Obj("Missions", control, Vector3.zero).AddComponent<MissionControll>();
 
-		// Garage: the parking spot, the door lever with its two outside switches, the go button.
+		// Garage: the parking spot (its "Start" clip, the truck parking, sounds the arrival), the door lever
+		// with its two outside switches, the go button.
 		Transform parking = Obj("CarPlace", garage, new Vector3(28f, 4f, 0f)).transform;
 		Animator parkingAnim = parking.gameObject.AddComponent<Animator>();
+		parkingAnim.AddEvent("Start", 0.9f, "PlaySound");
+		SoundAtArriving arrival = parking.gameObject.AddComponent<SoundAtArriving>();
+		arrival.soundPlace = parking;
+		arrival.sound1 = Sound(s, "Arriving", 4f);
 		PickController lever = Button("GarageLever", s.At(Scene.Type.Garage, 2f, 6f));
 		GarageDoorLever doorLever = lever.gameObject.AddComponent<GarageDoorLever>();
 		doorLever.Anim = lever.gameObject.AddComponent<Animator>();
@@ -269,6 +274,7 @@ public class J24MissionTests : GameTest
 		EngineHost.Run(1f);
 		Assert.Equal(water, cannon.wL.transform.localScale.y);
 		Assert.Equal(0, Sounding("Siren")); // faded out
+		Assert.Equal(1, Sounding("Arriving"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -32,6 +32,8 @@ public class J21HelipadTests : J17To23Test
 		ColorChopper chopper = Tappable<ColorChopper>("Chopper", At(22f, 9f), 5f, 2f);
 		fly.Anim = chopper.GetComponent<Animator>();
 		fly.AnimatinName1 = "TakeOff";
+		fly.Anim.AddEvent("TakeOff", 0.1f, "setToPick"); // the take-off clip's events
+		fly.Anim.AddEvent("TakeOff", 1.1f, "setToDefault");
 		Add<Helicopater>(chopper).flyButton = fly;
 		Add<ChangeHelicopaterSortingLayer>(chopper);
 		chopper.inAir = fly;
@@ -61,12 +63,9 @@ public class J21HelipadTests : J17To23Test
 		Tap(fly);
 		Assert.True(fly.isInAir && State(chopper) == "TakeOff" && fly.GetComponent<SpriteRenderer>().color != red);
 		Assert.False(On(back) || On(fly));
-		// The take-off clip calls these as animation events.
-		chopper.SendMessage("setToPick");
 		Tap(chopper);
 		Assert.Same(chopper.choppers[1].body, chopper.bodyRenderer.sprite);
 		Run(1.2f);
-		chopper.SendMessage("setToDefault");
 		Assert.True(!fly.isInAir && On(doors) && fly.GetComponent<SpriteRenderer>().color == red);
 
 		Tap(chopper);

@@ -1,6 +1,6 @@
 /*
  * The start: does the engine's part for a small fire station, as a Unity scene would hold it.
- * Build() lays out the managers (events, game, save, input, sound, screen with its camera, the bottom
+ * Build() lays out the managers (events, game, save, input, sound, screen on the camera, the bottom
  * menu canvas, analytics, attribution, store validation), the rooms side by side with their edges,
  * navigators and music, and a floor in each room. Item(), Character() and Slot() add props,
  * characters and containers; Tap() and Drag() touch a world point through the engine's input.
@@ -37,6 +37,9 @@ public class Station
 		new GameObject("AnalyticsFirebase").AddComponent<AnalyticsFirebase>();
 		new GameObject("AppsFlyerTrackerCallbacks").AddComponent<AppsFlyerController>();
 		new GameObject("Validation").AddComponent<Validation>();
+		// The project's 2D layer collision matrix: pickable things pass through each other.
+		int pick = LayerMask.NameToLayer("L_PICK");
+		Physics2D.IgnoreLayerCollision(pick, pick);
 
 		List<Scene.Type> all = new List<Scene.Type>(rooms);
 		all.Remove(Scene.Type.MainMenu);
@@ -75,14 +78,13 @@ public class Station
 		s.Sound.audioEffs = new AudioClip[] { Clip("General Pickup Sound 1", 0.5f), Clip("Button Press", 0.3f) };
 		s.Sound.audioVoices = new AudioClip[0];
 
-		GameObject rig = new GameObject("ScreenManager");
-		s.Screen = rig.AddComponent<ScreenManager>();
-		s.Screen.Scenes = scenes.ToArray();
-		s.Screen.SelectedScene = all.Count > 1 ? all[1] : all[0];
+		// The camera is the rig: ScreenManager and the menu move their own transform, the gifts Camera.main's.
 		GameObject cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
-		cam.transform.SetParent(rig.transform, false);
-		cam.transform.localPosition = new Vector3(0f, 0f, -10f);
+		cam.transform.position = new Vector3(0f, 0f, -10f);
+		s.Screen = cam.AddComponent<ScreenManager>();
+		s.Screen.Scenes = scenes.ToArray();
+		s.Screen.SelectedScene = all.Count > 1 ? all[1] : all[0];
 		s.Camera = cam.AddComponent<Camera>();
 		s.Camera.orthographic = true;
 		s.Camera.orthographicSize = 5f;
@@ -165,6 +167,7 @@ public class Station
 		PickController pc = Item(name, position);
 		pc.IsCharacter = true;
 		pc.GetComponent<SpriteRenderer>().sprite = Art(name, 1f, 3f);
+		pc.BoxColliderObj.size = new Vector2(1f, 3f);
 		CharController ch = pc.gameObject.AddComponent<CharController>();
 		ch.CharType = type;
 		Transform t = pc.transform;

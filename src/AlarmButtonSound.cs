@@ -17,7 +17,8 @@ namespace Zalmera
         void Start()
         {
             pc = GetComponent<PickController>();
-            pc.OnMouseDown += HandleMouseDown;
+            // First on the press, so the click reads the one alarm's state before the alarm flips it.
+            pc.OnMouseDown = (System.Action)HandleMouseDown + pc.OnMouseDown;
 
             if (sound1 && sound2)
             {
@@ -28,6 +29,7 @@ namespace Zalmera
 
         void HandleMouseDown()
         {
+            isOn = AlarmButton.Instance.isOn;
             if (!isOn)
             {
                 ac1.Play();

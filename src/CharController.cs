@@ -79,6 +79,8 @@ namespace Zalmera
 				pc.OnWasRemoved += HandleLeftContainer;
 				pc.OnWasDiscarded += HandleLeftContainer;
 				pc.OnMouseUp += HandleMouseUp;
+				// A vehicle seat is no Container, so nothing reports the character leaving it: lifted, it stands.
+				pc.OnMouseDown += delegate { HandleLeftContainer(null); };
 			}
 		}
 

@@ -99,6 +99,7 @@ namespace Zalmera
             HideMenu();
             UpdateStarsAmmount();
             EventsManager.Instance.OnLoadScene += SceneChanged;
+            SceneChanged(ScreenManager.Instance.SelectedScene);
         }
         IEnumerator MoveCamera(bool status)
         {

@@ -69,18 +69,6 @@ static class Kit
 		return sr;
 	}
 
-	// The project's physics settings, which the stand-in has no matrix for: picked objects pass
-	// through each other (a discarded hat falls past its wearer) and land on the floors only.
-	public static void PassThrough()
-	{
-		PickController[] all = Object.FindObjectsOfType<PickController>();
-		foreach (PickController a in all)
-			foreach (PickController b in all)
-				foreach (Collider2D ca in a.GetComponents<Collider2D>())
-					foreach (Collider2D cb in b.GetComponents<Collider2D>())
-						if (a != b) Physics2D.IgnoreCollision(ca, cb);
-	}
-
 	// A small tappable part of a prop (a switch, a lid).
 	public static PickController Knob(Transform parent, string name, Vector3 local)
 	{

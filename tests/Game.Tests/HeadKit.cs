@@ -7,16 +7,6 @@ using Zalmera;
 
 static class HeadKit
 {
-	// The garage, with the project's layer matrix: pickable things do not collide with each other, so a
-	// thrown-out item falls through the character to the floor.
-	public static Station Build()
-	{
-		Station s = Station.Build(Scene.Type.Garage);
-		int pick = LayerMask.NameToLayer("L_PICK");
-		Physics2D.IgnoreLayerCollision(pick, pick);
-		return s;
-	}
-
 	// Body slots beyond Station.Character's, laid out so that no two overlap.
 	public static CharController Person(Station s, Vector3 at, CharController.CharacterType type)
 	{

@@ -52,7 +52,6 @@ public class J06CharacterStanceTests : GameTest
 		Container chair = Station.Slot("Chair", room, new Vector3(22f, 5f, 0f), TagName.SittingArea, 2f);
 		PickController computer = Kit.Knob(room, "Computer", new Vector3(26f, 10f, 0f));
 		Kit.Alarm(s, computer);
-		Kit.PassThrough();
 		EngineHost.Step(2);
 		Assert.InRange(ClosedFrames(6f), 1, 30);
 
@@ -118,7 +117,6 @@ public class J06CharacterStanceTests : GameTest
 		WeightMachine weight = scale.gameObject.AddComponent<WeightMachine>();
 		weight.machineArrow = Station.Child(room, "Needle", Vector3.zero);
 		scale.gameObject.AddComponent<AdjustHeightFemaleChar>();
-		Kit.PassThrough();
 		EngineHost.Step(2);
 
 		// The truck hides what she holds in the left hand, locks it and puts the torch out.
@@ -129,6 +127,10 @@ public class J06CharacterStanceTests : GameTest
 		Assert.True(dad.LeftHand.container.DoNotAcceptAnything);
 		Assert.False(sw.isOn || sw.GetComponent<BoxCollider2D>().enabled);
 		Assert.False(truck.GetComponent<BoxCollider2D>().enabled);
+
+		// Lifted by her head (her touch box is her art's) out of her seat, no Container, she stands.
+		s.Drag(dad.transform.position + Vector3.up, s.At(R, 30f, 7f));
+		Assert.Equal(CharController.StanceTypes.STANDING, dad.CurrentStance);
 
 		// The scale weighs her, a little lower as she is a woman; the truck gets ready for the next.
 		Kit.Drop(s, dpc, scale);

@@ -35,7 +35,6 @@ public class J07OutfitTests : GameTest
 		ClothSetup suit = Kit.Outfit(s, "Suit", s.At(R, 23f, 5f), TagName.CharOutfit, CharController.CharacterType.MOM);
 		SnapToSupport snap = suit.gameObject.AddComponent<SnapToSupport>();
 		snap.supports.Add(Station.Child(s.Rooms[R], "Hook", new Vector3(26f, 10f, 0f)));
-		Kit.PassThrough();
 		EngineHost.Step(2);
 
 		Kit.Hold(s, dress.GetComponent<PickController>(), s.At(R, 19f, 9f));
@@ -90,7 +89,6 @@ public class J07OutfitTests : GameTest
 		worn.rightShoeOn = shoes.rightShoe.GetComponent<SpriteRenderer>();
 		worn.leftShoeOn = shoes.leftShoe.GetComponent<SpriteRenderer>();
 		worn.shoesOff = pc.MainSprite;
-		Kit.PassThrough();
 		EngineHost.Step(2);
 		PolygonCollider2D body = mom.GetComponent<PolygonCollider2D>();
 		float sole = body.points[0].y;

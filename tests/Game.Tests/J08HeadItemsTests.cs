@@ -10,7 +10,7 @@ public class J08HeadItemsTests : GameTest
 
 	void Scene()
 	{
-		s = HeadKit.Build();
+		s = Station.Build(Zalmera.Scene.Type.Garage);
 		mom = HeadKit.Person(s, s.At(Zalmera.Scene.Type.Garage, 13f, 6f), CharController.CharacterType.MOM);
 	}
 

@@ -16,7 +16,7 @@ public class J09MedicalTests : GameTest
 	[Fact]
 	public void PatientIsMeasuredCastExaminedBandagedAndMonitored()
 	{
-		s = HeadKit.Build();
+		s = Station.Build(Scene.Type.Garage);
 		mom = HeadKit.Person(s, s.At(Scene.Type.Garage, 16f, 7.5f), CharController.CharacterType.MOM);
 		Container bed = Station.Slot("Ambulance bed", s.Rooms[Scene.Type.Garage], new Vector3(12f, 6f, 0f), TagName.SleepingArea, 1.5f);
 		mom.GetComponent<PickController>().targetContainers.Add(new PickController.TargetContainer { tagName = TagName.SleepingArea });

@@ -1,4 +1,4 @@
-// J23: the fire alarm (computers, bells, radar blink, garage speaker, sleepers' eyes, alarm key sounds).
+// J23: the fire alarm (computers, bells, radar blink, garage speaker, sleepers' eyes, the computers' key clicks).
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -47,9 +47,13 @@ public class J23FireAlarmTests : J17To23Test
 		alarm.radarButtons = Radar("Blip", 3);
 		alarm.garageSpeaker = Add<Animator>(Child(Room, "Speaker", 22f, 11f));
 		Child(alarm.garageSpeaker.transform, "Cone").localScale = Vector3.one * 1.2f;
-		AlarmButtonSound key = Tappable<AlarmButtonSound>("AlarmKey", At(26f, 8f));
-		key.sound1 = Sound("Key on");
-		key.sound2 = Sound("Key off");
+		AudioClip keyOn = Sound("Key on"), keyOff = Sound("Key off");
+		foreach (PickController pc in new[] { alarm.controlRoomPc, alarm.garagePc })
+		{
+			AlarmButtonSound key = Add<AlarmButtonSound>(pc);
+			key.sound1 = keyOn;
+			key.sound2 = keyOff;
+		}
 		PickController sleeper = Person("Sleeper", At(20f, 5.5f));
 		Emotion face = Add<Emotion>(sleeper);
 		face.NormalEyes = Station.Art("Open eyes");
@@ -79,9 +83,7 @@ public class J23FireAlarmTests : J17To23Test
 		Assert.Equal(1, Plays(ring, "Bell end"));
 		Run(1.2f);
 		Assert.False(Heard(ring, "Bell ring") || flash.enabled);
-
-		Tap(key);
-		Tap(key);
-		Assert.True(Plays(key, "Key on") == 1 && Plays(key, "Key off") == 1);
+		// Each computer clicks the one alarm's state: on at the control room, off at the garage.
+		Assert.True(Plays(alarm.controlRoomPc, "Key on") == 1 && Plays(alarm.garagePc, "Key off") == 1 && Plays(alarm.garagePc, "Key on") == 0);
 	}
 }

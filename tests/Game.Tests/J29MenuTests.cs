@@ -58,6 +58,18 @@ public class J29MenuTests : GameTest
 		Assert.Equal(Scene.Type.Garage, m.S.Screen.SelectedScene);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void AGameStartedInARoomHasItsMenuThere()
+	{
+		J29Scene m = J29Scene.Build(Scene.Type.Garage);
+		m.S.Screen.SelectedScene = Scene.Type.Garage;
+		EngineHost.Step(3);
+		m.Tap(m.CharactersButton);
+		EngineHost.Run(1f);
+		Assert.False(m.Characters.isHidden);
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }
 
 public class J30LockTests : GameTest

@@ -137,6 +137,9 @@ public class J32GiftTests : GameTest
 		Assert.True(place.gameObject.activeSelf);
 		Assert.True(place.GetComponent<SpriteRenderer>().enabled);
 		Assert.Null(GameObject.Find("Trophy(Clone)"));
+		// The view scrolls on from there and stops at the room's left edge.
+		m.S.Drag(m.S.At(Scene.Type.RestRoom, 10f, 11f), m.S.At(Scene.Type.RestRoom, 30f, 11f));
+		Assert.Equal(m.S.At(Scene.Type.RestRoom, 0f, 0f).x + 0.01f + m.S.Screen.camSize.x / 2f, m.S.Camera.transform.position.x, 2);
 
 		EngineHost.Reset();
 		m = OpenTank(out place, J29Scene.Prize("Trophy", 11, true), J29Scene.Prize("Star", 12, false, true));

@@ -35,7 +35,6 @@ public class J07OutfitTests : GameTest
 		ClothSetup suit = Kit.Outfit(s, "Suit", s.At(R, 23f, 5f), TagName.CharOutfit, CharController.CharacterType.MOM);
 		SnapToSupport snap = suit.gameObject.AddComponent<SnapToSupport>();
 		snap.supports.Add(Station.Child(s.Rooms[R], "Hook", new Vector3(26f, 10f, 0f)));
-		Kit.PassThrough();
 		EngineHost.Step(2);
 
 		Kit.Hold(s, dress.GetComponent<PickController>(), s.At(R, 19f, 9f));
@@ -86,7 +85,6 @@ public class J07OutfitTests : GameTest
 		AutShoeItem other = Pair("Other shoes", s.At(R, 30f, 5f));
 		PickController pc = shoes.GetComponent<PickController>();
 		Shoe worn = shoes.GetComponent<Shoe>();
-		Kit.PassThrough();
 		EngineHost.Step(2);
 		PolygonCollider2D body = mom.GetComponent<PolygonCollider2D>();
 

@@ -1,5 +1,5 @@
 // Base of the tests: one engine, so tests run one at a time; each starts from an empty world with its
-// own PlayerPrefs folder.
+// own PlayerPrefs folder, and fails if any script threw (checked when it ends).
 using System;
 using System.IO;
 using UnityEngine;
@@ -20,8 +20,12 @@ public abstract class GameTest : IDisposable
 
 	public virtual void Dispose()
 	{
-		EngineHost.Reset();
-		Application.SetPersistentDataPath(null);
-		if (Directory.Exists(DataFolder)) Directory.Delete(DataFolder, true);
+		try { Assert.Empty(EngineHost.Exceptions); }
+		finally
+		{
+			EngineHost.Reset();
+			Application.SetPersistentDataPath(null);
+			if (Directory.Exists(DataFolder)) Directory.Delete(DataFolder, true);
+		}
 	}
 }

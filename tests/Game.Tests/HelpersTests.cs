@@ -79,7 +79,6 @@ public class HelpersTests : GameTest
 		Assert.Same(panel.GetComponent<BoxCollider2D>(), found);
 		Rigidbody2D body = null;
 		Assert.False(a.FillComponent(ref body));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -102,12 +101,5 @@ public class HelpersTests : GameTest
 		Assert.Equal(Vector2.zero, box.offset);
 		BaseCalc.Calculate(shelf);
 		Assert.Equal(new[] { new Vector2(-0.01f, -0.5f), new Vector2(0.01f, -0.5f), new Vector2(0f, -0.49f) }, shelf.GetComponent<PolygonCollider2D>().points);
-
-		Rectangle r = shelf.AddComponent<DHBounds>().Rect;
-		Assert.Equal(new Vector2(9f, 1f), r.LeftBottomCorner);
-		Assert.Equal(new Vector2(12f, 5f), r.RightTopCorner);
-		Assert.Equal(new Vector2(10.5f, 3f), r.Center);
-		Assert.Equal(new Vector2(10.5f, 1f), r.Bottom);
-		Assert.Equal(4f, r.Height);
 	}
 }

@@ -109,7 +109,6 @@ public class J03RoomsTests : GameTest
 		AssertInView(s, Scene.Type.Hallway);
 		AssertMusic(s, Scene.Type.Hallway);
 		Assert.True(home.activeSelf);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 	static SlideToHallway Slide(Station s, string name, Vector3 at, bool toHallway)
 	{
@@ -165,6 +164,5 @@ public class J03RoomsTests : GameTest
 		Assert.Equal(6f, pc.PolyColliderObj.bounds.min.y, 2);
 		Assert.True(up.lace.enabled);
 		Assert.True(pc.BoxColliderObj.enabled);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -94,7 +94,6 @@ public class J04DragDropTests : GameTest
 		Assert.InRange(cup.MainSprite.sortingOrder, 567, 568);  // (1 - viewport y 0.432) * 1000
 		Assert.Equal(300, wrench.MainSprite.sortingOrder);
 		Assert.Equal("S_PICK", cup.MainSprite.sortingLayerName);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 	[Fact]
 	public void ATableKeepsItemsWithinItsEdgesAndShelvesSeatOnePerPlace()
@@ -134,7 +133,6 @@ public class J04DragDropTests : GameTest
 		Assert.Same(places.positions[1], kits[1].transform.parent);
 		Assert.Equal(places.positions[1].position, kits[1].transform.position);
 		Assert.Equal(Station.FloorY, kits[2].PolyColliderObj.bounds.min.y, 2);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -175,6 +173,5 @@ public class J04DragDropTests : GameTest
 		Assert.Same(plate.transform, steak.transform.parent);
 		Assert.Equal(0.4f, steak.transform.localPosition.y, 3);
 		Assert.Equal(1, Played("Steak drop"));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -3,22 +3,17 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J06CharacterStanceTests : GameTest
+public class J06CharacterStanceTests : Kit
 {
 	const Scene.Type R = Scene.Type.RestRoom;
-	Station s;
-	Transform room;
 	CharController dad;
 	PickController dpc, cup;
 
 	void Build(CharController.CharacterType type = CharController.CharacterType.DAD)
 	{
-		s = Station.Build(R);
-		room = s.Rooms[R];
-		dad = Kit.Person(s, "Dad", s.At(R, 16f, 6f), type);
+		Build(R);
+		dad = Person("Dad", At(16f, 6f), type);
 		dpc = dad.GetComponent<PickController>();
-		foreach (TagName t in new[] { TagName.SleepingArea, TagName.SittingArea, TagName.StandingArea })
-			dpc.targetContainers.Add(new PickController.TargetContainer { tagName = t });
 		dad.gameObject.AddComponent<CustomCharacter>();
 		cup = s.Item("Cup", Vector3.zero, TagName.CharHandL);
 		dad.LeftHand.container.Receive(cup);
@@ -43,19 +38,19 @@ public class J06CharacterStanceTests : GameTest
 		Build();
 		PickController hat = s.Item("Cap", Vector3.zero, TagName.CharHat);
 		dad.Hat.container.Receive(hat);
-		Container bed = Station.Slot("Bed", Station.Child(room, "Bed frame", new Vector3(15f, 4f, 0f)), new Vector3(0f, 0.5f, 0f), TagName.SleepingArea, 2f);
+		Container bed = Station.Slot("Bed", Station.Child(Room, "Bed frame", new Vector3(15f, 4f, 0f)), new Vector3(0f, 0.5f, 0f), TagName.SleepingArea, 2f);
 		bed.gameObject.AddComponent<OverriderSortOrder>();
 		HandleSleepingCharacter sleep = bed.gameObject.AddComponent<HandleSleepingCharacter>();
-		sleep.blanket = Kit.Art(room, "Blanket", true).gameObject.AddComponent<Blanket>();
+		sleep.blanket = Sprite(Room, "Blanket", true).gameObject.AddComponent<Blanket>();
 		sleep.blanket.Active = false;
 		sleep.adultPosition = 0.3f;
-		Container chair = Station.Slot("Chair", room, new Vector3(22f, 5f, 0f), TagName.SittingArea, 2f);
-		PickController computer = Kit.Knob(room, "Computer", new Vector3(26f, 10f, 0f));
-		Kit.Alarm(s, computer);
+		Container chair = Slot("Chair", 22f, 5f, TagName.SittingArea, 2f);
+		PickController computer = Button("Computer", At(26f, 10f), 0.3f, 0.3f);
+		Alarm(computer);
 		EngineHost.Step(2);
 		Assert.InRange(ClosedFrames(6f), 1, 30);
 
-		Kit.Drop(s, dpc, bed);
+		Drop(dpc, P(bed));
 		Assert.Equal(CharController.StanceTypes.SLEEPING, dad.CurrentStance);
 		Assert.Same(bed.transform, dad.transform.parent);
 		Assert.Equal(0.3f, dad.transform.localPosition.x, 3);
@@ -66,44 +61,42 @@ public class J06CharacterStanceTests : GameTest
 		Assert.True(dad.LeftHand.container.DoNotAcceptAnything && dad.Hat.container.DoNotAcceptAnything);
 		Assert.Equal(150, ClosedFrames(3f));
 
-		// The alarm wakes the sleeper: eyes open and blink; once he is seen again (the room scrolls
+		// The alarm wakes the sleeper: eyes open and blink; once he is seen again (the Room scrolls
 		// away and back) he no longer blinks.
 		s.Tap(computer.transform.position);
 		Assert.InRange(ClosedFrames(6f), 1, 30);
-		s.Drag(s.At(R, 30f, 11f), s.At(R, 19f, 11f), 20);
-		s.Drag(s.At(R, 10f, 11f), s.At(R, 25f, 11f), 20);
+		s.Drag(At(30f, 11f), At(19f, 11f), 20);
+		s.Drag(At(10f, 11f), At(25f, 11f), 20);
 		Assert.Equal(0, ClosedFrames(6f));
 
-		Kit.Drop(s, dpc, chair);
+		Drop(dpc, P(chair));
 		Assert.Equal(CharController.StanceTypes.SITTING, dad.CurrentStance);
 		Assert.False(sleep.blanket.Active);
 		Assert.True(dad.Outfit.container.gameObject.activeSelf);
 		Assert.False(dad.LeftHand.container.DoNotAcceptAnything || dad.Hat.container.DoNotAcceptAnything);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
 	public void VehiclesAndTheScaleLookAfterTheirRider()
 	{
 		Build(CharController.CharacterType.MOM);
-		AudioClip[] clips = Kit.Sounds(s, "click on", "click off");
-		Flashlight torch = Kit.Prop<Flashlight>(s, "Torch", Vector3.zero, TagName.CharHandR);
-		torch.tr = Kit.Art(torch.transform, "Torch art").transform;
-		SwitchHandler sw = Kit.Knob(torch.transform, "Torch switch", new Vector3(0f, 0.3f, 0f)).gameObject.AddComponent<SwitchHandler>();
-		sw.sound1 = clips[0];
-		sw.sound2 = clips[1];
+		Flashlight torch = Add<Flashlight>(s.Item("Torch", Vector3.zero, TagName.CharHandR));
+		torch.tr = Sprite(torch.transform, "Torch art").transform;
+		SwitchHandler sw = Button("Torch switch", P(torch) + new Vector3(0f, 0.3f, 0f), 0.3f, 0.3f, torch).gameObject.AddComponent<SwitchHandler>();
+		sw.sound1 = Sound("click on");
+		sw.sound2 = Sound("click off");
 		sw.isOn = true;
 		dad.RightHand.container.Receive(torch.GetComponent<PickController>());
 
-		Container stretcher = Station.Slot("Stretcher", room, new Vector3(14f, 5f, 0f), TagName.SleepingArea, 2f);
+		Container stretcher = Slot("Stretcher", 14f, 5f, TagName.SleepingArea, 2f);
 		stretcher.gameObject.AddComponent<OverriderSortOrder>();
 		stretcher.gameObject.AddComponent<HandleSleepingCharacter>().isBed = false;
 		stretcher.gameObject.AddComponent<OnRecieveDisableHands>();
-		Kit.Alarm(s, Kit.Knob(room, "Computer", new Vector3(26f, 10f, 0f)));
-		SpriteRenderer flasher = Kit.Art(room, "Flasher", false);
+		Alarm(Button("Computer", At(26f, 10f), 0.3f, 0.3f));
+		SpriteRenderer flasher = Sprite(Room, "Flasher", false);
 		stretcher.gameObject.AddComponent<OnReceiveEnableLights>().flashers.Add(flasher);
 
-		PickController door = Kit.Knob(room, "Truck door", new Vector3(22f, 10f, 0f));
+		PickController door = Button("Truck door", At(22f, 10f), 0.3f, 0.3f);
 		door.gameObject.AddComponent<ToggleAnimation>().closed = false;
 		Container truck = Station.Slot("Truck seats", door.transform, new Vector3(0f, -4f, 0f), TagName.SittingArea, 2f);
 		ContainerSlipToPosition slip = truck.gameObject.AddComponent<ContainerSlipToPosition>();
@@ -113,14 +106,14 @@ public class J06CharacterStanceTests : GameTest
 		seat.gameObject.AddComponent<CharTracker>().containerSlip = slip;
 		slip.positions.Add(seat);
 
-		Container scale = Station.Slot("Scale", room, new Vector3(18f, 4f, 0f), TagName.StandingArea, 1.5f);
+		Container scale = Slot("Scale", 18f, 4f, TagName.StandingArea, 1.5f);
 		WeightMachine weight = scale.gameObject.AddComponent<WeightMachine>();
-		weight.machineArrow = Station.Child(room, "Needle", Vector3.zero);
+		weight.machineArrow = Station.Child(Room, "Needle", Vector3.zero);
 		scale.gameObject.AddComponent<AdjustHeightFemaleChar>();
 		EngineHost.Step(2);
 
 		// The truck hides what she holds in the left hand, locks it and puts the torch out.
-		Kit.Drop(s, dpc, truck);
+		Drop(dpc, P(truck));
 		Assert.Same(seat, dad.transform.parent);
 		Assert.Equal(CharController.StanceTypes.SITTING, dad.CurrentStance);
 		Assert.False(cup.gameObject.activeSelf);
@@ -129,11 +122,11 @@ public class J06CharacterStanceTests : GameTest
 		Assert.False(truck.GetComponent<BoxCollider2D>().enabled);
 
 		// Lifted by her head (her touch box is her art's) out of her seat, no Container, she stands.
-		s.Drag(dad.transform.position + Vector3.up, s.At(R, 30f, 7f));
+		s.Drag(dad.transform.position + Vector3.up, At(30f, 7f));
 		Assert.Equal(CharController.StanceTypes.STANDING, dad.CurrentStance);
 
 		// The scale weighs her, a little lower as she is a woman; the truck gets ready for the next.
-		Kit.Drop(s, dpc, scale);
+		Drop(dpc, P(scale));
 		Assert.True(cup.gameObject.activeSelf && sw.GetComponent<BoxCollider2D>().enabled);
 		Assert.False(dad.LeftHand.container.DoNotAcceptAnything);
 		Assert.True(truck.GetComponent<BoxCollider2D>().enabled);
@@ -143,7 +136,7 @@ public class J06CharacterStanceTests : GameTest
 
 		// The stretcher empties her hands, locks her slots but the oxygen mask's, and blinks its
 		// lights until she leaves.
-		Kit.Drop(s, dpc, stretcher);
+		Drop(dpc, P(stretcher));
 		Assert.Equal(0f, weight.machineArrow.localEulerAngles.z);
 		Assert.Equal(CharController.StanceTypes.SLEEPING, dad.CurrentStance);
 		Assert.Null(cup.GetComponentInParent<CharController>());
@@ -154,11 +147,10 @@ public class J06CharacterStanceTests : GameTest
 		Assert.False(dad.GetComponentInChildren<MaskOnChar>().GetComponent<Container>().DoNotAcceptAnything);
 		EngineHost.Run(0.5f);
 		Assert.False(flasher.enabled);
-		Kit.Drop(s, dpc, scale);
+		Drop(dpc, P(scale));
 		EngineHost.Run(0.5f);
 		Assert.False(flasher.enabled);
 		Assert.False(dad.RightHand.container.DoNotAcceptAnything || dad.Glasess.container.DoNotAcceptAnything);
 		Assert.True(dad.Outfit.container.gameObject.activeInHierarchy && dad.Feet.container.gameObject.activeInHierarchy);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -3,18 +3,45 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J07OutfitTests : GameTest
+public class J07OutfitTests : Kit
 {
 	const Scene.Type R = Scene.Type.RestRoom;
-	Station s;
 	CharController mom;
 
 	void Build()
 	{
-		s = Station.Build(R);
-		Kit.Sounds(s, "put on clothes - generic op1", "drop hanger with outfit on floor op3", "drop clothes - generic");
-		mom = Kit.Person(s, "Mom", s.At(R, 16f, 6f), CharController.CharacterType.MOM);
-		mom.GetComponent<PickController>().targetContainers.Add(new PickController.TargetContainer { tagName = TagName.SittingArea });
+		Build(R);
+		Sound("put on clothes - generic op1");
+		Sound("drop hanger with outfit on floor op3");
+		Sound("drop clothes - generic");
+		mom = Person("Mom", At(16f, 6f), CharController.CharacterType.MOM);
+		mom.Outfit.container.AcceptMultipleObj = true; // the outfit's dresses the wearer
+		Add<OverriderSortOrder>(mom.Outfit.container);
+		Add<Clothing>(mom.Outfit.container);
+	}
+
+	// An outfit lying folded, with its five poses (their colliders only give sizes).
+	ClothSetup Outfit(string name, Vector3 at, TagName target, params CharController.CharacterType[] fits)
+	{
+		PickController pc = s.Item(name, at, target);
+		pc.gameObject.SetActive(false);
+		ClothSetup c = Add<ClothSetup>(pc);
+		c.compattible_character = fits;
+		GameObject[] poses = new GameObject[5];
+		string[] names = { "standing", "sitting", "sleeping", "folded", "hanged" };
+		for (int i = 0; i < 5; i++)
+		{
+			poses[i] = Sprite(pc, names[i]).gameObject;
+			poses[i].AddComponent<BoxCollider2D>().enabled = false;
+			poses[i].SetActive(i == 3);
+		}
+		c.standingObject.obj = poses[0];
+		c.sittingObject.obj = poses[1];
+		c.sleepingObject.obj = poses[2];
+		c.foldedObject.obj = poses[3];
+		c.hangedObject.obj = poses[4];
+		pc.gameObject.SetActive(true);
+		return c;
 	}
 
 	static string Pose(ClothSetup c)
@@ -28,49 +55,48 @@ public class J07OutfitTests : GameTest
 	public void OutfitsFitTheWearerFollowHerStanceAndHangOnHooks()
 	{
 		Build();
-		Container chair = Station.Slot("Chair", s.Rooms[R], new Vector3(22f, 5f, 0f), TagName.SittingArea, 2f);
-		ClothSetup dress = Kit.Outfit(s, "Dress", s.At(R, 19f, 5f), TagName.CharOutfit, CharController.CharacterType.MOM, CharController.CharacterType.DAD);
+		Container chair = Slot("Chair", 22f, 5f, TagName.SittingArea, 2f);
+		ClothSetup dress = Outfit("Dress", At(19f, 5f), TagName.CharOutfit, CharController.CharacterType.MOM, CharController.CharacterType.DAD);
 		dress.momMultiply = 0.9f;
-		ClothSetup shirt = Kit.Outfit(s, "Shirt", s.At(R, 21f, 5f), TagName.CharOutfit, CharController.CharacterType.BOY);
-		ClothSetup suit = Kit.Outfit(s, "Suit", s.At(R, 23f, 5f), TagName.CharOutfit, CharController.CharacterType.MOM);
+		ClothSetup shirt = Outfit("Shirt", At(21f, 5f), TagName.CharOutfit, CharController.CharacterType.BOY);
+		ClothSetup suit = Outfit("Suit", At(23f, 5f), TagName.CharOutfit, CharController.CharacterType.MOM);
 		SnapToSupport snap = suit.gameObject.AddComponent<SnapToSupport>();
-		snap.supports.Add(Station.Child(s.Rooms[R], "Hook", new Vector3(26f, 10f, 0f)));
+		snap.supports.Add(Station.Child(Room, "Hook", new Vector3(26f, 10f, 0f)));
 		EngineHost.Step(2);
 
-		Kit.Hold(s, dress.GetComponent<PickController>(), s.At(R, 19f, 9f));
+		Hold(dress, At(19f, 9f));
 		Assert.Equal("hanged", Pose(dress));
 		EngineHost.Release();
 		EngineHost.Run(1f);
 		Assert.Equal("folded", Pose(dress));
-		Assert.Contains("drop clothes - generic", Kit.Played());
+		Assert.True(Played("drop clothes - generic") > 0);
 
-		Kit.Drop(s, dress.GetComponent<PickController>(), mom.Outfit.container);
+		Drop(dress, P(mom.Outfit.container));
 		Assert.Equal("standing", Pose(dress));
 		Assert.Equal(new Vector3(0.9f, 0.9f, 1f), dress.transform.localScale);
-		Assert.Contains("put on clothes - generic op1", Kit.Played());
-		Kit.Drop(s, mom.GetComponent<PickController>(), chair);
+		Assert.True(Played("put on clothes - generic op1") > 0);
+		Drop(mom, P(chair));
 		Assert.Equal("sitting", Pose(dress));
 
 		// A boy's shirt does not fit her: it falls folded to her seat.
-		Kit.Drop(s, shirt.GetComponent<PickController>(), mom.Outfit.container);
+		Drop(shirt, P(mom.Outfit.container));
 		EngineHost.Run(1f);
 		Assert.Equal("folded", Pose(shirt));
 		Assert.Null(shirt.GetComponentInParent<CharController>());
 		Assert.Equal(chair.transform.position.y, shirt.transform.position.y, 3);
 
-		Kit.Drop(s, suit.GetComponent<PickController>(), s.At(R, 26.3f, 10f));
+		Drop(suit, At(26.3f, 10f));
 		EngineHost.Run(1f);
 		Assert.Equal("hanged", Pose(suit));
-		Assert.Equal(s.At(R, 26f, 10f), suit.transform.position - new Vector3(0f, 0f, suit.transform.position.z));
+		Assert.Equal(At(26f, 10f), suit.transform.position - new Vector3(0f, 0f, suit.transform.position.z));
 
 		// Her own suit takes the place of the dress, which falls off to her seat.
-		Kit.Drop(s, suit.GetComponent<PickController>(), mom.Outfit.container);
+		Drop(suit, P(mom.Outfit.container));
 		EngineHost.Run(1f);
 		Assert.Equal("sitting", Pose(suit));
 		Assert.Equal("folded", Pose(dress));
 		Assert.Null(dress.GetComponentInParent<CharController>());
 		Assert.Equal(chair.transform.position.y, dress.transform.position.y, 3);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -80,15 +106,15 @@ public class J07OutfitTests : GameTest
 		Feet feet = mom.Feet.container.GetComponent<Feet>();
 		feet.standingRightHeelPointX = 0.2f;
 		feet.sittingRightHeelPoint = new Vector2(0.25f, 0.1f);
-		Container chair = Station.Slot("Chair", s.Rooms[R], new Vector3(22f, 5f, 0f), TagName.SittingArea, 2f);
-		AutShoeItem shoes = Pair("Shoes", s.At(R, 20f, 5f));
-		AutShoeItem other = Pair("Other shoes", s.At(R, 30f, 5f));
+		Container chair = Slot("Chair", 22f, 5f, TagName.SittingArea, 2f);
+		AutShoeItem shoes = Pair("Shoes", At(20f, 5f));
+		AutShoeItem other = Pair("Other shoes", At(30f, 5f));
 		PickController pc = shoes.GetComponent<PickController>();
 		Shoe worn = shoes.GetComponent<Shoe>();
 		EngineHost.Step(2);
 		PolygonCollider2D body = mom.GetComponent<PolygonCollider2D>();
 
-		Kit.Drop(s, pc, mom.Feet.container);
+		Drop(pc, P(mom.Feet.container));
 		Assert.Same(mom.Feet.container.transform, shoes.transform.parent);
 		Assert.Equal(new Vector3(0.9f, 0.9f, 0.9f), shoes.transform.localScale);
 		Assert.Equal(new Vector3(0.2f, 0f, 0f), shoes.rightShoe.localPosition);
@@ -97,26 +123,25 @@ public class J07OutfitTests : GameTest
 		Assert.True(worn.leftShoeOn.enabled && !worn.shoesOff.enabled);
 		Assert.Equal(pc.PolyColliderObj.bounds.min.y, body.bounds.min.y, 3);
 
-		Kit.Drop(s, mom.GetComponent<PickController>(), chair);
+		Drop(mom, P(chair));
 		Assert.Equal(new Vector3(0.25f, 0.1f, 0f), shoes.rightShoe.localPosition);
 		Assert.Equal(9f, shoes.rightShoe.localEulerAngles.z, 3);
 		Assert.Equal(-9f, shoes.leftShoe.localEulerAngles.z - 360f, 3);
 
 		// Worn by one who is not a dummy, shoes are swapped, not lifted.
-		Kit.Drop(s, other.GetComponent<PickController>(), mom.Feet.container);
+		Drop(other, P(mom.Feet.container));
 		Assert.Same(other.transform, mom.Feet.container.transform.GetChild(0));
 		Assert.NotSame(mom.Feet.container.transform, shoes.transform.parent);
 		Assert.Equal(new Vector3(0.4f, 0.1f, 0f), shoes.rightShoe.localPosition);
 		Assert.Equal(Vector3.one, shoes.leftShoe.localScale);
 		Assert.True(worn.shoesOff.enabled && !worn.rightShoeOn.enabled);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	AutShoeItem Pair(string name, Vector3 at)
 	{
-		AutShoeItem shoes = Kit.Prop<AutShoeItem>(s, name, at, TagName.CharFeet);
-		shoes.rightShoe = Kit.Art(shoes.transform, "Right shoe", false).transform;
-		shoes.leftShoe = Kit.Art(shoes.transform, "Left shoe", false).transform;
+		AutShoeItem shoes = Add<AutShoeItem>(s.Item(name, at, TagName.CharFeet));
+		shoes.rightShoe = Sprite(shoes.transform, "Right shoe", false).transform;
+		shoes.leftShoe = Sprite(shoes.transform, "Left shoe", false).transform;
 		Shoe worn = shoes.gameObject.AddComponent<Shoe>();
 		worn.rightShoeOn = shoes.rightShoe.GetComponent<SpriteRenderer>();
 		worn.leftShoeOn = shoes.leftShoe.GetComponent<SpriteRenderer>();
@@ -127,34 +152,33 @@ public class J07OutfitTests : GameTest
 	[Fact]
 	public void StandsWithoutAWearerShowTheOutfitStanding()
 	{
-		s = Station.Build(R);
-		Kit.Sounds(s, "drop clothes - generic");
-		Container mannequin = Station.Slot("Mannequin", s.Rooms[R], new Vector3(20f, 6f, 0f), TagName.Mannequin, 1.5f);
-		Container rack = Station.Slot("Rack", s.Rooms[R], new Vector3(24f, 6f, 0f), TagName.Cabinet, 1.5f);
+		Build(R);
+		Sound("drop clothes - generic");
+		Container mannequin = Slot("Mannequin", 20f, 6f, TagName.Mannequin, 1.5f);
+		Container rack = Slot("Rack", 24f, 6f, TagName.Cabinet, 1.5f);
 		foreach (Container c in new[] { mannequin, rack })
 		{
 			c.gameObject.AddComponent<OverriderSortOrder>();
 			c.gameObject.AddComponent<Clothing>();
 		}
-		ClothSetup romper = Kit.Outfit(s, "Romper", s.At(R, 16f, 5f), TagName.Mannequin, CharController.CharacterType.BABAYGIRL);
+		ClothSetup romper = Outfit("Romper", At(16f, 5f), TagName.Mannequin, CharController.CharacterType.BABAYGIRL);
 		romper.Baby.standing = Station.Art("Baby standing");
 		romper.Baby.standingPos = new Vector3(0f, 0.4f, 0f);
 		romper.Baby.sittingPos = new Vector3(0f, -0.3f, 0f);
-		ClothSetup coat = Kit.Outfit(s, "Coat", s.At(R, 18f, 5f), TagName.Cabinet, CharController.CharacterType.DAD);
-		ClothSetup jacket = Kit.Outfit(s, "Jacket", s.At(R, 26f, 5f), TagName.Cabinet, CharController.CharacterType.DAD);
+		ClothSetup coat = Outfit("Coat", At(18f, 5f), TagName.Cabinet, CharController.CharacterType.DAD);
+		ClothSetup jacket = Outfit("Jacket", At(26f, 5f), TagName.Cabinet, CharController.CharacterType.DAD);
 		rack.AcceptMultipleObj = true;
 		EngineHost.Step(2);
 
 		// The mannequin wears it at baby size, standing, and it can still be taken off.
-		Kit.Drop(s, romper.GetComponent<PickController>(), mannequin);
+		Drop(romper, P(mannequin));
 		Assert.Equal("standing", Pose(romper));
 		Assert.Equal("Baby standing", romper.standingObject.renderer.sprite.name);
 		Assert.Equal(new Vector3(0f, 0.4f, 0f), romper.standingObject.obj.transform.localPosition);
 		Assert.True(romper.GetComponent<BoxCollider2D>().enabled);
-		Kit.Drop(s, coat.GetComponent<PickController>(), rack);
+		Drop(coat, P(rack));
 		Assert.Equal("standing", Pose(coat));
-		Kit.Drop(s, jacket.GetComponent<PickController>(), rack);
+		Drop(jacket, P(rack));
 		Assert.Equal("folded", Pose(coat));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -3,20 +3,19 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J08HeadItemsTests : GameTest
+public class J08HeadItemsTests : Kit
 {
-	Station s;
 	CharController mom;
 
 	void Scene()
 	{
-		s = Station.Build(Zalmera.Scene.Type.Garage);
-		mom = HeadKit.Person(s, s.At(Zalmera.Scene.Type.Garage, 13f, 6f), CharController.CharacterType.MOM);
+		Build(Zalmera.Scene.Type.Garage);
+		mom = Person("Mom", At(13f, 6f), CharController.CharacterType.MOM);
 	}
 
 	PickController Item(string name, float x, params TagName[] targets)
 	{
-		return s.Item(name, s.At(Zalmera.Scene.Type.Garage, x, 4f), targets);
+		return s.Item(name, At(x, 4f), targets);
 	}
 
 	Container Slot(string name) { return mom.transform.Find(name).GetComponent<Container>(); }
@@ -25,16 +24,16 @@ public class J08HeadItemsTests : GameTest
 	{
 		PickController pc = Item("Binocular", 16f, TagName.CharGlasses, TagName.CharHandL, TagName.CharHandR);
 		Binocular b = pc.gameObject.AddComponent<Binocular>();
-		b.onShelf = HeadKit.Sprite(pc.transform, "Binocular on shelf");
-		b.inHand = HeadKit.Sprite(pc.transform, "Binocular in hand");
-		b.lenses = HeadKit.Sprite(pc.transform, "Lenses");
-		b.eyes = HeadKit.Sprite(pc.transform, "Eyes");
-		b.pupils = HeadKit.Sprite(pc.transform, "Pupils");
+		b.onShelf = Sprite(pc.transform, "Binocular on shelf");
+		b.inHand = Sprite(pc.transform, "Binocular in hand");
+		b.lenses = Sprite(pc.transform, "Lenses");
+		b.eyes = Sprite(pc.transform, "Eyes");
+		b.pupils = Sprite(pc.transform, "Pupils");
 		b.inHand.enabled = b.lenses.enabled = b.eyes.enabled = b.pupils.enabled = false;
 		BinocularBlinking blink = b.eyes.gameObject.AddComponent<BinocularBlinking>();
 		blink.eyes = b.eyes;
 		blink.closedEyes = Station.Art("Eyes closed");
-		blink.sound1 = HeadKit.Sound(s, "Blink");
+		blink.sound1 = Sound("Blink");
 		return b;
 	}
 
@@ -46,32 +45,32 @@ public class J08HeadItemsTests : GameTest
 		PickController helm = Item("Pilot helmet", 18f, TagName.CharHat);
 		helm.gameObject.AddComponent<Helmet>().helmetType = Helmet.HelmType.Pilot;
 		PickController mask = Item("Oxygen mask", 19f, TagName.CharMask);
-		mask.gameObject.AddComponent<OxygenFiremanMask>().sound1 = HeadKit.Sound(s, "Mask on");
+		mask.gameObject.AddComponent<OxygenFiremanMask>().sound1 = Sound("Mask on");
 		PickController towel = Item("Neck towel", 20f, TagName.CharNeck);
 		towel.gameObject.AddComponent<NeckTowel>().onNeck = Station.Art("Towel on neck");
 		PickController cyl = Item("Oxygen cylinder", 21f, TagName.OxygenCilinder);
-		SpriteRenderer strap = HeadKit.Sprite(cyl.transform, "Strap");
+		SpriteRenderer strap = Sprite(cyl.transform, "Strap");
 		strap.enabled = false;
-		HeadKit.Sprite(cyl.transform, "Cylinder");
+		Sprite(cyl.transform, "Cylinder");
 		cyl.gameObject.AddComponent<OxygenCilinder>();
 		PickController belt = Item("Belt", 22f, TagName.CharAccesory);
 		Belt b = belt.gameObject.AddComponent<Belt>();
 		b.onWaist = Station.Art("Belt on waist");
-		b.sound1 = HeadKit.Sound(s, "Buckle");
+		b.sound1 = Sound("Buckle");
 		PickController suit = Item("Protective suit", 23f, TagName.CharOutfit);
 		suit.gameObject.AddComponent<ProtectiveSuit>();
 		EngineHost.Step(2);
 
 		// Binoculars on the face show the eyes, which blink within 4-5 s.
-		HeadKit.Put(s, bino.GetComponent<PickController>(), mom.Glasess.container);
+		Drop(bino, P(mom.Glasess.container), 20);
 		Assert.Same(mom.Glasess.container.transform, bino.transform.parent);
 		Assert.Equal(-0.43f, bino.transform.localPosition.y, 3);
 		Assert.True(bino.eyes.enabled && bino.pupils.enabled && !bino.lenses.enabled);
 		EngineHost.Run(6f);
-		Assert.True(HeadKit.Played("Blink"));
+		Assert.True(Played("Blink") > 0);
 
 		// A pilot helmet knocks the binoculars off (back to their shelf look) and locks the face.
-		HeadKit.Put(s, helm, mom.Hat.container);
+		Drop(helm, P(mom.Hat.container), 20);
 		Assert.Same(mom.Hat.container.transform, helm.transform.parent);
 		Assert.Equal(-0.7f, helm.transform.localPosition.y, 3);
 		Assert.NotSame(mom.Glasess.container.transform, bino.transform.parent);
@@ -79,28 +78,28 @@ public class J08HeadItemsTests : GameTest
 		Assert.False(bino.inHand.enabled || bino.lenses.enabled || bino.eyes.enabled || bino.pupils.enabled);
 		Assert.True(mom.Glasess.container.DoNotAcceptAnything);
 		EngineHost.Run(1f);
-		s.Drag(helm.transform.position, s.At(Zalmera.Scene.Type.Garage, 6f, 4f), 20);
+		s.Drag(helm.transform.position, At(6f, 4f), 20);
 		Assert.False(mom.Glasess.container.DoNotAcceptAnything);
 
 		// The oxygen mask locks mouth and face; towel, cylinder and belt take their worn look.
-		HeadKit.Put(s, mask, Slot("CharMask"));
+		Drop(mask, P(Slot("CharMask")), 20);
 		Assert.Same(Slot("CharMask").transform, mask.transform.parent);
-		Assert.True(HeadKit.Played("Mask on"));
+		Assert.True(Played("Mask on") > 0);
 		Assert.True(mom.Mouth.container.DoNotAcceptAnything && Slot("Face").DoNotAcceptAnything);
-		HeadKit.Put(s, towel, mom.Neck.container);
+		Drop(towel, P(mom.Neck.container), 20);
 		Assert.Equal("Towel on neck", towel.MainSprite.sprite.name);
 		Assert.Equal(0.93f, towel.transform.localScale.x, 3);
-		HeadKit.Put(s, cyl, Slot("OxygenCilinder"));
+		Drop(cyl, P(Slot("OxygenCilinder")), 20);
 		Assert.Same(Slot("OxygenCilinder").transform, cyl.transform.parent);
 		Assert.True(strap.enabled);
 		Assert.Equal(0.06f, cyl.transform.GetChild(1).localPosition.z, 3);
-		HeadKit.Put(s, belt, Slot("CharAccesory"));
+		Drop(belt, P(Slot("CharAccesory")), 20);
 		Assert.Equal("Belt on waist", belt.MainSprite.sprite.name);
 		Assert.Equal(new Vector3(1.2f, 1f, 1f), belt.transform.localScale);
-		Assert.True(HeadKit.Played("Buckle"));
+		Assert.True(Played("Buckle") > 0);
 
 		// The protective suit throws towel and belt out, hides the feet and locks neck and waist.
-		HeadKit.Put(s, suit, mom.Outfit.container);
+		Drop(suit, P(mom.Outfit.container), 20);
 		EngineHost.Run(1f);
 		Assert.Same(mom.Outfit.container.transform, suit.transform.parent);
 		Assert.False(mom.Feet.container.gameObject.activeSelf);
@@ -111,7 +110,6 @@ public class J08HeadItemsTests : GameTest
 		Assert.Equal("Belt", belt.MainSprite.sprite.name);
 		Assert.Equal(Vector3.one, belt.transform.localScale);
 		Assert.Same(Slot("CharMask").transform, mask.transform.parent);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	// Binoculars let go on the floor take their shelf look; a thrown-out shower cap is used up once
@@ -128,24 +126,24 @@ public class J08HeadItemsTests : GameTest
 		PickController gas = Item("Gas mask", 19f, TagName.CharMask);
 		ProtectiveSuitHelmet psh = gas.gameObject.AddComponent<ProtectiveSuitHelmet>();
 		psh.kidHelm = Station.Art("Kid gas mask");
-		psh.sound1 = HeadKit.Sound(s, "Gas mask on");
+		psh.sound1 = Sound("Gas mask on");
 		PickController brace = Item("Neck brace", 20f, TagName.CharNeck);
 		NeckBandage nb = brace.gameObject.AddComponent<NeckBandage>();
 		nb.onNeck = Station.Art("Brace on neck");
-		nb.sound1 = HeadKit.Sound(s, "Brace on");
+		nb.sound1 = Sound("Brace on");
 		EngineHost.Step(2);
 
-		s.Drag(bino.transform.position, s.At(Zalmera.Scene.Type.Garage, 6f, 4f), 20);
+		s.Drag(bino.transform.position, At(6f, 4f), 20);
 		Assert.Null(bino.GetComponentInParent<Container>());
 		Assert.True(bino.onShelf.enabled);
 		Assert.False(bino.inHand.enabled || bino.lenses.enabled);
 
-		HeadKit.Put(s, cap, mom.Hat.container);
+		Drop(cap, P(mom.Hat.container), 20);
 		Assert.Equal("Cap on head", cap.MainSprite.sprite.name);
 		Assert.False(mom.Hair.container.gameObject.activeSelf);
 
-		HeadKit.Put(s, gas, Slot("CharMask"));
-		Assert.True(HeadKit.Played("Gas mask on"));
+		Drop(gas, P(Slot("CharMask")), 20);
+		Assert.True(Played("Gas mask on") > 0);
 		Assert.Equal(0.23f, gas.transform.localPosition.y, 3);
 		Assert.Null(cap.GetComponentInParent<CharController>());
 		Assert.Equal("Cap used", cap.MainSprite.sprite.name);
@@ -157,14 +155,13 @@ public class J08HeadItemsTests : GameTest
 		Assert.True(mom.Mouth.container.DoNotAcceptAnything && Slot("Face").DoNotAcceptAnything);
 
 		EngineHost.Run(1f);
-		s.Drag(gas.transform.position, s.At(Zalmera.Scene.Type.Garage, 6f, 4f), 20);
+		s.Drag(gas.transform.position, At(6f, 4f), 20);
 		Assert.True(hair.enabled);
 		Assert.False(mom.Mouth.container.DoNotAcceptAnything || Slot("Face").DoNotAcceptAnything);
 
-		HeadKit.Put(s, brace, mom.Neck.container);
+		Drop(brace, P(mom.Neck.container), 20);
 		Assert.Equal("Brace on neck", brace.MainSprite.sprite.name);
 		Assert.Equal(-0.16f, brace.transform.localPosition.y, 3);
-		Assert.True(HeadKit.Played("Brace on"));
-		Assert.Empty(EngineHost.Exceptions);
+		Assert.True(Played("Brace on") > 0);
 	}
 }

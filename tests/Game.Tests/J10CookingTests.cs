@@ -4,7 +4,7 @@ using Xunit;
 using Zalmera;
 using PC = Zalmera.PickController;
 
-public class J10CookingTests : PropTest
+public class J10CookingTests : Kit
 {
 	public J10CookingTests() : base(Scene.Type.RestRoom) { }
 
@@ -15,8 +15,8 @@ public class J10CookingTests : PropTest
 		Add<FoodElement>(pc).foodStates = Arts("Steak", 3);
 		Add<RotateOnGroundHit>(pc);
 		Bbq bbq = Add<Bbq>(pc);
-		bbq.halfCooked = Art("Half");
-		bbq.fullCooked = Art("Cooked");
+		bbq.halfCooked = Station.Art("Half");
+		bbq.fullCooked = Station.Art("Cooked");
 		return pc;
 	}
 
@@ -26,22 +26,22 @@ public class J10CookingTests : PropTest
 		Transform stand = Child(Room, "BBQ", 12f, 4f);
 		Container slot = Station.Slot("Grill", stand, Vector3.zero, TagName.Grill, 1.5f);
 		Grill grill = Add<Grill>(slot);
-		grill.sr = Spr(stand, "Coal", false);
-		grill.burningCoal = Art("Fire");
-		grill.ps = Ps(stand, "Smoke");
-		grill.sound1 = Fx("Sizzle");
+		grill.sr = Sprite(stand, "Coal", false);
+		grill.burningCoal = Station.Art("Fire");
+		grill.ps = Particles(stand, "Smoke");
+		grill.sound1 = Sound("Sizzle");
 		PC steak = Steak(16f, 4f);
-		CharController dad = S.Character("Dad", At(24f, 5.5f), CharController.CharacterType.DAD);
+		CharController dad = s.Character("Dad", At(24f, 5.5f), CharController.CharacterType.DAD);
 		Run(0.1f);
 
 		// Raw meat is refused at the mouth.
-		Drag(steak, P(dad.Mouth.container));
+		Drop(steak, P(dad.Mouth.container));
 		Assert.Equal(0, Fe(steak).currentState);
 		Run(1f);
-		Drag(steak, P(slot));
+		Drop(steak, P(slot));
 		Assert.Same(slot.transform, steak.transform.parent);
 		Run(2.1f);
-		Assert.True(grill.sr.enabled && Heard("Sizzle"));
+		Assert.True(grill.sr.enabled && Sounding("Sizzle") > 0);
 		Run(2f);
 		Assert.Equal("Fire", grill.sr.sprite.name);
 		Run(2f);
@@ -51,67 +51,66 @@ public class J10CookingTests : PropTest
 		Assert.True(Fe(steak).enabled && grill.ps.isEmitting);
 
 		// Off the grill the fire dies down; a bite shrinks the steak.
-		Drag(steak, P(dad.Mouth.container));
-		Assert.False(Heard("Sizzle") || grill.ps.isEmitting);
+		Drop(steak, P(dad.Mouth.container));
+		Assert.False(Sounding("Sizzle") > 0 || grill.ps.isEmitting);
 		Assert.Equal("Steak 1", Look(steak));
 		Assert.Equal(new Vector2(0.86f, 0.6f), Coll(steak).size);
 		Assert.Equal(-18f, steak.GetComponent<RotateOnGroundHit>().angleOnGround);
 		Run(4f);
 		Assert.False(grill.sr.enabled);
 		Assert.Equal("Coal", grill.sr.sprite.name);
-		Clean();
 	}
 
 	[Fact]
 	public void SteakFromTheFridgePlateCooksInTheMicrowave()
 	{
-		Container plate = Box("Plate", 8f, 5f, TagName.Plate);
+		Container plate = Slot("Plate", 8f, 5f, TagName.Plate);
 		Add<OverriderSortOrder>(plate).sortingOrder = 40;
 		PutSteakOnPlateOnStart spawn = Add<PutSteakOnPlateOnStart>(Child(Room, "Spawn", 4f, 9f));
 		spawn.plateContainerFridge = plate;
 		PC steak = Steak(4f, 9f);
 		steak.transform.SetParent(spawn.transform, true);
-		Container socket = Box("Socket", 20f, 6f, TagName.MicrowaveSocket);
-		PC doorPc = Button("Door", 22f, 9f);
+		Container socket = Slot("Socket", 20f, 6f, TagName.MicrowaveSocket);
+		PC doorPc = Button("Door", At(22f, 9f));
 		Animator doorAnim = Add<Animator>(doorPc);
 		MicrowaveDoor door = Add<MicrowaveDoor>(doorPc);
 		door.AnimatinName1 = "Open";
 		door.AnimatinName2 = "Close";
-		door.sound1 = Fx("Door open");
-		door.sound2 = Fx("Door close");
-		MicrowaveIntensityCounter knob = Add<MicrowaveIntensityCounter>(Button("Knob", 26f, 9f));
-		MicrowavePower power = Add<MicrowavePower>(Button("Power", 26f, 7f));
+		door.sound1 = Sound("Door open");
+		door.sound2 = Sound("Door close");
+		MicrowaveIntensityCounter knob = Add<MicrowaveIntensityCounter>(Button("Knob", At(26f, 9f)));
+		MicrowavePower power = Add<MicrowavePower>(Button("Power", At(26f, 7f)));
 		door.power = power;
 		power.door = door;
 		power.microwaveSocket = socket;
-		power.indicatorOn = Spr(power, "Lamp", false);
-		power.microwaveDoor = Spr(doorPc, "Glass");
+		power.indicatorOn = Sprite(power, "Lamp", false);
+		power.microwaveDoor = Sprite(doorPc, "Glass");
 		power.doorIntensity = Arts("Glow", 4);
 		power.mic = knob;
 		power.dummyBoxCollider = Add<BoxCollider2D>(Child(Room, "Dummy", 22f, 9f));
 		power.dummyBoxCollider.enabled = false;
-		power.sound1 = Fx("Ding");
-		power.soundWhenOn = Fx("Hum");
+		power.sound1 = Sound("Ding");
+		power.soundWhenOn = Sound("Hum");
 		Run(0.6f);
 		Assert.Same(plate.transform, steak.transform.parent);
 
 		Tap(doorPc);
 		Assert.True(door.isOpen);
 		Assert.Equal("Open", doorAnim.CurrentState);
-		Drag(steak, P(socket));
+		Drop(steak, P(socket));
 		Assert.Same(socket.transform, steak.transform.parent);
 		Tap(doorPc);
 		Assert.Equal("Close", doorAnim.CurrentState);
 		Tap(knob);
 		Tap(power);
 		Assert.Equal("Glow 1", power.microwaveDoor.sprite.name);
-		Assert.True(power.indicatorOn.enabled && Heard("Hum"));
+		Assert.True(power.indicatorOn.enabled && Sounding("Hum") > 0);
 		Tap(doorPc); // locked while it cooks
 		Assert.False(door.isOpen);
 		Run(4.5f);
 		Assert.Equal("Cooked", Look(steak));
-		Assert.True(Fe(steak).enabled && Played("Ding") && door.isOpen && Coll(doorPc).enabled);
-		Assert.False(power.indicatorOn.enabled || Heard("Hum"));
+		Assert.True(Fe(steak).enabled && Played("Ding") > 0 && door.isOpen && Coll(doorPc).enabled);
+		Assert.False(power.indicatorOn.enabled || Sounding("Hum") > 0);
 
 		// Switched off by hand before its time, the microwave opens and stays open.
 		Tap(doorPc);
@@ -120,6 +119,5 @@ public class J10CookingTests : PropTest
 		Run(3.5f);
 		Assert.True(door.isOpen);
 		Assert.Equal("Open", doorAnim.CurrentState);
-		Clean();
 	}
 }

@@ -4,16 +4,16 @@ using Xunit;
 using Zalmera;
 using PC = Zalmera.PickController;
 
-public class J12EatingTests : PropTest
+public class J12EatingTests : Kit
 {
 	readonly CharController dad;
 	readonly CakeSmut smut;
 
 	public J12EatingTests() : base(Scene.Type.RestRoom)
 	{
-		dad = S.Character("Dad", At(24f, 4.7f), CharController.CharacterType.DAD);
+		dad = s.Character("Dad", At(24f, 4.7f), CharController.CharacterType.DAD);
 		smut = Add<CakeSmut>(Child(dad, "CakeSmut", 0f, 1f));
-		Spr(smut, "Smear", false);
+		Sprite(smut, "Smear", false);
 	}
 
 	Vector3 Mouth { get { return P(dad.Mouth.container); } }
@@ -29,19 +29,19 @@ public class J12EatingTests : PropTest
 	[Fact]
 	public void CakeSmearsTheMouthAndANapkinOrTissueWipesIt()
 	{
-		Container plate = Box("Plate", 14f, 4f, TagName.Plate);
+		Container plate = Slot("Plate", 14f, 4f, TagName.Plate);
 		PC cake = Food("Cake", 18f, 4f, 4, TagName.Plate);
 		Add<Cake>(cake);
 		PC napkinPc = Prop("Napkin", 12f, 4f, TagName.CharMouth);
 		Napkin napkin = Add<Napkin>(napkinPc);
-		napkin.inHand = Art("Held");
-		napkin.used = Art("Napkin used");
-		napkin.sound1 = Fx("Wipe");
+		napkin.inHand = Station.Art("Held");
+		napkin.used = Station.Art("Napkin used");
+		napkin.sound1 = Sound("Wipe");
 		PC tissue = Prop("Tissue", 20f, 4f, TagName.CharMouth);
-		Add<Tissue>(tissue).used = Art("Tissue used");
+		Add<Tissue>(tissue).used = Station.Art("Tissue used");
 		Run(0.1f);
 
-		Drag(cake, P(plate));
+		Drop(cake, P(plate));
 		Assert.Equal(new Vector3(-0.02f, 0.36f, 0f), cake.transform.localPosition);
 		Assert.Equal(345f, cake.transform.localEulerAngles.z, 3);
 		Sweep(cake, Mouth, P(plate));
@@ -51,14 +51,13 @@ public class J12EatingTests : PropTest
 		Sweep(napkinPc, Mouth, At(16f, 4f));
 		Assert.False(smut.IsOn);
 		Assert.Equal("Napkin used", Look(napkinPc));
-		Assert.True(Played("Wipe"));
+		Assert.True(Played("Wipe") > 0);
 
 		Sweep(cake, Mouth, P(plate));
 		Assert.True(smut.IsOn);
 		Sweep(tissue, Mouth, At(20f, 4f));
 		Assert.False(smut.IsOn);
 		Assert.Equal("Tissue used", Look(tissue));
-		Clean();
 	}
 
 	[Fact]
@@ -66,9 +65,9 @@ public class J12EatingTests : PropTest
 	{
 		PC bag = Prop("Bag", 14f, 3.5f);
 		ChipsOpener opener = Add<ChipsOpener>(bag);
-		opener.openedSprite = Art("Bag open");
-		opener.trashSprite = Art("Bag empty");
-		opener.sound1 = Fx("Rip");
+		opener.openedSprite = Station.Art("Bag open");
+		opener.trashSprite = Station.Art("Bag empty");
+		opener.sound1 = Sound("Rip");
 		Transform spawnerGo = Child(bag, "Spawner");
 		spawnerGo.gameObject.SetActive(false);
 		ObjectSpawner spawner = Add<ObjectSpawner>(spawnerGo);
@@ -76,7 +75,7 @@ public class J12EatingTests : PropTest
 		spawner.spawnPoint = Child(Room, "Out", 17f, 6f);
 		GameObject chip = Asset("Chip");
 		chip.layer = LayerMask.NameToLayer("L_PICK");
-		Add<SpriteRenderer>(chip.transform).sprite = Art("Chip");
+		Add<SpriteRenderer>(chip.transform).sprite = Station.Art("Chip");
 		PC chipPc = Add<PC>(chip.transform);
 		chipPc.pickupOffset = 0f;
 		Hover(chipPc, TagName.CharMouth);
@@ -86,7 +85,7 @@ public class J12EatingTests : PropTest
 
 		Tap(bag);
 		Assert.Equal("Bag open", Look(bag));
-		Assert.True(Played("Rip"));
+		Assert.True(Played("Rip") > 0);
 		Assert.Null(GameObject.Find("Chip(Clone)"));
 		Tap(bag);
 		Assert.Equal(P(spawner.spawnPoint), GameObject.Find("Chip(Clone)").transform.position);
@@ -98,14 +97,13 @@ public class J12EatingTests : PropTest
 		// A one-stage food goes in one bite, also while it is still held.
 		Sweep(GameObject.Find("Chip(Clone)").transform, Mouth, At(17f, 4f));
 		Assert.Single(Object.FindObjectsOfType<FoodElement>());
-		Clean();
 	}
 
 	[Fact]
 	public void SandwichAndTomatoRefitAsTheyAreEaten()
 	{
-		Container plate = Box("Plate", 14f, 4f, TagName.Plate);
-		Container shelf = Box("FridgeShelf", 20f, 8f, TagName.FridgeShelf);
+		Container plate = Slot("Plate", 14f, 4f, TagName.Plate);
+		Container shelf = Slot("FridgeShelf", 20f, 8f, TagName.FridgeShelf);
 		PC sandwich = Food("Sandwich", 14f, 4f, 3, TagName.Plate);
 		sandwich.transform.SetParent(plate.transform, true);
 		Add<SandwichGoOnPlate>(sandwich);
@@ -136,9 +134,7 @@ public class J12EatingTests : PropTest
 		}
 		Assert.Equal(0, Fe(tomato).currentState);
 		Assert.Equal(new Vector2(0.3f, 0.3f), Coll(tomato).size);
-		Drag(tomato, P(shelf));
+		Drop(tomato, P(shelf));
 		Assert.Equal(0.12f, tomato.transform.localPosition.y);
-
-		Clean();
 	}
 }

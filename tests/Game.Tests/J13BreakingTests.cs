@@ -4,7 +4,7 @@ using Xunit;
 using Zalmera;
 using PC = Zalmera.PickController;
 
-public class J13BreakingTests : PropTest
+public class J13BreakingTests : Kit
 {
 	public J13BreakingTests() : base(Scene.Type.RestRoom) { }
 
@@ -16,47 +16,47 @@ public class J13BreakingTests : PropTest
 		plate.plateContainer = Station.Slot("OnPlate", platePc.transform, Vector3.zero, TagName.Plate);
 		plate.plateContainer.dropPoint = new Vector2(0f, 1.05f);
 		plate.notBroken = Child(platePc, "Whole").gameObject;
-		plate.broken = Spr(platePc, "Shards", false).gameObject;
-		plate.sound1 = Fx("Plate break");
+		plate.broken = Sprite(platePc, "Shards", false).gameObject;
+		plate.sound1 = Sound("Plate break");
 		PC cake = Prop("Cake", 20f, 3.5f, TagName.Plate);
 		Glass glass = MakeGlass("Glass", 16f, 3.5f);
 		PC mugPc = Prop("Mug", 19f, 3.5f);
 		CoffeeCup mug = Add<CoffeeCup>(mugPc);
 		mug.pouringContainer = Child(mugPc, "Pouring").gameObject;
 		mug.notBroken = Child(mugPc, "Whole").gameObject;
-		mug.broken = Spr(mugPc, "Mug shards", false).gameObject;
-		mug.sound1 = Fx("Mug break");
+		mug.broken = Sprite(mugPc, "Mug shards", false).gameObject;
+		mug.sound1 = Sound("Mug break");
 		Add<FoodElement>(mugPc);
 		PC can = Prop("Soda", 25f, 3.5f);
 		Hover(can, TagName.CharMouth);
-		Spr(can, "Body");
-		SpriteRenderer top = Spr(can, "Top");
-		Add<SoftDrinkCap>(can).shattered = Art("Burst");
+		Sprite(can, "Body");
+		SpriteRenderer top = Sprite(can, "Top");
+		Add<SoftDrinkCap>(can).shattered = Station.Art("Burst");
 		Add<SoftDrinksShatter>(can);
-		CharController mom = S.Character("Mom", At(22f, 5.5f), CharController.CharacterType.MOM);
+		CharController mom = s.Character("Mom", At(22f, 5.5f), CharController.CharacterType.MOM);
 		Run(0.1f);
-		Drag(cake, P(plate.plateContainer));
+		Drop(cake, P(plate.plateContainer));
 		Assert.Same(plate.plateContainer.transform, cake.transform.parent);
 
 		// A can held at the mouth shows no top.
-		Grab(can, P(mom.Mouth.container));
+		Hold(can, P(mom.Mouth.container));
 		Assert.False(top.enabled);
 		MoveTo(At(25f, 4f));
 		Assert.True(top.enabled);
-		Let();
+		Release();
 		// From low nothing breaks.
-		Drag(glass, At(16f, 6f));
+		Drop(glass, At(16f, 6f));
 		Run(1f);
 		Assert.True(glass.notBroken.activeSelf);
 
 		PC[] all = { platePc, glass.GetComponent<PC>(), mugPc, can };
 		foreach (PC pc in all)
-			Drag(pc, new Vector3(P(pc).x, 11.5f, 0f));
+			Drop(pc, new Vector3(P(pc).x, 11.5f, 0f));
 		Run(1f);
 		Assert.True(plate.broken.activeSelf && glass.broken.activeSelf && mug.broken.activeSelf);
 		Assert.False(plate.notBroken.activeSelf || glass.notBroken.activeSelf || mug.notBroken.activeSelf || top.enabled);
 		Assert.Equal("Burst", can.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
-		Assert.True(Played("Plate break") && Played("Glass break") && Played("Mug break"));
+		Assert.True(Played("Plate break") > 0 && Played("Glass break") > 0 && Played("Mug break") > 0);
 		// The plate drops what it carried.
 		Assert.Null(cake.GetComponentInParent<PlateShatter>());
 		Assert.Equal("Floor", cake.transform.parent.name);
@@ -68,6 +68,5 @@ public class J13BreakingTests : PropTest
 		foreach (PC pc in all)
 			Assert.False(pc);
 		Assert.True(cake);
-		Clean();
 	}
 }

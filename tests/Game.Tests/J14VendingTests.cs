@@ -4,28 +4,28 @@ using Xunit;
 using Zalmera;
 using PC = Zalmera.PickController;
 
-public class J14VendingTests : PropTest
+public class J14VendingTests : Kit
 {
 	public J14VendingTests() : base(Scene.Type.Hallway) { }
 
 	[Fact]
 	public void TapGivesOneDrinkThatIsTakenFromTheTray()
 	{
-		PC machinePc = Button("Machine", 16f, 9f);
+		PC machinePc = Button("Machine", At(16f, 9f));
 		Add<OverriderSortOrder>(machinePc).sortingOrder = 20;
 		VendingMachine machine = Add<VendingMachine>(machinePc);
 		machine.Anim = Add<Animator>(Child(Room, "Goods", 16f, 10f));
 		machine.AnimatinName1 = "Drop";
 		machine.goodsMask = Child(Room, "Mask", 16f, 9f);
-		machine.sound1 = Fx("Vending");
+		machine.sound1 = Sound("Vending");
 		GameObject cola = Asset("ColaDrink");
-		Add<SpriteRenderer>(cola.transform).sprite = Art("Cola");
+		Add<SpriteRenderer>(cola.transform).sprite = Station.Art("Cola");
 		machine.prefabToSpawn = Add<PC>(cola.transform);
-		machine.cont = Box("Tray", 16f, 5f, TagName.ShelfItem);
+		machine.cont = Slot("Tray", 16f, 5f, TagName.ShelfItem);
 		VendingMachineContainer tray = Add<VendingMachineContainer>(machine.cont);
 		tray.Anim = Add<Animator>(Child(Room, "Flap", 16f, 5f));
 		tray.AnimatinName1 = "Flap";
-		PC doorPc = Button("TrayDoor", 20f, 5f);
+		PC doorPc = Button("TrayDoor", At(20f, 5f));
 		ToggleVendingMachineDoor door = Add<ToggleVendingMachineDoor>(doorPc);
 		Animator doorAnim = Add<Animator>(doorPc);
 		door.AnimatinName1 = "Open";
@@ -35,7 +35,7 @@ public class J14VendingTests : PropTest
 		Tap(doorPc);
 		Assert.Null(doorAnim.CurrentState);
 		Tap(machinePc);
-		Assert.True(Played("Vending"));
+		Assert.True(Played("Vending") > 0);
 		Transform drink = GameObject.Find("ColaDrink(Clone)").transform;
 		Assert.Same(machine.cont.transform, drink.parent);
 		Assert.Equal(new Vector3(0.6f, 0.6f, 1f), drink.localScale);
@@ -52,10 +52,9 @@ public class J14VendingTests : PropTest
 		Assert.Single(Object.FindObjectsOfType<PC>(), p => p.name == "ColaDrink(Clone)");
 		Tap(doorPc);
 		Assert.Equal("Open", doorAnim.CurrentState);
-		Drag(drink, At(12f, 4f));
+		Drop(drink, At(12f, 4f));
 		Assert.Null(drink.GetComponentInParent<Container>());
 		Assert.Equal(0f, drink.localEulerAngles.z);
 		Assert.Equal("Flap", tray.Anim.CurrentState);
-		Clean();
 	}
 }

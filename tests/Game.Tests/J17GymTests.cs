@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J17GymTests : J17To23Test
+public class J17GymTests : Kit
 {
 	const Scene.Type Gym = Scene.Type.Gym;
 
@@ -15,23 +15,23 @@ public class J17GymTests : J17To23Test
 		ThreadMill tm = Tappable<ThreadMill>("Treadmill", At(20f, 4f), 4f, 1.5f);
 		tm.AnimatinName1 = "Run";
 		tm.AnimatinName2 = "Stop";
-		tm.onButton = Sprite(tm, "OnLight", Vector3.zero, false);
+		tm.onButton = Sprite(tm, "OnLight", false);
 		tm.ps = Particles(tm, "Sweat");
 		tm.sound1 = Sound("Belt");
 		Container belt = Station.Slot("Belt", tm.transform, new Vector3(0f, 1.5f, 0f), TagName.StandingArea);
-		PickController dad = Person("Runner", At(12f, 5.5f));
+		CharController dad = Person("Runner", At(12f, 5.5f));
 		Container feet = dad.GetComponent<CharController>().Feet.container;
-		Ready();
+		Step(5);
 		Vector3 button = At(18.5f, 3.5f);
-		DropOn(dad, belt);
+		Drop(dad, P(belt));
 		Assert.True(feet.DoNotAcceptAnything);
 		s.Tap(button);
-		Assert.True(State(tm) == "Run" && tm.onButton.enabled && tm.ps.isEmitting && Heard(tm, "Belt"));
+		Assert.True(State(tm) == "Run" && tm.onButton.enabled && tm.ps.isEmitting && Sounding("Belt", tm) > 0);
 		s.Tap(button);
-		Assert.False(State(tm) != "Stop" || tm.onButton.enabled || tm.ps.isEmitting || Heard(tm, "Belt"));
+		Assert.False(State(tm) != "Stop" || tm.onButton.enabled || tm.ps.isEmitting || Sounding("Belt", tm) > 0);
 		s.Tap(button);
 		s.Drag(dad.transform.position, At(12f, 5.5f));
-		Assert.False(State(tm) != "Stop" || Heard(tm, "Belt") || feet.DoNotAcceptAnything);
+		Assert.False(State(tm) != "Stop" || Sounding("Belt", tm) > 0 || feet.DoNotAcceptAnything);
 	}
 
 	[Fact]
@@ -45,12 +45,12 @@ public class J17GymTests : J17To23Test
 		Sprite loose = bell.MainSprite.sprite;
 		DumbbellController db = Add<DumbbellController>(bell);
 		db.inDumbbellContainer = Station.Art("Dumbbell on rack");
-		PickController dad = Person("Lifter", At(20f, 5.5f));
-		Ready();
+		CharController dad = Person("Lifter", At(20f, 5.5f));
+		Step(5);
 		Assert.True(bell.MainSprite.sprite == db.inDumbbellContainer && bell.GetComponent<BoxCollider2D>().size == new Vector2(1f, 1.9f));
-		DropOn(bell, Hand(dad, true));
+		Drop(bell, P(dad.RightHand.container));
 		Assert.True(bell.MainSprite.sprite == loose && Mathf.Abs(Z(bell.transform) + 20f) < 0.01f);
-		DropOn(dad, seat);
+		Drop(dad, P(seat));
 		Assert.Equal(-85f, Z(bell.transform), 2);
 	}
 
@@ -76,9 +76,9 @@ public class J17GymTests : J17To23Test
 		}
 		mounted.gameObject.SetActive(false);
 		plate.transform.SetParent(rack.transform, true);
-		Ready();
+		Step(5);
 		Assert.True(!On(rack) && loose.GetChild(0).localPosition.z == 0.1f);
-		DropOn(plate, bar);
+		Drop(plate, P(bar));
 		Assert.True(!loose.gameObject.activeSelf && mounted.gameObject.activeSelf && mounted.localScale.x == -1f);
 		Assert.True(mounted.GetChild(1).localPosition.z == -0.05f && loose.GetChild(0).localPosition.z == 0f);
 		Assert.True(On(rack) && On(next) && !On(bar));
@@ -91,13 +91,15 @@ public class J17GymTests : J17To23Test
 		List<Transform> rests = new List<Transform>();
 		for (int i = 0; i < 3; i++)
 			rests.Add(Child(Room, "BarRest" + i, 20f, 9f - i));
-		PickController bar = Prop("Barbell", rests[1].position, 4f, 0.4f);
+		PickController bar = Button("Barbell", rests[1].position, 4f, 0.4f);
 		bar.transform.SetParent(rests[1], true);
 		BarPolygonCollider bpc = Add<BarPolygonCollider>(bar);
 		bpc.barPositions = rests;
-		bpc.leftLock = Sprite(bar, "LeftLock", Vector3.left);
-		bpc.rightLock = Sprite(bar, "RightLock", Vector3.right);
-		Ready();
+		bpc.leftLock = Sprite(bar, "LeftLock");
+		bpc.rightLock = Sprite(bar, "RightLock");
+		bpc.leftLock.transform.localPosition = Vector3.left;
+		bpc.rightLock.transform.localPosition = Vector3.right;
+		Step(5);
 		Hold(bar, bar.transform.position + Vector3.down, 15);
 		Assert.True(bpc.leftLock.sortingOrder == 18 && bar.transform.position == rests[2].position);
 		Release();
@@ -117,12 +119,12 @@ public class J17GymTests : J17To23Test
 		bag.AddComponent<BoxCollider2D>();
 		bag.AddComponent<Rigidbody2D>().gravityScale = 0f;
 		PunchBag pb = bag.AddComponent<PunchBag>();
-		pb.bagDent = Sprite(bag.transform, "Dent", Vector3.zero, false);
+		pb.bagDent = Sprite(bag.transform, "Dent", false);
 		pb.sound1 = Sound("Punch");
-		Ready();
+		Step(5);
 		s.Tap(new Vector3(210f, 7.2f, 0f));
 		Assert.True(bag.transform.position.x > 210.5f && pb.bagDent.enabled && pb.bagDent.transform.localScale.x == -1f);
-		Assert.True((Vector2)pb.bagDent.transform.localPosition == new Vector2(-0.5f, 0.5f) && Plays(pb, "Punch") == 1);
+		Assert.True((Vector2)pb.bagDent.transform.localPosition == new Vector2(-0.5f, 0.5f) && Played("Punch", pb) == 1);
 		Run(1.5f);
 		Assert.True(pb.bagDent.enabled && pb.bagDent.color.a < 1f);
 		Run(0.6f);
@@ -142,22 +144,22 @@ public class J17GymTests : J17To23Test
 		bg.OnHangerSprite = glove.sprite;
 		bg.OnHandSprite = Station.Art("Glove on hand");
 		bg.glovesOffRotation = Child(pc, "PairOff");
-		bg.leftGloveOff = Sprite(bg.glovesOffRotation, "LeftOff", Vector3.zero, false);
-		bg.rightGloveOff = Sprite(bg.glovesOffRotation, "RightOff", Vector3.zero, false);
+		bg.leftGloveOff = Sprite(bg.glovesOffRotation, "LeftOff", false);
+		bg.rightGloveOff = Sprite(bg.glovesOffRotation, "RightOff", false);
 		bg.sound1 = Sound("Gloves on");
-		PickController dad = Person("Boxer", At(20f, 5.5f));
+		CharController dad = Person("Boxer", At(20f, 5.5f));
 		Hand hands = dad.GetComponentInChildren<Hand>();
-		Ready();
+		Step(5);
 
-		DropOn(pc, Hand(dad, true));
+		Drop(pc, P(dad.RightHand.container));
 		Step(1);
 		Transform other = hands.rightHandItem.transform;
 		SpriteRenderer otherGlove = other.GetChild(0).GetComponent<SpriteRenderer>();
 		Assert.True(hands.leftHandItem == pc && pc.transform.parent == hands.transform && other.parent == hands.transform);
-		Assert.True(glove.sprite == bg.OnHandSprite && glove.flipX && otherGlove.sprite == bg.OnHandSprite && !otherGlove.flipX && Plays(bg, "Gloves on") == 1);
-		DropOn(dad, seat);
+		Assert.True(glove.sprite == bg.OnHandSprite && glove.flipX && otherGlove.sprite == bg.OnHandSprite && !otherGlove.flipX && Played("Gloves on", bg) == 1);
+		Drop(dad, P(seat));
 		Assert.Equal(290f, other.GetChild(0).eulerAngles.z, 2);
-		DropOn(pc, hook);
+		Drop(pc, P(hook));
 		Assert.True(!other && pc.transform.parent == hook.transform && hands.leftHandItem == null && hands.rightHandItem == null);
 		Assert.True(glove.enabled && glove.sprite == bg.OnHangerSprite && !glove.flipX && !bg.leftGloveOff.enabled);
 	}

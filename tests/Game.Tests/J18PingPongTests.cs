@@ -4,12 +4,26 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J18PingPongTests : J17To23Test
+public class J18PingPongTests : Kit
 {
 	const Scene.Type Gym = Scene.Type.Gym;
 	PingPongPlay play;
 	PingPongTableToggle rightHalf;
-	PickController green, red, p1, p2;
+	PickController green, red;
+	CharController p1, p2;
+
+	// The nearest the object comes to the point over the frames.
+	static float Closest(System.Func<Transform> obj, Vector3 point, int frames)
+	{
+		float best = float.MaxValue;
+		for (int i = 0; i < frames; i++)
+		{
+			EngineHost.Step(1);
+			Transform t = obj();
+			if (t != null) best = Mathf.Min(best, Vector2.Distance(t.position, point));
+		}
+		return best;
+	}
 
 	Transform Ball() { return play.transform.Find("Ball(Clone)"); }
 
@@ -40,7 +54,7 @@ public class J18PingPongTests : J17To23Test
 	{
 		Build(Gym, Scene.Type.Hallway);
 		play = Add<PingPongPlay>(Child(Room, "Table", 20f));
-		Sprite(play, "Net", new Vector3(0f, 5f, 0f));
+		Sprite(play, "Net").transform.localPosition = new Vector3(0f, 5f, 0f);
 		play.leftCont = Station.Slot("LeftSeat", play.transform, new Vector3(-5f, 5.5f, 0f), TagName.StandingArea, 1.5f);
 		play.rightCont = Station.Slot("RightSeat", play.transform, new Vector3(5f, 5.5f, 0f), TagName.StandingArea, 1.5f);
 		Add<PingPongContainer>(play.leftCont).side = Side.Left;
@@ -66,24 +80,24 @@ public class J18PingPongTests : J17To23Test
 		red = Racket("RedRacket", 2, 26.5f);
 		p1 = Person("Player1", At(12f, 5.5f));
 		p2 = Person("Player2", At(28f, 5.5f));
-		Ready();
+		Step(5);
 	}
 
 	[Fact]
 	public void RallyAgainstTheFoldedHalfThenBetweenTwoPlayersUntilOneLeaves()
 	{
 		BuildTable();
-		DropOn(p1, play.leftCont);
-		DropOn(green, Hand(p1, true));
+		Drop(p1, P(play.leftCont));
+		Drop(green, P(p1.RightHand.container));
 		Assert.Equal(new Vector3(-0.09f, 0.03f, 0f), green.transform.localPosition);
 		Tap(rightHalf);
 		Assert.True(State(rightHalf) == "Fold" && !rightHalf.closed && rightHalf.net.enabled);
 		Assert.True(Closest(Ball, play.Point3.transform.position, 60) < 0.05f);
 		Assert.True(Closest(Ball, play.PointLeft.transform.position, 30) < 0.05f);
-		Assert.True(Plays(play, "hit pingpong ball") > 0);
+		Assert.True(Played("hit pingpong ball", play) > 0);
 
-		DropOn(p2, play.rightCont);
-		DropOn(red, Hand(p2, false));
+		Drop(p2, P(play.rightCont));
+		Drop(red, P(p2.LeftHand.container));
 		Assert.Equal(-1f, red.transform.localScale.x);
 		Tap(rightHalf);
 		Assert.Equal("Unfold", State(rightHalf));
@@ -100,15 +114,15 @@ public class J18PingPongTests : J17To23Test
 		BuildTable();
 		Door(Gym, 27f, Scene.Type.Hallway);
 		Door(Scene.Type.Hallway, 20f, Gym);
-		DropOn(p1, play.leftCont);
+		Drop(p1, P(play.leftCont));
 		Hold(p2, At(28f, 6f), 2);
 		Assert.True(!play.leftSpr.activeSelf && play.rightSpr.activeSelf);
 		Release();
 		Assert.False(play.rightSpr.activeSelf);
 
-		DropOn(p2, play.rightCont);
-		DropOn(green, Hand(p1, true));
-		DropOn(red, Hand(p2, true));
+		Drop(p2, P(play.rightCont));
+		Drop(green, P(p1.RightHand.container));
+		Drop(red, P(p2.RightHand.container));
 		Run(1f);
 		Assert.NotNull(Ball());
 		s.Tap(At(27f, 11f));
@@ -131,10 +145,10 @@ public class J18PingPongTests : J17To23Test
 		pp.ballToSpawn = new GameObject("Ball");
 		p1 = Person("Player1", At(12f, 5.5f));
 		p2 = Person("Player2", At(28f, 5.5f));
-		Ready();
-		DropOn(p1, pp.leftCont);
+		Step(5);
+		Drop(p1, P(pp.leftCont));
 		Assert.Null(table.Find("Ball(Clone)"));
-		DropOn(p2, pp.rightCont);
+		Drop(p2, P(pp.rightCont));
 		Transform ball = table.Find("Ball(Clone)");
 		Run(0.4f);
 		Assert.Equal(180f, ball.localEulerAngles.z, 2);

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J19FireFightingTests : J17To23Test
+public class J19FireFightingTests : Kit
 {
 	const Scene.Type G = Scene.Type.Garage;
 	WaterLevel tank;
@@ -33,8 +33,8 @@ public class J19FireFightingTests : J17To23Test
 		cannon = tank.wC = Tappable<WaterCanon>("Cannon", At(24f, 9f));
 		cannon.wL = tank;
 		cannon.ps = Jet(Particles(cannon, "Jet"));
-		cannon.canonOff = Sprite(cannon, "CannonOff", Vector3.zero);
-		cannon.canonOn = Sprite(cannon, "CannonOn", Vector3.zero, false);
+		cannon.canonOff = Sprite(cannon, "CannonOff");
+		cannon.canonOn = Sprite(cannon, "CannonOn", false);
 		cannon.sound1 = Sound("Cannon loop");
 		valve = tank.wLr = Tappable<WaterLever>("Valve", At(14f, 9f));
 		valve.wL = tank;
@@ -61,7 +61,7 @@ public class J19FireFightingTests : J17To23Test
 		hose.rc = rope;
 		hose.isWaterPipe = true;
 		hose.wL = tank;
-		Ready();
+		Step(5);
 	}
 
 	[Fact]
@@ -70,16 +70,16 @@ public class J19FireFightingTests : J17To23Test
 		BuildTruck();
 		s.Drag(cannon.transform.position, cannon.transform.position + Vector3.left * 2f, 15);
 		Assert.Equal(90f, cannon.transform.localEulerAngles.z, 2);
-		Assert.True(cannon.canonOn.enabled && !cannon.canonOff.enabled && cannon.ps.isEmitting && tank.waterCannonOn && Heard(cannon, "Cannon loop"));
+		Assert.True(cannon.canonOn.enabled && !cannon.canonOff.enabled && cannon.ps.isEmitting && tank.waterCannonOn && Sounding("Cannon loop", cannon) > 0);
 		Run(2.5f);
-		Assert.False(tank.transform.localScale.y > 0.02f || tank.isThereWater || cannon.ps.isEmitting || cannon.canonOn.enabled || Heard(cannon, "Cannon loop"));
+		Assert.False(tank.transform.localScale.y > 0.02f || tank.isThereWater || cannon.ps.isEmitting || cannon.canonOn.enabled || Sounding("Cannon loop", cannon) > 0);
 
 		Tap(valve);
 		Assert.Equal("Open", State(valve));
 		Run(3f);
-		Assert.True(Heard(tank, "Bubbling"));
+		Assert.True(Sounding("Bubbling", tank) > 0);
 		Run(11f);
-		Assert.True(tank.transform.localScale.y >= 1.15f && tank.isThereWater && State(valve) == "Close" && !Heard(tank, "Bubbling"));
+		Assert.True(tank.transform.localScale.y >= 1.15f && tank.isThereWater && State(valve) == "Close" && Sounding("Bubbling", tank) == 0);
 	}
 
 	[Fact]
@@ -100,9 +100,9 @@ public class J19FireFightingTests : J17To23Test
 		Assert.True(flames.particleScale < 1.5f && burn.smoke.isEmitting);
 		s.Drag(cannon.transform.position, cannon.transform.position + Vector3.right * 2f, 15);
 		float left = flames.particleScale;
-		Hold(hose, At(30f, 6f), 3);
+		Hold(hose, At(30f, 7f), 3);
 		Assert.Equal(At(28f, 0f).x, hose.transform.position.x, 3);
-		Assert.True(water.isEmitting && tank.waterPipeOn && Heard(hose, "Hose water"));
+		Assert.True(water.isEmitting && tank.waterPipeOn && Sounding("Hose water", hose) > 0);
 		Assert.Equal((Vector2)(hose.transform.position - rope.transform.position), (Vector2)rope.line.GetPosition(rope.line.positionCount - 1));
 		Assert.True(flames.particleScale < left && fire && !cannon.ps.isEmitting);
 		Run(1f);
@@ -110,7 +110,7 @@ public class J19FireFightingTests : J17To23Test
 
 		Release();
 		Assert.Same(socket, hose.transform.parent);
-		Assert.False(water.isEmitting || tank.waterPipeOn || Heard(hose, "Hose water"));
+		Assert.False(water.isEmitting || tank.waterPipeOn || Sounding("Hose water", hose) > 0);
 	}
 
 	[Fact]
@@ -118,7 +118,7 @@ public class J19FireFightingTests : J17To23Test
 	{
 		Build(G);
 		MoveWaterCanon arm = Tappable<MoveWaterCanon>("CannonArm", At(20f, 8f));
-		Ready();
+		Step(5);
 		s.Drag(arm.transform.position, arm.transform.position + Vector3.up * 2f, 20);
 		Assert.Equal(30f, Z(arm.transform), 2);
 		s.Drag(arm.transform.position, arm.transform.position + Vector3.down, 5);
@@ -135,14 +135,14 @@ public class J19FireFightingTests : J17To23Test
 		h.rightCap = Station.Child(h.transform, "RightCap", Vector3.right);
 		h.particles.Add(Particles(h, "Spout"));
 		h.sound1 = Sound("Hydrant water");
-		Ready();
+		Step(5);
 		for (int round = 0; round < 2; round++)
 		{
 			Tap(h);
 			Run(0.6f);
 			Assert.InRange(Z(h.mainCap), -94f, -89f);
 			Assert.InRange(Z(h.rightCap), 86f, 91f);
-			Assert.True(h.particles[0].isEmitting && Heard(h, "Hydrant water"));
+			Assert.True(h.particles[0].isEmitting && Sounding("Hydrant water", h) > 0);
 			if (round == 0)
 				Run(5.6f);
 			else
@@ -151,7 +151,7 @@ public class J19FireFightingTests : J17To23Test
 				Run(0.6f);
 			}
 			Assert.Equal(0f, Z(h.mainCap), 1);
-			Assert.False(h.particles[0].isEmitting || Heard(h, "Hydrant water"));
+			Assert.False(h.particles[0].isEmitting || Sounding("Hydrant water", h) > 0);
 		}
 	}
 
@@ -167,15 +167,15 @@ public class J19FireFightingTests : J17To23Test
 		FireExtinguisher fe = Add<FireExtinguisher>(pc);
 		fe.sprayEffect = Particles(pc, "Foam");
 		fe.sound1 = Sound("Foam");
-		Ready();
+		Step(5);
 
-		Hold(pc, target.transform.position + Vector3.down, 15);
+		Hold(pc, P(target), 15);
 		Assert.True((Vector2)target.transform.position == (Vector2)pc.transform.position && Mathf.Abs(Z(pc.transform) - 40f) < 0.01f);
-		Assert.True(fe.sprayEffect.isEmitting && Heard(fe, "Foam") && flames.particleScale < 1.5f);
-		Run(5f);
+		Assert.True(fe.sprayEffect.isEmitting && Sounding("Foam", fe) > 0 && flames.particleScale < 1.5f);
+		Run(5.3f);
 		Assert.True(!fire.gameObject.activeSelf && flames.particleScale == 1.5f);
 		Release();
-		Assert.False(fe.sprayEffect.isEmitting || Heard(fe, "Foam"));
+		Assert.False(fe.sprayEffect.isEmitting || Sounding("Foam", fe) > 0);
 	}
 
 	[Fact]
@@ -193,13 +193,13 @@ public class J19FireFightingTests : J17To23Test
 		gun.sound1 = Sound("Trigger");
 		gun.sound2 = Sound("Trigger off");
 		gun.sound3 = Sound("Squirt loop");
-		Ready();
+		Step(5);
 
-		Hold(pc, truck.transform.position + Vector3.down, 15);
-		Assert.True(ps.isEmitting && Heard(gun, "Squirt loop") && Plays(gun, "Trigger") == 1);
+		Hold(pc, truck.transform.position, 15);
+		Assert.True(ps.isEmitting && Sounding("Squirt loop", gun) > 0 && Played("Trigger", gun) == 1);
 		EngineHost.Move(s.ScreenPoint(At(14f, 6f)));
 		Step(3);
-		Assert.False(ps.isEmitting || Heard(gun, "Squirt loop") || Plays(gun, "Trigger off") != 1);
+		Assert.False(ps.isEmitting || Sounding("Squirt loop", gun) > 0 || Played("Trigger off", gun) != 1);
 		Release();
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J20VehicleTests : J17To23Test
+public class J20VehicleTests : Kit
 {
 	const Scene.Type G = Scene.Type.Garage, M = Scene.Type.Mission;
 
@@ -12,11 +12,11 @@ public class J20VehicleTests : J17To23Test
 	{
 		Build(G);
 		EnableLightsAndSiren bar = Tappable<EnableLightsAndSiren>("LightBar", At(14f, 10f), 2f, 0.5f);
-		SpriteRenderer light = Sprite(bar, "BlueLight", Vector3.zero, false);
+		SpriteRenderer light = Sprite(bar, "BlueLight", false);
 		bar.sound1 = Sound("Siren");
 		AirHornLeverMotion horn = Tappable<AirHornLeverMotion>("HornLever", At(20f, 8f), 3f, 1f);
 		horn.leverHandler = Station.Child(horn.transform, "Handle", Vector3.right);
-		horn.airHornBlink = Sprite(Room, "HornBlink", new Vector3(20f, 12f, 0f));
+		horn.airHornBlink = Sprite(Room, "HornBlink");
 		horn.sound1 = Sound("Air horn");
 		ClockFiretruck clock = Tappable<ClockFiretruck>("Clock", At(26f, 10f));
 		clock.secondHand = Child(clock, "Seconds");
@@ -25,29 +25,29 @@ public class J20VehicleTests : J17To23Test
 		clock.lights = Child(clock, "ClockLights");
 		clock.lights.gameObject.SetActive(false);
 		clock.loop = Sound("Clock alarm");
-		Ready();
+		Step(5);
 
 		Tap(bar);
 		Run(0.55f);
 		Assert.True(light.enabled);
 		Run(0.5f);
-		Assert.False(light.enabled || Heard(bar, "Siren"));
+		Assert.False(light.enabled || Sounding("Siren", bar) > 0);
 		Tap(bar);
-		Assert.True(Heard(bar, "Siren"));
+		Assert.True(Sounding("Siren", bar) > 0);
 		Tap(bar);
 		Run(1f);
-		Assert.False(light.enabled || Heard(bar, "Siren"));
+		Assert.False(light.enabled || Sounding("Siren", bar) > 0);
 
 		Vector3 pivot = horn.transform.position;
 		s.Drag(pivot + Vector3.right, pivot + new Vector3(-1f, 1f, 0f), 15);
 		Assert.Equal(135f, Z(horn.transform), 2);
 		Assert.Equal(0f, horn.leverHandler.eulerAngles.z, 2);
-		Assert.True(Heard(horn, "Air horn") && !horn.airHornBlink.enabled);
+		Assert.True(Sounding("Air horn", horn) > 0 && !horn.airHornBlink.enabled);
 		Run(3f);
-		Assert.False(Audio(horn, "Air horn").isPlaying);
+		Assert.False(Source(horn, "Air horn").isPlaying);
 
 		Tap(clock);
-		Assert.True(Heard(clock, "Clock alarm"));
+		Assert.True(Sounding("Clock alarm", clock) > 0);
 		Run(1f);
 		Assert.InRange(Z(clock.secondHand), -30f, -20f);
 		Assert.Equal(-2f, Z(clock.minuteHand), 2);
@@ -55,7 +55,7 @@ public class J20VehicleTests : J17To23Test
 		float second = Z(clock.secondHand);
 		Run(0.5f);
 		Assert.Equal(second, Z(clock.secondHand));
-		Assert.False(clock.lights.gameObject.activeSelf || Heard(clock, "Clock alarm"));
+		Assert.False(clock.lights.gameObject.activeSelf || Sounding("Clock alarm", clock) > 0);
 	}
 
 	[Fact]
@@ -70,7 +70,7 @@ public class J20VehicleTests : J17To23Test
 		ladder.AnimatinName2 = "Lower";
 		Container cage = Station.Slot("Cage", basket, Vector3.zero, TagName.Characters);
 		ladder.bucketContainer = cage.GetComponent<BoxCollider2D>();
-		Ready();
+		Step(5);
 		Tap(ladder);
 		Assert.False(State(ladder) != "Raise" || ladder.bucketContainer.enabled || On(ladder));
 		Assert.Equal(-1.71662f, cage.dropPoint.y, 4);
@@ -82,13 +82,13 @@ public class J20VehicleTests : J17To23Test
 		Run(1.3f);
 		Assert.True(State(ladder) == "Lower" && cage.dropPoint.y == 0f && Z(arm) < 0.5f);
 
-		PickController truck = Prop("Truck", At(2f, 5f), 20f, 2f);
+		PickController truck = Button("Truck", At(2f, 5f), 20f, 2f);
 		truck.transform.SetParent(Room, true);
 		FollowMouseFiretruckBucket follow = Add<FollowMouseFiretruckBucket>(truck);
 		follow.bucket = Station.Slot("Bucket", truck.transform, new Vector3(12f, 4f, 0f), TagName.Characters).transform;
 		Child(follow.bucket, "Rescuer");
-		follow.pets = Add<LetGoToMission>(Prop("GoToMission", At(28f, 12f)));
-		PickController cat = Prop("Cat", At(22f, 9f));
+		follow.pets = Add<LetGoToMission>(Button("GoToMission", At(28f, 12f)));
+		PickController cat = Button("Cat", At(22f, 9f));
 		follow.pets.spwnedObj = cat.gameObject;
 		ToggleAnimation door = Tappable<ToggleAnimation>("BackDoor", At(16f, 8f), 1f, 2f);
 		Add<TruckDoor>(door);
@@ -106,8 +106,7 @@ public class J20VehicleTests : J17To23Test
 		Add<ContainerSlipToPosition>(seats).positions.Add(place);
 		Step(2);
 
-		Hold(At(11.5f, 5f), At(22f, 5f), 40);
-		Release();
+		s.Drag(At(11.5f, 5f), At(22f, 5f), 40);
 		Assert.InRange(follow.bucket.position.x, At(21.4f, 0f).x, At(21.9f, 0f).x);
 		Assert.False(cat.disableMove);
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J21HelipadTests : J17To23Test
+public class J21HelipadTests : Kit
 {
 	const Scene.Type H = Scene.Type.Helipad;
 
@@ -37,10 +37,10 @@ public class J21HelipadTests : J17To23Test
 		Add<Helicopater>(chopper).flyButton = fly;
 		Add<ChangeHelicopaterSortingLayer>(chopper);
 		chopper.inAir = fly;
-		chopper.doorClosed = chopper.doorOpened = chopper.rotorBackRender = Sprite(chopper, "Door", Vector3.zero);
-		chopper.bodyRenderer = Sprite(chopper, "Body", Vector3.zero);
+		chopper.doorClosed = chopper.doorOpened = chopper.rotorBackRender = Sprite(chopper, "Door");
+		chopper.bodyRenderer = Sprite(chopper, "Body");
 		chopper.choppers = new ColorChopper.ChopperParts[3];
-		for (int i = 0; i < 4; i++) chopper.rotorsTop.Add(Sprite(chopper, "Blade" + i, Vector3.zero));
+		for (int i = 0; i < 4; i++) chopper.rotorsTop.Add(Sprite(chopper, "Blade" + i));
 		for (int c = 0; c < 3; c++)
 		{
 			ColorChopper.ChopperParts p = chopper.choppers[c] = new ColorChopper.ChopperParts();
@@ -48,14 +48,14 @@ public class J21HelipadTests : J17To23Test
 			p.topRotors = new List<Sprite> { p.body, p.body, p.body, p.body };
 		}
 		chopper.sound1 = Sound("Spray paint");
-		Ready();
+		Step(5);
 		Color red = fly.GetComponent<SpriteRenderer>().color;
 		Assert.Same(chopper.choppers[1].body, chopper.bodyRenderer.sprite);
 
 		Tap(fly);
 		Tap(back);
 		Tap(top);
-		Assert.True(Heard(back, "Rotor back") && Heard(top, "Rotor top") && State(top) == "RotorTopOn");
+		Assert.True(Sounding("Rotor back", back) > 0 && Sounding("Rotor top", top) > 0 && State(top) == "RotorTopOn");
 		Tap(doors);
 		Tap(fly);
 		Assert.False(fly.isInAir);
@@ -70,7 +70,7 @@ public class J21HelipadTests : J17To23Test
 
 		Tap(chopper);
 		Assert.True(chopper.bodyRenderer.sprite == chopper.choppers[2].body && chopper.rotorsTop[3].sprite == chopper.choppers[2].body);
-		Assert.Equal(1, Plays(chopper, "Spray paint"));
+		Assert.Equal(1, Played("Spray paint", chopper));
 		Tap(chopper);
 		Assert.Same(chopper.choppers[0].body, chopper.bodyRenderer.sprite);
 	}
@@ -83,11 +83,11 @@ public class J21HelipadTests : J17To23Test
 		Add<Animator>(lever);
 		lever.AnimatinName1 = "LeverDown";
 		lever.AnimatinName2 = "LeverUp";
-		lever.up = Prop("LeverUpButton", At(14f, 10f));
-		lever.down = Prop("LeverDownButton", At(14f, 8f));
+		lever.up = Button("LeverUpButton", At(14f, 10f));
+		lever.down = Button("LeverDownButton", At(14f, 8f));
 		HelipadLights pad = Tappable<HelipadLights>("PadSwitch", At(18f, 8f));
 		pad.helipadLights = Child(Room, "PadLights", 20f, 3f);
-		for (int i = 0; i < 3; i++) Sprite(pad.helipadLights, "PadLight" + i, Vector3.right * i, false);
+		for (int i = 0; i < 3; i++) Sprite(pad.helipadLights, "PadLight" + i, false).transform.localPosition = Vector3.right * i;
 		SpriteRenderer[] lights = pad.helipadLights.GetComponentsInChildren<SpriteRenderer>();
 		PickController pole = Holdable("Windsock", At(24f, 8f));
 		pole.disableMove = true;
@@ -97,7 +97,7 @@ public class J21HelipadTests : J17To23Test
 		sock.Sprite1 = Station.Art("Windsock 1");
 		sock.Sprite2 = Station.Art("Windsock 2");
 		sock.FlickerTime = 0.2f;
-		Ready();
+		Step(5);
 
 		Tap(lever.up);
 		Assert.Null(State(lever));

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J22DoorTests : J17To23Test
+public class J22DoorTests : Kit
 {
 	const Scene.Type C = Scene.Type.ControlRoom, G = Scene.Type.Garage, E = Scene.Type.Exterior;
 
@@ -35,19 +35,19 @@ public class J22DoorTests : J17To23Test
 		GameObject opened = Child(cord.roofDoorOpened, "Hatch open").gameObject;
 		GameObject shut = Child(cord.roofDoorClosed, "Hatch shut").gameObject;
 		opened.SetActive(false);
-		Ready();
+		Step(5);
 
 		Tap(door);
-		Assert.True(State(door) == "Open" && door.particleEffect.isEmitting && Plays(door, "Door open") == 1);
+		Assert.True(State(door) == "Open" && door.particleEffect.isEmitting && Played("Door open", door) == 1);
 		Tap(door);
-		Assert.True(State(door) == "Close" && !door.particleEffect.isEmitting && Plays(door, "Door close") == 1);
+		Assert.True(State(door) == "Close" && !door.particleEffect.isEmitting && Played("Door close", door) == 1);
 
 		Tap(left);
 		Assert.True(State(left) == "Open" && State(right) == "Open");
-		Assert.Equal(1, Plays(left, "Locker open") + Plays(right, "Locker open"));
+		Assert.Equal(1, Played("Locker open", left) + Played("Locker open", right));
 		Tap(right);
 		Assert.True(State(left) == "Close" && State(right) == "Close" && left.closed && right.closed);
-		Assert.Equal(1, Plays(left, "Locker close") + Plays(right, "Locker close"));
+		Assert.Equal(1, Played("Locker close", left) + Played("Locker close", right));
 
 		Tap(chair);
 		Tap(chair);
@@ -82,10 +82,10 @@ public class J22DoorTests : J17To23Test
 		}
 		down.GetComponent<BoxCollider2D>().enabled = false;
 		Door(G, 26f, E);
-		Ready();
+		Step(5);
 
 		Tap(lever);
-		Assert.True(State(lever) == "LeverUp" && outside.CurrentState == "FrontUp" && !lever.closed && Plays(up, "Garage motor") == 1);
+		Assert.True(State(lever) == "LeverUp" && outside.CurrentState == "FrontUp" && !lever.closed && Played("Garage motor", up) == 1);
 		Run(0.1f);
 		Assert.Equal("DoorUp", lever.AnimDoor.CurrentState);
 		Run(1f);
@@ -111,7 +111,7 @@ public class J22DoorTests : J17To23Test
 		can.sound1 = Sound("Lid open");
 		can.sound2 = Sound("Lid close");
 		PickController wrapper = s.Item("Wrapper", At(22f, 4f), TagName.TrashCan);
-		Ready();
+		Step(5);
 
 		Tap(can);
 		Run(0.6f);
@@ -121,12 +121,12 @@ public class J22DoorTests : J17To23Test
 		Assert.InRange(Z(can.trashCanTop), -38f, -36.4f);
 		Assert.True(On(can));
 
-		DropOn(wrapper, bin);
+		Drop(wrapper, P(bin));
 		Assert.Same(bin.transform, wrapper.transform.parent);
 		Run(0.45f);
 		Assert.InRange(Z(can.trashCanTop), -5f, 0f);
 		Run(0.6f);
 		Assert.InRange(Z(can.trashCanTop), -38f, -36.4f);
-		Assert.Equal(2, Plays(can, "Lid close"));
+		Assert.Equal(2, Played("Lid close", can));
 	}
 }

@@ -4,16 +4,9 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J23FireAlarmTests : J17To23Test
+public class J23FireAlarmTests : Kit
 {
 	const Scene.Type C = Scene.Type.ControlRoom;
-
-	GameObject Radar(string name, int count)
-	{
-		Transform r = Child(Room, name, 20f, 12f);
-		for (int i = 0; i < count; i++) Child(r, name + i).gameObject.SetActive(false);
-		return r.gameObject;
-	}
 
 	static int Lit(GameObject radar)
 	{
@@ -26,27 +19,20 @@ public class J23FireAlarmTests : J17To23Test
 	public void AnyComputerTogglesBellsRadarAndSpeakerAndSleepersOpenTheirEyes()
 	{
 		Build(C);
-		AlarmButton alarm = Add<AlarmButton>(Child(Room, "Alarm"));
-		alarm.controlRoomPc = Prop("ControlRoomPC", At(13f, 8f));
-		alarm.garagePc = Prop("GaragePC", At(15f, 8f));
-		alarm.restRoomPc = Prop("RestRoomPC", At(2f, 8f));
-		alarm.hallwayPc = Prop("HallwayPC", At(4f, 8f));
+		AlarmButton alarm = Alarm(Button("ControlRoomPC", At(13f, 8f)));
+		alarm.garagePc = Button("GaragePC", At(15f, 8f));
 		GameObject lampOn = Child(Room, "LampOn").gameObject, lampOff = Child(Room, "LampOff").gameObject;
 		lampOn.SetActive(false);
 		alarm.switchOn = new List<GameObject> { lampOn };
 		alarm.switchOff = new List<GameObject> { lampOff };
-		SpriteRenderer flash = Sprite(Room, "Flash", new Vector3(18f, 11f, 0f), false);
+		SpriteRenderer flash = Sprite(Room, "Flash", false);
 		alarm.alarmBlink = new List<SpriteRenderer> { flash };
 		Animator bell = Add<Animator>(Child(Room, "Bell", 20f, 11f));
 		AlarmBellSound ring = Add<AlarmBellSound>(bell);
 		ring.sound1 = Sound("Bell ring");
 		ring.sound2 = Sound("Bell end");
 		alarm.anims = new List<Animator> { bell };
-		alarm.radarDots = Radar("Dot", 8);
-		alarm.radarLines = Radar("Line", 7);
-		alarm.radarButtons = Radar("Blip", 3);
-		alarm.garageSpeaker = Add<Animator>(Child(Room, "Speaker", 22f, 11f));
-		Child(alarm.garageSpeaker.transform, "Cone").localScale = Vector3.one * 1.2f;
+		alarm.garageSpeaker.transform.GetChild(0).localScale = Vector3.one * 1.2f;
 		AudioClip keyOn = Sound("Key on"), keyOff = Sound("Key off");
 		foreach (PickController pc in new[] { alarm.controlRoomPc, alarm.garagePc })
 		{
@@ -54,16 +40,13 @@ public class J23FireAlarmTests : J17To23Test
 			key.sound1 = keyOn;
 			key.sound2 = keyOff;
 		}
-		PickController sleeper = Person("Sleeper", At(20f, 5.5f));
-		Emotion face = Add<Emotion>(sleeper);
-		face.NormalEyes = Station.Art("Open eyes");
-		SpriteRenderer eyes = Sprite(sleeper, "Eyes", Vector3.up);
-		eyes.sprite = face.NormalEyes;
-		EyeBlinking blink = Add<EyeBlinking>(eyes);
-		blink.ClosedEyes = Station.Art("Closed eyes");
+		CharController sleeper = Person("Sleeper", At(20f, 5.5f));
+		Emotion face = sleeper.GetComponent<Emotion>();
+		EyeBlinking blink = sleeper.GetComponentInChildren<EyeBlinking>();
+		SpriteRenderer eyes = blink.GetComponent<SpriteRenderer>();
 		Container bed = Slot("Bed", 24f, 5.5f, TagName.SleepingArea, 1.5f);
-		Ready();
-		DropOn(sleeper, bed);
+		Step(5);
+		Drop(sleeper, P(bed));
 		Assert.Same(blink.ClosedEyes, eyes.sprite);
 
 		s.Tap(alarm.controlRoomPc.transform.position);
@@ -73,17 +56,17 @@ public class J23FireAlarmTests : J17To23Test
 		Run(0.5f);
 		Assert.False(flash.enabled || Lit(alarm.radarDots) > 0);
 		Run(0.6f);
-		Assert.True(flash.enabled && Heard(ring, "Bell ring") && Audio(ring, "Bell ring").volume > 0.9f);
+		Assert.True(flash.enabled && Sounding("Bell ring", ring) > 0 && Source(ring, "Bell ring").volume > 0.9f);
 
 		s.Tap(alarm.garagePc.transform.position);
 		Assert.True(!alarm.isOn && !lampOn.activeSelf && lampOff.activeSelf && !flash.enabled);
 		Assert.Equal(0, Lit(alarm.radarDots) + Lit(alarm.radarLines) + Lit(alarm.radarButtons));
 		Assert.True(bell.CurrentState == "Default" && alarm.garageSpeaker.CurrentState == "Default" && eyes.sprite == blink.ClosedEyes);
 		Assert.Equal(Vector3.one, alarm.garageSpeaker.transform.GetChild(0).localScale);
-		Assert.Equal(1, Plays(ring, "Bell end"));
+		Assert.Equal(1, Played("Bell end", ring));
 		Run(1.2f);
-		Assert.False(Heard(ring, "Bell ring") || flash.enabled);
+		Assert.False(Sounding("Bell ring", ring) > 0 || flash.enabled);
 		// Each computer clicks the one alarm's state: on at the control room, off at the garage.
-		Assert.True(Plays(alarm.controlRoomPc, "Key on") == 1 && Plays(alarm.garagePc, "Key off") == 1 && Plays(alarm.garagePc, "Key on") == 0);
+		Assert.True(Played("Key on", alarm.controlRoomPc) == 1 && Played("Key off", alarm.garagePc) == 1 && Played("Key on", alarm.garagePc) == 0);
 	}
 }

@@ -275,7 +275,6 @@ public class J24MissionTests : GameTest
 		Assert.Equal(water, cannon.wL.transform.localScale.y);
 		Assert.Equal(0, Sounding("Siren")); // faded out
 		Assert.Equal(1, Sounding("Arriving"));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -307,6 +306,5 @@ public class J24MissionTests : GameTest
 		s.Tap(can.transform.position);
 		Assert.Equal("TrashOpen", anim.CurrentState);
 		Assert.Equal(new[] { "Trash Open" }, Played().FindAll(n => n.StartsWith("Trash")).ToArray());
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

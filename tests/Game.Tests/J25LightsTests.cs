@@ -91,6 +91,5 @@ public class J25LightsTests : GameTest
 		clicked.enabled = false;
 		s.Tap(remote.transform.position);
 		Assert.False(handler.isOn);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -82,6 +82,5 @@ public class J26MusicTests : GameTest
 		EngineHost.Run(1f);
 		Assert.Equal(0, Lit(eq));
 		Assert.Same(speaker.Sprite1, cone.sprite);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -127,7 +127,6 @@ public class J27TVTests : GameTest
 		Assert.False(tv.tvOn);
 		Assert.True(cover.MainSprite.enabled);
 		Assert.Equal(PlayerState.PAUSED, media.GetCurrentState());
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -157,6 +156,5 @@ public class J27TVTests : GameTest
 		Assert.Same(streamer.customThumbnail, mat.mainTexture);
 		Assert.Equal(8, streamer.customThumbnail.width);
 		Assert.Equal(new Vector3(2f, 3f, 1f), sphere.transform.localScale);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

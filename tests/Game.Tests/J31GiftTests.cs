@@ -43,7 +43,6 @@ public class J31HeartTests : GameTest
 		Assert.True(m.Tank.gameObject.activeSelf);
 		Assert.Equal(Scene.Type.RestRoom, m.S.Screen.SelectedScene);
 		Assert.Equal("GiftBarBoxDefaultAnimation", box.CurrentState);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -85,7 +84,6 @@ public class J31HeartTests : GameTest
 		Assert.True(m.Tank.gameObject.activeSelf);
 		Assert.Equal(Scene.Type.RestRoom, m.S.Screen.SelectedScene);
 		Assert.Equal(0, PlayerPrefs.GetInt("HeartsCollected"));
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }
 
@@ -145,7 +143,6 @@ public class J32GiftTests : GameTest
 		m = OpenTank(out place, J29Scene.Prize("Trophy", 11, true), J29Scene.Prize("Star", 12, false, true));
 		Assert.True(place.gameObject.activeSelf);
 		Assert.Single(m.Tank.objects);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -161,7 +158,6 @@ public class J32GiftTests : GameTest
 		Assert.Equal("X1", m.S.Menu.StarsAmmount.text);
 		Assert.Null(GameObject.Find("Star(Clone)"));
 		Assert.Single(m.Tank.objects);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }
 
@@ -217,7 +213,6 @@ public class J33DayRewardTests : GameTest
 		EngineHost.Run(3f);
 		Assert.Equal(Scene.Type.Garage, m.S.Screen.SelectedScene);
 		Assert.Equal(Vector3.zero, reward.transform.localScale);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -238,6 +233,5 @@ public class J33DayRewardTests : GameTest
 		Assert.Equal(2, PlayerPrefs.GetInt("CurrentDay"));
 		Assert.Empty(m.Tank.otherGifts);
 		Assert.True(toy.enabled);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

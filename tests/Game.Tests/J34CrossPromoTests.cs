@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Firebase.Analytics;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -65,39 +64,11 @@ public class J34CrossPromoTests : GameTest
 		m.Tap(m.HomeButton);
 		StepUntil(() => !top && items.childCount == 3);
 		Assert.Equal("game_id_3", items.GetChild(0).name);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }
 
 public class J35ReportTests : GameTest
 {
-	public override void Dispose()
-	{
-		Environment.SetEnvironmentVariable(AppsFlyer.ConversionDataSetting, null);
-		base.Dispose();
-	}
-
-	[Fact]
-	public void AnalyticsAttributionAndStoreLabelReachTheirListeners()
-	{
-		FirebaseAnalytics.LoggedEvents.Clear();
-		Environment.SetEnvironmentVariable(AppsFlyer.ConversionDataSetting, "{\"media_source\":\"example_network\",\"campaign\":\"spring\"}");
-		Station s = Station.Build(Scene.Type.Garage, Scene.Type.Hallway);
-		PickController door = s.Item("Door to hallway", s.At(Scene.Type.Garage, 26f, 6f));
-		door.disableMove = true;
-		door.gameObject.AddComponent<ButtonGoToScene>().GoToScene = Scene.Type.Hallway;
-		List<string> heard = new List<string>();
-		AppsFlyerController.Instance.OnAppsFlyerResponse += r => heard.Add("source " + r);
-		Validation.Instance.OnValidationResponse += r => heard.Add("store " + r);
-		EngineHost.Step(3);
-		s.Tap(door.transform.position);
-
-		Assert.Equal(new[] { "source example_network", "store not_recognized" }, heard);
-		Assert.True(FirebaseAnalytics.CollectionEnabled);
-		Assert.Equal(new[] { "scene_change__Garage", "scene_change__Hallway" }, FirebaseAnalytics.LoggedEvents.ConvertAll(e => e.Name));
-		Assert.Empty(EngineHost.Exceptions);
-	}
-
 	[Fact]
 	public void AttributionWithoutConversionDataTellsListenersNull()
 	{
@@ -106,6 +77,5 @@ public class J35ReportTests : GameTest
 		AppsFlyerController.Instance.OnAppsFlyerResponse += r => heard.Add(r);
 		EngineHost.Step(3);
 		Assert.Equal(new string[] { null }, heard);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 }

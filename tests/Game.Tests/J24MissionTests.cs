@@ -3,46 +3,38 @@
 using UnityEngine;
 using Xunit;
 using Zalmera;
-using static J24Props;
 
-public class J24MissionTests : GameTest
+public class J24MissionTests : Kit
 {
-	static GameObject Obj(string name, Transform parent, Vector3 local)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent, false);
-		go.transform.localPosition = local;
-		return go;
-	}
-
+	// A part of a vehicle that answers taps; bare, its art is in its children.
 	static PickController Part(string name, Transform truck, float x, float y, bool bare = false)
 	{
-		return Button(name, truck.TransformPoint(new Vector3(x, y, 0f)), bare, truck);
+		return Button(name, truck.TransformPoint(new Vector3(x, y, 0f)), bare ? 0f : 1f, 1f, truck);
 	}
 
 	// An arrow with its normal art (child 0) and its pressed art (child 1, hidden).
 	static PickController Arrow(string name, Vector3 at)
 	{
-		PickController pc = Button(name, at, true);
-		Art(name + "Up", pc.transform);
-		Art(name + "Down", pc.transform).gameObject.SetActive(false);
+		PickController pc = Button(name, at, 0f);
+		Sprite(pc, name + "Up");
+		Sprite(pc, name + "Down").gameObject.SetActive(false);
 		return pc;
 	}
 
 	// A vehicle as the scene holds it: body, lights and siren, door, the hose in its socket with its rope;
 	// the fire truck also has the water cannon and tank, the ladder and the bucket that rescues pets.
-	static FireAmbulanceTruck Truck(Station s, string name, Transform spot, LetGoToMission pets)
+	FireAmbulanceTruck Truck(string name, Transform spot, LetGoToMission pets)
 	{
 		bool fire = pets != null;
-		GameObject go = Obj(name, spot, Vector3.zero);
+		GameObject go = Child(spot, name).gameObject;
 		go.SetActive(false);
 		Transform t = go.transform;
-		Art(name + "Body", t);
+		Sprite(t, name + "Body");
 		FireAmbulanceTruck truck = go.AddComponent<FireAmbulanceTruck>();
 		PickController siren = Part(name + "Siren", t, 1f, 3f, true);
-		Art(name + "LightL", siren.transform, false);
-		Art(name + "LightR", siren.transform, false);
-		siren.gameObject.AddComponent<EnableLightsAndSiren>().sound1 = Sound(s, "Siren", 4f);
+		Sprite(siren.transform, name + "LightL", false);
+		Sprite(siren.transform, name + "LightR", false);
+		siren.gameObject.AddComponent<EnableLightsAndSiren>().sound1 = Sound("Siren", 4f);
 		PickController door = Part(name + "Door", t, -1f, 1f);
 		door.gameObject.AddComponent<TruckDoor>();
 		ToggleAnimation doorToggle = door.gameObject.AddComponent<ToggleAnimation>();
@@ -51,7 +43,7 @@ public class J24MissionTests : GameTest
 		doorToggle.AnimatinName2 = "DoorClose";
 		Container socket = Station.Slot(name + "HoseSocket", t, new Vector3(3f, 1f, 0f), TagName.WaterPipe, 0.5f);
 		PickController hose = Part(name + "Hose", socket.transform, 0f, 0f);
-		RopeController rope = Obj(name + "Rope", t, new Vector3(2.5f, 1f, 0f)).AddComponent<RopeController>();
+		RopeController rope = Child(t, name + "Rope", 2.5f, 1f).gameObject.AddComponent<RopeController>();
 		rope.line = rope.gameObject.AddComponent<LineRenderer>();
 		rope.layerName = "S_PICK";
 		rope.end = hose.gameObject;
@@ -62,28 +54,27 @@ public class J24MissionTests : GameTest
 		hose.gameObject.AddComponent<example>().rc = rope;
 		if (fire)
 		{
-			WaterLevel tank = Obj(name + "Tank", t, new Vector3(-2f, 1.5f, 0f)).AddComponent<WaterLevel>();
-			tank.sound1 = Sound(s, "Water Bubbling");
+			WaterLevel tank = Child(t, name + "Tank", -2f, 1.5f).gameObject.AddComponent<WaterLevel>();
+			tank.sound1 = Sound("Water Bubbling");
 			tank.wP = limit;
 			PickController cannon = Part(name + "Cannon", t, 0f, 2f, true);
 			WaterCanon wc = tank.wC = cannon.gameObject.AddComponent<WaterCanon>();
-			wc.canonOff = Art("CannonOff", cannon.transform);
-			wc.canonOn = Art("CannonOn", cannon.transform, false);
-			wc.ps = Obj("Jet", cannon.transform, Vector3.zero).AddComponent<ParticleSystem>();
-			wc.ps.playOnAwake = false;
+			wc.canonOff = Sprite(cannon.transform, "CannonOff");
+			wc.canonOn = Sprite(cannon.transform, "CannonOn", false);
+			wc.ps = Particles(cannon, "Jet");
 			wc.wL = tank;
-			wc.sound1 = Sound(s, "Water Cannon", 2f);
+			wc.sound1 = Sound("Water Cannon", 2f);
 			PickController ladderBase = Part(name + "LadderBase", t, -3f, 3f);
 			Ledder ladder = ladderBase.gameObject.AddComponent<Ledder>();
 			ladder.Anim = ladderBase.gameObject.AddComponent<Animator>();
 			ladder.AnimatinName1 = "LadderUp";
 			ladder.AnimatinName2 = "LadderDown";
-			ladder.ledder = Obj("LadderArt", t, new Vector3(-3f, 3f, 0f)).transform;
-			Obj("Basket", Obj("Joint", Obj("Arm", ladder.ledder, Vector3.zero).transform, Vector3.zero).transform, Vector3.zero);
+			ladder.ledder = Child(t, "LadderArt", -3f, 3f);
+			Child(Child(Child(ladder.ledder, "Arm"), "Joint"), "Basket");
 			PickController rig = Part(name + "BucketRig", t, 0.22f, 0.21f, true);
 			rig.GetComponent<BoxCollider2D>().enabled = false;
 			FollowMouseFiretruckBucket follow = rig.gameObject.AddComponent<FollowMouseFiretruckBucket>();
-			Container bucket = Station.Slot("Bucket", Obj("Boom", rig.transform, Vector3.zero).transform, new Vector3(4f, 5f, 0f), TagName.CatDog);
+			Container bucket = Station.Slot("Bucket", Child(rig, "Boom"), new Vector3(4f, 5f, 0f), TagName.CatDog);
 			follow.bucket = bucket.transform;
 			follow.pets = pets;
 			ladder.bucketContainer = bucket.GetComponent<BoxCollider2D>();
@@ -95,26 +86,17 @@ public class J24MissionTests : GameTest
 	[Fact]
 	public void PickPetRescueDriveOutWithSirenAndComeHome()
 	{
-		Station s = Station.Build(Scene.Type.ControlRoom, Scene.Type.Garage, Scene.Type.Mission, Scene.Type.Exterior);
+		Build(Scene.Type.ControlRoom, Scene.Type.Garage, Scene.Type.Mission, Scene.Type.Exterior);
 		Transform control = s.Rooms[Scene.Type.ControlRoom], garage = s.Rooms[Scene.Type.Garage], mission = s.Rooms[Scene.Type.Mission];
 		Transform rig = s.Screen.transform;
 
 		// Control room: the alarm and the mission monitor with its arrows and start button.
-		AlarmButton alarm = Obj("Alarm", control, Vector3.zero).AddComponent<AlarmButton>();
-		alarm.controlRoomPc = Button("AlarmControlRoom", s.At(Scene.Type.ControlRoom, 4f, 4f));
-		alarm.restRoomPc = Button("AlarmRestRoom", s.At(Scene.Type.ControlRoom, 5f, 4f));
-		alarm.hallwayPc = Button("AlarmHallway", s.At(Scene.Type.ControlRoom, 6f, 4f));
-		alarm.garagePc = Button("AlarmGarage", s.At(Scene.Type.Garage, 4f, 4f));
-		alarm.radarDots = Kids("RadarDots", control, 8).gameObject;
-		alarm.radarLines = Kids("RadarLines", control, 7).gameObject;
-		alarm.radarButtons = Kids("RadarButtons", control, 3).gameObject;
-		alarm.garageSpeaker = Art("GarageSpeaker", garage).gameObject.AddComponent<Animator>();
-		Art("SpeakerCone", alarm.garageSpeaker.transform);
-		ScreenChanging monitor = Obj("MissionMonitor", control, Vector3.zero).AddComponent<ScreenChanging>();
-		monitor.leftButton = Arrow("MonitorLeft", s.At(Scene.Type.ControlRoom, 16f, 10f));
-		monitor.rightButton = Arrow("MonitorRight", s.At(Scene.Type.ControlRoom, 18f, 10f));
-		monitor.picturesRenderer = Art("MissionPicture", control);
-		monitor.garagePanel = Art("GaragePanel", garage);
+		AlarmButton alarm = Alarm(Button("AlarmControlRoom", At(4f, 4f)));
+		ScreenChanging monitor = Child(control, "MissionMonitor").gameObject.AddComponent<ScreenChanging>();
+		monitor.leftButton = Arrow("MonitorLeft", At(16f, 10f));
+		monitor.rightButton = Arrow("MonitorRight", At(18f, 10f));
+		monitor.picturesRenderer = Sprite(control, "MissionPicture");
+		monitor.garagePanel = Sprite(garage, "GaragePanel");
 		Scene.Type[] kinds = { Scene.Type.Garage, Scene.Type.Mission, Scene.Type.Exterior, Scene.Type.Helipad };
 		for (int i = 0; i < 4; i++)
 		{
@@ -123,22 +105,22 @@ public class J24MissionTests : GameTest
 			monitor.missionsScenes.Add(kinds[i]);
 		}
 		monitor.picturesRenderer.sprite = monitor.missions[0];
-		Obj("Missions", control, Vector3.zero).AddComponent<MissionControll>();
+		Child(control, "Missions").gameObject.AddComponent<MissionControll>();
 
 		// Garage: the parking spot (its "Start" clip, the truck parking, sounds the arrival), the door lever
 		// with its two outside switches, the go button.
-		Transform parking = Obj("CarPlace", garage, new Vector3(28f, 4f, 0f)).transform;
+		Transform parking = Child(garage, "CarPlace", 28f, 4f);
 		Animator parkingAnim = parking.gameObject.AddComponent<Animator>();
 		parkingAnim.AddEvent("Start", 0.9f, "PlaySound");
 		SoundAtArriving arrival = parking.gameObject.AddComponent<SoundAtArriving>();
 		arrival.soundPlace = parking;
-		arrival.sound1 = Sound(s, "Arriving", 4f);
+		arrival.sound1 = Sound("Arriving", 4f);
 		PickController lever = Button("GarageLever", s.At(Scene.Type.Garage, 2f, 6f));
 		GarageDoorLever doorLever = lever.gameObject.AddComponent<GarageDoorLever>();
 		doorLever.Anim = lever.gameObject.AddComponent<Animator>();
 		doorLever.AnimatinName1 = "LeverUp";
 		doorLever.AnimatinName2 = "LeverDown";
-		doorLever.AnimDoor = Art("GarageDoor", garage).gameObject.AddComponent<Animator>();
+		doorLever.AnimDoor = Sprite(garage, "GarageDoor").gameObject.AddComponent<Animator>();
 		doorLever.AnimatinNameDoor1 = "DoorUp";
 		doorLever.AnimatinNameDoor2 = "DoorDown";
 		doorLever.up = Button("DoorUpSwitch", s.At(Scene.Type.Exterior, 2f, 6f)).gameObject.AddComponent<GarageDoorOpenBoth>();
@@ -156,27 +138,27 @@ public class J24MissionTests : GameTest
 
 		// Mission: the road the vehicle drives in on, the house, what may be spawned, the way back.
 		letGo.carPlace = parking;
-		letGo.carAnimation = Obj("CarAnimation", mission, new Vector3(20f, 4f, 0f)).AddComponent<Animator>();
-		Obj("TruckSpot", letGo.carAnimation.transform, Vector3.zero);
+		letGo.carAnimation = Child(mission, "CarAnimation", 20f, 4f).gameObject.AddComponent<Animator>();
+		Child(letGo.carAnimation, "TruckSpot");
 		letGo.came = rig;
-		letGo.house = Art("House", mission);
+		letGo.house = Sprite(mission, "House");
 		for (int i = 0; i < 3; i++) letGo.houeseSprites.Add(Station.Art("House" + i));
-		letGo.rightSideBush = Art("Bush", mission);
-		letGo.missionAssets = Obj("MissionAssets", mission, Vector3.zero).transform;
+		letGo.rightSideBush = Sprite(mission, "Bush");
+		letGo.missionAssets = Child(mission, "MissionAssets");
 		letGo.screenChanger = monitor;
 		letGo.cat = Button("Cat", new Vector3(-100f, -100f, 0f)).gameObject;
 		letGo.dog = Button("Dog", new Vector3(-100f, -100f, 0f)).gameObject;
-		letGo.fire = Art("Fire", null).gameObject;
+		letGo.fire = Sprite(null, "Fire").gameObject;
 		letGo.garageDoor = doorLever;
-		letGo.dummyPick = Obj("DummyPick", null, Vector3.zero);
+		letGo.dummyPick = Child(null, "DummyPick").gameObject;
 		letGo.dummyPick.SetActive(false);
-		letGo.backResetButton = Obj("BackResetButton", null, Vector3.zero);
+		letGo.backResetButton = Child(null, "BackResetButton").gameObject;
 
-		FireAmbulanceTruck fireTruck = Truck(s, "FireTruck", parking, letGo);
-		Transform outside = Obj("OutsideParking", s.Rooms[Scene.Type.Exterior], new Vector3(20f, 4f, 0f)).transform;
-		FireAmbulanceTruck ambulance = Truck(s, "Ambulance", outside, null);
+		FireAmbulanceTruck fireTruck = Truck("FireTruck", parking, letGo);
+		Transform outside = Child(s.Rooms[Scene.Type.Exterior], "OutsideParking", 20f, 4f);
+		FireAmbulanceTruck ambulance = Truck("Ambulance", outside, null);
 
-		PickController start = Button("MissionButton", s.At(Scene.Type.ControlRoom, 24f, 10f));
+		PickController start = Button("MissionButton", At(24f, 10f));
 		MissionButton missionButton = start.gameObject.AddComponent<MissionButton>();
 		missionButton.screenChanger = monitor;
 		missionButton.fireTruck = fireTruck;
@@ -184,7 +166,7 @@ public class J24MissionTests : GameTest
 		missionButton.garageParking = parking;
 		missionButton.outsideParking = outside;
 		missionButton.allAlarmButton = alarm;
-		missionButton.garagePic = Art("GaragePic", garage, false);
+		missionButton.garagePic = Sprite(garage, "GaragePic", false);
 
 		PickController back = Button("BackToStation", s.At(Scene.Type.Mission, 24f, 11f));
 		MoveCarBackToPlace home = back.gameObject.AddComponent<MoveCarBackToPlace>();
@@ -280,20 +262,20 @@ public class J24MissionTests : GameTest
 	[Fact]
 	public void MissionTrashCanSwallowsWhatIsDroppedAndOpensOnATap()
 	{
-		Station s = Station.Build(Scene.Type.Mission);
-		PickController can = Button("MissionTrashCan", s.At(Scene.Type.Mission, 15f, 5f));
+		Build(Scene.Type.Mission);
+		PickController can = Button("MissionTrashCan", At(15f, 5f));
 		TrashCanOnMission trash = can.gameObject.AddComponent<TrashCanOnMission>();
 		trash.AnimatinName1 = "TrashOpen";
 		trash.AnimatinName2 = "TrashClose";
-		trash.sound1 = Sound(s, "Trash Open");
-		trash.sound2 = Sound(s, "Trash Close");
+		trash.sound1 = Sound("Trash Open");
+		trash.sound2 = Sound("Trash Close");
 		Animator anim = can.gameObject.AddComponent<Animator>();
 		Container inside = Station.Slot("TrashInside", can.transform, new Vector3(0f, 1f, 0f), TagName.TrashCan);
-		PickController cup = s.Item("PaperCup", s.At(Scene.Type.Mission, 24f, 5f), TagName.TrashCan);
+		PickController cup = s.Item("PaperCup", At(24f, 5f), TagName.TrashCan);
 		EngineHost.Step(2);
 
 		// Dropped into the shut can: it opens for it and shuts again a second later.
-		s.Drag(cup.transform.position, inside.transform.position - new Vector3(0f, cup.pickupOffset, 0f));
+		Drop(cup, P(inside));
 		Assert.Same(inside.transform, cup.transform.parent);
 		Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), cup.transform.localScale);
 		Assert.Equal("TrashOpen", anim.CurrentState);
@@ -305,6 +287,6 @@ public class J24MissionTests : GameTest
 		Assert.Equal("TrashOpen", anim.CurrentState);
 		s.Tap(can.transform.position);
 		Assert.Equal("TrashOpen", anim.CurrentState);
-		Assert.Equal(new[] { "Trash Open" }, Played().FindAll(n => n.StartsWith("Trash")).ToArray());
+		Assert.True(Played("Trash Open") == 1 && Played("Trash Close") == 0);
 	}
 }

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Zalmera;
-using static J24Props;
 
-public class J26MusicTests : GameTest
+public class J26MusicTests : Kit
 {
 	static int Lit(Equalizer eq)
 	{
@@ -22,30 +21,32 @@ public class J26MusicTests : GameTest
 	[Fact]
 	public void StereoPlaysTracksWithBarsAndSpeakers()
 	{
-		Station s = Station.Build(Scene.Type.RestRoom);
-		Transform room = s.Rooms[Scene.Type.RestRoom];
-		PickController stereo = Button("Stereo", s.At(Scene.Type.RestRoom, 20f, 5f), true);
-		SpriteRenderer artOff = Art("StereoOff", stereo.transform), artOn = Art("StereoOn", stereo.transform, false);
+		Build(Scene.Type.RestRoom);
+		Transform room = Room;
+		PickController stereo = Button("Stereo", At(20f, 5f), 0f);
+		SpriteRenderer artOff = Sprite(stereo, "StereoOff"), artOn = Sprite(stereo, "StereoOn", false);
 		MusicPlayer player = stereo.gameObject.AddComponent<MusicPlayer>();
-		player.indicatorOn = Art("IndicatorOn", room, false);
-		player.indicatorOff = Art("IndicatorOff", room);
-		for (int i = 1; i <= 3; i++) player.musics.Add(Sound(s, "Song " + i, 60f));
-		Equalizer eq = Kids("Equalizer", room, 6).gameObject.AddComponent<Equalizer>();
+		player.indicatorOn = Sprite(room, "IndicatorOn", false);
+		player.indicatorOff = Sprite(room, "IndicatorOff");
+		for (int i = 1; i <= 3; i++) player.musics.Add(Sound("Song " + i, 60f));
+		Transform bars = Child(room, "Equalizer");
+		for (int i = 0; i < 6; i++) Sprite(bars, "Equalizer" + i, false);
+		Equalizer eq = Add<Equalizer>(bars);
 		player.equalizers.Add(eq);
 		FlickerSpeakers speaker = new GameObject("Speaker").AddComponent<FlickerSpeakers>();
 		speaker.Sprite1 = Station.Art("Speaker1");
 		speaker.Sprite2 = Station.Art("Speaker2");
-		SpriteRenderer cone = Art("Cone", speaker.transform);
+		SpriteRenderer cone = Sprite(speaker, "Cone");
 		cone.sprite = speaker.Sprite1;
 		player.speakers.Add(speaker);
-		player.forwardButton = Button("Forward", s.At(Scene.Type.RestRoom, 22f, 5f));
+		player.forwardButton = Button("Forward", At(22f, 5f));
 		player.forwardButton.gameObject.AddComponent<MusicPlayerBackForward>().type = MusicPlayerBackForward.ButtonType.Forward;
-		player.backButton = Button("Back", s.At(Scene.Type.RestRoom, 18f, 5f));
+		player.backButton = Button("Back", At(18f, 5f));
 		player.backButton.gameObject.AddComponent<MusicPlayerBackForward>().type = MusicPlayerBackForward.ButtonType.Back;
 		EngineHost.Step(2);
 
 		s.Tap(player.forwardButton.transform.position);
-		Assert.Empty(Played().FindAll(n => n.StartsWith("Song")));
+		Assert.Equal(0, Played("Song 1") + Played("Song 2") + Played("Song 3"));
 
 		s.Tap(stereo.transform.position);
 		Assert.True(player.indicatorOn.enabled && !player.indicatorOff.enabled);

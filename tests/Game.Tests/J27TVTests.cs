@@ -7,10 +7,9 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 using Zalmera;
-using static J24Props;
 using PlayerState = MediaPlayerCtrl.MEDIAPLAYER_STATE;
 
-public class J27TVTests : GameTest
+public class J27TVTests : Kit
 {
 	readonly string oldMap = Environment.GetEnvironmentVariable(WWW.MapSetting);
 	readonly string oldBase = Environment.GetEnvironmentVariable(YoutubeVideo.BaseUrlSetting);
@@ -67,10 +66,10 @@ public class J27TVTests : GameTest
 	[Fact]
 	public void TvPlaysTheListAndItsPlaylistAndTurnsOffWhenLeaving()
 	{
-		Station s = Station.Build(Scene.Type.RestRoom, Scene.Type.Garage);
-		Transform room = s.Rooms[Scene.Type.RestRoom];
+		Build(Scene.Type.RestRoom, Scene.Type.Garage);
+		Transform room = Room;
 		StreamManager();
-		PickController cover = Button("TvOff", s.At(Scene.Type.RestRoom, 20f, 10f), false, room);
+		PickController cover = Button("TvOff", At(20f, 10f), 1f, 1f, room);
 		TVCommander tv = cover.gameObject.AddComponent<TVCommander>();
 		GameObject screen = Screen("TvScreen", cover.transform);
 		DHEVideoPlayer player = screen.AddComponent<DHEVideoPlayer>();
@@ -80,8 +79,8 @@ public class J27TVTests : GameTest
 		player.playlistMode = DHEVideoPlayer.enumPlaylistMode.AllRepeat;
 		screen.SetActive(true);
 		tv.videoPlayer = player;
-		tv.leftArrow = Button("TvLeft", s.At(Scene.Type.RestRoom, 17f, 6f));
-		tv.rightArrow = Button("TvRight", s.At(Scene.Type.RestRoom, 23f, 6f));
+		tv.leftArrow = Button("TvLeft", At(17f, 6f));
+		tv.rightArrow = Button("TvRight", At(23f, 6f));
 		TV lowEnd = room.gameObject.AddComponent<TV>();
 		lowEnd.tvObjs.Add(cover.gameObject);
 		MediaPlayerCtrl media = screen.GetComponent<MediaPlayerCtrl>();

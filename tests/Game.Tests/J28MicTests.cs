@@ -3,11 +3,12 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J28MicTests : GameTest
+public class J28MicTests : Kit
 {
-	Mic Build(Station s)
+	Mic Build()
 	{
-		PickController pc = J24Props.Button("Microphone", s.At(Scene.Type.RestRoom, 20f, 6f));
+		Build(Scene.Type.RestRoom);
+		PickController pc = Button("Microphone", At(20f, 6f));
 		Mic mic = pc.gameObject.AddComponent<Mic>();
 		mic.RecordedVoice = pc.gameObject.AddComponent<AudioSource>();
 		mic.RecordedVoice.playOnAwake = false;
@@ -18,8 +19,7 @@ public class J28MicTests : GameTest
 	[Fact]
 	public void TapRecordsThreeSecondsAndPlaysThemBack()
 	{
-		Station s = Station.Build(Scene.Type.RestRoom);
-		Mic mic = Build(s);
+		Mic mic = Build();
 
 		s.Tap(mic.transform.position);
 		AudioClip voice = mic.RecordedVoice.clip;
@@ -36,8 +36,7 @@ public class J28MicTests : GameTest
 	[Fact]
 	public void SecondTapWhileRecordingCancelsThePlayback()
 	{
-		Station s = Station.Build(Scene.Type.RestRoom);
-		Mic mic = Build(s);
+		Mic mic = Build();
 
 		s.Tap(mic.transform.position);
 		EngineHost.Run(1f);

@@ -4,69 +4,70 @@
 // view is y 0..15.36, and an open strip (240 of the 720 canvas units) pushes it down by its own
 // height, 5.12, so the strip covers the world below y = 0.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Zalmera;
 
-public class J29Scene
+public abstract class J29Scene : Kit
 {
-	public Station S;
-	public Transform Canvas;
-	public MenuLayout Characters, Games;
-	public MenuButton CharactersButton, HomeButton, ResetButton, GamesButton;
-	public Giftbar Giftbar;
-	public BubbleManager Tank;
-	public Button GiftButton;
-	public Button[] Bubbles = new Button[3];
+	protected Transform Canvas;
+	protected MenuLayout Characters, Games;
+	protected MenuButton CharactersButton, HomeButton, ResetButton, GamesButton;
+	protected Giftbar Giftbar;
+	protected BubbleManager Tank;
+	protected Button GiftButton;
+	protected Button[] Bubbles = new Button[3];
 
 	static readonly string[] Effects = { "pick up heart", "Get Heart", "collect all hearts", "Win Gift Effect", "selected_prize",
 		"reveal_prize1", "reveal_prize2", "Select_Fish_Tank_Prize", "selected_gift_flying_to_place", "gift_selected",
 		"daily bonus pop up window", "daily bonus - select gift", "daily bonus - collect button" };
 
-	public static J29Scene Build(params Scene.Type[] rooms)
+	protected void Menu(params Scene.Type[] rooms)
 	{
-		J29Scene m = new J29Scene();
-		Station s = m.S = Station.Build(rooms);
+		Build(rooms);
 		s.Screen.SelectedScene = Scene.Type.MainMenu;
 		s.Camera.orthographicSize = 7.68f;
-		s.Menu.menuHeight = 5.12f;
-		List<AudioClip> clips = new List<AudioClip>(s.Sound.audioEffs);
-		foreach (string e in Effects) clips.Add(Station.Clip(e, 0.5f));
-		s.Sound.audioEffs = clips.ToArray();
+		foreach (string e in Effects) Sound(e);
+		// The scene holds the strips and buttons before the canvas's MenuCanvas wakes: the one Station woke
+		// goes, and one woken after them takes its place.
+		Text stars = s.Menu.StarsAmmount;
+		float swap = s.Menu.SwapSpeed;
+		Object.DestroyImmediate(s.Menu);
 
-		Canvas canvas = s.Menu.GetComponent<Canvas>();
+		Canvas canvas = stars.GetComponentInParent<Canvas>();
 		canvas.renderMode = RenderMode.ScreenSpaceCamera;
 		canvas.worldCamera = s.Camera;
 		canvas.planeDistance = 10f;
-		m.Canvas = canvas.transform;
-		RectTransform stars = (RectTransform)s.Menu.StarsAmmount.transform;
-		stars.anchorMin = stars.anchorMax = stars.pivot = new Vector2(0.5f, 0.5f);
-		stars.anchoredPosition = new Vector2(480f, 300f);
-		s.Menu.StarsImage = Ui("StarsImage", m.Canvas, 400f, 300f, 60f, 60f).AddComponent<Image>();
+		Canvas = canvas.transform;
+		RectTransform starsRect = (RectTransform)stars.transform;
+		starsRect.anchorMin = starsRect.anchorMax = starsRect.pivot = new Vector2(0.5f, 0.5f);
+		starsRect.anchoredPosition = new Vector2(480f, 300f);
+		Image starsImage = Ui("StarsImage", Canvas, 400f, 300f, 60f, 60f).AddComponent<Image>();
 		GameObject shot = new GameObject("ScreenshotCamera");
-		s.Menu.ScreenshotCamera = shot.AddComponent<Camera>();
 		shot.SetActive(false);
 
-		Transform bar = Ui("Buttons", m.Canvas, 0f, 0f, 100f, 100f).transform;
-		m.CharactersButton = Button("Characters", bar, -560f, MenuButton.ButtonType.Characters);
-		m.GamesButton = Button("Games", bar, -440f, MenuButton.ButtonType.Games);
-		m.HomeButton = Button("Home", bar, 560f, MenuButton.ButtonType.GoHome);
-		m.ResetButton = Button("Reset", m.Canvas, 560f, MenuButton.ButtonType.Reset);
+		Transform bar = Ui("Buttons", Canvas, 0f, 0f, 100f, 100f).transform;
+		CharactersButton = BarButton("Characters", bar, -560f, MenuButton.ButtonType.Characters);
+		GamesButton = BarButton("Games", bar, -440f, MenuButton.ButtonType.Games);
+		HomeButton = BarButton("Home", bar, 560f, MenuButton.ButtonType.GoHome);
+		ResetButton = BarButton("Reset", Canvas, 560f, MenuButton.ButtonType.Reset);
 
 		GameObject slot = new GameObject("Slot", typeof(RectTransform));
 		((RectTransform)slot.transform).anchorMin = ((RectTransform)slot.transform).anchorMax = new Vector2(0.5f, 0f);
 		GameObject icon = Ui("Icon", Ui("Frame", slot.transform, 0f, 0f, 150f, 150f).transform, 0f, 0f, 150f, 150f);
 		icon.AddComponent<RawImage>();
 		icon.AddComponent<MenuLayoutItem>();
-		m.Characters = Strip(m.Canvas, MenuLayout.LayoutType.CharactersLayout, m.CharactersButton, slot);
-		m.Games = Strip(m.Canvas, MenuLayout.LayoutType.GamesLayout, m.GamesButton, slot);
-		// The scene holds the strips and buttons before the canvas wakes: let it find them.
-		s.Menu.SendMessage("Awake");
-		return m;
+		Characters = Strip(MenuLayout.LayoutType.CharactersLayout, CharactersButton, slot);
+		Games = Strip(MenuLayout.LayoutType.GamesLayout, GamesButton, slot);
+		s.Menu = Add<MenuCanvas>(Canvas);
+		s.Menu.StarsAmmount = stars;
+		s.Menu.SwapSpeed = swap;
+		s.Menu.menuHeight = 5.12f;
+		s.Menu.StarsImage = starsImage;
+		s.Menu.ScreenshotCamera = shot.AddComponent<Camera>();
 	}
 
-	public static GameObject Ui(string name, Transform parent, float x, float y, float w, float h)
+	protected static GameObject Ui(string name, Transform parent, float x, float y, float w, float h)
 	{
 		GameObject go = new GameObject(name, typeof(RectTransform));
 		go.transform.SetParent(parent, false);
@@ -75,38 +76,27 @@ public class J29Scene
 		return go;
 	}
 
-	// A component whose inspector fields are set before it wakes.
-	public static T Add<T>(GameObject go, System.Action<T> inspector) where T : Component
-	{
-		bool active = go.activeSelf;
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		inspector(c);
-		go.SetActive(active);
-		return c;
-	}
-
-	static MenuButton Button(string name, Transform parent, float x, MenuButton.ButtonType type)
+	static MenuButton BarButton(string name, Transform parent, float x, MenuButton.ButtonType type)
 	{
 		GameObject go = Ui(name, parent, x, 300f, 100f, 100f);
 		go.AddComponent<Image>();
-		return Add<MenuButton>(go, b => b.buttonType = type);
+		return Add<MenuButton>(go.transform, b => b.buttonType = type);
 	}
 
-	static MenuLayout Strip(Transform canvas, MenuLayout.LayoutType type, MenuButton button, GameObject slot)
+	MenuLayout Strip(MenuLayout.LayoutType type, MenuButton button, GameObject slot)
 	{
-		GameObject go = Ui(type.ToString(), canvas, 0f, 0f, 1280f, 240f);
+		GameObject go = Ui(type.ToString(), Canvas, 0f, 0f, 1280f, 240f);
 		go.AddComponent<Image>();
 		go.AddComponent<ScrollRect>();
 		GameObject scroll = Ui("Scroll", go.transform, 0f, 0f, 1280f, 0f);
 		scroll.AddComponent<MenuLayoutScroll>();
-		MenuLayout l = Add<MenuLayout>(go, x => { x.layoutType = type; x.ButtonRect = (RectTransform)button.transform; x.ItemsTransform = scroll.transform; x.itemPrefab = slot; });
+		MenuLayout l = Add<MenuLayout>(go.transform, x => { x.layoutType = type; x.ButtonRect = (RectTransform)button.transform; x.ItemsTransform = scroll.transform; x.itemPrefab = slot; });
 		((RectTransform)go.transform).anchoredPosition = new Vector2(0f, -480f);
 		return l;
 	}
 
 	// The prize tank: three bubbles (UI buttons that choose), revealed by the tank's opening animation.
-	public BubbleManager AddTank(params BubbleManager.Pair[] prizes)
+	protected BubbleManager AddTank(params BubbleManager.Pair[] prizes)
 	{
 		GameObject tank = Ui("Tank", Canvas, 0f, 0f, 1280f, 720f);
 		GameObject[] anchors = new GameObject[3];
@@ -120,7 +110,7 @@ public class J29Scene
 		}
 		GameObject sparkles = new GameObject("Sparkles");
 		sparkles.SetActive(false);
-		Tank = Add<BubbleManager>(tank, b =>
+		Tank = Add<BubbleManager>(tank.transform, b =>
 		{
 			b.objects = new List<BubbleManager.Pair>(prizes);
 			b.otherGifts = new List<BubbleManager.Pair>();
@@ -135,20 +125,20 @@ public class J29Scene
 	}
 
 	// The gift box with its seven heart pips; its button opens the prize tank.
-	public Giftbar AddGiftbar()
+	protected Giftbar AddGiftbar()
 	{
 		GameObject bar = Ui("Giftbar", Canvas, -560f, 180f, 120f, 120f);
 		Image img = bar.AddComponent<Image>();
 		bar.AddComponent<Animator>();
 		Transform pips = Pips(bar.transform);
-		Giftbar = Add<Giftbar>(bar, g => { g.img = img; g.Animations = new[] { Station.Art("GiftBox") }; g.bubbles = Tank; g.heartsTransform = pips; });
+		Giftbar = Add<Giftbar>(bar.transform, g => { g.img = img; g.Animations = new[] { Station.Art("GiftBox") }; g.bubbles = Tank; g.heartsTransform = pips; });
 		GiftButton = Ui("Box", bar.transform, 0f, 0f, 100f, 100f).AddComponent<Button>();
 		GiftButton.gameObject.AddComponent<Image>();
 		GiftButton.onClick.AddListener(Giftbar.Pressed);
 		return Giftbar;
 	}
 
-	public static Transform Pips(Transform bar)
+	protected static Transform Pips(Transform bar)
 	{
 		Transform pips = Ui("Hearts", bar, 0f, -80f, 140f, 20f).transform;
 		for (int i = 0; i < 7; i++)
@@ -156,7 +146,7 @@ public class J29Scene
 		return pips;
 	}
 
-	public static int PipsOn(Transform pips)
+	protected static int PipsOn(Transform pips)
 	{
 		int on = 0;
 		foreach (Transform p in pips) if (p.GetComponent<Image>().enabled) on++;
@@ -164,7 +154,7 @@ public class J29Scene
 	}
 
 	// A prize: an object kept out of sight that the tank copies (every tank prize has a GiftItem), a star or not.
-	public static BubbleManager.Pair Prize(string name, int id, bool once, bool star = false, bool gift = true)
+	protected static BubbleManager.Pair Prize(string name, int id, bool once, bool star = false, bool gift = true)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.position = new Vector3(-500f, -500f, 0f);
@@ -179,7 +169,7 @@ public class J29Scene
 	}
 
 	// The daily reward popup: seven day bubbles, their covers, prizes and ticks, and the collect button.
-	public DayReward AddDayReward(out Button collect)
+	protected DayReward AddDayReward(out Button collect)
 	{
 		GameObject popup = Ui("DayReward", Canvas, 0f, 0f, 900f, 500f);
 		Image[] days = new Image[7], today = new Image[7];
@@ -195,9 +185,9 @@ public class J29Scene
 			prizes[i].SetActive(false);
 			ticks[i].SetActive(false);
 		}
-		PickController heart = S.Item("RewardHeart", new Vector3(-500f, -500f, 0f));
+		PickController heart = s.Item("RewardHeart", new Vector3(-500f, -500f, 0f));
 		heart.gameObject.SetActive(false);
-		DayReward reward = Add<DayReward>(popup, d =>
+		DayReward reward = Add<DayReward>(popup.transform, d =>
 		{
 			d.DayImages = days; d.ThisDayImages = today; d.coverToHide = covers; d.prizeToShow = prizes; d.Checked = ticks;
 			d.Day = Station.Art("DayBubble"); d.Today = Station.Art("TodayMark"); d.bubbles = Tank; d.Heart = heart.gameObject;
@@ -209,42 +199,24 @@ public class J29Scene
 		return reward;
 	}
 
-	public HeartItem Heart(Scene.Type room, float x)
+	protected HeartItem Heart(Scene.Type room, float x)
 	{
-		PickController pc = S.Item("Heart", S.At(room, x, 6f));
-		pc.disableMove = true;
-		return Add<HeartItem>(pc.gameObject, h => h.showAtStart = true);
+		return Add<HeartItem>(Button("Heart", s.At(room, x, 6f)), h => h.showAtStart = true);
 	}
 
-	public CharController Character(string name, Scene.Type room, float x, bool locked)
+	protected CharController Character(string name, Scene.Type room, float x, bool locked)
 	{
-		CharController ch = S.Character(name, S.At(room, x, 4.5f), CharController.CharacterType.DAD);
-		Add<MenuLockItem>(ch.gameObject, l => { l.IsLocked = locked; l.currency = MenuLockItem.CurrencyType.Stars; l.Price = 3; });
+		CharController ch = s.Character(name, s.At(room, x, 4.5f), CharController.CharacterType.DAD);
+		Add<MenuLockItem>(ch, l => { l.IsLocked = locked; l.currency = MenuLockItem.CurrencyType.Stars; l.Price = 3; });
 		return ch;
 	}
 
-	public ButtonGoToScene Door(Scene.Type room, float x, Scene.Type to)
-	{
-		PickController pc = S.Item("Door to " + to, S.At(room, x, 5f));
-		pc.disableMove = true;
-		ButtonGoToScene b = pc.gameObject.AddComponent<ButtonGoToScene>();
-		b.GoToScene = to;
-		return b;
-	}
-
-	// The screen point of a UI element, with the canvas put where the camera is now.
-	public Vector2 Screen(Component ui)
+	// A tap, UI elements found with the canvas put where the camera is now.
+	protected override void Tap(Component c)
 	{
 		((RectTransform)Canvas).ForceUpdateRectTransforms();
-		return S.ScreenPoint(ui.transform.position);
+		base.Tap(c);
 	}
 
-	public void Tap(Component ui) { EngineHost.Tap(Screen(ui)); }
-
-	public bool Played(string clip)
-	{
-		return Object.FindObjectsOfType<AudioSource>().Any(a => a.PlayedClips.Contains(clip));
-	}
-
-	public float CameraY { get { return S.Screen.transform.position.y; } }
+	protected float CameraY { get { return s.Screen.transform.position.y; } }
 }

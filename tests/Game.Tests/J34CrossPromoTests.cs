@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using Zalmera;
 
-public class J34CrossPromoTests : GameTest
+public class J34CrossPromoTests : J29Scene
 {
 	public override void Dispose()
 	{
@@ -31,16 +31,16 @@ public class J34CrossPromoTests : GameTest
 	public void GamesStripShowsTheOtherGamesHighestIdFirstAndOpensTheirStorePages()
 	{
 		Environment.SetEnvironmentVariable(ParseController.UrlSetting, CrossPromoFolder());
-		J29Scene m = J29Scene.Build(Scene.Type.Garage);
-		MenuLayoutScroll scroll = m.Games.ItemsTransform.GetComponent<MenuLayoutScroll>();
-		Transform items = J29Scene.Ui("Items", scroll.transform, 0f, 0f, 450f, 170f).transform;
+		Menu(Scene.Type.Garage);
+		MenuLayoutScroll scroll = Games.ItemsTransform.GetComponent<MenuLayoutScroll>();
+		Transform items = Ui("Items", scroll.transform, 0f, 0f, 450f, 170f).transform;
 		GameObject button = new GameObject("GameButton", typeof(RectTransform));
 		((RectTransform)button.transform).sizeDelta = new Vector2(150f, 150f);
 		button.AddComponent<Image>();
 		button.AddComponent<Button>();
 		button.AddComponent<UIButtonIconCrossPromo>();
-		J29Scene.Add<AddToLayoutExample>(new GameObject("CrossPromo"), a => { a.prefab = button; a.itemsContainer = items; a.menuScroll = scroll; });
-		m.Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		Add<AddToLayoutExample>(new GameObject("CrossPromo").transform, a => { a.prefab = button; a.itemsContainer = items; a.menuScroll = scroll; });
+		Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
 		StepUntil(() => items.childCount == 3);
 		string[] order = new string[3];
 		for (int i = 0; i < 3; i++)
@@ -51,17 +51,17 @@ public class J34CrossPromoTests : GameTest
 		Assert.Equal(new[] { "game_id_3 crosspromo_3 3", "game_id_2 crosspromo_2 2", "game_id_1 crosspromo_1 1" }, order);
 		Assert.Equal(450f, scroll.rect.sizeDelta.x);
 
-		m.S.Tap(m.S.At(Scene.Type.MainMenu, 16f, 5f));
-		m.Tap(m.GamesButton);
+		s.Tap(s.At(Scene.Type.MainMenu, 16f, 11f));
+		Tap(GamesButton);
 		EngineHost.Run(1f);
-		Assert.False(m.Games.isHidden);
+		Assert.False(Games.isHidden);
 		// Without a layout group the icons overlap: the one drawn last is the one under the finger.
 		UIButtonIconCrossPromo top = items.GetChild(2).GetComponent<UIButtonIconCrossPromo>();
-		m.Tap(top);
+		Tap(top);
 		Assert.Equal("https://play.google.com/store/apps/details?id=com.example.crosspromo.game1", Application.LastOpenedURL);
 
 		// Back on the main menu the list is read again and the strip rebuilt.
-		m.Tap(m.HomeButton);
+		Tap(HomeButton);
 		StepUntil(() => !top && items.childCount == 3);
 		Assert.Equal("game_id_3", items.GetChild(0).name);
 	}

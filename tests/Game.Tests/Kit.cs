@@ -251,7 +251,7 @@ public abstract class Kit : GameTest
 	protected static FoodElement Fe(Component c) { return c.GetComponent<FoodElement>(); }
 	protected static string FoodLook(Component c) { return Fe(c).foodSprite.GetComponent<SpriteRenderer>().sprite.name; }
 
-	protected void Tap(Component c) { s.Tap(P(c)); }
+	protected virtual void Tap(Component c) { s.Tap(P(c)); }
 
 	static Vector3 Lift(Component c)
 	{

@@ -7,16 +7,8 @@ using UnityEngine.UI;
 using Xunit;
 using Zalmera;
 
-public class J03RoomsTests : GameTest
+public class J03RoomsTests : Kit
 {
-	static PickController Door(Station s, string name, Vector3 at, Scene.Type to)
-	{
-		PickController door = s.Item(name, at);
-		door.disableMove = true;
-		door.gameObject.AddComponent<ButtonGoToScene>().GoToScene = to;
-		return door;
-	}
-
 	static void AssertMusic(Station s, Scene.Type room)
 	{
 		foreach (Scene scene in s.Screen.Scenes)
@@ -32,7 +24,7 @@ public class J03RoomsTests : GameTest
 	[Fact]
 	public void DoorsArrowsAndHomeChangeTheRoomAndItsMusic()
 	{
-		Station s = Station.Build(Scene.Type.RestRoom, Scene.Type.Garage, Scene.Type.Hallway);
+		Build(Scene.Type.RestRoom, Scene.Type.Garage, Scene.Type.Hallway);
 		new GameObject("YoutubeStreamManager").AddComponent<YoutubeVideo>();
 		PickController tv = s.Item("TV off", s.At(Scene.Type.RestRoom, 20f, 8f));
 		tv.disableMove = true;
@@ -50,32 +42,30 @@ public class J03RoomsTests : GameTest
 		commander.videoPlayer = player;
 		commander.leftArrow = s.Item("TV left", s.At(Scene.Type.RestRoom, 18f, 6f));
 		commander.rightArrow = s.Item("TV right", s.At(Scene.Type.RestRoom, 22f, 6f));
-		PickController toGarage = Door(s, "Door to garage", s.At(Scene.Type.RestRoom, 30f, 6f), Scene.Type.Garage);
+		ButtonGoToScene toGarage = Door(Scene.Type.RestRoom, 30f, Scene.Type.Garage);
 		PickController flashlight = s.Item("Flashlight", s.At(Scene.Type.Garage, 16f, 4f));
-		PickController toHallway = Door(s, "Arrow to hallway", s.At(Scene.Type.Garage, 28f, 8f), Scene.Type.Hallway);
-		PickController play = Door(s, "Play", s.At(Scene.Type.MainMenu, 20f, 6f), Scene.Type.Garage);
+		ButtonGoToScene toHallway = Door(Scene.Type.Garage, 28f, Scene.Type.Hallway);
+		ButtonGoToScene play = Door(Scene.Type.MainMenu, 20f, Scene.Type.Garage);
 		// The Home button in the canvas's bottom-left corner; it wakes with its type set, as from the scene.
 		GameObject home = new GameObject("Home", typeof(RectTransform));
-		home.SetActive(false);
 		home.transform.SetParent(s.Menu.transform, false);
 		RectTransform rect = (RectTransform)home.transform;
 		rect.anchorMin = rect.anchorMax = rect.pivot = Vector2.zero;
 		rect.anchoredPosition = Vector2.zero;
 		home.AddComponent<Image>();
-		home.AddComponent<MenuButton>().buttonType = MenuButton.ButtonType.GoHome;
-		home.SetActive(true);
-		EngineHost.Step(3);
+		Add<MenuButton>(rect, b => b.buttonType = MenuButton.ButtonType.GoHome);
+		Step(3);
 		AssertInView(s, Scene.Type.RestRoom);
 		AssertMusic(s, Scene.Type.RestRoom);
 
-		s.Tap(tv.transform.position);
-		EngineHost.Run(0.2f);
+		Tap(tv);
+		Run(0.2f);
 		Assert.True(commander.tvOn);
 		Assert.False(tv.MainSprite.enabled);
 		Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, player.GetController().GetCurrentState());
 
 		// Leaving the rest room turns its TV off.
-		s.Tap(toGarage.transform.position);
+		Tap(toGarage);
 		AssertInView(s, Scene.Type.Garage);
 		AssertMusic(s, Scene.Type.Garage);
 		Assert.False(commander.tvOn);
@@ -87,16 +77,16 @@ public class J03RoomsTests : GameTest
 		EngineHost.Press(from);
 		for (int i = 1; i <= 10; i++)
 		{
-			EngineHost.Step(1);
+			Step(1);
 			EngineHost.Move(Vector2.Lerp(from, to, i / 10f));
 		}
-		EngineHost.Run(0.7f);
+		Run(0.7f);
 		AssertInView(s, Scene.Type.Garage);
-		EngineHost.Run(0.2f);
+		Run(0.2f);
 		AssertInView(s, Scene.Type.Hallway);
 		AssertMusic(s, Scene.Type.Hallway);
 		EngineHost.Release();
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal("Floor", flashlight.transform.parent.name);
 		Assert.Same(s.Rooms[Scene.Type.Hallway], flashlight.transform.parent.parent);
 
@@ -105,7 +95,7 @@ public class J03RoomsTests : GameTest
 		AssertInView(s, Scene.Type.MainMenu);
 		AssertMusic(s, Scene.Type.MainMenu);
 		Assert.False(home.activeSelf);
-		s.Tap(play.transform.position);
+		Tap(play);
 		AssertInView(s, Scene.Type.Hallway);
 		AssertMusic(s, Scene.Type.Hallway);
 		Assert.True(home.activeSelf);
@@ -127,7 +117,7 @@ public class J03RoomsTests : GameTest
 	public void TheFirePoleTakesACharacterDownToTheHallwayAndTheSlideUpToTheHelipad()
 	{
 		// Laid out as the station is: the hallway spans x 360..400, where the pole lets people out.
-		Station s = Station.Build(Scene.Type.Garage, Scene.Type.Bathroom, Scene.Type.ControlRoom, Scene.Type.Exterior,
+		Build(Scene.Type.Garage, Scene.Type.Bathroom, Scene.Type.ControlRoom, Scene.Type.Exterior,
 			Scene.Type.Gym, Scene.Type.Helipad, Scene.Type.Mission, Scene.Type.RestRoom, Scene.Type.Hallway);
 		CharController dad = s.Character("Firefighter", s.At(Scene.Type.Garage, 24f, 5.5f), CharController.CharacterType.DAD);
 		PickController pc = dad.GetComponent<PickController>();
@@ -138,15 +128,15 @@ public class J03RoomsTests : GameTest
 		up.poleCollider = new GameObject("Helipad exit").AddComponent<EdgeCollider2D>();
 		up.poleCollider.gameObject.tag = "Collider";
 		up.poleCollider.transform.position = s.At(Scene.Type.Helipad, 30f, 6f);
-		EngineHost.Step(3);
+		Step(3);
 
 		s.Drag(pc.transform.position, pole.transform.position);
 		Assert.Same(pole.transform, pc.transform.parent);
 		Assert.True(pole.dummyPick.gameObject.activeSelf);
-		EngineHost.Run(0.3f);
+		Run(0.3f);
 		Assert.True(pc.transform.position.y < pole.transform.position.y - 2f);
 		AssertInView(s, Scene.Type.Garage);
-		EngineHost.Run(2f);
+		Run(2f);
 		AssertInView(s, Scene.Type.Hallway);
 		AssertMusic(s, Scene.Type.Hallway);
 		Assert.Equal(400f - s.Camera.orthographicSize * s.Camera.aspect - 0.01f, s.Camera.transform.position.x, 3);
@@ -157,7 +147,7 @@ public class J03RoomsTests : GameTest
 
 		s.Drag(pc.transform.position, up.transform.position);
 		Assert.False(up.lace.enabled);
-		EngineHost.Run(2f);
+		Run(2f);
 		AssertInView(s, Scene.Type.Helipad);
 		AssertMusic(s, Scene.Type.Helipad);
 		Assert.Equal(up.poleCollider.transform.position.x, pc.transform.position.x, 2);

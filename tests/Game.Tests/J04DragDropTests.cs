@@ -7,21 +7,13 @@ using UnityEngine;
 using Xunit;
 using Zalmera;
 
-public class J04DragDropTests : GameTest
+public class J04DragDropTests : Kit
 {
-	// Dragged, an item rides pickupOffset above the finger: the finger stops that much below the target.
-	static void Drop(Station s, PickController item, Vector3 target)
+	// Dropped, an item is given a second to settle.
+	void Settle(PickController item, Vector3 target)
 	{
-		s.Drag(item.transform.position, target - new Vector3(0f, item.pickupOffset, 0f), 20);
-		EngineHost.Run(1f);
-	}
-
-	static int Played(string clip)
-	{
-		int n = 0;
-		foreach (AudioSource source in Object.FindObjectsOfType<AudioSource>())
-			n += source.PlayedClips.FindAll(c => c == clip).Count;
-		return n;
+		Drop(item, target, 20);
+		Run(1f);
 	}
 
 	// A surface on the floor layer, as the scene's floor lines are.
@@ -39,7 +31,7 @@ public class J04DragDropTests : GameTest
 	[Fact]
 	public void AnItemGoesOnlyIntoAContainerThatTakesItAndFallsWhereItIsDroppedOtherwise()
 	{
-		Station s = Station.Build(Scene.Type.Garage);
+		Build(Scene.Type.Garage);
 		AudioClip thud = Station.Clip("Flashlight drop", 0.4f);
 		s.Sound.audioEffs = new[] { s.Sound.audioEffs[0], s.Sound.audioEffs[1], thud };
 		CharController dad = s.Character("Firefighter", s.At(Scene.Type.Garage, 16f, 5.5f), CharController.CharacterType.DAD);
@@ -59,10 +51,10 @@ public class J04DragDropTests : GameTest
 		bench.AddComponent<OverriderSortOrder>().sortingOrder = 300;
 		PickController cup = s.Item("Cup", s.At(Scene.Type.Garage, 21.5f, 4f));
 		PickController wrench = s.Item("Wrench", s.At(Scene.Type.Garage, 25f, 4f));
-		EngineHost.Step(3);
+		Step(3);
 
 		// The plate does not take a flashlight: it falls to the floor below, with its sound.
-		Drop(s, flashlight, plate.transform.position);
+		Settle(flashlight, plate.transform.position);
 		Assert.Equal(0, plate.transform.childCount);
 		Assert.True(plate.GetComponent<BoxCollider2D>().enabled);
 		Assert.Equal("Floor", flashlight.transform.parent.name);
@@ -71,14 +63,14 @@ public class J04DragDropTests : GameTest
 		Assert.Equal(1, landed);
 		Assert.Equal(1, Played("Flashlight drop"));
 
-		Drop(s, flashlight, hand.transform.position);
+		Settle(flashlight, hand.transform.position);
 		Assert.Same(hand.transform, flashlight.transform.parent);
 		Assert.Equal(hand.transform.position.x, flashlight.transform.position.x, 2);
 		Assert.True(flashlight.RigidbodyObj.isKinematic);
 		Assert.Equal(1, Played("Flashlight drop"));
 
 		// Picked up, it leaves the hand; let go in the air, it falls to the floor again.
-		Drop(s, flashlight, s.At(Scene.Type.Garage, 20f, 10f));
+		Settle(flashlight, s.At(Scene.Type.Garage, 20f, 10f));
 		Assert.Equal(new[] { flashlight }, removed);
 		Assert.Equal("Floor", flashlight.transform.parent.name);
 		Assert.Equal(Station.FloorY, flashlight.PolyColliderObj.bounds.min.y, 2);
@@ -86,8 +78,8 @@ public class J04DragDropTests : GameTest
 		Assert.Equal(2, Played("Flashlight drop"));
 
 		// The higher an item rests, the further back it is drawn; a surface may set its own order.
-		Drop(s, cup, shelf.transform.position + new Vector3(0f, 2f, 0f));
-		Drop(s, wrench, bench.transform.position + new Vector3(0f, 1f, 0f));
+		Settle(cup, shelf.transform.position + new Vector3(0f, 2f, 0f));
+		Settle(wrench, bench.transform.position + new Vector3(0f, 1f, 0f));
 		Assert.Same(shelf.transform, cup.transform.parent);
 		Assert.Equal(7f, cup.PolyColliderObj.bounds.min.y, 2);
 		Assert.Equal(968, flashlight.MainSprite.sortingOrder);
@@ -98,7 +90,7 @@ public class J04DragDropTests : GameTest
 	[Fact]
 	public void ATableKeepsItemsWithinItsEdgesAndShelvesSeatOnePerPlace()
 	{
-		Station s = Station.Build(Scene.Type.Garage);
+		Build(Scene.Type.Garage);
 		Container table = Station.Slot("Table", s.Rooms[Scene.Type.Garage], new Vector3(14f, 5f, 0f), TagName.ShelfItem);
 		table.GetComponent<BoxCollider2D>().size = new Vector2(4f, 1f);
 		table.AcceptMultipleObj = true;
@@ -118,17 +110,17 @@ public class J04DragDropTests : GameTest
 		List<PickController> kits = new List<PickController>();
 		for (int i = 0; i < 3; i++)
 			kits.Add(s.Item("First aid kit " + i, s.At(Scene.Type.Garage, 20f + i * 1.5f, 4f), TagName.AmbulanceShelf));
-		EngineHost.Step(3);
+		Step(3);
 
 		// Dropped at the table's right end, the book is pushed back in; the vase is too tall for it.
-		Drop(s, book, table.transform.position + new Vector3(1.8f, 0f, 0f));
+		Settle(book, table.transform.position + new Vector3(1.8f, 0f, 0f));
 		Assert.Same(table.transform, book.transform.parent);
 		Assert.Equal(table.transform.position.x + 1.5f, book.transform.position.x, 2);
-		Drop(s, vase, table.transform.position);
+		Settle(vase, table.transform.position);
 		Assert.Equal(Station.FloorY, vase.PolyColliderObj.bounds.min.y, 2);
 
 		foreach (PickController kit in kits)
-			Drop(s, kit, shelf.transform.position);
+			Settle(kit, shelf.transform.position);
 		Assert.Same(places.positions[0], kits[0].transform.parent);
 		Assert.Same(places.positions[1], kits[1].transform.parent);
 		Assert.Equal(places.positions[1].position, kits[1].transform.position);
@@ -138,7 +130,7 @@ public class J04DragDropTests : GameTest
 	[Fact]
 	public void SlotsSnapStraightenRaiseAndSoundWhatTheyTake()
 	{
-		Station s = Station.Build(Scene.Type.Garage);
+		Build(Scene.Type.Garage);
 		AudioClip sizzle = Station.Clip("Steak drop", 0.3f);
 		s.Sound.audioEffs = new[] { s.Sound.audioEffs[0], sizzle };
 		Transform room = s.Rooms[Scene.Type.Garage];
@@ -159,12 +151,12 @@ public class J04DragDropTests : GameTest
 		PickController steak = s.Item("Steak", s.At(Scene.Type.Garage, 22f, 4f), TagName.Plate);
 		steak.DropSound = sizzle;
 		steak.gameObject.AddComponent<PlateContainerPushUp>().yPush = 0.4f;
-		EngineHost.Run(0.2f);
+		Run(0.2f);
 		Assert.Same(locker.transform, spare.transform.parent);
 
-		Drop(s, helmet, hook.transform.position);
-		Drop(s, mask, holder.transform.position);
-		Drop(s, steak, plate.transform.position);
+		Settle(helmet, hook.transform.position);
+		Settle(mask, holder.transform.position);
+		Settle(steak, plate.transform.position);
 		Assert.Same(hook.transform, helmet.transform.parent);
 		Assert.Equal(Vector3.zero, helmet.transform.localPosition);
 		Assert.Same(holder.transform, mask.transform.parent);

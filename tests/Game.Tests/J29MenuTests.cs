@@ -11,42 +11,42 @@ public class J29MenuTests : J29Scene
 	{
 		Menu(Scene.Type.Garage);
 		CharController cadet = Character("Cadet", Scene.Type.Garage, 18f, false);
-		Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
-		EngineHost.Step(3);
+		ButtonGoToScene door = Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		Step(3);
 		Transform bar = CharactersButton.transform.parent;
 		Assert.False(bar.gameObject.activeSelf);
 		Assert.True(ResetButton.gameObject.activeSelf);
 
-		s.Tap(s.At(Scene.Type.MainMenu, 16f, 11f));
+		Tap(door);
 		Assert.Equal(Scene.Type.Garage, s.Screen.SelectedScene);
 		Assert.True(bar.gameObject.activeSelf);
 		Assert.True(HomeButton.gameObject.activeSelf);
 		Assert.False(ResetButton.gameObject.activeSelf);
 
 		Tap(CharactersButton);
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.False(Characters.isHidden);
 		Assert.Equal(7.68f - 5.12f, CameraY, 3);
 
 		// Let go over the open strip: the character leaves the room for an icon in the strip.
-		s.Drag(cadet.transform.position, s.At(Scene.Type.Garage, 20f, -2f));
-		EngineHost.Step(3);
+		s.Drag(cadet.transform.position, At(20f, -2f));
+		Step(3);
 		Assert.False(cadet.gameObject.activeSelf);
 		MenuLayoutItem icon = Assert.Single(Characters.layoutItems);
 		Assert.Same(cadet.gameObject, icon.worldObject);
 		Assert.Equal("Screenshot_1", icon.GetComponent<RawImage>().texture.name);
 
 		// Drag the icon up out of the strip: the character is in the player's hand, then on the floor.
-		Vector3 drop = s.At(Scene.Type.Garage, 22f, 6f);
+		Vector3 drop = At(22f, 6f);
 		s.Drag(icon.transform.position, drop);
 		Assert.True(cadet.gameObject.activeSelf);
 		Assert.Empty(Characters.layoutItems);
 		Assert.Equal(drop.x, cadet.transform.position.x, 1);
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.True(cadet.transform.position.y < 6f);
 
 		Tap(HomeButton);
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal(Scene.Type.MainMenu, s.Screen.SelectedScene);
 		Assert.True(Characters.isHidden);
 		Assert.Equal(7.68f, CameraY, 3);
@@ -54,7 +54,7 @@ public class J29MenuTests : J29Scene
 		Assert.True(ResetButton.gameObject.activeSelf);
 
 		// The first door in the main menu goes back to the room the player left.
-		s.Tap(s.At(Scene.Type.MainMenu, 16f, 11f));
+		Tap(door);
 		Assert.Equal(Scene.Type.Garage, s.Screen.SelectedScene);
 	}
 
@@ -63,9 +63,9 @@ public class J29MenuTests : J29Scene
 	{
 		Menu(Scene.Type.Garage);
 		s.Screen.SelectedScene = Scene.Type.Garage;
-		EngineHost.Step(3);
+		Step(3);
 		Tap(CharactersButton);
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.False(Characters.isHidden);
 	}
 }
@@ -77,13 +77,13 @@ public class J30LockTests : J29Scene
 	{
 		Menu(Scene.Type.Garage);
 		CharController chief = Character("Chief", Scene.Type.Garage, 18f, true);
-		Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
-		EngineHost.Step(3);
-		s.Tap(s.At(Scene.Type.MainMenu, 16f, 11f));
+		ButtonGoToScene door = Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		Step(3);
+		Tap(door);
 		Tap(CharactersButton);
-		EngineHost.Run(1f);
-		s.Drag(chief.transform.position, s.At(Scene.Type.Garage, 20f, -2f));
-		EngineHost.Step(3);
+		Run(1f);
+		s.Drag(chief.transform.position, At(20f, -2f));
+		Step(3);
 		return chief.GetComponent<MenuLockItem>();
 	}
 
@@ -110,7 +110,7 @@ public class J30LockTests : J29Scene
 		Assert.Single(Characters.layoutItems);
 
 		Tap(HomeButton);
-		EngineHost.Run(1f);
+		Run(1f);
 		Tap(ResetButton);
 		Assert.False(ResetButton.gameObject.activeSelf);
 		Assert.True(chief.IsLocked);
@@ -131,7 +131,7 @@ public class J30LockTests : J29Scene
 		Button buy = Ui("Buy", popup.transform, 0f, -160f, 150f, 60f).AddComponent<Button>();
 		buy.gameObject.AddComponent<Image>();
 		buy.onClick.AddListener(unlocker.BuyThis);
-		EngineHost.Step(3);
+		Step(3);
 		Assert.Equal(Vector3.zero, popup.transform.localScale);
 
 		// Nothing in the game opens it yet: the test asks as the menu would, with the item's picture and price.

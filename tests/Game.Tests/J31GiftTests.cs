@@ -15,17 +15,17 @@ public class J31HeartTests : J29Scene
 		AddTank(Prize("Trophy", 11, true));
 		AddGiftbar();
 		HeartItem first = Heart(Scene.Type.Garage, 12f), second = Heart(Scene.Type.Garage, 28f);
-		Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
-		EngineHost.Step(3);
-		s.Tap(s.At(Scene.Type.MainMenu, 16f, 11f));
-		EngineHost.Run(0.2f);
+		ButtonGoToScene door = Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		Step(3);
+		Tap(door);
+		Run(0.2f);
 		Assert.Equal(5, PipsOn(Giftbar.heartsTransform));
 
 		Tap(GiftButton);
 		Assert.False(Tank.gameObject.activeSelf);
 
-		s.Tap(first.transform.position);
-		EngineHost.Run(1.2f);
+		Tap(first);
+		Run(1.2f);
 		Assert.False(first.gameObject.activeSelf);
 		Assert.True(Played("pick up heart") > 0);
 		Assert.Equal(6, PlayerPrefs.GetInt("HeartsCollected"));
@@ -33,8 +33,8 @@ public class J31HeartTests : J29Scene
 		Animator box = Giftbar.GetComponent<Animator>();
 		Assert.Null(box.CurrentState);
 
-		s.Tap(second.transform.position);
-		EngineHost.Run(1.2f);
+		Tap(second);
+		Run(1.2f);
 		Assert.Equal(7, PipsOn(Giftbar.heartsTransform));
 		Assert.Equal("GiftBarBoxAnimation", box.CurrentState);
 		Assert.True(Played("collect all hearts") > 0);
@@ -57,29 +57,29 @@ public class J31HeartTests : J29Scene
 		Sprite[] frames = { Station.Art("GiftOpen0"), Station.Art("GiftOpen1") };
 		Add<HeartBar>(barGo.transform, b => { b.img = img; b.Animations = frames; b.bubbles = Tank; b.heartsTransform = pips; });
 		GameObject heart = new GameObject("Heart");
-		heart.transform.position = s.At(Scene.Type.Garage, 28f, 6f);
+		heart.transform.position = At(28f, 6f);
 		heart.AddComponent<BoxCollider2D>();
 		Animator anim = heart.AddComponent<Animator>();
 		SpriteRenderer sprite = new GameObject("Sprite").AddComponent<SpriteRenderer>();
 		sprite.transform.SetParent(heart.transform, false);
 		heart.AddComponent<Heart>();
-		Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
-		EngineHost.Step(3);
-		s.Tap(s.At(Scene.Type.MainMenu, 16f, 11f));
-		EngineHost.Run(0.2f);
+		ButtonGoToScene door = Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		Step(3);
+		Tap(door);
+		Run(0.2f);
 		Assert.Equal(6, PipsOn(pips));
 
-		s.Tap(heart.transform.position);
+		Tap(heart.transform);
 		Assert.Equal(7, PlayerPrefs.GetInt("HeartsCollected"));
 		Assert.True(Played("Get Heart") > 0);
 		Assert.Equal("scale", anim.CurrentState);
 		Assert.Equal("UI", sprite.sortingLayerName);
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.False(heart.activeSelf);
 		Assert.Equal(pips.GetChild(6).position, heart.transform.position);
 		Assert.Equal(7, PipsOn(pips));
 
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.True(Played("Win Gift Effect") > 0);
 		Assert.True(Tank.gameObject.activeSelf);
 		Assert.Equal(Scene.Type.RestRoom, s.Screen.SelectedScene);
@@ -99,10 +99,10 @@ public class J32GiftTests : J29Scene
 		spot.transform.position = s.At(Scene.Type.RestRoom, 10f, 5f);
 		spot.AddComponent<SpriteRenderer>().sprite = Station.Art("TrophyOnShelf");
 		place = Add<GiftPlace>(spot.transform, g => g.ob = prizes[0].obj);
-		Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
-		EngineHost.Step(3);
-		s.Tap(s.At(Scene.Type.MainMenu, 16f, 11f));
-		EngineHost.Run(0.2f);
+		ButtonGoToScene door = Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		Step(3);
+		Tap(door);
+		Run(0.2f);
 		Tap(GiftButton);
 	}
 
@@ -130,7 +130,7 @@ public class J32GiftTests : J29Scene
 		Assert.Equal(0, PlayerPrefs.GetInt("HeartsCollected"));
 		Assert.Equal(0, PipsOn(Giftbar.heartsTransform));
 		Assert.Equal(s.At(Scene.Type.RestRoom, 0f, 0f).x + 0.1f + s.Screen.camSize.x / 2f, s.Camera.transform.position.x, 2);
-		EngineHost.Run(1.5f);
+		Run(1.5f);
 		Assert.True(place.gameObject.activeSelf);
 		Assert.True(place.GetComponent<SpriteRenderer>().enabled);
 		Assert.Null(GameObject.Find("Trophy(Clone)"));
@@ -152,7 +152,7 @@ public class J32GiftTests : J29Scene
 		OpenTank(out place, Prize("Star", 12, false, true));
 		Assert.False(Bubbles[1].gameObject.activeSelf);
 		Tap(BubbleWith("Star"));
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.Equal(1, PlayerPrefs.GetInt("StarsColected"));
 		Assert.Equal("X1", s.Menu.StarsAmmount.text);
 		Assert.Null(GameObject.Find("Star(Clone)"));
@@ -173,13 +173,13 @@ public class J33DayRewardTests : J29Scene
 		AddTank(Prize("Trophy", 11, true)).otherGifts.AddRange(dailyGifts);
 		AddGiftbar();
 		reward = AddDayReward(out collect);
-		PickController box = s.Item("ToyBox", s.At(Scene.Type.Garage, 30f, 5f));
+		PickController box = s.Item("ToyBox", At(30f, 5f));
 		box.gameObject.AddComponent<DisableClickOnDayReward>();
 		toy = box.GetComponent<BoxCollider2D>();
 		door = Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
-		EngineHost.Step(3);
-		s.Tap(s.At(Scene.Type.MainMenu, 16f, 11f));
-		EngineHost.Run(6f);
+		Step(3);
+		Tap(door);
+		Run(6f);
 	}
 
 	[Fact]
@@ -195,7 +195,7 @@ public class J33DayRewardTests : J29Scene
 		Assert.False(door.GetComponent<BoxCollider2D>().enabled);
 
 		Tap(collect);
-		EngineHost.Run(4f);
+		Run(4f);
 		Assert.Equal(7, PlayerPrefs.GetInt("HeartsCollected"));
 		Assert.Equal(7, PipsOn(Giftbar.heartsTransform));
 		Assert.Equal("GiftBarBoxAnimation", Giftbar.GetComponent<Animator>().CurrentState);
@@ -206,9 +206,9 @@ public class J33DayRewardTests : J29Scene
 		Assert.Equal(System.DateTime.Now.Day, PlayerPrefs.GetInt("LastDay"));
 
 		Tap(HomeButton);
-		EngineHost.Run(1f);
-		s.Tap(s.At(Scene.Type.MainMenu, 16f, 11f));
-		EngineHost.Run(3f);
+		Run(1f);
+		Tap(door);
+		Run(3f);
 		Assert.Equal(Scene.Type.Garage, s.Screen.SelectedScene);
 		Assert.Equal(Vector3.zero, reward.transform.localScale);
 	}
@@ -225,7 +225,7 @@ public class J33DayRewardTests : J29Scene
 		Assert.False(toy.enabled);
 
 		Tap(collect);
-		EngineHost.Run(3f);
+		Run(3f);
 		Assert.Equal("X1", s.Menu.StarsAmmount.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("StarsColected"));
 		Assert.Equal(2, PlayerPrefs.GetInt("CurrentDay"));

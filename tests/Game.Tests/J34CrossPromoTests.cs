@@ -24,7 +24,7 @@ public class J34CrossPromoTests : J29Scene
 
 	static void StepUntil(Func<bool> done)
 	{
-		for (int i = 0; i < 500 && !done(); i++) EngineHost.Step(1);
+		for (int i = 0; i < 500 && !done(); i++) Step(1);
 	}
 
 	[Fact]
@@ -40,7 +40,7 @@ public class J34CrossPromoTests : J29Scene
 		button.AddComponent<Button>();
 		button.AddComponent<UIButtonIconCrossPromo>();
 		Add<AddToLayoutExample>(new GameObject("CrossPromo").transform, a => { a.prefab = button; a.itemsContainer = items; a.menuScroll = scroll; });
-		Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		ButtonGoToScene door = Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
 		StepUntil(() => items.childCount == 3);
 		string[] order = new string[3];
 		for (int i = 0; i < 3; i++)
@@ -51,9 +51,9 @@ public class J34CrossPromoTests : J29Scene
 		Assert.Equal(new[] { "game_id_3 crosspromo_3 3", "game_id_2 crosspromo_2 2", "game_id_1 crosspromo_1 1" }, order);
 		Assert.Equal(450f, scroll.rect.sizeDelta.x);
 
-		s.Tap(s.At(Scene.Type.MainMenu, 16f, 11f));
+		Tap(door);
 		Tap(GamesButton);
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.False(Games.isHidden);
 		// Without a layout group the icons overlap: the one drawn last is the one under the finger.
 		UIButtonIconCrossPromo top = items.GetChild(2).GetComponent<UIButtonIconCrossPromo>();

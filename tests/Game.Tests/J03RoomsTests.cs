@@ -18,7 +18,7 @@ public class J03RoomsTests : Kit
 	static void AssertInView(Station s, Scene.Type room)
 	{
 		Assert.Equal(room, s.Screen.SelectedScene);
-		Assert.InRange(s.Camera.transform.position.x, s.Rooms[room].position.x, s.Rooms[room].position.x + Station.RoomWidth);
+		Assert.InRange(P(s.Camera).x, s.Rooms[room].position.x, s.Rooms[room].position.x + Station.RoomWidth);
 	}
 
 	[Fact]
@@ -38,7 +38,7 @@ public class J03RoomsTests : Kit
 		string news = Path.Combine(DataFolder, "news.mp4");
 		File.WriteAllText(news, "video");
 		player.videos.Add(new DHEVideoPlayer.VideoPlayerVideo("News", news, DHEVideoPlayer.enumVideoType.Internal));
-		TVCommander commander = tv.gameObject.AddComponent<TVCommander>();
+		TVCommander commander = Add<TVCommander>(tv);
 		commander.videoPlayer = player;
 		commander.leftArrow = s.Item("TV left", s.At(Scene.Type.RestRoom, 18f, 6f));
 		commander.rightArrow = s.Item("TV right", s.At(Scene.Type.RestRoom, 22f, 6f));
@@ -73,7 +73,7 @@ public class J03RoomsTests : Kit
 		Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PAUSED, player.GetController().GetCurrentState());
 
 		// Held over the arrow for 0.8 s, the flashlight is carried into the hallway.
-		Vector2 from = s.ScreenPoint(flashlight.transform.position), to = s.ScreenPoint(toHallway.transform.position);
+		Vector2 from = s.ScreenPoint(P(flashlight)), to = s.ScreenPoint(P(toHallway));
 		EngineHost.Press(from);
 		for (int i = 1; i <= 10; i++)
 		{
@@ -103,7 +103,7 @@ public class J03RoomsTests : Kit
 	static SlideToHallway Slide(Station s, string name, Vector3 at, bool toHallway)
 	{
 		Container c = Station.Slot(name, null, at, TagName.Slider, 2f);
-		SlideToHallway slide = c.gameObject.AddComponent<SlideToHallway>();
+		SlideToHallway slide = Add<SlideToHallway>(c);
 		slide.toHallway = toHallway;
 		slide.came = s.Screen.transform;
 		slide.dummyPick = new GameObject(name + " blocker").transform;
@@ -130,27 +130,27 @@ public class J03RoomsTests : Kit
 		up.poleCollider.transform.position = s.At(Scene.Type.Helipad, 30f, 6f);
 		Step(3);
 
-		s.Drag(pc.transform.position, pole.transform.position);
+		s.Drag(P(pc), P(pole));
 		Assert.Same(pole.transform, pc.transform.parent);
 		Assert.True(pole.dummyPick.gameObject.activeSelf);
 		Run(0.3f);
-		Assert.True(pc.transform.position.y < pole.transform.position.y - 2f);
+		Assert.True(P(pc).y < P(pole).y - 2f);
 		AssertInView(s, Scene.Type.Garage);
 		Run(2f);
 		AssertInView(s, Scene.Type.Hallway);
 		AssertMusic(s, Scene.Type.Hallway);
-		Assert.Equal(400f - s.Camera.orthographicSize * s.Camera.aspect - 0.01f, s.Camera.transform.position.x, 3);
-		Assert.Equal(390.68f, pc.transform.position.x, 2);
+		Assert.Equal(400f - s.Camera.orthographicSize * s.Camera.aspect - 0.01f, P(s.Camera).x, 3);
+		Assert.Equal(390.68f, P(pc).x, 2);
 		Assert.Equal(Station.FloorY, pc.PolyColliderObj.bounds.min.y, 2);
 		Assert.True(pc.BoxColliderObj.enabled);
 		Assert.False(pole.dummyPick.gameObject.activeSelf);
 
-		s.Drag(pc.transform.position, up.transform.position);
+		s.Drag(P(pc), P(up));
 		Assert.False(up.lace.enabled);
 		Run(2f);
 		AssertInView(s, Scene.Type.Helipad);
 		AssertMusic(s, Scene.Type.Helipad);
-		Assert.Equal(up.poleCollider.transform.position.x, pc.transform.position.x, 2);
+		Assert.Equal(P(up.poleCollider).x, P(pc).x, 2);
 		Assert.Equal(6f, pc.PolyColliderObj.bounds.min.y, 2);
 		Assert.True(up.lace.enabled);
 		Assert.True(pc.BoxColliderObj.enabled);

@@ -34,11 +34,11 @@ public class J04DragDropTests : Kit
 		Build(Scene.Type.Garage);
 		AudioClip thud = Station.Clip("Flashlight drop", 0.4f);
 		s.Sound.audioEffs = new[] { s.Sound.audioEffs[0], s.Sound.audioEffs[1], thud };
-		CharController dad = s.Character("Firefighter", s.At(Scene.Type.Garage, 16f, 5.5f), CharController.CharacterType.DAD);
+		CharController dad = s.Character("Firefighter", At(16f, 5.5f), CharController.CharacterType.DAD);
 		Container hand = dad.RightHand.container;
-		Container plate = Station.Slot("Plate", s.Rooms[Scene.Type.Garage], new Vector3(23f, 6f, 0f), TagName.Plate);
+		Container plate = Slot("Plate", 23f, 6f, TagName.Plate);
 		// The flashlight comes from its prefab, with its drop sound set before it wakes.
-		PickController prefab = s.Item("Flashlight", s.At(Scene.Type.Garage, 20f, 4f), TagName.CharHandL, TagName.CharHandR);
+		PickController prefab = s.Item("Flashlight", At(20f, 4f), TagName.CharHandL, TagName.CharHandR);
 		prefab.DropSound = thud;
 		PickController flashlight = Object.Instantiate(prefab);
 		Object.Destroy(prefab.gameObject);
@@ -46,31 +46,31 @@ public class J04DragDropTests : Kit
 		flashlight.OnHitGround += delegate { landed++; };
 		List<PickController> removed = new List<PickController>();
 		hand.OnRemovedObject += removed.Add;
-		GameObject shelf = Surface("Shelf", s.At(Scene.Type.Garage, 12.5f, 7f), 3f);
-		GameObject bench = Surface("Workbench", s.At(Scene.Type.Garage, 27f, 5f), 2f);
+		GameObject shelf = Surface("Shelf", At(12.5f, 7f), 3f);
+		GameObject bench = Surface("Workbench", At(27f, 5f), 2f);
 		bench.AddComponent<OverriderSortOrder>().sortingOrder = 300;
-		PickController cup = s.Item("Cup", s.At(Scene.Type.Garage, 21.5f, 4f));
-		PickController wrench = s.Item("Wrench", s.At(Scene.Type.Garage, 25f, 4f));
+		PickController cup = s.Item("Cup", At(21.5f, 4f));
+		PickController wrench = s.Item("Wrench", At(25f, 4f));
 		Step(3);
 
 		// The plate does not take a flashlight: it falls to the floor below, with its sound.
-		Settle(flashlight, plate.transform.position);
+		Settle(flashlight, P(plate));
 		Assert.Equal(0, plate.transform.childCount);
-		Assert.True(plate.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(On(plate));
 		Assert.Equal("Floor", flashlight.transform.parent.name);
-		Assert.Equal(plate.transform.position.x, flashlight.transform.position.x, 2);
+		Assert.Equal(P(plate).x, P(flashlight).x, 2);
 		Assert.Equal(Station.FloorY, flashlight.PolyColliderObj.bounds.min.y, 2);
 		Assert.Equal(1, landed);
 		Assert.Equal(1, Played("Flashlight drop"));
 
-		Settle(flashlight, hand.transform.position);
+		Settle(flashlight, P(hand));
 		Assert.Same(hand.transform, flashlight.transform.parent);
-		Assert.Equal(hand.transform.position.x, flashlight.transform.position.x, 2);
+		Assert.Equal(P(hand).x, P(flashlight).x, 2);
 		Assert.True(flashlight.RigidbodyObj.isKinematic);
 		Assert.Equal(1, Played("Flashlight drop"));
 
 		// Picked up, it leaves the hand; let go in the air, it falls to the floor again.
-		Settle(flashlight, s.At(Scene.Type.Garage, 20f, 10f));
+		Settle(flashlight, At(20f, 10f));
 		Assert.Equal(new[] { flashlight }, removed);
 		Assert.Equal("Floor", flashlight.transform.parent.name);
 		Assert.Equal(Station.FloorY, flashlight.PolyColliderObj.bounds.min.y, 2);
@@ -91,36 +91,36 @@ public class J04DragDropTests : Kit
 	public void ATableKeepsItemsWithinItsEdgesAndShelvesSeatOnePerPlace()
 	{
 		Build(Scene.Type.Garage);
-		Container table = Station.Slot("Table", s.Rooms[Scene.Type.Garage], new Vector3(14f, 5f, 0f), TagName.ShelfItem);
-		table.GetComponent<BoxCollider2D>().size = new Vector2(4f, 1f);
+		Container table = Slot("Table", 14f, 5f, TagName.ShelfItem);
+		Coll(table).size = new Vector2(4f, 1f);
 		table.AcceptMultipleObj = true;
-		table.gameObject.AddComponent<ContainerSlipping>().increaseLimitHeight = 0.5f;
-		PickController book = s.Item("Book", s.At(Scene.Type.Garage, 16f, 4f), TagName.ShelfItem);
-		PickController vase = s.Item("Vase", s.At(Scene.Type.Garage, 17.5f, 4f), TagName.ShelfItem);
+		Add<ContainerSlipping>(table).increaseLimitHeight = 0.5f;
+		PickController book = s.Item("Book", At(16f, 4f), TagName.ShelfItem);
+		PickController vase = s.Item("Vase", At(17.5f, 4f), TagName.ShelfItem);
 		vase.MainSprite.sprite = Station.Art("Vase", 1f, 2.5f);
-		Container shelf = Station.Slot("Ambulance shelf", s.Rooms[Scene.Type.Garage], new Vector3(26f, 8f, 0f), TagName.AmbulanceShelf, 2f);
-		ContainerSlipToPosition places = shelf.gameObject.AddComponent<ContainerSlipToPosition>();
+		Container shelf = Slot("Ambulance shelf", 26f, 8f, TagName.AmbulanceShelf, 2f);
+		ContainerSlipToPosition places = Add<ContainerSlipToPosition>(shelf);
 		places.positions = new List<Transform>();
 		for (int i = 0; i < 2; i++)
 		{
-			Transform place = Station.Child(s.Rooms[Scene.Type.Garage], "Place " + i, new Vector3(21f + i * 2f, 8f, 0f));
-			Station.Child(place, "Slot", Vector3.zero);
+			Transform place = Station.Child(Room, "Place " + i, new Vector3(21f + i * 2f, 8f, 0f));
+			Child(place, "Slot");
 			places.positions.Add(place);
 		}
 		List<PickController> kits = new List<PickController>();
 		for (int i = 0; i < 3; i++)
-			kits.Add(s.Item("First aid kit " + i, s.At(Scene.Type.Garage, 20f + i * 1.5f, 4f), TagName.AmbulanceShelf));
+			kits.Add(s.Item("First aid kit " + i, At(20f + i * 1.5f, 4f), TagName.AmbulanceShelf));
 		Step(3);
 
 		// Dropped at the table's right end, the book is pushed back in; the vase is too tall for it.
-		Settle(book, table.transform.position + new Vector3(1.8f, 0f, 0f));
+		Settle(book, P(table) + new Vector3(1.8f, 0f, 0f));
 		Assert.Same(table.transform, book.transform.parent);
-		Assert.Equal(table.transform.position.x + 1.5f, book.transform.position.x, 2);
-		Settle(vase, table.transform.position);
+		Assert.Equal(P(table).x + 1.5f, P(book).x, 2);
+		Settle(vase, P(table));
 		Assert.Equal(Station.FloorY, vase.PolyColliderObj.bounds.min.y, 2);
 
 		foreach (PickController kit in kits)
-			Settle(kit, shelf.transform.position);
+			Settle(kit, P(shelf));
 		Assert.Same(places.positions[0], kits[0].transform.parent);
 		Assert.Same(places.positions[1], kits[1].transform.parent);
 		Assert.Equal(places.positions[1].position, kits[1].transform.position);
@@ -133,30 +133,29 @@ public class J04DragDropTests : Kit
 		Build(Scene.Type.Garage);
 		AudioClip sizzle = Station.Clip("Steak drop", 0.3f);
 		s.Sound.audioEffs = new[] { s.Sound.audioEffs[0], sizzle };
-		Transform room = s.Rooms[Scene.Type.Garage];
-		Container hook = Station.Slot("Helmet hook", room, new Vector3(14f, 8f, 0f), TagName.FiretruckHelmets);
+		Container hook = Slot("Helmet hook", 14f, 8f, TagName.FiretruckHelmets);
 		hook.dropPoint = new Vector2(0.4f, 0.3f);
-		hook.gameObject.AddComponent<TruckContainer>();
-		Container holder = Station.Slot("Mask holder", room, new Vector3(18f, 8f, 0f), TagName.OxygenMask);
-		holder.gameObject.AddComponent<OxygenMaskReceive>();
-		Container plate = Station.Slot("Plate", room, new Vector3(22f, 6f, 0f), TagName.Plate);
-		plate.gameObject.AddComponent<OnReceiveDropSound>();
-		Container locker = Station.Slot("Locker", room, new Vector3(26f, 8f, 0f), TagName.Locker);
-		PickController spare = s.Item("Spare helmet", s.At(Scene.Type.Garage, 26f, 4f), TagName.Locker);
-		locker.gameObject.AddComponent<SimulateReceive>().obj = spare;
-		PickController helmet = s.Item("Helmet", s.At(Scene.Type.Garage, 14f, 4f), TagName.FiretruckHelmets);
-		PickController mask = s.Item("Oxygen mask", s.At(Scene.Type.Garage, 18f, 4f), TagName.OxygenMask);
+		Add<TruckContainer>(hook);
+		Container holder = Slot("Mask holder", 18f, 8f, TagName.OxygenMask);
+		Add<OxygenMaskReceive>(holder);
+		Container plate = Slot("Plate", 22f, 6f, TagName.Plate);
+		Add<OnReceiveDropSound>(plate);
+		Container locker = Slot("Locker", 26f, 8f, TagName.Locker);
+		PickController spare = s.Item("Spare helmet", At(26f, 4f), TagName.Locker);
+		Add<SimulateReceive>(locker).obj = spare;
+		PickController helmet = s.Item("Helmet", At(14f, 4f), TagName.FiretruckHelmets);
+		PickController mask = s.Item("Oxygen mask", At(18f, 4f), TagName.OxygenMask);
 		mask.transform.eulerAngles = new Vector3(0f, 0f, 40f);
 		mask.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
-		PickController steak = s.Item("Steak", s.At(Scene.Type.Garage, 22f, 4f), TagName.Plate);
+		PickController steak = s.Item("Steak", At(22f, 4f), TagName.Plate);
 		steak.DropSound = sizzle;
-		steak.gameObject.AddComponent<PlateContainerPushUp>().yPush = 0.4f;
+		Add<PlateContainerPushUp>(steak).yPush = 0.4f;
 		Run(0.2f);
 		Assert.Same(locker.transform, spare.transform.parent);
 
-		Settle(helmet, hook.transform.position);
-		Settle(mask, holder.transform.position);
-		Settle(steak, plate.transform.position);
+		Settle(helmet, P(hook));
+		Settle(mask, P(holder));
+		Settle(steak, P(plate));
 		Assert.Same(hook.transform, helmet.transform.parent);
 		Assert.Equal(Vector3.zero, helmet.transform.localPosition);
 		Assert.Same(holder.transform, mask.transform.parent);

@@ -47,11 +47,11 @@ public class J05ItemPoseTests : Kit
 		torch.angleOnFold = 90f;
 		torch.DefaultSize.size = torch.OnClickSize.size = Vector2.one;
 		PickController button = Button("Torch switch", P(torch) + new Vector3(0f, 0.3f, 0f), 0.3f, 0.3f, torch);
-		SwitchHandler sw = button.gameObject.AddComponent<SwitchHandler>();
+		SwitchHandler sw = Add<SwitchHandler>(button);
 		sw.sound1 = Sound("switch on");
 		sw.sound2 = Sound("switch off");
 
-		EngineHost.Step(2);
+		Step(2);
 		Drop(cup, P(right));
 		Assert.Same(right.transform, cup.transform.parent);
 		Assert.Equal(new Vector2(0.1f, 0.2f), (Vector2)cup.transform.localPosition);
@@ -82,17 +82,17 @@ public class J05ItemPoseTests : Kit
 
 		Drop(torch, P(right));
 		Assert.Equal(new Vector3(-1f, 1f, 1f), torch.transform.localScale);
-		s.Tap(button.transform.position);
+		Tap(button);
 		Assert.True(sw.isOn);
 		Drop(torch, P(shelf));
 		Assert.Same(shelf.transform, torch.transform.parent);
 		Assert.Equal(90f, torch.tr.localEulerAngles.z, 3);
 		Assert.False(sw.isOn);
-		Assert.False(button.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(On(button));
 		Drop(torch, P(left));
-		Assert.True(button.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(On(button));
 		Assert.Equal(Vector3.one, torch.transform.localScale);
-		EngineHost.Run(1f);
+		Run(1f);
 	}
 
 	[Fact]
@@ -108,7 +108,7 @@ public class J05ItemPoseTests : Kit
 		hose.angleOnGround = 80f;
 		hose.angleInHand = 15f;
 		Banana banana = Add<Banana>(s.Item("Banana", At(22f, 5f), TagName.CharHandR, TagName.Locker));
-		banana.gameObject.AddComponent<FoodElement>().currentState = 1;
+		Add<FoodElement>(banana).currentState = 1;
 		FirstAidKit kit = Add<FirstAidKit>(s.Item("Kit", At(24f, 5f), TagName.Locker));
 		kit.opened = Station.Art("Kit open");
 		kit.closed = Station.Art("Kit shut");
@@ -116,10 +116,10 @@ public class J05ItemPoseTests : Kit
 		BathroomGlass glass = Add<BathroomGlass>(s.Item("Tooth glass", At(25f, 5f), TagName.Locker));
 		ShrinkOnDestroy can = Add<ShrinkOnDestroy>(s.Item("Can", At(26f, 5f), TagName.TrashCan));
 		can.shrinkTo = 0.5f;
-		EngineHost.Step(2);
+		Step(2);
 
 		Drop(axe, At(10f, 6f));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal(105f, axe.transform.localEulerAngles.z, 3);
 		Drop(axe, P(mount));
 		Assert.Equal(new Vector2(-0.1f, 1.25f), (Vector2)axe.transform.localPosition);
@@ -128,7 +128,7 @@ public class J05ItemPoseTests : Kit
 		Drop(hose, P(dad.LeftHand.container));
 		Assert.Equal(-15f, hose.transform.eulerAngles.z - 360f, 3);
 		Drop(hose, At(28f, 6f));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal(80f, hose.transform.eulerAngles.z, 3);
 
 		Drop(banana, P(dad.RightHand.container));
@@ -136,17 +136,17 @@ public class J05ItemPoseTests : Kit
 		Drop(banana, P(locker));
 		Assert.Equal(-40f, banana.transform.localEulerAngles.z - 360f, 3);
 		Drop(banana, At(30f, 6f));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal(-40f, banana.transform.eulerAngles.z - 360f, 3);
 
-		s.Tap(kit.opener.transform.position);
+		Tap(kit.opener);
 		Assert.Equal("Kit open", kit.GetComponent<PickController>().MainSprite.sprite.name);
 		Drop(kit, P(locker));
 		Assert.Equal("Kit shut", kit.GetComponent<PickController>().MainSprite.sprite.name);
 		Assert.Equal(-0.6f, kit.transform.localPosition.y, 3);
 
 		Drop(glass, P(Slot("Locker 2", 18f, 9f, TagName.Locker)));
-		EngineHost.Run(0.2f);
+		Run(0.2f);
 		Assert.Equal(-0.02f, glass.transform.localPosition.z, 4);
 
 		Drop(can, P(bin));
@@ -158,7 +158,7 @@ public class J05ItemPoseTests : Kit
 	{
 		Build();
 		Container dock = Slot("Phone base", 24f, 6f, TagName.PhoneContainer);
-		PhoneIndicator lamp = dock.gameObject.AddComponent<PhoneIndicator>();
+		PhoneIndicator lamp = Add<PhoneIndicator>(dock);
 		lamp.indicatorOn = Sprite(Room, "Lamp on").gameObject;
 		lamp.indicatorOff = Sprite(Room, "Lamp off").gameObject;
 		Container ear = Station.Slot("CharGlasses", dad.transform, new Vector3(0f, 1.2f, 0f), TagName.CharGlasses, 0.3f);
@@ -170,10 +170,10 @@ public class J05ItemPoseTests : Kit
 		phone.sound1 = Sound("ring");
 		phone.sound2 = Sound("lift");
 		phone.rayCastFilter = LayerMask.GetMask("L_INTERACT");
-		EngineHost.Step(2);
+		Step(2);
 		AudioSource ring = Source(phone, "ring");
 
-		Hold(pc, ear.transform.position - new Vector3(0.1f, 0f, 0f));
+		Hold(pc, P(ear) - new Vector3(0.1f, 0f, 0f));
 		Assert.True(lamp.indicatorOn.activeSelf);
 		Assert.False(lamp.indicatorOff.activeSelf);
 		Assert.True(Played("lift") > 0);
@@ -200,14 +200,14 @@ public class J05ItemPoseTests : Kit
 		FadeObject wrapper = Add<FadeObject>(s.Item("Wrapper", At(22f, 5f)));
 		FadeObject kept = Add<FadeObject>(s.Item("Kept", At(24f, 5f), TagName.CharHandR));
 		IceSelfDestroyed ice = Add<IceSelfDestroyed>(s.Item("Ice", At(26f, 5f)));
-		EngineHost.Step(2);
+		Step(2);
 		Drop(wrapper, At(22f, 7f));
 		Drop(kept, P(dad.RightHand.container));
 
-		EngineHost.Run(3.5f);
+		Run(3.5f);
 		Assert.InRange(wrapper.GetComponent<SpriteRenderer>().color.a, 0.3f, 0.7f);
 		Assert.InRange(ice.GetComponent<SpriteRenderer>().color.a, 0.1f, 0.5f);
-		EngineHost.Run(2f);
+		Run(2f);
 		Assert.True(wrapper == null && ice == null);
 		Assert.Equal(1f, kept.GetComponent<SpriteRenderer>().color.a);
 		Assert.Same(dad.RightHand.container.transform, kept.transform.parent);

@@ -14,7 +14,7 @@ public class J06CharacterStanceTests : Kit
 		Build(R);
 		dad = Person("Dad", At(16f, 6f), type);
 		dpc = dad.GetComponent<PickController>();
-		dad.gameObject.AddComponent<CustomCharacter>();
+		Add<CustomCharacter>(dad);
 		cup = s.Item("Cup", Vector3.zero, TagName.CharHandL);
 		dad.LeftHand.container.Receive(cup);
 	}
@@ -26,7 +26,7 @@ public class J06CharacterStanceTests : Kit
 		int closed = 0;
 		for (int i = 0; i < seconds / EngineHost.FrameSeconds; i++)
 		{
-			EngineHost.Step(1);
+			Step(1);
 			if (eyes.sprite.name == "ClosedEyes") closed++;
 		}
 		return closed;
@@ -38,16 +38,16 @@ public class J06CharacterStanceTests : Kit
 		Build();
 		PickController hat = s.Item("Cap", Vector3.zero, TagName.CharHat);
 		dad.Hat.container.Receive(hat);
-		Container bed = Station.Slot("Bed", Station.Child(Room, "Bed frame", new Vector3(15f, 4f, 0f)), new Vector3(0f, 0.5f, 0f), TagName.SleepingArea, 2f);
-		bed.gameObject.AddComponent<OverriderSortOrder>();
-		HandleSleepingCharacter sleep = bed.gameObject.AddComponent<HandleSleepingCharacter>();
+		Container bed = Station.Slot("Bed", Child(Room, "Bed frame", 15f, 4f), new Vector3(0f, 0.5f, 0f), TagName.SleepingArea, 2f);
+		Add<OverriderSortOrder>(bed);
+		HandleSleepingCharacter sleep = Add<HandleSleepingCharacter>(bed);
 		sleep.blanket = Sprite(Room, "Blanket", true).gameObject.AddComponent<Blanket>();
 		sleep.blanket.Active = false;
 		sleep.adultPosition = 0.3f;
 		Container chair = Slot("Chair", 22f, 5f, TagName.SittingArea, 2f);
 		PickController computer = Button("Computer", At(26f, 10f), 0.3f, 0.3f);
 		Alarm(computer);
-		EngineHost.Step(2);
+		Step(2);
 		Assert.InRange(ClosedFrames(6f), 1, 30);
 
 		Drop(dpc, P(bed));
@@ -63,7 +63,7 @@ public class J06CharacterStanceTests : Kit
 
 		// The alarm wakes the sleeper: eyes open and blink; once he is seen again (the Room scrolls
 		// away and back) he no longer blinks.
-		s.Tap(computer.transform.position);
+		Tap(computer);
 		Assert.InRange(ClosedFrames(6f), 1, 30);
 		s.Drag(At(30f, 11f), At(19f, 11f), 20);
 		s.Drag(At(10f, 11f), At(25f, 11f), 20);
@@ -89,28 +89,28 @@ public class J06CharacterStanceTests : Kit
 		dad.RightHand.container.Receive(torch.GetComponent<PickController>());
 
 		Container stretcher = Slot("Stretcher", 14f, 5f, TagName.SleepingArea, 2f);
-		stretcher.gameObject.AddComponent<OverriderSortOrder>();
-		stretcher.gameObject.AddComponent<HandleSleepingCharacter>().isBed = false;
-		stretcher.gameObject.AddComponent<OnRecieveDisableHands>();
+		Add<OverriderSortOrder>(stretcher);
+		Add<HandleSleepingCharacter>(stretcher).isBed = false;
+		Add<OnRecieveDisableHands>(stretcher);
 		Alarm(Button("Computer", At(26f, 10f), 0.3f, 0.3f));
 		SpriteRenderer flasher = Sprite(Room, "Flasher", false);
-		stretcher.gameObject.AddComponent<OnReceiveEnableLights>().flashers.Add(flasher);
+		Add<OnReceiveEnableLights>(stretcher).flashers.Add(flasher);
 
 		PickController door = Button("Truck door", At(22f, 10f), 0.3f, 0.3f);
-		door.gameObject.AddComponent<ToggleAnimation>().closed = false;
+		Add<ToggleAnimation>(door).closed = false;
 		Container truck = Station.Slot("Truck seats", door.transform, new Vector3(0f, -4f, 0f), TagName.SittingArea, 2f);
-		ContainerSlipToPosition slip = truck.gameObject.AddComponent<ContainerSlipToPosition>();
+		ContainerSlipToPosition slip = Add<ContainerSlipToPosition>(truck);
 		slip.isFireTruck = true;
-		Transform seat = Station.Child(door.transform, "Seat", new Vector3(0.5f, -4f, 0f));
-		Station.Child(seat, "Seat mark", Vector3.zero);
-		seat.gameObject.AddComponent<CharTracker>().containerSlip = slip;
+		Transform seat = Child(door.transform, "Seat", 0.5f, -4f);
+		Child(seat, "Seat mark");
+		Add<CharTracker>(seat).containerSlip = slip;
 		slip.positions.Add(seat);
 
 		Container scale = Slot("Scale", 18f, 4f, TagName.StandingArea, 1.5f);
-		WeightMachine weight = scale.gameObject.AddComponent<WeightMachine>();
-		weight.machineArrow = Station.Child(Room, "Needle", Vector3.zero);
-		scale.gameObject.AddComponent<AdjustHeightFemaleChar>();
-		EngineHost.Step(2);
+		WeightMachine weight = Add<WeightMachine>(scale);
+		weight.machineArrow = Child(Room, "Needle");
+		Add<AdjustHeightFemaleChar>(scale);
+		Step(2);
 
 		// The truck hides what she holds in the left hand, locks it and puts the torch out.
 		Drop(dpc, P(truck));
@@ -118,20 +118,20 @@ public class J06CharacterStanceTests : Kit
 		Assert.Equal(CharController.StanceTypes.SITTING, dad.CurrentStance);
 		Assert.False(cup.gameObject.activeSelf);
 		Assert.True(dad.LeftHand.container.DoNotAcceptAnything);
-		Assert.False(sw.isOn || sw.GetComponent<BoxCollider2D>().enabled);
-		Assert.False(truck.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(sw.isOn || On(sw));
+		Assert.False(On(truck));
 
 		// Lifted by her head (her touch box is her art's) out of her seat, no Container, she stands.
-		s.Drag(dad.transform.position + Vector3.up, At(30f, 7f));
+		s.Drag(P(dad) + Vector3.up, At(30f, 7f));
 		Assert.Equal(CharController.StanceTypes.STANDING, dad.CurrentStance);
 
 		// The scale weighs her, a little lower as she is a woman; the truck gets ready for the next.
 		Drop(dpc, P(scale));
-		Assert.True(cup.gameObject.activeSelf && sw.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(cup.gameObject.activeSelf && On(sw));
 		Assert.False(dad.LeftHand.container.DoNotAcceptAnything);
-		Assert.True(truck.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(On(truck));
 		Assert.Equal(-0.18f, dad.transform.localPosition.y, 3);
-		EngineHost.Run(1.2f);
+		Run(1.2f);
 		Assert.InRange(weight.machineArrow.localEulerAngles.z, 360f - 217f, 360f - 13.3f);
 
 		// The stretcher empties her hands, locks her slots but the oxygen mask's, and blinks its
@@ -142,13 +142,13 @@ public class J06CharacterStanceTests : Kit
 		Assert.Null(cup.GetComponentInParent<CharController>());
 		Assert.Null(torch.GetComponentInParent<CharController>());
 		Assert.True(dad.RightHand.container.DoNotAcceptAnything && dad.Glasess.container.DoNotAcceptAnything);
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.True(flasher.enabled);
 		Assert.False(dad.GetComponentInChildren<MaskOnChar>().GetComponent<Container>().DoNotAcceptAnything);
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.False(flasher.enabled);
 		Drop(dpc, P(scale));
-		EngineHost.Run(0.5f);
+		Run(0.5f);
 		Assert.False(flasher.enabled);
 		Assert.False(dad.RightHand.container.DoNotAcceptAnything || dad.Glasess.container.DoNotAcceptAnything);
 		Assert.True(dad.Outfit.container.gameObject.activeInHierarchy && dad.Feet.container.gameObject.activeInHierarchy);

@@ -60,14 +60,14 @@ public class J07OutfitTests : Kit
 		dress.momMultiply = 0.9f;
 		ClothSetup shirt = Outfit("Shirt", At(21f, 5f), TagName.CharOutfit, CharController.CharacterType.BOY);
 		ClothSetup suit = Outfit("Suit", At(23f, 5f), TagName.CharOutfit, CharController.CharacterType.MOM);
-		SnapToSupport snap = suit.gameObject.AddComponent<SnapToSupport>();
-		snap.supports.Add(Station.Child(Room, "Hook", new Vector3(26f, 10f, 0f)));
-		EngineHost.Step(2);
+		SnapToSupport snap = Add<SnapToSupport>(suit);
+		snap.supports.Add(Child(Room, "Hook", 26f, 10f));
+		Step(2);
 
 		Hold(dress, At(19f, 9f));
 		Assert.Equal("hanged", Pose(dress));
 		EngineHost.Release();
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal("folded", Pose(dress));
 		Assert.True(Played("drop clothes - generic") > 0);
 
@@ -80,23 +80,23 @@ public class J07OutfitTests : Kit
 
 		// A boy's shirt does not fit her: it falls folded to her seat.
 		Drop(shirt, P(mom.Outfit.container));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal("folded", Pose(shirt));
 		Assert.Null(shirt.GetComponentInParent<CharController>());
-		Assert.Equal(chair.transform.position.y, shirt.transform.position.y, 3);
+		Assert.Equal(P(chair).y, P(shirt).y, 3);
 
 		Drop(suit, At(26.3f, 10f));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal("hanged", Pose(suit));
-		Assert.Equal(At(26f, 10f), suit.transform.position - new Vector3(0f, 0f, suit.transform.position.z));
+		Assert.Equal(At(26f, 10f), P(suit) - new Vector3(0f, 0f, P(suit).z));
 
 		// Her own suit takes the place of the dress, which falls off to her seat.
 		Drop(suit, P(mom.Outfit.container));
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal("sitting", Pose(suit));
 		Assert.Equal("folded", Pose(dress));
 		Assert.Null(dress.GetComponentInParent<CharController>());
-		Assert.Equal(chair.transform.position.y, dress.transform.position.y, 3);
+		Assert.Equal(P(chair).y, P(dress).y, 3);
 	}
 
 	[Fact]
@@ -111,7 +111,7 @@ public class J07OutfitTests : Kit
 		AutShoeItem other = Pair("Other shoes", At(30f, 5f));
 		PickController pc = shoes.GetComponent<PickController>();
 		Shoe worn = shoes.GetComponent<Shoe>();
-		EngineHost.Step(2);
+		Step(2);
 		PolygonCollider2D body = mom.GetComponent<PolygonCollider2D>();
 
 		Drop(pc, P(mom.Feet.container));
@@ -142,7 +142,7 @@ public class J07OutfitTests : Kit
 		AutShoeItem shoes = Add<AutShoeItem>(s.Item(name, at, TagName.CharFeet));
 		shoes.rightShoe = Sprite(shoes.transform, "Right shoe", false).transform;
 		shoes.leftShoe = Sprite(shoes.transform, "Left shoe", false).transform;
-		Shoe worn = shoes.gameObject.AddComponent<Shoe>();
+		Shoe worn = Add<Shoe>(shoes);
 		worn.rightShoeOn = shoes.rightShoe.GetComponent<SpriteRenderer>();
 		worn.leftShoeOn = shoes.leftShoe.GetComponent<SpriteRenderer>();
 		worn.shoesOff = shoes.GetComponent<PickController>().MainSprite;
@@ -158,8 +158,8 @@ public class J07OutfitTests : Kit
 		Container rack = Slot("Rack", 24f, 6f, TagName.Cabinet, 1.5f);
 		foreach (Container c in new[] { mannequin, rack })
 		{
-			c.gameObject.AddComponent<OverriderSortOrder>();
-			c.gameObject.AddComponent<Clothing>();
+			Add<OverriderSortOrder>(c);
+			Add<Clothing>(c);
 		}
 		ClothSetup romper = Outfit("Romper", At(16f, 5f), TagName.Mannequin, CharController.CharacterType.BABAYGIRL);
 		romper.Baby.standing = Station.Art("Baby standing");
@@ -168,14 +168,14 @@ public class J07OutfitTests : Kit
 		ClothSetup coat = Outfit("Coat", At(18f, 5f), TagName.Cabinet, CharController.CharacterType.DAD);
 		ClothSetup jacket = Outfit("Jacket", At(26f, 5f), TagName.Cabinet, CharController.CharacterType.DAD);
 		rack.AcceptMultipleObj = true;
-		EngineHost.Step(2);
+		Step(2);
 
 		// The mannequin wears it at baby size, standing, and it can still be taken off.
 		Drop(romper, P(mannequin));
 		Assert.Equal("standing", Pose(romper));
 		Assert.Equal("Baby standing", romper.standingObject.renderer.sprite.name);
 		Assert.Equal(new Vector3(0f, 0.4f, 0f), romper.standingObject.obj.transform.localPosition);
-		Assert.True(romper.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(On(romper));
 		Drop(coat, P(rack));
 		Assert.Equal("standing", Pose(coat));
 		Drop(jacket, P(rack));

@@ -23,14 +23,14 @@ public class J08HeadItemsTests : Kit
 	Binocular Binoculars()
 	{
 		PickController pc = Item("Binocular", 16f, TagName.CharGlasses, TagName.CharHandL, TagName.CharHandR);
-		Binocular b = pc.gameObject.AddComponent<Binocular>();
+		Binocular b = Add<Binocular>(pc);
 		b.onShelf = Sprite(pc.transform, "Binocular on shelf");
 		b.inHand = Sprite(pc.transform, "Binocular in hand");
 		b.lenses = Sprite(pc.transform, "Lenses");
 		b.eyes = Sprite(pc.transform, "Eyes");
 		b.pupils = Sprite(pc.transform, "Pupils");
 		b.inHand.enabled = b.lenses.enabled = b.eyes.enabled = b.pupils.enabled = false;
-		BinocularBlinking blink = b.eyes.gameObject.AddComponent<BinocularBlinking>();
+		BinocularBlinking blink = Add<BinocularBlinking>(b.eyes);
 		blink.eyes = b.eyes;
 		blink.closedEyes = Station.Art("Eyes closed");
 		blink.sound1 = Sound("Blink");
@@ -43,30 +43,30 @@ public class J08HeadItemsTests : Kit
 		Scene();
 		Binocular bino = Binoculars();
 		PickController helm = Item("Pilot helmet", 18f, TagName.CharHat);
-		helm.gameObject.AddComponent<Helmet>().helmetType = Helmet.HelmType.Pilot;
+		Add<Helmet>(helm).helmetType = Helmet.HelmType.Pilot;
 		PickController mask = Item("Oxygen mask", 19f, TagName.CharMask);
-		mask.gameObject.AddComponent<OxygenFiremanMask>().sound1 = Sound("Mask on");
+		Add<OxygenFiremanMask>(mask).sound1 = Sound("Mask on");
 		PickController towel = Item("Neck towel", 20f, TagName.CharNeck);
-		towel.gameObject.AddComponent<NeckTowel>().onNeck = Station.Art("Towel on neck");
+		Add<NeckTowel>(towel).onNeck = Station.Art("Towel on neck");
 		PickController cyl = Item("Oxygen cylinder", 21f, TagName.OxygenCilinder);
 		SpriteRenderer strap = Sprite(cyl.transform, "Strap");
 		strap.enabled = false;
 		Sprite(cyl.transform, "Cylinder");
-		cyl.gameObject.AddComponent<OxygenCilinder>();
+		Add<OxygenCilinder>(cyl);
 		PickController belt = Item("Belt", 22f, TagName.CharAccesory);
-		Belt b = belt.gameObject.AddComponent<Belt>();
+		Belt b = Add<Belt>(belt);
 		b.onWaist = Station.Art("Belt on waist");
 		b.sound1 = Sound("Buckle");
 		PickController suit = Item("Protective suit", 23f, TagName.CharOutfit);
-		suit.gameObject.AddComponent<ProtectiveSuit>();
-		EngineHost.Step(2);
+		Add<ProtectiveSuit>(suit);
+		Step(2);
 
 		// Binoculars on the face show the eyes, which blink within 4-5 s.
 		Drop(bino, P(mom.Glasess.container), 20);
 		Assert.Same(mom.Glasess.container.transform, bino.transform.parent);
 		Assert.Equal(-0.43f, bino.transform.localPosition.y, 3);
 		Assert.True(bino.eyes.enabled && bino.pupils.enabled && !bino.lenses.enabled);
-		EngineHost.Run(6f);
+		Run(6f);
 		Assert.True(Played("Blink") > 0);
 
 		// A pilot helmet knocks the binoculars off (back to their shelf look) and locks the face.
@@ -77,8 +77,8 @@ public class J08HeadItemsTests : Kit
 		Assert.True(bino.onShelf.enabled);
 		Assert.False(bino.inHand.enabled || bino.lenses.enabled || bino.eyes.enabled || bino.pupils.enabled);
 		Assert.True(mom.Glasess.container.DoNotAcceptAnything);
-		EngineHost.Run(1f);
-		s.Drag(helm.transform.position, At(6f, 4f), 20);
+		Run(1f);
+		s.Drag(P(helm), At(6f, 4f), 20);
 		Assert.False(mom.Glasess.container.DoNotAcceptAnything);
 
 		// The oxygen mask locks mouth and face; towel, cylinder and belt take their worn look.
@@ -100,7 +100,7 @@ public class J08HeadItemsTests : Kit
 
 		// The protective suit throws towel and belt out, hides the feet and locks neck and waist.
 		Drop(suit, P(mom.Outfit.container), 20);
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Same(mom.Outfit.container.transform, suit.transform.parent);
 		Assert.False(mom.Feet.container.gameObject.activeSelf);
 		Assert.True(mom.Neck.container.DoNotAcceptAnything && Slot("CharAccesory").DoNotAcceptAnything);
@@ -120,20 +120,20 @@ public class J08HeadItemsTests : Kit
 		Scene();
 		Binocular bino = Binoculars();
 		PickController cap = Item("Shower cap", 18f, TagName.Locker, TagName.CharHat);
-		ShowerCap sc = cap.gameObject.AddComponent<ShowerCap>();
+		ShowerCap sc = Add<ShowerCap>(cap);
 		sc.onHead = Station.Art("Cap on head");
 		sc.used = Station.Art("Cap used");
 		PickController gas = Item("Gas mask", 19f, TagName.CharMask);
-		ProtectiveSuitHelmet psh = gas.gameObject.AddComponent<ProtectiveSuitHelmet>();
+		ProtectiveSuitHelmet psh = Add<ProtectiveSuitHelmet>(gas);
 		psh.kidHelm = Station.Art("Kid gas mask");
 		psh.sound1 = Sound("Gas mask on");
 		PickController brace = Item("Neck brace", 20f, TagName.CharNeck);
-		NeckBandage nb = brace.gameObject.AddComponent<NeckBandage>();
+		NeckBandage nb = Add<NeckBandage>(brace);
 		nb.onNeck = Station.Art("Brace on neck");
 		nb.sound1 = Sound("Brace on");
-		EngineHost.Step(2);
+		Step(2);
 
-		s.Drag(bino.transform.position, At(6f, 4f), 20);
+		s.Drag(P(bino), At(6f, 4f), 20);
 		Assert.Null(bino.GetComponentInParent<Container>());
 		Assert.True(bino.onShelf.enabled);
 		Assert.False(bino.inHand.enabled || bino.lenses.enabled);
@@ -154,8 +154,8 @@ public class J08HeadItemsTests : Kit
 		Assert.False(hair.enabled);
 		Assert.True(mom.Mouth.container.DoNotAcceptAnything && Slot("Face").DoNotAcceptAnything);
 
-		EngineHost.Run(1f);
-		s.Drag(gas.transform.position, At(6f, 4f), 20);
+		Run(1f);
+		s.Drag(P(gas), At(6f, 4f), 20);
 		Assert.True(hair.enabled);
 		Assert.False(mom.Mouth.container.DoNotAcceptAnything || Slot("Face").DoNotAcceptAnything);
 

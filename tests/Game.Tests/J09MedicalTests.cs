@@ -20,17 +20,17 @@ public class J09MedicalTests : Kit
 		Container bed = Slot("Ambulance bed", 12f, 6f, TagName.SleepingArea, 1.5f);
 
 		PickController thermo = Item("Thermometer", 19f, TagName.CharMouth);
-		Thermometer th = thermo.gameObject.AddComponent<Thermometer>();
+		Thermometer th = Add<Thermometer>(thermo);
 		th.spriteStages = new Sprite[6];
 		for (int i = 0; i < 6; i++) th.spriteStages[i] = Station.Art("Thermometer " + i);
 		thermo.MainSprite.sprite = th.spriteStages[0];
 		th.audio = Sound("Measuring");
 		th.rayCastFilter = LayerMask.GetMask("L_INTERACT");
 		PickController cast = Item("Arm cast", 21f, TagName.CharHandL, TagName.CharHandR);
-		HandleCast hc = cast.gameObject.AddComponent<HandleCast>();
+		HandleCast hc = Add<HandleCast>(cast);
 		hc.audio = Sound("Cast on");
 		PickController scope = Item("Otoscope", 23f, TagName.CharHandL, TagName.CharHandR);
-		Otoscope os = scope.gameObject.AddComponent<Otoscope>();
+		Otoscope os = Add<Otoscope>(scope);
 		os.sound = Sound("Ear beep");
 		os.LoopTheSound = true;
 		HeartRateMonitor hm = Tappable<HeartRateMonitor>("Heart monitor", At(12f, 9f));
@@ -49,24 +49,24 @@ public class J09MedicalTests : Kit
 		// Worn boots in the feet slot (left boot first), and a leg cast.
 		mom.Feet.container.GetComponent<OverriderSortOrder>().sortingOrder = 500;
 		PickController boots = Item("Boots", 27f, TagName.CharFeet);
-		AutShoeItem shoes = boots.gameObject.AddComponent<AutShoeItem>();
+		AutShoeItem shoes = Add<AutShoeItem>(boots);
 		SpriteRenderer leftBoot = Sprite(boots.transform, "Left boot");
 		shoes.leftShoe = leftBoot.transform;
 		shoes.rightShoe = Sprite(boots.transform, "Right boot").transform;
 		boots.transform.SetParent(mom.Feet.container.transform, false);
 		PickController leg = Item("Leg cast", 27f, TagName.CharFeet);
 		Sprite(leg.transform, "Leg cast plaster");
-		leg.gameObject.AddComponent<LegCast>().audio = Sound("Leg cast on");
+		Add<LegCast>(leg).audio = Sound("Leg cast on");
 		PickController bandage = Item("Bandage", 25f, TagName.CharOutfit);
-		bandage.gameObject.AddComponent<Bandage>().audio = Sound("Wrap");
-		EngineHost.Step(2);
+		Add<Bandage>(bandage).audio = Sound("Wrap");
+		Step(2);
 
 		// The thermometer goes into the mouth, tilted, and climbs through its stages with a sound.
 		Drop(thermo, P(mom.Mouth.container), 20);
 		Assert.Same(mom.Mouth.container.transform, thermo.transform.parent);
 		Assert.Equal(new Vector3(-0.41f, -0.22f, -0.021f), thermo.transform.localPosition);
 		Assert.Equal(233f, thermo.transform.localEulerAngles.z, 1);
-		EngineHost.Run(1.5f);
+		Run(1.5f);
 		Assert.Same(th.spriteStages[5], thermo.MainSprite.sprite);
 		Assert.True(Played("Measuring") > 0);
 
@@ -79,27 +79,27 @@ public class J09MedicalTests : Kit
 
 		// The otoscope beeps while held close to the ear, and stops when let go on the floor.
 		AudioSource beep = scope.GetComponentInChildren<AudioSource>();
-		EngineHost.Press(s.ScreenPoint(scope.transform.position));
-		EngineHost.Step(1);
-		Vector3 ear = mom.Glasess.container.transform.position - new Vector3(0.5f, 0.3f, 0f);
+		EngineHost.Press(s.ScreenPoint(P(scope)));
+		Step(1);
+		Vector3 ear = P(mom.Glasess.container) - new Vector3(0.5f, 0.3f, 0f);
 		for (int i = 1; i <= 20; i++)
 		{
-			EngineHost.Move(s.ScreenPoint(Vector3.Lerp(scope.transform.position, ear - Vector3.up, i / 20f)));
-			EngineHost.Step(1);
+			EngineHost.Move(s.ScreenPoint(Vector3.Lerp(P(scope), ear - Vector3.up, i / 20f)));
+			Step(1);
 		}
 		Assert.True(beep.isPlaying);
 		Assert.Equal(-1f, scope.transform.localScale.x);
 		EngineHost.Move(s.ScreenPoint(At(23f, 4f)));
-		EngineHost.Step(1);
+		Step(1);
 		EngineHost.Release();
-		EngineHost.Step(1);
+		Step(1);
 		Assert.False(beep.isPlaying);
 
 		// A leg cast dropped left of the feet goes on the left foot in place of its boot.
-		Drop(leg, mom.Feet.container.transform.position - new Vector3(0.2f, 0f, 0f), 20);
-		EngineHost.Run(0.2f);
+		Drop(leg, P(mom.Feet.container) - new Vector3(0.2f, 0f, 0f), 20);
+		Run(0.2f);
 		Assert.Same(mom.Feet.container.transform.parent, leg.transform.parent);
-		Assert.Equal(mom.Feet.container.transform.position + new Vector3(-0.55f, 0.41f, -0.03f), leg.transform.position);
+		Assert.Equal(P(mom.Feet.container) + new Vector3(-0.55f, 0.41f, -0.03f), P(leg));
 		Assert.Equal(0.93f, leg.transform.localScale.x, 3);
 		Assert.False(leftBoot.enabled);
 		Assert.True(mom.Feet.container.DoNotAcceptAnything);
@@ -117,10 +117,10 @@ public class J09MedicalTests : Kit
 		Assert.False(mom.Feet.container.gameObject.activeSelf);
 		Assert.Null(leg.transform.parent);
 		Assert.True(leftBoot.enabled);
-		EngineHost.Run(1.5f);
+		Run(1.5f);
 		Assert.Same(th.spriteStages[1], thermo.MainSprite.sprite);
 		// On the ambulance bed the monitor can be switched on; the sliding door lets its beep out.
-		s.Drag(mom.transform.position - Vector3.up, bed.transform.position - Vector3.up, 20);
+		s.Drag(P(mom) - Vector3.up, P(bed) - Vector3.up, 20);
 		Assert.Same(bed.transform, mom.transform.parent);
 		Tap(hm);
 		Assert.True(hm.isOn);
@@ -135,8 +135,8 @@ public class J09MedicalTests : Kit
 		Tap(sd);
 		Assert.False(hm.ac1.Mute);
 		// Taking the patient off the bed switches it off.
-		s.Drag(mom.transform.position - Vector3.up, At(16f, 5f), 20);
-		EngineHost.Run(1f);
+		s.Drag(P(mom) - Vector3.up, At(16f, 5f), 20);
+		Run(1f);
 		Assert.False(hm.isOn);
 		Assert.Equal("HeartOff", hm.Anim.CurrentState);
 		Assert.True(hm.ac1.Mute);

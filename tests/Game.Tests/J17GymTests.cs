@@ -30,7 +30,7 @@ public class J17GymTests : Kit
 		s.Tap(button);
 		Assert.False(State(tm) != "Stop" || tm.onButton.enabled || tm.ps.isEmitting || Sounding("Belt", tm) > 0);
 		s.Tap(button);
-		s.Drag(dad.transform.position, At(12f, 5.5f));
+		s.Drag(P(dad), At(12f, 5.5f));
 		Assert.False(State(tm) != "Stop" || Sounding("Belt", tm) > 0 || feet.DoNotAcceptAnything);
 	}
 
@@ -40,14 +40,14 @@ public class J17GymTests : Kit
 		Build(Gym);
 		Container rack = Slot("Rack", 14f, 4f, TagName.Dumbbells, 1.5f);
 		Container seat = Slot("Bench", 26f, 5.5f, TagName.SittingArea, 1.5f);
-		PickController bell = s.Item("Dumbbell", rack.transform.position, TagName.CharHandR);
+		PickController bell = s.Item("Dumbbell", P(rack), TagName.CharHandR);
 		bell.transform.SetParent(rack.transform, true);
 		Sprite loose = bell.MainSprite.sprite;
 		DumbbellController db = Add<DumbbellController>(bell);
 		db.inDumbbellContainer = Station.Art("Dumbbell on rack");
 		CharController dad = Person("Lifter", At(20f, 5.5f));
 		Step(5);
-		Assert.True(bell.MainSprite.sprite == db.inDumbbellContainer && bell.GetComponent<BoxCollider2D>().size == new Vector2(1f, 1.9f));
+		Assert.True(bell.MainSprite.sprite == db.inDumbbellContainer && Coll(bell).size == new Vector2(1f, 1.9f));
 		Drop(bell, P(dad.RightHand.container));
 		Assert.True(bell.MainSprite.sprite == loose && Mathf.Abs(Z(bell.transform) + 20f) < 0.01f);
 		Drop(dad, P(seat));
@@ -62,12 +62,12 @@ public class J17GymTests : Kit
 		Add<WeightsController>(rack).backSpriteZ = 0.1f;
 		Container bar = Slot("BarLeft", 24f, 6f, TagName.WeightsBar);
 		Container next = Slot("BarLeft2", 23.5f, 6f, TagName.WeightsBar);
-		next.GetComponent<BoxCollider2D>().enabled = false;
+		Coll(next).enabled = false;
 		WeightsController onBar = Add<WeightsController>(bar);
 		onBar.leftContainerOnBar = true;
 		onBar.frontSpriteZ = -0.05f;
 		onBar.nextSlots = next.gameObject;
-		PickController plate = s.Item("Plate", rack.transform.position, TagName.WeightsBar);
+		PickController plate = s.Item("Plate", P(rack), TagName.WeightsBar);
 		Transform loose = Child(plate, "Loose"), mounted = Child(plate, "OnBar");
 		foreach (Transform form in new[] { loose, mounted })
 		{
@@ -100,11 +100,11 @@ public class J17GymTests : Kit
 		bpc.leftLock.transform.localPosition = Vector3.left;
 		bpc.rightLock.transform.localPosition = Vector3.right;
 		Step(5);
-		Hold(bar, bar.transform.position + Vector3.down, 15);
-		Assert.True(bpc.leftLock.sortingOrder == 18 && bar.transform.position == rests[2].position);
+		Hold(bar, P(bar) + Vector3.down, 15);
+		Assert.True(bpc.leftLock.sortingOrder == 18 && P(bar) == rests[2].position);
 		Release();
 		Assert.True(bpc.rightLock.sortingOrder == 16 && bar.transform.parent == rests[2]);
-		s.Drag(bar.transform.position, bar.transform.position + Vector3.up);
+		s.Drag(P(bar), P(bar) + Vector3.up);
 		Assert.Same(rests[1], bar.transform.parent);
 	}
 
@@ -137,7 +137,7 @@ public class J17GymTests : Kit
 		Build(Gym);
 		Container hook = Slot("GloveHook", 13f, 7f, TagName.BoxingGlove);
 		Container seat = Slot("Bench", 26f, 5.5f, TagName.SittingArea, 1.5f);
-		PickController pc = Holdable("Gloves", hook.transform.position, TagName.CharHandR, TagName.BoxingGlove);
+		PickController pc = Holdable("Gloves", P(hook), TagName.CharHandR, TagName.BoxingGlove);
 		pc.transform.SetParent(hook.transform, true);
 		SpriteRenderer glove = pc.MainSprite;
 		BoxingGlove bg = Add<BoxingGlove>(pc);

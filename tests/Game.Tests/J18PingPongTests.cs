@@ -18,7 +18,7 @@ public class J18PingPongTests : Kit
 		float best = float.MaxValue;
 		for (int i = 0; i < frames; i++)
 		{
-			EngineHost.Step(1);
+			Step(1);
 			Transform t = obj();
 			if (t != null) best = Mathf.Min(best, Vector2.Distance(t.position, point));
 		}
@@ -103,7 +103,7 @@ public class J18PingPongTests : Kit
 		Assert.Equal("Unfold", State(rightHalf));
 		Assert.True(Closest(Ball, play.Point1.transform.position, 60) < 0.05f);
 		Assert.True(Closest(Ball, red.transform.GetChild(1).position, 30) < 0.05f);
-		s.Drag(p1.transform.position, At(12f, 5.5f));
+		s.Drag(P(p1), At(12f, 5.5f));
 		Run(1f);
 		Assert.Null(Ball());
 	}
@@ -154,7 +154,7 @@ public class J18PingPongTests : Kit
 		Assert.Equal(180f, ball.localEulerAngles.z, 2);
 		Assert.True(Closest(() => ball, table.TransformPoint(3f, 0f, 0f), 40) < 0.05f);
 		Assert.True(Closest(() => ball, table.TransformPoint(-3f, 0f, 0f), 50) < 0.05f);
-		s.Drag(p2.transform.position, At(28f, 5.5f));
+		s.Drag(P(p2), At(28f, 5.5f));
 		Assert.False(ball);
 	}
 }

@@ -44,7 +44,7 @@ public class J19FireFightingTests : Kit
 		rope = ropeGo.AddComponent<RopeController>();
 		rope.line = ropeGo.AddComponent<LineRenderer>();
 		Container socket = Station.Slot("HoseSocket", truck, new Vector3(3f, -0.5f, 0f), TagName.WaterPipe);
-		PickController pc = s.Item("Nozzle", socket.transform.position);
+		PickController pc = s.Item("Nozzle", P(socket));
 		pc.transform.SetParent(socket.transform, true);
 		rope.end = pc.gameObject;
 		ropeGo.SetActive(true);
@@ -68,7 +68,7 @@ public class J19FireFightingTests : Kit
 	public void CannonSpraysWhileTheTankHasWaterAndTheValveRefillsAnEmptyTank()
 	{
 		BuildTruck();
-		s.Drag(cannon.transform.position, cannon.transform.position + Vector3.left * 2f, 15);
+		s.Drag(P(cannon), P(cannon) + Vector3.left * 2f, 15);
 		Assert.Equal(90f, cannon.transform.localEulerAngles.z, 2);
 		Assert.True(cannon.canonOn.enabled && !cannon.canonOff.enabled && cannon.ps.isEmitting && tank.waterCannonOn && Sounding("Cannon loop", cannon) > 0);
 		Run(2.5f);
@@ -96,14 +96,14 @@ public class J19FireFightingTests : Kit
 		Transform socket = hose.transform.parent;
 
 		// The raised cannon's jet reaches the fire, which shrinks and smokes until the cannon is lowered.
-		s.Drag(cannon.transform.position, cannon.transform.position + Vector3.left * 2f, 15);
+		s.Drag(P(cannon), P(cannon) + Vector3.left * 2f, 15);
 		Assert.True(flames.particleScale < 1.5f && burn.smoke.isEmitting);
-		s.Drag(cannon.transform.position, cannon.transform.position + Vector3.right * 2f, 15);
+		s.Drag(P(cannon), P(cannon) + Vector3.right * 2f, 15);
 		float left = flames.particleScale;
 		Hold(hose, At(30f, 7f), 3);
-		Assert.Equal(At(28f, 0f).x, hose.transform.position.x, 3);
+		Assert.Equal(At(28f, 0f).x, P(hose).x, 3);
 		Assert.True(water.isEmitting && tank.waterPipeOn && Sounding("Hose water", hose) > 0);
-		Assert.Equal((Vector2)(hose.transform.position - rope.transform.position), (Vector2)rope.line.GetPosition(rope.line.positionCount - 1));
+		Assert.Equal((Vector2)(P(hose) - P(rope)), (Vector2)rope.line.GetPosition(rope.line.positionCount - 1));
 		Assert.True(flames.particleScale < left && fire && !cannon.ps.isEmitting);
 		Run(1f);
 		Assert.False(fire);
@@ -119,9 +119,9 @@ public class J19FireFightingTests : Kit
 		Build(G);
 		MoveWaterCanon arm = Tappable<MoveWaterCanon>("CannonArm", At(20f, 8f));
 		Step(5);
-		s.Drag(arm.transform.position, arm.transform.position + Vector3.up * 2f, 20);
+		s.Drag(P(arm), P(arm) + Vector3.up * 2f, 20);
 		Assert.Equal(30f, Z(arm.transform), 2);
-		s.Drag(arm.transform.position, arm.transform.position + Vector3.down, 5);
+		s.Drag(P(arm), P(arm) + Vector3.down, 5);
 		Assert.Equal(20f, Z(arm.transform), 2);
 	}
 
@@ -170,7 +170,7 @@ public class J19FireFightingTests : Kit
 		Step(5);
 
 		Hold(pc, P(target), 15);
-		Assert.True((Vector2)target.transform.position == (Vector2)pc.transform.position && Mathf.Abs(Z(pc.transform) - 40f) < 0.01f);
+		Assert.True((Vector2)P(target) == (Vector2)P(pc) && Mathf.Abs(Z(pc.transform) - 40f) < 0.01f);
 		Assert.True(fe.sprayEffect.isEmitting && Sounding("Foam", fe) > 0 && flames.particleScale < 1.5f);
 		Run(5.3f);
 		Assert.True(!fire.gameObject.activeSelf && flames.particleScale == 1.5f);

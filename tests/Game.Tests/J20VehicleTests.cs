@@ -38,7 +38,7 @@ public class J20VehicleTests : Kit
 		Run(1f);
 		Assert.False(light.enabled || Sounding("Siren", bar) > 0);
 
-		Vector3 pivot = horn.transform.position;
+		Vector3 pivot = P(horn);
 		s.Drag(pivot + Vector3.right, pivot + new Vector3(-1f, 1f, 0f), 15);
 		Assert.Equal(135f, Z(horn.transform), 2);
 		Assert.Equal(0f, horn.leverHandler.eulerAngles.z, 2);
@@ -64,12 +64,12 @@ public class J20VehicleTests : Kit
 		Build(M);
 		Ledder ladder = Tappable<Ledder>("Ladder", At(24f, 11f), 3f, 0.5f);
 		Transform arm = Child(ladder, "Arm");
-		Transform basket = Station.Child(Station.Child(arm, "Joint", Vector3.right), "Basket", Vector3.zero);
+		Transform basket = Child(Station.Child(arm, "Joint", Vector3.right), "Basket");
 		ladder.ledder = ladder.transform;
 		ladder.AnimatinName1 = "Raise";
 		ladder.AnimatinName2 = "Lower";
 		Container cage = Station.Slot("Cage", basket, Vector3.zero, TagName.Characters);
-		ladder.bucketContainer = cage.GetComponent<BoxCollider2D>();
+		ladder.bucketContainer = Coll(cage);
 		Step(5);
 		Tap(ladder);
 		Assert.False(State(ladder) != "Raise" || ladder.bucketContainer.enabled || On(ladder));

@@ -80,7 +80,7 @@ public class J22DoorTests : Kit
 			sw.insideDoor = lever;
 			sw.sound1 = Sound("Garage motor");
 		}
-		down.GetComponent<BoxCollider2D>().enabled = false;
+		Coll(down).enabled = false;
 		Door(G, 26f, E);
 		Step(5);
 

@@ -49,7 +49,7 @@ public class J23FireAlarmTests : Kit
 		Drop(sleeper, P(bed));
 		Assert.Same(blink.ClosedEyes, eyes.sprite);
 
-		s.Tap(alarm.controlRoomPc.transform.position);
+		Tap(alarm.controlRoomPc);
 		Assert.True(alarm.isOn && lampOn.activeSelf && !lampOff.activeSelf && flash.enabled);
 		Assert.Equal(3, Lit(alarm.radarDots) + Lit(alarm.radarLines) + Lit(alarm.radarButtons));
 		Assert.True(bell.CurrentState == "AlarmBell" && alarm.garageSpeaker.CurrentState == "On" && eyes.sprite == face.NormalEyes);
@@ -58,7 +58,7 @@ public class J23FireAlarmTests : Kit
 		Run(0.6f);
 		Assert.True(flash.enabled && Sounding("Bell ring", ring) > 0 && Source(ring, "Bell ring").volume > 0.9f);
 
-		s.Tap(alarm.garagePc.transform.position);
+		Tap(alarm.garagePc);
 		Assert.True(!alarm.isOn && !lampOn.activeSelf && lampOff.activeSelf && !flash.enabled);
 		Assert.Equal(0, Lit(alarm.radarDots) + Lit(alarm.radarLines) + Lit(alarm.radarButtons));
 		Assert.True(bell.CurrentState == "Default" && alarm.garageSpeaker.CurrentState == "Default" && eyes.sprite == blink.ClosedEyes);

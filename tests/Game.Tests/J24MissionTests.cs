@@ -34,50 +34,50 @@ public class J24MissionTests : Kit
 		PickController siren = Part(name + "Siren", t, 1f, 3f, true);
 		Sprite(siren.transform, name + "LightL", false);
 		Sprite(siren.transform, name + "LightR", false);
-		siren.gameObject.AddComponent<EnableLightsAndSiren>().sound1 = Sound("Siren", 4f);
+		Add<EnableLightsAndSiren>(siren).sound1 = Sound("Siren", 4f);
 		PickController door = Part(name + "Door", t, -1f, 1f);
-		door.gameObject.AddComponent<TruckDoor>();
-		ToggleAnimation doorToggle = door.gameObject.AddComponent<ToggleAnimation>();
-		doorToggle.Anim = door.gameObject.AddComponent<Animator>();
+		Add<TruckDoor>(door);
+		ToggleAnimation doorToggle = Add<ToggleAnimation>(door);
+		doorToggle.Anim = Add<Animator>(door);
 		doorToggle.AnimatinName1 = "DoorOpen";
 		doorToggle.AnimatinName2 = "DoorClose";
 		Container socket = Station.Slot(name + "HoseSocket", t, new Vector3(3f, 1f, 0f), TagName.WaterPipe, 0.5f);
 		PickController hose = Part(name + "Hose", socket.transform, 0f, 0f);
 		RopeController rope = Child(t, name + "Rope", 2.5f, 1f).gameObject.AddComponent<RopeController>();
-		rope.line = rope.gameObject.AddComponent<LineRenderer>();
+		rope.line = Add<LineRenderer>(rope);
 		rope.layerName = "S_PICK";
 		rope.end = hose.gameObject;
-		LimitingTheHose limit = hose.gameObject.AddComponent<LimitingTheHose>();
+		LimitingTheHose limit = Add<LimitingTheHose>(hose);
 		limit.socket = socket;
 		limit.rc = rope;
 		limit.lineRenderer = rope.transform;
-		hose.gameObject.AddComponent<example>().rc = rope;
+		Add<example>(hose).rc = rope;
 		if (fire)
 		{
 			WaterLevel tank = Child(t, name + "Tank", -2f, 1.5f).gameObject.AddComponent<WaterLevel>();
 			tank.sound1 = Sound("Water Bubbling");
 			tank.wP = limit;
 			PickController cannon = Part(name + "Cannon", t, 0f, 2f, true);
-			WaterCanon wc = tank.wC = cannon.gameObject.AddComponent<WaterCanon>();
+			WaterCanon wc = tank.wC = Add<WaterCanon>(cannon);
 			wc.canonOff = Sprite(cannon.transform, "CannonOff");
 			wc.canonOn = Sprite(cannon.transform, "CannonOn", false);
 			wc.ps = Particles(cannon, "Jet");
 			wc.wL = tank;
 			wc.sound1 = Sound("Water Cannon", 2f);
 			PickController ladderBase = Part(name + "LadderBase", t, -3f, 3f);
-			Ledder ladder = ladderBase.gameObject.AddComponent<Ledder>();
-			ladder.Anim = ladderBase.gameObject.AddComponent<Animator>();
+			Ledder ladder = Add<Ledder>(ladderBase);
+			ladder.Anim = Add<Animator>(ladderBase);
 			ladder.AnimatinName1 = "LadderUp";
 			ladder.AnimatinName2 = "LadderDown";
 			ladder.ledder = Child(t, "LadderArt", -3f, 3f);
 			Child(Child(Child(ladder.ledder, "Arm"), "Joint"), "Basket");
 			PickController rig = Part(name + "BucketRig", t, 0.22f, 0.21f, true);
-			rig.GetComponent<BoxCollider2D>().enabled = false;
-			FollowMouseFiretruckBucket follow = rig.gameObject.AddComponent<FollowMouseFiretruckBucket>();
+			Coll(rig).enabled = false;
+			FollowMouseFiretruckBucket follow = Add<FollowMouseFiretruckBucket>(rig);
 			Container bucket = Station.Slot("Bucket", Child(rig, "Boom"), new Vector3(4f, 5f, 0f), TagName.CatDog);
 			follow.bucket = bucket.transform;
 			follow.pets = pets;
-			ladder.bucketContainer = bucket.GetComponent<BoxCollider2D>();
+			ladder.bucketContainer = Coll(bucket);
 		}
 		go.SetActive(true);
 		return truck;
@@ -110,14 +110,14 @@ public class J24MissionTests : Kit
 		// Garage: the parking spot (its "Start" clip, the truck parking, sounds the arrival), the door lever
 		// with its two outside switches, the go button.
 		Transform parking = Child(garage, "CarPlace", 28f, 4f);
-		Animator parkingAnim = parking.gameObject.AddComponent<Animator>();
+		Animator parkingAnim = Add<Animator>(parking);
 		parkingAnim.AddEvent("Start", 0.9f, "PlaySound");
-		SoundAtArriving arrival = parking.gameObject.AddComponent<SoundAtArriving>();
+		SoundAtArriving arrival = Add<SoundAtArriving>(parking);
 		arrival.soundPlace = parking;
 		arrival.sound1 = Sound("Arriving", 4f);
 		PickController lever = Button("GarageLever", s.At(Scene.Type.Garage, 2f, 6f));
-		GarageDoorLever doorLever = lever.gameObject.AddComponent<GarageDoorLever>();
-		doorLever.Anim = lever.gameObject.AddComponent<Animator>();
+		GarageDoorLever doorLever = Add<GarageDoorLever>(lever);
+		doorLever.Anim = Add<Animator>(lever);
 		doorLever.AnimatinName1 = "LeverUp";
 		doorLever.AnimatinName2 = "LeverDown";
 		doorLever.AnimDoor = Sprite(garage, "GarageDoor").gameObject.AddComponent<Animator>();
@@ -127,14 +127,14 @@ public class J24MissionTests : Kit
 		doorLever.down = Button("DoorDownSwitch", s.At(Scene.Type.Exterior, 3f, 6f)).gameObject.AddComponent<GarageDoorOpenBoth>();
 		foreach (GarageDoorOpenBoth sw in new[] { doorLever.up, doorLever.down })
 		{
-			sw.Anim = sw.gameObject.AddComponent<Animator>();
+			sw.Anim = Add<Animator>(sw);
 			sw.AnimatinName = sw.name;
 			sw.insideDoor = doorLever;
 		}
-		doorLever.up.otherSwitch = doorLever.down.GetComponent<BoxCollider2D>();
-		doorLever.down.otherSwitch = doorLever.up.GetComponent<BoxCollider2D>();
+		doorLever.up.otherSwitch = Coll(doorLever.down);
+		doorLever.down.otherSwitch = Coll(doorLever.up);
 		PickController go = Button("GoOnMission", s.At(Scene.Type.Garage, 36f, 10f));
-		LetGoToMission letGo = go.gameObject.AddComponent<LetGoToMission>();
+		LetGoToMission letGo = Add<LetGoToMission>(go);
 
 		// Mission: the road the vehicle drives in on, the house, what may be spawned, the way back.
 		letGo.carPlace = parking;
@@ -159,7 +159,7 @@ public class J24MissionTests : Kit
 		FireAmbulanceTruck ambulance = Truck("Ambulance", outside, null);
 
 		PickController start = Button("MissionButton", At(24f, 10f));
-		MissionButton missionButton = start.gameObject.AddComponent<MissionButton>();
+		MissionButton missionButton = Add<MissionButton>(start);
 		missionButton.screenChanger = monitor;
 		missionButton.fireTruck = fireTruck;
 		missionButton.ambulanceTruck = ambulance;
@@ -169,7 +169,7 @@ public class J24MissionTests : Kit
 		missionButton.garagePic = Sprite(garage, "GaragePic", false);
 
 		PickController back = Button("BackToStation", s.At(Scene.Type.Mission, 24f, 11f));
-		MoveCarBackToPlace home = back.gameObject.AddComponent<MoveCarBackToPlace>();
+		MoveCarBackToPlace home = Add<MoveCarBackToPlace>(back);
 		home.carAnimation = letGo.carAnimation;
 		home.fireTruck = fireTruck;
 		home.ambulanceTruck = ambulance;
@@ -181,21 +181,21 @@ public class J24MissionTests : Kit
 		home.animationCarParking = parkingAnim;
 		home.dummyPick = letGo.dummyPick;
 		home.backResetButton = letGo.backResetButton;
-		EngineHost.Step(2);
+		Step(2);
 		Assert.Same(monitor.missionsGarage[1], monitor.garagePanel.sprite);
 
 		// Pick the pet rescue: the pressed arrow shows while held.
-		Vector2 right = s.ScreenPoint(monitor.rightButton.transform.position);
+		Vector2 right = s.ScreenPoint(P(monitor.rightButton));
 		EngineHost.Press(right);
-		EngineHost.Step(1);
+		Step(1);
 		Assert.True(monitor.rightButton.transform.GetChild(1).gameObject.activeSelf);
 		Assert.False(monitor.rightButton.transform.GetChild(0).gameObject.activeSelf);
 		EngineHost.Release();
-		EngineHost.Step(1);
+		Step(1);
 		Assert.True(monitor.rightButton.transform.GetChild(0).gameObject.activeSelf);
 		Assert.Same(monitor.missions[1], monitor.picturesRenderer.sprite);
 
-		s.Tap(start.transform.position);
+		Tap(start);
 		Assert.True(alarm.isOn);
 		Assert.Equal("On", alarm.garageSpeaker.CurrentState);
 		Assert.Same(monitor.missionsGarage[1], monitor.garagePanel.sprite);
@@ -205,15 +205,15 @@ public class J24MissionTests : Kit
 		Assert.Equal(Scene.Type.Garage, s.Screen.SelectedScene);
 
 		// Drive out: siren, door up, the truck leaves the garage and arrives at the mission.
-		s.Tap(go.transform.position);
+		Tap(go);
 		Assert.True(letGo.dummyPick.activeSelf);
 		Assert.False(letGo.backResetButton.activeSelf);
 		Assert.Equal(1, Sounding("Siren"));
-		EngineHost.Run(0.6f);
+		Run(0.6f);
 		Assert.False(doorLever.closed);
 		Assert.Equal("DoorUp", doorLever.AnimDoor.CurrentState);
 		Assert.Equal("GoOut", parkingAnim.CurrentState);
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Same(letGo.carAnimation.transform.GetChild(0), fireTruck.transform.parent);
 		Assert.Equal(Vector3.zero, fireTruck.transform.localPosition);
 		Assert.Equal("FirstMove", letGo.carAnimation.CurrentState);
@@ -222,22 +222,22 @@ public class J24MissionTests : Kit
 		Assert.Same(letGo.missionAssets, pet.transform.parent);
 		Assert.Contains(pet.name, new[] { "Cat(Clone)", "Dog(Clone)" });
 		Assert.False(letGo.dummyPick.activeSelf);
-		EngineHost.Run(1.6f);
+		Run(1.6f);
 		Assert.True(letGo.backResetButton.activeSelf);
 		Assert.Equal(mission.position.x + s.Screen.camSize.x / 2f + 0.01f + 13f, rig.position.x, 1);
 		Assert.True(fireTruck.GetComponentInChildren<FollowMouseFiretruckBucket>().GetComponent<BoxCollider2D>().enabled);
 
 		// Spray the house with the cannon: the lever turns as the finger moves left.
 		WaterCanon cannon = fireTruck.GetComponentInChildren<WaterCanon>();
-		s.Drag(cannon.transform.position, cannon.transform.position - new Vector3(2f, 0f, 0f));
+		s.Drag(P(cannon), P(cannon) - new Vector3(2f, 0f, 0f));
 		Assert.True(cannon.isCalled && cannon.canonOn.enabled && cannon.ps.isEmitting);
 		Assert.Equal(1, Sounding("Water Cannon"));
 
 		// Come home: the truck is parked again, the mission is cleared, the cannon stops.
-		s.Tap(back.transform.position);
+		Tap(back);
 		Assert.Equal("GoHome", letGo.carAnimation.CurrentState);
 		Assert.True(letGo.dummyPick.activeSelf);
-		EngineHost.Run(1.5f);
+		Run(1.5f);
 		Assert.Equal(Scene.Type.Garage, s.Screen.SelectedScene);
 		Assert.Equal(7.68f, rig.position.y, 3);
 		Assert.Same(parking, fireTruck.transform.parent);
@@ -253,7 +253,7 @@ public class J24MissionTests : Kit
 		Assert.True(cannon.canonOff.enabled);
 		Assert.Equal(0, Sounding("Water Cannon"));
 		float water = cannon.wL.transform.localScale.y;
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal(water, cannon.wL.transform.localScale.y);
 		Assert.Equal(0, Sounding("Siren")); // faded out
 		Assert.Equal(1, Sounding("Arriving"));
@@ -264,28 +264,28 @@ public class J24MissionTests : Kit
 	{
 		Build(Scene.Type.Mission);
 		PickController can = Button("MissionTrashCan", At(15f, 5f));
-		TrashCanOnMission trash = can.gameObject.AddComponent<TrashCanOnMission>();
+		TrashCanOnMission trash = Add<TrashCanOnMission>(can);
 		trash.AnimatinName1 = "TrashOpen";
 		trash.AnimatinName2 = "TrashClose";
 		trash.sound1 = Sound("Trash Open");
 		trash.sound2 = Sound("Trash Close");
-		Animator anim = can.gameObject.AddComponent<Animator>();
+		Animator anim = Add<Animator>(can);
 		Container inside = Station.Slot("TrashInside", can.transform, new Vector3(0f, 1f, 0f), TagName.TrashCan);
 		PickController cup = s.Item("PaperCup", At(24f, 5f), TagName.TrashCan);
-		EngineHost.Step(2);
+		Step(2);
 
 		// Dropped into the shut can: it opens for it and shuts again a second later.
 		Drop(cup, P(inside));
 		Assert.Same(inside.transform, cup.transform.parent);
 		Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), cup.transform.localScale);
 		Assert.Equal("TrashOpen", anim.CurrentState);
-		EngineHost.Run(1.1f);
+		Run(1.1f);
 		Assert.Equal("TrashClose", anim.CurrentState);
 
 		// A tap opens it and switches its touch box off: a second tap finds nothing to take it.
-		s.Tap(can.transform.position);
+		Tap(can);
 		Assert.Equal("TrashOpen", anim.CurrentState);
-		s.Tap(can.transform.position);
+		Tap(can);
 		Assert.Equal("TrashOpen", anim.CurrentState);
 		Assert.True(Played("Trash Open") == 1 && Played("Trash Close") == 0);
 	}

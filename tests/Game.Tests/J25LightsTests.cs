@@ -13,7 +13,7 @@ public class J25LightsTests : Kit
 
 		// Wall switch with its two sprites, the ceiling light and a chandelier that works the same light.
 		PickController wall = Button("Wall switch", At(15f, 6f), 0f);
-		LightSwitchController lights = wall.gameObject.AddComponent<LightSwitchController>();
+		LightSwitchController lights = Add<LightSwitchController>(wall);
 		lights.switchOn = Sprite(wall, "SwitchUp");
 		lights.switchOff = Sprite(wall, "SwitchDown", false);
 		lights.light = Sprite(Room, "Light", false);
@@ -26,11 +26,11 @@ public class J25LightsTests : Kit
 		PickController lamp = Button("Lamp", At(25f, 6f), 0f);
 		Sprite(lamp, "LampBroken", false);
 		Sprite(lamp, "LampPillar");
-		ToggleAnimation toggle = lamp.gameObject.AddComponent<ToggleAnimation>();
-		toggle.Anim = lamp.gameObject.AddComponent<Animator>();
+		ToggleAnimation toggle = Add<ToggleAnimation>(lamp);
+		toggle.Anim = Add<Animator>(lamp);
 		toggle.AnimatinName1 = "LampOn";
 		toggle.AnimatinName2 = "LampOff";
-		LightPillar pillar = lamp.gameObject.AddComponent<LightPillar>();
+		LightPillar pillar = Add<LightPillar>(lamp);
 		pillar.lightSr = Sprite(lamp, "LampLight");
 		pillar.switchSound = lampClick;
 		pillar.brakeSound = lampBreak;
@@ -42,53 +42,53 @@ public class J25LightsTests : Kit
 		AudioClip off = Sound("Switch Off"), on = Sound("Switch On");
 		PickController sw = Button("Fan switch", At(18f, 8f), 0f);
 		SpriteRenderer swOff = Sprite(sw, "FanOff"), swOn = Sprite(sw, "FanOn", false);
-		SwitchHandler handler = sw.gameObject.AddComponent<SwitchHandler>();
+		SwitchHandler handler = Add<SwitchHandler>(sw);
 		handler.sound1 = off;
 		handler.sound2 = on;
 		PickController remote = Button("Fan remote", At(22f, 8f));
-		Clicked clicked = remote.gameObject.AddComponent<Clicked>();
+		Clicked clicked = Add<Clicked>(remote);
 		clicked.onClick.AddListener(handler.HandleMouseDown);
-		EngineHost.Step(2);
+		Step(2);
 
-		s.Tap(wall.transform.position);
+		Tap(wall);
 		Assert.True(lights.light.enabled);
 		Assert.True(lights.switchOff.enabled && !lights.switchOn.enabled);
-		s.Tap(chandelier.transform.position);
+		Tap(chandelier);
 		Assert.False(lights.light.enabled);
 		Assert.True(lights.switchOn.enabled && !lights.switchOff.enabled);
 		Assert.Equal(2, Played("Light Switch"));
 
-		s.Tap(lamp.transform.position);
+		Tap(lamp);
 		Assert.False(toggle.closed);
-		s.Tap(lamp.transform.position);
+		Tap(lamp);
 		Assert.Equal(2, Played("Lamp Click"));
 		Assert.True(pillar.lightSr.enabled);
-		s.Tap(lamp.transform.position);
-		EngineHost.Run(0.2f);
+		Tap(lamp);
+		Run(0.2f);
 		Assert.True(pillar.spriteRenderer.enabled);
 		Assert.Equal("LampBroken", pillar.spriteRenderer.name);
 		Assert.False(pillar.lightSr.enabled);
 		Assert.True(Played("Lamp Break") > 0);
 		ParticleSystem spark = lamp.GetComponentInChildren<ParticleSystem>();
-		Assert.Equal((Vector2)lamp.transform.position, (Vector2)spark.transform.position);
+		Assert.Equal((Vector2)P(lamp), (Vector2)P(spark));
 		Assert.True(toggle.closed);
 		Assert.Equal("LampOff", toggle.Anim.CurrentState);
-		s.Tap(lamp.transform.position);
+		Tap(lamp);
 		Assert.Equal(2, Played("Lamp Click"));
-		EngineHost.Run(25f);
+		Run(25f);
 		Assert.True(pillar.lightSr.enabled);
 		Assert.False(pillar.spriteRenderer.enabled);
 
-		s.Tap(sw.transform.position);
+		Tap(sw);
 		Assert.True(handler.isOn);
 		Assert.True(swOn.enabled && !swOff.enabled);
 		Assert.True(Played("Switch On") == 1 && Played("Switch Off") == 0);
-		s.Tap(remote.transform.position);
+		Tap(remote);
 		Assert.False(handler.isOn);
 		Assert.True(swOff.enabled && !swOn.enabled);
 		Assert.True(Played("Switch Off") > 0);
 		clicked.enabled = false;
-		s.Tap(remote.transform.position);
+		Tap(remote);
 		Assert.False(handler.isOn);
 	}
 }

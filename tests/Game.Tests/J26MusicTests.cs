@@ -25,7 +25,7 @@ public class J26MusicTests : Kit
 		Transform room = Room;
 		PickController stereo = Button("Stereo", At(20f, 5f), 0f);
 		SpriteRenderer artOff = Sprite(stereo, "StereoOff"), artOn = Sprite(stereo, "StereoOn", false);
-		MusicPlayer player = stereo.gameObject.AddComponent<MusicPlayer>();
+		MusicPlayer player = Add<MusicPlayer>(stereo);
 		player.indicatorOn = Sprite(room, "IndicatorOn", false);
 		player.indicatorOff = Sprite(room, "IndicatorOff");
 		for (int i = 1; i <= 3; i++) player.musics.Add(Sound("Song " + i, 60f));
@@ -40,19 +40,19 @@ public class J26MusicTests : Kit
 		cone.sprite = speaker.Sprite1;
 		player.speakers.Add(speaker);
 		player.forwardButton = Button("Forward", At(22f, 5f));
-		player.forwardButton.gameObject.AddComponent<MusicPlayerBackForward>().type = MusicPlayerBackForward.ButtonType.Forward;
+		Add<MusicPlayerBackForward>(player.forwardButton).type = MusicPlayerBackForward.ButtonType.Forward;
 		player.backButton = Button("Back", At(18f, 5f));
-		player.backButton.gameObject.AddComponent<MusicPlayerBackForward>().type = MusicPlayerBackForward.ButtonType.Back;
-		EngineHost.Step(2);
+		Add<MusicPlayerBackForward>(player.backButton).type = MusicPlayerBackForward.ButtonType.Back;
+		Step(2);
 
-		s.Tap(player.forwardButton.transform.position);
+		Tap(player.forwardButton);
 		Assert.Equal(0, Played("Song 1") + Played("Song 2") + Played("Song 3"));
 
-		s.Tap(stereo.transform.position);
+		Tap(stereo);
 		Assert.True(player.indicatorOn.enabled && !player.indicatorOff.enabled);
 		Assert.True(artOn.enabled && !artOff.enabled);
 		Assert.Equal(1, Sounding("Song 1"));
-		EngineHost.Run(0.12f);
+		Run(0.12f);
 		Assert.Same(speaker.Sprite2, cone.sprite);
 
 		// The bars climb one at a time to a random height of one to six and fall back, on and on.
@@ -61,26 +61,26 @@ public class J26MusicTests : Kit
 		{
 			int lit = Lit(eq);
 			if (heights.Count == 0 || heights[heights.Count - 1] != lit) heights.Add(lit);
-			EngineHost.Step(1);
+			Step(1);
 		}
 		for (int i = 1; i < heights.Count; i++) Assert.Equal(1, Mathf.Abs(heights[i] - heights[i - 1]));
 		Assert.Contains(6, heights);
 		Assert.True(heights.Count > 40);
 
-		s.Tap(player.forwardButton.transform.position);
+		Tap(player.forwardButton);
 		Assert.Equal(1, Sounding("Song 2"));
 		Assert.Equal(0, Sounding("Song 1"));
-		s.Tap(player.backButton.transform.position);
-		s.Tap(player.backButton.transform.position);
+		Tap(player.backButton);
+		Tap(player.backButton);
 		Assert.Equal(1, Sounding("Song 3"));
 		Assert.Equal(0, Sounding("Song 2"));
 
-		s.Tap(stereo.transform.position);
+		Tap(stereo);
 		Assert.True(player.indicatorOff.enabled && !player.indicatorOn.enabled);
 		Assert.True(artOff.enabled && !artOn.enabled);
 		Assert.Equal(0, Sounding("Song 3"));
 		Assert.Same(speaker.Sprite1, cone.sprite);
-		EngineHost.Run(1f);
+		Run(1f);
 		Assert.Equal(0, Lit(eq));
 		Assert.Same(speaker.Sprite1, cone.sprite);
 	}

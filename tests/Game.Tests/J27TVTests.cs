@@ -44,10 +44,10 @@ public class J27TVTests : Kit
 	{
 		for (float t = 0f; t < seconds && !done(); t += EngineHost.FrameSeconds)
 		{
-			EngineHost.Step(1);
+			Step(1);
 			Thread.Sleep(10);
 		}
-		EngineHost.Run(0.1f);
+		Run(0.1f);
 	}
 
 	static GameObject Screen(string name, Transform parent)
@@ -70,7 +70,7 @@ public class J27TVTests : Kit
 		Transform room = Room;
 		StreamManager();
 		PickController cover = Button("TvOff", At(20f, 10f), 1f, 1f, room);
-		TVCommander tv = cover.gameObject.AddComponent<TVCommander>();
+		TVCommander tv = Add<TVCommander>(cover);
 		GameObject screen = Screen("TvScreen", cover.transform);
 		DHEVideoPlayer player = screen.AddComponent<DHEVideoPlayer>();
 		player.videos.Add(new DHEVideoPlayer.VideoPlayerVideo("Fire truck", "fireTruck01", DHEVideoPlayer.enumVideoType.Youtube_720));
@@ -81,7 +81,7 @@ public class J27TVTests : Kit
 		tv.videoPlayer = player;
 		tv.leftArrow = Button("TvLeft", At(17f, 6f));
 		tv.rightArrow = Button("TvRight", At(23f, 6f));
-		TV lowEnd = room.gameObject.AddComponent<TV>();
+		TV lowEnd = Add<TV>(room);
 		lowEnd.tvObjs.Add(cover.gameObject);
 		MediaPlayerCtrl media = screen.GetComponent<MediaPlayerCtrl>();
 		Material mat = screen.GetComponent<MeshRenderer>().material;
@@ -92,33 +92,33 @@ public class J27TVTests : Kit
 		Assert.Same(player.thumbnail, mat.mainTexture);
 		Assert.Equal(8, player.thumbnail.width);
 
-		s.Tap(cover.transform.position);
-		EngineHost.Run(0.1f);
+		Tap(cover);
+		Run(0.1f);
 		Assert.True(tv.tvOn);
 		Assert.False(cover.MainSprite.enabled);
 		Assert.Equal(PlayerState.PLAYING, media.GetCurrentState());
 
-		s.Tap(tv.rightArrow.transform.position); // a video that is not there
-		EngineHost.Run(0.1f);
+		Tap(tv.rightArrow); // a video that is not there
+		Run(0.1f);
 		Assert.Equal(PlayerState.ERROR, media.GetCurrentState());
 		Assert.Same(youtube.ytBadLink, mat.mainTexture);
-		s.Tap(tv.rightArrow.transform.position);
-		EngineHost.Run(0.1f);
+		Tap(tv.rightArrow);
+		Run(0.1f);
 		Assert.Equal("Ladder drill", player.videos[player.CurrentVideo].title);
 		Assert.Equal(PlayerState.PLAYING, media.GetCurrentState());
 
-		s.Tap(cover.transform.position);
+		Tap(cover);
 		Assert.True(cover.MainSprite.enabled);
 		Assert.Equal(PlayerState.PAUSED, media.GetCurrentState());
-		s.Tap(tv.rightArrow.transform.position); // chooses the next one behind the cover, silently
-		EngineHost.Run(0.1f);
+		Tap(tv.rightArrow); // chooses the next one behind the cover, silently
+		Run(0.1f);
 		Assert.NotEqual(PlayerState.PLAYING, media.GetCurrentState());
-		s.Tap(cover.transform.position);
-		EngineHost.Run(0.1f);
+		Tap(cover);
+		Run(0.1f);
 		Assert.Equal("Rescue dog", player.videos[player.CurrentVideo].title);
 		Assert.Equal(PlayerState.PLAYING, media.GetCurrentState());
 
-		EngineHost.Run(MediaPlayerCtrl.VideoLength + 0.2f); // the end of the list goes round to the first
+		Run(MediaPlayerCtrl.VideoLength + 0.2f); // the end of the list goes round to the first
 		Assert.Equal("Fire truck", player.videos[player.CurrentVideo].title);
 		Assert.Equal(PlayerState.PLAYING, media.GetCurrentState());
 
@@ -131,7 +131,7 @@ public class J27TVTests : Kit
 	[Fact]
 	public void VideoSphereStreamsMirroredAndShowsThePreviewWhenStopped()
 	{
-		Station.Build(Scene.Type.RestRoom);
+		Build(Scene.Type.RestRoom);
 		StreamManager();
 		GameObject sphere = Screen("VideoSphere", null);
 		sphere.transform.localScale = new Vector3(2f, 3f, 1f);
@@ -150,7 +150,7 @@ public class J27TVTests : Kit
 		Assert.Equal(Color.black, ((Texture2D)mat.mainTexture).GetPixel(0, 0));
 		Assert.Equal(new Vector3(-2f, -3f, 1f), sphere.transform.localScale);
 
-		EngineHost.Run(MediaPlayerCtrl.VideoLength);
+		Run(MediaPlayerCtrl.VideoLength);
 		Assert.Equal(PlayerState.STOPPED, media.GetCurrentState());
 		Assert.Same(streamer.customThumbnail, mat.mainTexture);
 		Assert.Equal(8, streamer.customThumbnail.width);

@@ -9,10 +9,10 @@ public class J28MicTests : Kit
 	{
 		Build(Scene.Type.RestRoom);
 		PickController pc = Button("Microphone", At(20f, 6f));
-		Mic mic = pc.gameObject.AddComponent<Mic>();
-		mic.RecordedVoice = pc.gameObject.AddComponent<AudioSource>();
+		Mic mic = Add<Mic>(pc);
+		mic.RecordedVoice = Add<AudioSource>(pc);
 		mic.RecordedVoice.playOnAwake = false;
-		EngineHost.Step(2);
+		Step(2);
 		return mic;
 	}
 
@@ -21,13 +21,13 @@ public class J28MicTests : Kit
 	{
 		Mic mic = Build();
 
-		s.Tap(mic.transform.position);
+		Tap(mic);
 		AudioClip voice = mic.RecordedVoice.clip;
 		Assert.Equal(3f, voice.length, 3);
 		Assert.True(Microphone.IsRecording(null));
 		Assert.False(mic.RecordedVoice.isPlaying);
 
-		EngineHost.Run(3.1f);
+		Run(3.1f);
 		Assert.False(Microphone.IsRecording(null));
 		Assert.True(mic.RecordedVoice.isPlaying);
 		Assert.Same(voice, mic.RecordedVoice.clip);
@@ -38,17 +38,17 @@ public class J28MicTests : Kit
 	{
 		Mic mic = Build();
 
-		s.Tap(mic.transform.position);
-		EngineHost.Run(1f);
-		s.Tap(mic.transform.position);
+		Tap(mic);
+		Run(1f);
+		Tap(mic);
 		Assert.False(Microphone.IsRecording(null));
-		EngineHost.Run(1.5f);
-		s.Tap(mic.transform.position);
-		EngineHost.Run(1f);
+		Run(1.5f);
+		Tap(mic);
+		Run(1f);
 		// The first recording's playback time has passed: the new recording goes on.
 		Assert.True(Microphone.IsRecording(null));
 		Assert.Empty(mic.RecordedVoice.PlayedClips);
-		EngineHost.Run(2.1f);
+		Run(2.1f);
 		Assert.Single(mic.RecordedVoice.PlayedClips);
 	}
 }

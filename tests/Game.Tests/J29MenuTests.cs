@@ -29,7 +29,7 @@ public class J29MenuTests : J29Scene
 		Assert.Equal(7.68f - 5.12f, CameraY, 3);
 
 		// Let go over the open strip: the character leaves the room for an icon in the strip.
-		s.Drag(cadet.transform.position, At(20f, -2f));
+		s.Drag(P(cadet), At(20f, -2f));
 		Step(3);
 		Assert.False(cadet.gameObject.activeSelf);
 		MenuLayoutItem icon = Assert.Single(Characters.layoutItems);
@@ -38,12 +38,12 @@ public class J29MenuTests : J29Scene
 
 		// Drag the icon up out of the strip: the character is in the player's hand, then on the floor.
 		Vector3 drop = At(22f, 6f);
-		s.Drag(icon.transform.position, drop);
+		s.Drag(P(icon), drop);
 		Assert.True(cadet.gameObject.activeSelf);
 		Assert.Empty(Characters.layoutItems);
-		Assert.Equal(drop.x, cadet.transform.position.x, 1);
+		Assert.Equal(drop.x, P(cadet).x, 1);
 		Run(1f);
-		Assert.True(cadet.transform.position.y < 6f);
+		Assert.True(P(cadet).y < 6f);
 
 		Tap(HomeButton);
 		Run(1f);
@@ -82,7 +82,7 @@ public class J30LockTests : J29Scene
 		Tap(door);
 		Tap(CharactersButton);
 		Run(1f);
-		s.Drag(chief.transform.position, At(20f, -2f));
+		s.Drag(P(chief), At(20f, -2f));
 		Step(3);
 		return chief.GetComponent<MenuLockItem>();
 	}
@@ -129,7 +129,7 @@ public class J30LockTests : J29Scene
 		price.raycastTarget = false;
 		CharacterUnlocker unlocker = Add<CharacterUnlocker>(popup.transform, u => { u.raw = picture; u.Price = price; });
 		Button buy = Ui("Buy", popup.transform, 0f, -160f, 150f, 60f).AddComponent<Button>();
-		buy.gameObject.AddComponent<Image>();
+		Add<Image>(buy);
 		buy.onClick.AddListener(unlocker.BuyThis);
 		Step(3);
 		Assert.Equal(Vector3.zero, popup.transform.localScale);

@@ -133,7 +133,7 @@ public abstract class J29Scene : Kit
 		Transform pips = Pips(bar.transform);
 		Giftbar = Add<Giftbar>(bar.transform, g => { g.img = img; g.Animations = new[] { Station.Art("GiftBox") }; g.bubbles = Tank; g.heartsTransform = pips; });
 		GiftButton = Ui("Box", bar.transform, 0f, 0f, 100f, 100f).AddComponent<Button>();
-		GiftButton.gameObject.AddComponent<Image>();
+		Add<Image>(GiftButton);
 		GiftButton.onClick.AddListener(Giftbar.Pressed);
 		return Giftbar;
 	}
@@ -194,7 +194,7 @@ public abstract class J29Scene : Kit
 			d.menuLayouts = new[] { Characters };
 		});
 		collect = Ui("Collect", popup.transform, 0f, -180f, 200f, 80f).AddComponent<Button>();
-		collect.gameObject.AddComponent<Image>();
+		Add<Image>(collect);
 		collect.onClick.AddListener(reward.GetDayReward);
 		return reward;
 	}
@@ -218,5 +218,5 @@ public abstract class J29Scene : Kit
 		base.Tap(c);
 	}
 
-	protected float CameraY { get { return s.Screen.transform.position.y; } }
+	protected float CameraY { get { return P(s.Screen).y; } }
 }

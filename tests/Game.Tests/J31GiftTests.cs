@@ -129,14 +129,14 @@ public class J32GiftTests : J29Scene
 		Assert.Equal("11|", PlayerPrefs.GetString("UnlockedItemsID"));
 		Assert.Equal(0, PlayerPrefs.GetInt("HeartsCollected"));
 		Assert.Equal(0, PipsOn(Giftbar.heartsTransform));
-		Assert.Equal(s.At(Scene.Type.RestRoom, 0f, 0f).x + 0.1f + s.Screen.camSize.x / 2f, s.Camera.transform.position.x, 2);
+		Assert.Equal(s.At(Scene.Type.RestRoom, 0f, 0f).x + 0.1f + s.Screen.camSize.x / 2f, P(s.Camera).x, 2);
 		Run(1.5f);
 		Assert.True(place.gameObject.activeSelf);
 		Assert.True(place.GetComponent<SpriteRenderer>().enabled);
 		Assert.Null(GameObject.Find("Trophy(Clone)"));
 		// The view scrolls on from there and stops at the room's left edge.
 		s.Drag(s.At(Scene.Type.RestRoom, 10f, 11f), s.At(Scene.Type.RestRoom, 30f, 11f));
-		Assert.Equal(s.At(Scene.Type.RestRoom, 0f, 0f).x + 0.01f + s.Screen.camSize.x / 2f, s.Camera.transform.position.x, 2);
+		Assert.Equal(s.At(Scene.Type.RestRoom, 0f, 0f).x + 0.01f + s.Screen.camSize.x / 2f, P(s.Camera).x, 2);
 
 		EngineHost.Reset();
 		OpenTank(out place, Prize("Trophy", 11, true), Prize("Star", 12, false, true));
@@ -174,8 +174,8 @@ public class J33DayRewardTests : J29Scene
 		AddGiftbar();
 		reward = AddDayReward(out collect);
 		PickController box = s.Item("ToyBox", At(30f, 5f));
-		box.gameObject.AddComponent<DisableClickOnDayReward>();
-		toy = box.GetComponent<BoxCollider2D>();
+		Add<DisableClickOnDayReward>(box);
+		toy = Coll(box);
 		door = Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
 		Step(3);
 		Tap(door);
@@ -192,7 +192,7 @@ public class J33DayRewardTests : J29Scene
 		Assert.False(reward.coverToHide[0].activeSelf);
 		Assert.True(reward.prizeToShow[0].activeSelf);
 		Assert.True(CharactersButton.disableClick);
-		Assert.False(door.GetComponent<BoxCollider2D>().enabled);
+		Assert.False(On(door));
 
 		Tap(collect);
 		Run(4f);
@@ -201,7 +201,7 @@ public class J33DayRewardTests : J29Scene
 		Assert.Equal("GiftBarBoxAnimation", Giftbar.GetComponent<Animator>().CurrentState);
 		Assert.Equal(Vector3.zero, reward.transform.localScale);
 		Assert.False(CharactersButton.disableClick);
-		Assert.True(door.GetComponent<BoxCollider2D>().enabled);
+		Assert.True(On(door));
 		Assert.Equal(1, PlayerPrefs.GetInt("CurrentDay"));
 		Assert.Equal(System.DateTime.Now.Day, PlayerPrefs.GetInt("LastDay"));
 

@@ -13,16 +13,11 @@ public class J08HeadItemsTests : Kit
 		mom = Person("Mom", At(13f, 6f), CharController.CharacterType.MOM);
 	}
 
-	PickController Item(string name, float x, params TagName[] targets)
-	{
-		return s.Item(name, At(x, 4f), targets);
-	}
-
-	Container Slot(string name) { return mom.transform.Find(name).GetComponent<Container>(); }
+	Container MomSlot(string name) { return mom.transform.Find(name).GetComponent<Container>(); }
 
 	Binocular Binoculars()
 	{
-		PickController pc = Item("Binocular", 16f, TagName.CharGlasses, TagName.CharHandL, TagName.CharHandR);
+		PickController pc = s.Item("Binocular", At(16f, 4f), TagName.CharGlasses, TagName.CharHandL, TagName.CharHandR);
 		Binocular b = Add<Binocular>(pc);
 		b.onShelf = Sprite(pc.transform, "Binocular on shelf");
 		b.inHand = Sprite(pc.transform, "Binocular in hand");
@@ -42,27 +37,27 @@ public class J08HeadItemsTests : Kit
 	{
 		Scene();
 		Binocular bino = Binoculars();
-		PickController helm = Item("Pilot helmet", 18f, TagName.CharHat);
+		PickController helm = s.Item("Pilot helmet", At(18f, 4f), TagName.CharHat);
 		Add<Helmet>(helm).helmetType = Helmet.HelmType.Pilot;
-		PickController mask = Item("Oxygen mask", 19f, TagName.CharMask);
+		PickController mask = s.Item("Oxygen mask", At(19f, 4f), TagName.CharMask);
 		Add<OxygenFiremanMask>(mask).sound1 = Sound("Mask on");
-		PickController towel = Item("Neck towel", 20f, TagName.CharNeck);
+		PickController towel = s.Item("Neck towel", At(20f, 4f), TagName.CharNeck);
 		Add<NeckTowel>(towel).onNeck = Station.Art("Towel on neck");
-		PickController cyl = Item("Oxygen cylinder", 21f, TagName.OxygenCilinder);
+		PickController cyl = s.Item("Oxygen cylinder", At(21f, 4f), TagName.OxygenCilinder);
 		SpriteRenderer strap = Sprite(cyl.transform, "Strap");
 		strap.enabled = false;
 		Sprite(cyl.transform, "Cylinder");
 		Add<OxygenCilinder>(cyl);
-		PickController belt = Item("Belt", 22f, TagName.CharAccesory);
+		PickController belt = s.Item("Belt", At(22f, 4f), TagName.CharAccesory);
 		Belt b = Add<Belt>(belt);
 		b.onWaist = Station.Art("Belt on waist");
 		b.sound1 = Sound("Buckle");
-		PickController suit = Item("Protective suit", 23f, TagName.CharOutfit);
+		PickController suit = s.Item("Protective suit", At(23f, 4f), TagName.CharOutfit);
 		Add<ProtectiveSuit>(suit);
 		Step(2);
 
 		// Binoculars on the face show the eyes, which blink within 4-5 s.
-		Drop(bino, P(mom.Glasess.container), 20);
+		Drop(bino, P(mom.Glasess.container));
 		Assert.Same(mom.Glasess.container.transform, bino.transform.parent);
 		Assert.Equal(-0.43f, bino.transform.localPosition.y, 3);
 		Assert.True(bino.eyes.enabled && bino.pupils.enabled && !bino.lenses.enabled);
@@ -70,7 +65,7 @@ public class J08HeadItemsTests : Kit
 		Assert.True(Played("Blink") > 0);
 
 		// A pilot helmet knocks the binoculars off (back to their shelf look) and locks the face.
-		Drop(helm, P(mom.Hat.container), 20);
+		Drop(helm, P(mom.Hat.container));
 		Assert.Same(mom.Hat.container.transform, helm.transform.parent);
 		Assert.Equal(-0.7f, helm.transform.localPosition.y, 3);
 		Assert.NotSame(mom.Glasess.container.transform, bino.transform.parent);
@@ -82,34 +77,34 @@ public class J08HeadItemsTests : Kit
 		Assert.False(mom.Glasess.container.DoNotAcceptAnything);
 
 		// The oxygen mask locks mouth and face; towel, cylinder and belt take their worn look.
-		Drop(mask, P(Slot("CharMask")), 20);
-		Assert.Same(Slot("CharMask").transform, mask.transform.parent);
+		Drop(mask, P(MomSlot("CharMask")));
+		Assert.Same(MomSlot("CharMask").transform, mask.transform.parent);
 		Assert.True(Played("Mask on") > 0);
-		Assert.True(mom.Mouth.container.DoNotAcceptAnything && Slot("Face").DoNotAcceptAnything);
-		Drop(towel, P(mom.Neck.container), 20);
+		Assert.True(mom.Mouth.container.DoNotAcceptAnything && MomSlot("Face").DoNotAcceptAnything);
+		Drop(towel, P(mom.Neck.container));
 		Assert.Equal("Towel on neck", towel.MainSprite.sprite.name);
 		Assert.Equal(0.93f, towel.transform.localScale.x, 3);
-		Drop(cyl, P(Slot("OxygenCilinder")), 20);
-		Assert.Same(Slot("OxygenCilinder").transform, cyl.transform.parent);
+		Drop(cyl, P(MomSlot("OxygenCilinder")));
+		Assert.Same(MomSlot("OxygenCilinder").transform, cyl.transform.parent);
 		Assert.True(strap.enabled);
 		Assert.Equal(0.06f, cyl.transform.GetChild(1).localPosition.z, 3);
-		Drop(belt, P(Slot("CharAccesory")), 20);
+		Drop(belt, P(MomSlot("CharAccesory")));
 		Assert.Equal("Belt on waist", belt.MainSprite.sprite.name);
 		Assert.Equal(new Vector3(1.2f, 1f, 1f), belt.transform.localScale);
 		Assert.True(Played("Buckle") > 0);
 
 		// The protective suit throws towel and belt out, hides the feet and locks neck and waist.
-		Drop(suit, P(mom.Outfit.container), 20);
+		Drop(suit, P(mom.Outfit.container));
 		Run(1f);
 		Assert.Same(mom.Outfit.container.transform, suit.transform.parent);
 		Assert.False(mom.Feet.container.gameObject.activeSelf);
-		Assert.True(mom.Neck.container.DoNotAcceptAnything && Slot("CharAccesory").DoNotAcceptAnything);
+		Assert.True(mom.Neck.container.DoNotAcceptAnything && MomSlot("CharAccesory").DoNotAcceptAnything);
 		Assert.Null(towel.GetComponentInParent<CharController>());
 		Assert.Equal("Neck towel", towel.MainSprite.sprite.name);
 		Assert.Null(belt.GetComponentInParent<CharController>());
 		Assert.Equal("Belt", belt.MainSprite.sprite.name);
 		Assert.Equal(Vector3.one, belt.transform.localScale);
-		Assert.Same(Slot("CharMask").transform, mask.transform.parent);
+		Assert.Same(MomSlot("CharMask").transform, mask.transform.parent);
 	}
 
 	// Binoculars let go on the floor take their shelf look; a thrown-out shower cap is used up once
@@ -119,15 +114,15 @@ public class J08HeadItemsTests : Kit
 	{
 		Scene();
 		Binocular bino = Binoculars();
-		PickController cap = Item("Shower cap", 18f, TagName.Locker, TagName.CharHat);
+		PickController cap = s.Item("Shower cap", At(18f, 4f), TagName.Locker, TagName.CharHat);
 		ShowerCap sc = Add<ShowerCap>(cap);
 		sc.onHead = Station.Art("Cap on head");
 		sc.used = Station.Art("Cap used");
-		PickController gas = Item("Gas mask", 19f, TagName.CharMask);
+		PickController gas = s.Item("Gas mask", At(19f, 4f), TagName.CharMask);
 		ProtectiveSuitHelmet psh = Add<ProtectiveSuitHelmet>(gas);
 		psh.kidHelm = Station.Art("Kid gas mask");
 		psh.sound1 = Sound("Gas mask on");
-		PickController brace = Item("Neck brace", 20f, TagName.CharNeck);
+		PickController brace = s.Item("Neck brace", At(20f, 4f), TagName.CharNeck);
 		NeckBandage nb = Add<NeckBandage>(brace);
 		nb.onNeck = Station.Art("Brace on neck");
 		nb.sound1 = Sound("Brace on");
@@ -138,11 +133,11 @@ public class J08HeadItemsTests : Kit
 		Assert.True(bino.onShelf.enabled);
 		Assert.False(bino.inHand.enabled || bino.lenses.enabled);
 
-		Drop(cap, P(mom.Hat.container), 20);
+		Drop(cap, P(mom.Hat.container));
 		Assert.Equal("Cap on head", cap.MainSprite.sprite.name);
 		Assert.False(mom.Hair.container.gameObject.activeSelf);
 
-		Drop(gas, P(Slot("CharMask")), 20);
+		Drop(gas, P(MomSlot("CharMask")));
 		Assert.True(Played("Gas mask on") > 0);
 		Assert.Equal(0.23f, gas.transform.localPosition.y, 3);
 		Assert.Null(cap.GetComponentInParent<CharController>());
@@ -152,14 +147,14 @@ public class J08HeadItemsTests : Kit
 		SpriteRenderer hair = mom.Hair.container.GetComponentInChildren<SpriteRenderer>();
 		Assert.True(mom.Hair.container.gameObject.activeSelf);
 		Assert.False(hair.enabled);
-		Assert.True(mom.Mouth.container.DoNotAcceptAnything && Slot("Face").DoNotAcceptAnything);
+		Assert.True(mom.Mouth.container.DoNotAcceptAnything && MomSlot("Face").DoNotAcceptAnything);
 
 		Run(1f);
 		s.Drag(P(gas), At(6f, 4f), 20);
 		Assert.True(hair.enabled);
-		Assert.False(mom.Mouth.container.DoNotAcceptAnything || Slot("Face").DoNotAcceptAnything);
+		Assert.False(mom.Mouth.container.DoNotAcceptAnything || MomSlot("Face").DoNotAcceptAnything);
 
-		Drop(brace, P(mom.Neck.container), 20);
+		Drop(brace, P(mom.Neck.container));
 		Assert.Equal("Brace on neck", brace.MainSprite.sprite.name);
 		Assert.Equal(-0.16f, brace.transform.localPosition.y, 3);
 		Assert.True(Played("Brace on") > 0);

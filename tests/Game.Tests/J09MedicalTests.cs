@@ -7,11 +7,6 @@ public class J09MedicalTests : Kit
 {
 	CharController mom;
 
-	PickController Item(string name, float x, params TagName[] targets)
-	{
-		return s.Item(name, At(x, 4f), targets);
-	}
-
 	[Fact]
 	public void PatientIsMeasuredCastExaminedBandagedAndMonitored()
 	{
@@ -19,17 +14,17 @@ public class J09MedicalTests : Kit
 		mom = Person("Mom", At(16f, 7.5f), CharController.CharacterType.MOM);
 		Container bed = Slot("Ambulance bed", 12f, 6f, TagName.SleepingArea, 1.5f);
 
-		PickController thermo = Item("Thermometer", 19f, TagName.CharMouth);
+		PickController thermo = s.Item("Thermometer", At(19f, 4f), TagName.CharMouth);
 		Thermometer th = Add<Thermometer>(thermo);
 		th.spriteStages = new Sprite[6];
 		for (int i = 0; i < 6; i++) th.spriteStages[i] = Station.Art("Thermometer " + i);
 		thermo.MainSprite.sprite = th.spriteStages[0];
 		th.audio = Sound("Measuring");
 		th.rayCastFilter = LayerMask.GetMask("L_INTERACT");
-		PickController cast = Item("Arm cast", 21f, TagName.CharHandL, TagName.CharHandR);
+		PickController cast = s.Item("Arm cast", At(21f, 4f), TagName.CharHandL, TagName.CharHandR);
 		HandleCast hc = Add<HandleCast>(cast);
 		hc.audio = Sound("Cast on");
-		PickController scope = Item("Otoscope", 23f, TagName.CharHandL, TagName.CharHandR);
+		PickController scope = s.Item("Otoscope", At(23f, 4f), TagName.CharHandL, TagName.CharHandR);
 		Otoscope os = Add<Otoscope>(scope);
 		os.sound = Sound("Ear beep");
 		os.LoopTheSound = true;
@@ -48,21 +43,21 @@ public class J09MedicalTests : Kit
 		sd.heartMonitor = hm;
 		// Worn boots in the feet slot (left boot first), and a leg cast.
 		mom.Feet.container.GetComponent<OverriderSortOrder>().sortingOrder = 500;
-		PickController boots = Item("Boots", 27f, TagName.CharFeet);
+		PickController boots = s.Item("Boots", At(27f, 4f), TagName.CharFeet);
 		AutShoeItem shoes = Add<AutShoeItem>(boots);
 		SpriteRenderer leftBoot = Sprite(boots.transform, "Left boot");
 		shoes.leftShoe = leftBoot.transform;
 		shoes.rightShoe = Sprite(boots.transform, "Right boot").transform;
 		boots.transform.SetParent(mom.Feet.container.transform, false);
-		PickController leg = Item("Leg cast", 27f, TagName.CharFeet);
+		PickController leg = s.Item("Leg cast", At(27f, 4f), TagName.CharFeet);
 		Sprite(leg.transform, "Leg cast plaster");
 		Add<LegCast>(leg).audio = Sound("Leg cast on");
-		PickController bandage = Item("Bandage", 25f, TagName.CharOutfit);
+		PickController bandage = s.Item("Bandage", At(25f, 4f), TagName.CharOutfit);
 		Add<Bandage>(bandage).audio = Sound("Wrap");
 		Step(2);
 
 		// The thermometer goes into the mouth, tilted, and climbs through its stages with a sound.
-		Drop(thermo, P(mom.Mouth.container), 20);
+		Drop(thermo, P(mom.Mouth.container));
 		Assert.Same(mom.Mouth.container.transform, thermo.transform.parent);
 		Assert.Equal(new Vector3(-0.41f, -0.22f, -0.021f), thermo.transform.localPosition);
 		Assert.Equal(233f, thermo.transform.localEulerAngles.z, 1);
@@ -71,7 +66,7 @@ public class J09MedicalTests : Kit
 		Assert.True(Played("Measuring") > 0);
 
 		// A left-drawn cast in the right hand is mirrored and posed for a standing mother.
-		Drop(cast, P(mom.RightHand.container), 20);
+		Drop(cast, P(mom.RightHand.container));
 		Assert.Same(mom.RightHand.container.transform, cast.transform.parent);
 		Assert.Equal(new Vector3(-0.065f, -0.04f, 0f), cast.transform.localPosition);
 		Assert.Equal(-1f, cast.transform.localScale.x);
@@ -96,7 +91,7 @@ public class J09MedicalTests : Kit
 		Assert.False(beep.isPlaying);
 
 		// A leg cast dropped left of the feet goes on the left foot in place of its boot.
-		Drop(leg, P(mom.Feet.container) - new Vector3(0.2f, 0f, 0f), 20);
+		Drop(leg, P(mom.Feet.container) - new Vector3(0.2f, 0f, 0f));
 		Run(0.2f);
 		Assert.Same(mom.Feet.container.transform.parent, leg.transform.parent);
 		Assert.Equal(P(mom.Feet.container) + new Vector3(-0.55f, 0.41f, -0.03f), P(leg));
@@ -106,7 +101,7 @@ public class J09MedicalTests : Kit
 		Assert.True(Played("Leg cast on") > 0);
 
 		// The bandage wraps her: hands and mouth are emptied and locked, hair and feet hidden.
-		Drop(bandage, P(mom.Outfit.container), 20);
+		Drop(bandage, P(mom.Outfit.container));
 		Assert.Same(mom.Outfit.container.transform, bandage.transform.parent);
 		Assert.True(Played("Wrap") > 0);
 		Assert.Null(cast.GetComponentInParent<CharController>());

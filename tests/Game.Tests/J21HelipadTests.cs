@@ -8,7 +8,7 @@ public class J21HelipadTests : Kit
 {
 	const Scene.Type H = Scene.Type.Helipad;
 
-	ControlPanelButtons Button(string name, float x, string sound)
+	ControlPanelButtons PanelButton(string name, float x, string sound)
 	{
 		ControlPanelButtons b = Tappable<ControlPanelButtons>(name, At(x, 4f));
 		b.Anim = b.GetComponent<Animator>();
@@ -23,7 +23,7 @@ public class J21HelipadTests : Kit
 	public void ChopperTakesOffOnlyWithRotorsOnAndDoorsShutAndIsRepaintedOnTheGround()
 	{
 		Build(H);
-		ControlPanelButtons back = Button("RotorBack", 14f, "Rotor back"), top = Button("RotorTop", 16f, "Rotor top"), doors = Button("Doors", 18f, null);
+		ControlPanelButtons back = PanelButton("RotorBack", 14f, "Rotor back"), top = PanelButton("RotorTop", 16f, "Rotor top"), doors = PanelButton("Doors", 18f, null);
 		doors.isTheDoor = true;
 		TakeOffButton fly = Tappable<TakeOffButton>("TakeOff", At(20f, 4f));
 		fly.rotorBack = back;

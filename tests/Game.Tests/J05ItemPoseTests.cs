@@ -22,14 +22,14 @@ public class J05ItemPoseTests : Kit
 		Container left = dad.LeftHand.container, right = dad.RightHand.container;
 
 		InHandRotate cup = Add<InHandRotate>(s.Item("Cup", At(22f, 4f), Hands));
-		SpriteRenderer cupArt = Sprite(cup.transform, "Cup art");
+		SpriteRenderer cupArt = Sprite(cup, "Cup art");
 		cup.angleRightHand = new Vector3(0f, 0f, 30f);
 		cup.holdingOffsetRightHand = new Vector2(0.1f, 0.2f);
 		cup.scaleRightHand = new Vector3(0.8f, 0.8f, 1f);
 		cup.flipXRight = true;
 
 		RadioInHand radio = Add<RadioInHand>(s.Item("Radio", At(23f, 4f), Hands));
-		radio.tr = Sprite(radio.transform, "Radio art").transform;
+		radio.tr = Sprite(radio, "Radio art").transform;
 		radio.inHandSprite = Station.Art("Radio in hand");
 		radio.DefaultSize.size = new Vector2(1f, 0.5f);
 		radio.OnClickSize.size = new Vector2(0.5f, 1f);
@@ -43,7 +43,7 @@ public class J05ItemPoseTests : Kit
 
 		Flashlight torch = Add<Flashlight>(s.Item("Torch", At(24f, 4f), TagName.CharHandL, TagName.CharHandR, TagName.ShelfItem));
 		Container shelf = Slot("Shelf", 26f, 8f, TagName.ShelfItem);
-		torch.tr = Sprite(torch.transform, "Torch art").transform;
+		torch.tr = Sprite(torch, "Torch art").transform;
 		torch.angleOnFold = 90f;
 		torch.DefaultSize.size = torch.OnClickSize.size = Vector2.one;
 		PickController button = Button("Torch switch", P(torch) + new Vector3(0f, 0.3f, 0f), 0.3f, 0.3f, torch);

@@ -81,7 +81,7 @@ public class J06CharacterStanceTests : Kit
 	{
 		Build(CharController.CharacterType.MOM);
 		Flashlight torch = Add<Flashlight>(s.Item("Torch", Vector3.zero, TagName.CharHandR));
-		torch.tr = Sprite(torch.transform, "Torch art").transform;
+		torch.tr = Sprite(torch, "Torch art").transform;
 		SwitchHandler sw = Button("Torch switch", P(torch) + new Vector3(0f, 0.3f, 0f), 0.3f, 0.3f, torch).gameObject.AddComponent<SwitchHandler>();
 		sw.sound1 = Sound("click on");
 		sw.sound2 = Sound("click off");
@@ -101,7 +101,7 @@ public class J06CharacterStanceTests : Kit
 		Container truck = Station.Slot("Truck seats", door.transform, new Vector3(0f, -4f, 0f), TagName.SittingArea, 2f);
 		ContainerSlipToPosition slip = Add<ContainerSlipToPosition>(truck);
 		slip.isFireTruck = true;
-		Transform seat = Child(door.transform, "Seat", 0.5f, -4f);
+		Transform seat = Child(door, "Seat", 0.5f, -4f);
 		Child(seat, "Seat mark");
 		Add<CharTracker>(seat).containerSlip = slip;
 		slip.positions.Add(seat);

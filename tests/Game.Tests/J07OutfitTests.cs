@@ -140,8 +140,8 @@ public class J07OutfitTests : Kit
 	AutShoeItem Pair(string name, Vector3 at)
 	{
 		AutShoeItem shoes = Add<AutShoeItem>(s.Item(name, at, TagName.CharFeet));
-		shoes.rightShoe = Sprite(shoes.transform, "Right shoe", false).transform;
-		shoes.leftShoe = Sprite(shoes.transform, "Left shoe", false).transform;
+		shoes.rightShoe = Sprite(shoes, "Right shoe", false).transform;
+		shoes.leftShoe = Sprite(shoes, "Left shoe", false).transform;
 		Shoe worn = Add<Shoe>(shoes);
 		worn.rightShoeOn = shoes.rightShoe.GetComponent<SpriteRenderer>();
 		worn.leftShoeOn = shoes.leftShoe.GetComponent<SpriteRenderer>();

@@ -19,11 +19,11 @@ public class J08HeadItemsTests : Kit
 	{
 		PickController pc = s.Item("Binocular", At(16f, 4f), TagName.CharGlasses, TagName.CharHandL, TagName.CharHandR);
 		Binocular b = Add<Binocular>(pc);
-		b.onShelf = Sprite(pc.transform, "Binocular on shelf");
-		b.inHand = Sprite(pc.transform, "Binocular in hand");
-		b.lenses = Sprite(pc.transform, "Lenses");
-		b.eyes = Sprite(pc.transform, "Eyes");
-		b.pupils = Sprite(pc.transform, "Pupils");
+		b.onShelf = Sprite(pc, "Binocular on shelf");
+		b.inHand = Sprite(pc, "Binocular in hand");
+		b.lenses = Sprite(pc, "Lenses");
+		b.eyes = Sprite(pc, "Eyes");
+		b.pupils = Sprite(pc, "Pupils");
 		b.inHand.enabled = b.lenses.enabled = b.eyes.enabled = b.pupils.enabled = false;
 		BinocularBlinking blink = Add<BinocularBlinking>(b.eyes);
 		blink.eyes = b.eyes;
@@ -44,9 +44,9 @@ public class J08HeadItemsTests : Kit
 		PickController towel = s.Item("Neck towel", At(20f, 4f), TagName.CharNeck);
 		Add<NeckTowel>(towel).onNeck = Station.Art("Towel on neck");
 		PickController cyl = s.Item("Oxygen cylinder", At(21f, 4f), TagName.OxygenCilinder);
-		SpriteRenderer strap = Sprite(cyl.transform, "Strap");
+		SpriteRenderer strap = Sprite(cyl, "Strap");
 		strap.enabled = false;
-		Sprite(cyl.transform, "Cylinder");
+		Sprite(cyl, "Cylinder");
 		Add<OxygenCilinder>(cyl);
 		PickController belt = s.Item("Belt", At(22f, 4f), TagName.CharAccesory);
 		Belt b = Add<Belt>(belt);

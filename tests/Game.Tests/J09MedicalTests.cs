@@ -45,12 +45,12 @@ public class J09MedicalTests : Kit
 		mom.Feet.container.GetComponent<OverriderSortOrder>().sortingOrder = 500;
 		PickController boots = s.Item("Boots", At(27f, 4f), TagName.CharFeet);
 		AutShoeItem shoes = Add<AutShoeItem>(boots);
-		SpriteRenderer leftBoot = Sprite(boots.transform, "Left boot");
+		SpriteRenderer leftBoot = Sprite(boots, "Left boot");
 		shoes.leftShoe = leftBoot.transform;
-		shoes.rightShoe = Sprite(boots.transform, "Right boot").transform;
+		shoes.rightShoe = Sprite(boots, "Right boot").transform;
 		boots.transform.SetParent(mom.Feet.container.transform, false);
 		PickController leg = s.Item("Leg cast", At(27f, 4f), TagName.CharFeet);
-		Sprite(leg.transform, "Leg cast plaster");
+		Sprite(leg, "Leg cast plaster");
 		Add<LegCast>(leg).audio = Sound("Leg cast on");
 		PickController bandage = s.Item("Bandage", At(25f, 4f), TagName.CharOutfit);
 		Add<Bandage>(bandage).audio = Sound("Wrap");

@@ -32,8 +32,8 @@ public class J24MissionTests : Kit
 		Sprite(t, name + "Body");
 		FireAmbulanceTruck truck = go.AddComponent<FireAmbulanceTruck>();
 		PickController siren = Part(name + "Siren", t, 1f, 3f, true);
-		Sprite(siren.transform, name + "LightL", false);
-		Sprite(siren.transform, name + "LightR", false);
+		Sprite(siren, name + "LightL", false);
+		Sprite(siren, name + "LightR", false);
 		Add<EnableLightsAndSiren>(siren).sound1 = Sound("Siren", 4f);
 		PickController door = Part(name + "Door", t, -1f, 1f);
 		Add<TruckDoor>(door);
@@ -59,8 +59,8 @@ public class J24MissionTests : Kit
 			tank.wP = limit;
 			PickController cannon = Part(name + "Cannon", t, 0f, 2f, true);
 			WaterCanon wc = tank.wC = Add<WaterCanon>(cannon);
-			wc.canonOff = Sprite(cannon.transform, "CannonOff");
-			wc.canonOn = Sprite(cannon.transform, "CannonOn", false);
+			wc.canonOff = Sprite(cannon, "CannonOff");
+			wc.canonOn = Sprite(cannon, "CannonOn", false);
 			wc.ps = Particles(cannon, "Jet");
 			wc.wL = tank;
 			wc.sound1 = Sound("Water Cannon", 2f);

@@ -1,7 +1,7 @@
-// Scene setup for the bottom menu, gift bar, prize tank and daily reward (J29-J33), as the Unity scene
-// holds them: the game opens on its main menu; the menu canvas is Screen Space - Camera, so its world
-// positions are the camera's (icons spawn at the pointer, hearts and stars fly to UI); the camera's
-// view is y 0..15.36, and an open strip (240 of the 720 canvas units) pushes it down by its own
+// The base of the menu tests, on the kit: the bottom menu, gift bar, prize tank and daily reward (J29-J33)
+// as the Unity scene holds them. The game opens on its main menu; the menu canvas is Screen Space - Camera,
+// so its world positions are the camera's (icons spawn at the pointer, hearts and stars fly to UI); the
+// camera's view is y 0..15.36, and an open strip (240 of the 720 canvas units) pushes it down by its own
 // height, 5.12, so the strip covers the world below y = 0.
 using System.Collections.Generic;
 using UnityEngine;
@@ -43,8 +43,8 @@ public abstract class J29Scene : Kit
 		starsRect.anchorMin = starsRect.anchorMax = starsRect.pivot = new Vector2(0.5f, 0.5f);
 		starsRect.anchoredPosition = new Vector2(480f, 300f);
 		Image starsImage = Ui("StarsImage", Canvas, 400f, 300f, 60f, 60f).AddComponent<Image>();
-		GameObject shot = new GameObject("ScreenshotCamera");
-		shot.SetActive(false);
+		Camera shot = new GameObject("ScreenshotCamera").AddComponent<Camera>();
+		shot.gameObject.SetActive(false);
 
 		Transform bar = Ui("Buttons", Canvas, 0f, 0f, 100f, 100f).transform;
 		CharactersButton = BarButton("Characters", bar, -560f, MenuButton.ButtonType.Characters);
@@ -64,7 +64,7 @@ public abstract class J29Scene : Kit
 		s.Menu.SwapSpeed = swap;
 		s.Menu.menuHeight = 5.12f;
 		s.Menu.StarsImage = starsImage;
-		s.Menu.ScreenshotCamera = shot.AddComponent<Camera>();
+		s.Menu.ScreenshotCamera = shot;
 	}
 
 	protected static GameObject Ui(string name, Transform parent, float x, float y, float w, float h)
@@ -156,9 +156,8 @@ public abstract class J29Scene : Kit
 	// A prize: an object kept out of sight that the tank copies (every tank prize has a GiftItem), a star or not.
 	protected static BubbleManager.Pair Prize(string name, int id, bool once, bool star = false, bool gift = true)
 	{
-		GameObject go = new GameObject(name);
+		GameObject go = Sprite(null, name).gameObject;
 		go.transform.position = new Vector3(-500f, -500f, 0f);
-		go.AddComponent<SpriteRenderer>().sprite = Station.Art(name);
 		if (gift) go.AddComponent<GiftItem>();
 		if (star) go.AddComponent<StarItem>();
 		BubbleManager.Pair p = new BubbleManager.Pair();

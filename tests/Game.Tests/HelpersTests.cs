@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Dollhouse.Core;
 using UnityEngine;
 using Xunit;
 using Zalmera;

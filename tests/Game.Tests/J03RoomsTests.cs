@@ -1,6 +1,5 @@
 // J03: rooms. Doors and arrows (tapped, or an item held over them), Home and back, the fire pole and
 // the slide; each room's music follows the room in view, and the rest room's TV goes off when left.
-using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;

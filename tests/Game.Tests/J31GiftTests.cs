@@ -1,5 +1,4 @@
 // J31 hearts, J32 gifts and stars, J33 daily reward.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

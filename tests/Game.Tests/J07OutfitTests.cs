@@ -15,7 +15,7 @@ public class J07OutfitTests : Kit
 		Sound("drop hanger with outfit on floor op3");
 		Sound("drop clothes - generic");
 		mom = Person("Mom", At(16f, 6f), CharController.CharacterType.MOM);
-		mom.Outfit.container.AcceptMultipleObj = true; // the outfit's dresses the wearer
+		mom.Outfit.container.AcceptMultipleObj = true; // a new outfit replaces the worn one
 		Add<OverriderSortOrder>(mom.Outfit.container);
 		Add<Clothing>(mom.Outfit.container);
 	}

@@ -6,47 +6,17 @@ using UnityEngine;
 
 namespace Firebase.Analytics
 {
+	// An event's parameter; the game sends none.
 	public class Parameter
 	{
-		public string Name { get; private set; }
-		public object Value { get; private set; }
-
-		public Parameter(string parameterName, string parameterValue)
-		{
-			Name = parameterName;
-			Value = parameterValue;
-		}
-
-		public Parameter(string parameterName, long parameterValue)
-		{
-			Name = parameterName;
-			Value = parameterValue;
-		}
-
-		public Parameter(string parameterName, double parameterValue)
-		{
-			Name = parameterName;
-			Value = parameterValue;
-		}
-
-		public override string ToString()
-		{
-			return Name + "=" + Value;
-		}
 	}
 
 	public static class FirebaseAnalytics
 	{
-		/// <summary>One recorded event: its name and the parameters it came with.</summary>
+		/// <summary>One recorded event: its name.</summary>
 		public class LoggedEvent
 		{
 			public string Name;
-			public Parameter[] Parameters;
-
-			public override string ToString()
-			{
-				return Name + (Parameters.Length > 0 ? " " + string.Join(", ", (object[])Parameters) : "");
-			}
 		}
 
 		/// <summary>The events sent while collection was on.</summary>
@@ -70,9 +40,8 @@ namespace Firebase.Analytics
 				return;
 			LoggedEvent logged = new LoggedEvent();
 			logged.Name = name;
-			logged.Parameters = parameters != null ? parameters : new Parameter[0];
 			LoggedEvents.Add(logged);
-			Debug.Log("Firebase Analytics (stand-in): " + logged);
+			Debug.Log("Firebase Analytics (stand-in): " + name);
 		}
 	}
 }

@@ -7,12 +7,9 @@
 // that view (the camera's rotation and viewport rect are not used; a perspective camera converts as an
 // orthographic one). Screen points are pixels with (0,0) at the bottom left; the z of a screen or
 // viewport point is the distance in front of the camera. A Camera made in code is orthographic.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour
 	{
 		bool orthographicValue = true;
@@ -20,14 +17,7 @@ namespace UnityEngine
 		float aspectValue;
 		bool aspectSet;
 
-		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
 		public int cullingMask = -1;
-		public int eventMask = -1;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderTexture targetTexture;
 
 		public static Camera main
@@ -47,24 +37,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> found = new List<Camera>();
-				foreach (GameObject go in EngineHost.AllGameObjects())
-				{
-					if (!go.activeInHierarchy) continue;
-					foreach (Component c in go.components)
-					{
-						Camera cam = c as Camera;
-						if (cam != null && !cam.destroyed && cam.enabled) found.Add(cam);
-					}
-				}
-				return found.ToArray();
-			}
-		}
-
 		public bool orthographic { get { return orthographicValue; } set { orthographicValue = value; } }
 		public float orthographicSize { get { return orthographicSizeValue; } set { orthographicSizeValue = value; } }
 		public float aspect
@@ -72,14 +44,9 @@ namespace UnityEngine
 			get { return aspectSet ? aspectValue : (float)pixelWidth / Mathf.Max(1, pixelHeight); }
 			set { aspectValue = value; aspectSet = true; }
 		}
-		public void ResetAspect() { aspectSet = false; }
 
 		public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
 		public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
-		public int scaledPixelWidth { get { return pixelWidth; } }
-		public int scaledPixelHeight { get { return pixelHeight; } }
-
-		public void Render() { }
 
 		// ---- conversions ----
 		public Vector3 ViewportToWorldPoint(Vector3 viewport)

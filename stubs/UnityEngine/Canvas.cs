@@ -18,14 +18,9 @@ namespace UnityEngine
 
 		public RenderMode renderMode { get { return renderModeValue; } set { renderModeValue = value; } }
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public int sortingLayerID { get; set; }
 		public bool overrideSorting { get; set; }
 		public Camera worldCamera { get; set; }
 		public float planeDistance { get; set; } = 100f;
-		public bool pixelPerfect { get; set; }
-		public float referencePixelsPerUnit { get; set; } = 100f;
-		public int targetDisplay { get; set; }
 
 		public float scaleFactor
 		{
@@ -51,7 +46,6 @@ namespace UnityEngine
 				return c;
 			}
 		}
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 
 		internal Canvas ParentCanvas()
 		{

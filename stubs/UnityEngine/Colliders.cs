@@ -22,7 +22,6 @@ namespace UnityEngine
 
 		public bool isTrigger { get { return isTriggerValue; } set { isTriggerValue = value; } }
 		public Vector2 offset { get { Fit(); return offsetValue; } set { Fit(); offsetValue = value; } }
-		public bool usedByEffector { get; set; }
 
 		public Rigidbody2D attachedRigidbody
 		{
@@ -114,8 +113,6 @@ namespace UnityEngine
 		Vector2 sizeValue = Vector2.one;
 
 		public Vector2 size { get { Fit(); return sizeValue; } set { Fit(); sizeValue = value; } }
-		public float edgeRadius { get; set; }
-		public bool autoTiling { get; set; }
 
 		internal override void FitTo(Bounds spriteBounds)
 		{
@@ -167,13 +164,6 @@ namespace UnityEngine
 			if (index >= paths.Length) pathCount = index + 1;
 			paths[index] = points == null ? new Vector2[0] : (Vector2[])points.Clone();
 		}
-		public int GetTotalPointCount()
-		{
-			Fit();
-			int n = 0;
-			foreach (Vector2[] p in paths) n += p.Length;
-			return n;
-		}
 
 		internal override void FitTo(Bounds spriteBounds)
 		{
@@ -191,28 +181,14 @@ namespace UnityEngine
 			get { return (Vector2[])pointsValue.Clone(); }
 			set { pointsValue = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
 		}
-		public int pointCount { get { return pointsValue.Length; } }
-		public int edgeCount { get { return Mathf.Max(0, pointsValue.Length - 1); } }
-		public float edgeRadius { get; set; }
-		public void Reset() { pointsValue = new Vector2[] { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) }; }
 
 		internal override Vector2[][] LocalPaths() { return new Vector2[][] { pointsValue }; }
 		internal override bool Closed { get { return false; } }
 	}
 
 	// The 3D colliders only as components (src looks one up as a marker); 3D physics is not simulated.
-	public class Collider : Component
-	{
-		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
-	}
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		public float height = 2f;
-		public int direction = 1;
-	}
+	public class Collider : Component { }
+	public class CapsuleCollider : Collider { }
 
 	// A collider's outline in world space: closed paths (areas) or open chains (lines), and its AABB.
 	internal sealed class Shape2D
@@ -275,10 +251,9 @@ namespace UnityEngine
 
 		// The nearest point where a ray from origin along dir (unit length) meets the outline within maxDistance;
 		// an origin inside an area is met at distance 0.
-		public bool Raycast(Vector2 origin, Vector2 dir, float maxDistance, out float distance, out Vector2 normal)
+		public bool Raycast(Vector2 origin, Vector2 dir, float maxDistance, out float distance)
 		{
 			distance = 0f;
-			normal = -dir;
 			if (Contains(origin)) return true;
 			bool found = false;
 			foreach (KeyValuePair<Vector2, Vector2> s in Segments())
@@ -293,8 +268,6 @@ namespace UnityEngine
 				if (found && t >= distance) continue;
 				found = true;
 				distance = t;
-				Vector2 n = new Vector2(-e.y, e.x).normalized;
-				normal = Vector2.Dot(n, dir) > 0f ? -n : n;
 			}
 			return found;
 		}

@@ -24,17 +24,7 @@ namespace UnityEngine
 			Write("Warning: ", message);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			Write("Warning: ", message);
-		}
-
 		public static void LogError(object message)
-		{
-			Write("Error: ", message);
-		}
-
-		public static void LogError(object message, Object context)
 		{
 			Write("Error: ", message);
 		}
@@ -45,24 +35,7 @@ namespace UnityEngine
 			Write("Error: ", exception);
 		}
 
-		public static void LogException(Exception exception, Object context)
-		{
-			Write("Error: ", exception);
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end)
-		{
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color)
-		{
-		}
-
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-		{
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
 		{
 		}
 

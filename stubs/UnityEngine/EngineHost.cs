@@ -38,10 +38,8 @@ namespace UnityEngine
 		static partial void ResetInput();
 		static partial void ResetPhysics();
 		static partial void ResetUI();
-		static partial void ResetRender();
 		static partial void ResetAudio();
 
-		public static void Step() { Step(1); }
 		public static void Step(int frames)
 		{
 			for (int i = 0; i < frames; i++) Frame();
@@ -68,7 +66,6 @@ namespace UnityEngine
 			ResetInput();
 			ResetPhysics();
 			ResetUI();
-			ResetRender();
 			ResetAudio();
 		}
 

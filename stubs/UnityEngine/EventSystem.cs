@@ -6,7 +6,7 @@
 // world units are pixels; otherwise through the canvas's camera, orthographic). Front first: the higher
 // sortingOrder of the sorting canvas (the nearest canvas with overrideSorting, else the root canvas),
 // then the later in the canvas's hierarchy (a child is in front of its parent, a later sibling in front
-// of an earlier one). A GraphicRaycaster is not needed (it is a marker); sorting layers are not compared.
+// of an earlier one). No raycaster component is needed; sorting layers are not compared.
 //
 // Each frame before Update (EngineHost.UIFrame), when an EventSystem is active and enabled: the
 // top-most hit under Input.mousePosition gets IPointerEnterHandler (and its parents up to the object
@@ -25,7 +25,6 @@ namespace UnityEngine.EventSystems
 	public abstract class UIBehaviour : MonoBehaviour
 	{
 		public virtual bool IsActive() { return isActiveAndEnabled; }
-		public bool IsDestroyed() { return destroyed; }
 	}
 
 	public interface IEventSystemHandler { }
@@ -35,33 +34,19 @@ namespace UnityEngine.EventSystems
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
-	public abstract class AbstractEventData
+	public class BaseEventData
 	{
-		protected bool m_Used;
-		public virtual bool used { get { return m_Used; } }
-		public virtual void Use() { m_Used = true; }
-		public virtual void Reset() { m_Used = false; }
-	}
-
-	public class BaseEventData : AbstractEventData
-	{
-		readonly EventSystem system;
-		public BaseEventData(EventSystem eventSystem) { system = eventSystem; }
-		public GameObject selectedObject { get; set; }
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
 		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-		public enum FramePressState { Pressed = 0, Released = 1, PressedAndReleased = 2, NotChanged = 3 }
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{
 			eligibleForClick = false;
-			pointerId = -1;
 			position = Vector2.zero;
-			delta = Vector2.zero;
-			pressPosition = Vector2.zero;
 			clickTime = 0f;
 			clickCount = 0;
 			button = InputButton.Left;
@@ -70,21 +55,11 @@ namespace UnityEngine.EventSystems
 
 		public GameObject pointerEnter { get; set; }
 		public GameObject lastPress { get; private set; }
-		public GameObject rawPointerPress { get; set; }
-		public GameObject pointerDrag { get; set; }
-		public RaycastResult pointerCurrentRaycast { get; set; }
-		public RaycastResult pointerPressRaycast { get; set; }
 		public List<GameObject> hovered;
 		public bool eligibleForClick { get; set; }
-		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
 		public float clickTime { get; set; }
 		public int clickCount { get; set; }
-		public Vector2 scrollDelta { get; set; }
-		public bool useDragThreshold { get; set; }
-		public bool dragging { get; set; }
 		public InputButton button { get; set; }
 
 		GameObject pressValue;
@@ -93,75 +68,19 @@ namespace UnityEngine.EventSystems
 			get { return pressValue; }
 			set { if (pressValue == value) return; lastPress = pressValue; pressValue = value; }
 		}
-		public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-		public Camera enterEventCamera { get { return pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null; } }
-		public Camera pressEventCamera { get { return pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null; } }
-
-		public override string ToString()
-		{
-			return "Position: " + position + " button: " + button + " pointerEnter: " + pointerEnter + " pointerPress: " + pointerPress
-				+ " eligibleForClick: " + eligibleForClick + " clickCount: " + clickCount;
-		}
 	}
 
 	public struct RaycastResult
 	{
 		GameObject go;
 		public GameObject gameObject { get { return go; } set { go = value; } }
-		public BaseRaycaster module;
-		public float distance;
-		public float index;
 		public int depth;
-		public int sortingLayer;
 		public int sortingOrder;
-		public Vector3 worldPosition;
-		public Vector3 worldNormal;
-		public Vector2 screenPosition;
-
-		public bool isValid { get { return go != null; } }
-		public void Clear() { this = new RaycastResult(); }
-		public override string ToString()
-		{
-			return isValid ? "Name: " + go + "\nmodule: " + module + "\ndistance: " + distance + "\ndepth: " + depth + "\nsortingOrder: " + sortingOrder : "";
-		}
 	}
-
-	public abstract class BaseRaycaster : UIBehaviour
-	{
-		public virtual Camera eventCamera { get { return null; } }
-		public virtual int sortOrderPriority { get { return int.MinValue; } }
-		public virtual int renderOrderPriority { get { return int.MinValue; } }
-		public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-	}
-
-	// A marker: the EventSystem raycasts every canvas whether or not it has one.
-	[RequireComponent(typeof(Canvas))]
-	public class GraphicRaycaster : BaseRaycaster
-	{
-		public bool ignoreReversedGraphics = true;
-		public override Camera eventCamera
-		{
-			get { Canvas c = GetComponent<Canvas>(); return c != null ? c.EventCamera() : null; }
-		}
-		public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
-		{
-			List<RaycastResult> all = new List<RaycastResult>();
-			EventSystem.Raycast(eventData.position, all);
-			foreach (RaycastResult r in all)
-				if (r.gameObject.transform.IsChildOf(transform)) resultAppendList.Add(r);
-		}
-	}
-
-	public abstract class BaseInputModule : UIBehaviour { }
-	public class StandaloneInputModule : BaseInputModule { }
 
 	public class EventSystem : UIBehaviour
 	{
 		static readonly List<EventSystem> systems = new List<EventSystem>();
-
-		public bool sendNavigationEvents = true;
-		public int pixelDragThreshold = 10;
-		GameObject selected;
 
 		public static EventSystem current
 		{
@@ -178,10 +97,6 @@ namespace UnityEngine.EventSystems
 				systems.Add(value);
 			}
 		}
-
-		public GameObject currentSelectedGameObject { get { return selected; } }
-		public void SetSelectedGameObject(GameObject selected) { this.selected = selected; }
-		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { this.selected = selected; }
 
 		void OnEnable()
 		{
@@ -241,12 +156,7 @@ namespace UnityEngine.EventSystems
 				hits[i] = h;
 			}
 			List<RaycastResult> sorted = hits.OrderByDescending(h => h.sortingOrder).ThenByDescending(h => h.depth).ToList();
-			for (int i = 0; i < sorted.Count; i++)
-			{
-				RaycastResult h = sorted[i];
-				h.index = results.Count;
-				results.Add(h);
-			}
+			results.AddRange(sorted);
 		}
 
 		// Numbers the hierarchy in drawing order: parents before children, siblings in order.
@@ -273,12 +183,7 @@ namespace UnityEngine.EventSystems
 			Rect r = rt.rect;
 			if (local.x < r.xMin || local.x > r.xMax || local.y < r.yMin || local.y > r.yMax) return false;
 			hit.gameObject = g.gameObject;
-			hit.module = canvas.rootCanvas.GetComponent<BaseRaycaster>();
-			hit.distance = 0f;
 			hit.sortingOrder = canvas.SortingCanvas().sortingOrder;
-			hit.screenPosition = screen;
-			hit.worldPosition = world;
-			hit.worldNormal = -rt.forward;
 			return true;
 		}
 	}
@@ -295,30 +200,23 @@ namespace UnityEngine.EventSystems
 			if (data == null) data = new PointerEventData(system);
 			Vector3 mouse = Input.mousePosition;
 			Vector2 position = new Vector2(mouse.x, mouse.y);
-			data.delta = position - data.position;
 			data.position = position;
 			data.button = PointerEventData.InputButton.Left;
-			data.Reset();
 
 			List<RaycastResult> hits = new List<RaycastResult>();
 			system.RaycastAll(data, hits);
 			RaycastResult top = hits.Count > 0 ? hits[0] : new RaycastResult();
-			data.pointerCurrentRaycast = top;
 			GameObject over = top.gameObject;
 
 			EnterAndExit(over);
 
-			if (Input.GetMouseButtonDown(0)) Press(over, top);
+			if (Input.GetMouseButtonDown(0)) Press(over);
 			if (Input.GetMouseButtonUp(0)) Release(over);
 		}
 
-		static void Press(GameObject over, RaycastResult top)
+		static void Press(GameObject over)
 		{
 			data.eligibleForClick = true;
-			data.delta = Vector2.zero;
-			data.dragging = false;
-			data.pressPosition = data.position;
-			data.pointerPressRaycast = top;
 			GameObject pressed = Execute<IPointerDownHandler>(over, true, h => h.OnPointerDown(data));
 			if (pressed == null) pressed = Handler<IPointerClickHandler>(over);
 			float now = Time.unscaledTime;
@@ -326,7 +224,6 @@ namespace UnityEngine.EventSystems
 			else data.clickCount = 1;
 			data.clickTime = now;
 			data.pointerPress = pressed;
-			data.rawPointerPress = over;
 		}
 
 		static void Release(GameObject over)
@@ -338,7 +235,6 @@ namespace UnityEngine.EventSystems
 				Execute<IPointerClickHandler>(pressed, false, h => h.OnPointerClick(data));
 			data.eligibleForClick = false;
 			data.pointerPress = null;
-			data.rawPointerPress = null;
 		}
 
 		static void EnterAndExit(GameObject target)

@@ -42,7 +42,6 @@ namespace UnityEngine
 		}
 		public string tag { get { return tagValue; } set { tagValue = value; } }
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 
 		public bool CompareTag(string tag) { return tagValue == tag; }
 
@@ -77,8 +76,10 @@ namespace UnityEngine
 				return made;
 			}
 			foreach (object a in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type required in ((RequireComponent)a).Types)
-					if (required != null && GetComponent(required) == null) AddComponent(required);
+			{
+				Type required = ((RequireComponent)a).m_Type0;
+				if (required != null && GetComponent(required) == null) AddComponent(required);
+			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			FillSerializedFields(c, 0);
 			Attach(c);
@@ -93,31 +94,15 @@ namespace UnityEngine
 				if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return Collect<T>(this, false, true, false); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-		public Component[] GetComponents(Type type) { return Array.ConvertAll(Collect<Component>(this, false, true, false, type), c => c); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			T[] all = Collect<T>(this, true, includeInactive, true);
 			return all.Length > 0 ? all[0] : default(T);
 		}
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			Component[] all = Collect<Component>(this, true, includeInactive, true, type);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public T[] GetComponentsInChildren<T>() { return Collect<T>(this, true, false, false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(this, true, includeInactive, false); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(Collect<T>(this, true, includeInactive, false)); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect<Component>(this, true, includeInactive, false, type); }
 		public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
 		public T GetComponentInParent<T>(bool includeInactive)
 		{
@@ -128,23 +113,6 @@ namespace UnityEngine
 				if (found != null && !(found is Object && !(Object)(object)found)) return found;
 			}
 			return default(T);
-		}
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = transformValue; t != null; t = t.parentValue)
-			{
-				if (!t.gameObject.activeInHierarchy) continue;
-				Component found = t.gameObject.GetComponent(type);
-				if (found != null) return found;
-			}
-			return null;
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> found = new List<T>();
-			for (Transform t = transformValue; t != null; t = t.parentValue)
-				if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
-			return found.ToArray();
 		}
 
 		// Depth-first, this object first, as Unity orders them. activeOnly: children that are inactive in the
@@ -175,7 +143,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -186,11 +153,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>(true))
-				EngineHost.CallMessage(mb, methodName, value, true);
 		}
 
 		public static GameObject Find(string name)
@@ -211,12 +173,6 @@ namespace UnityEngine
 				else if (go.name == name) return go;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

@@ -7,7 +7,7 @@
 //   Tap(screenPoint)          Press, one frame, Release, one frame.
 //   Drag(from, to, frames)    Press at from, one frame; then `frames` frames moving in equal steps to `to`;
 //                             Release, one frame.
-//   SetAcceleration(v)        what Input.acceleration reads (zero until set).
+// Input.acceleration is zero.
 // The queue is taken at the start of the next frame (InputFrame): moves apply at once, but only one press
 // or release is taken per frame, so GetMouseButtonDown/Up each see it in exactly one frame, even when the
 // host presses and releases without stepping in between.
@@ -28,13 +28,12 @@ namespace UnityEngine
 	{
 		internal static Vector3 pointer = Vector3.zero;
 		internal static bool held, downThisFrame, upThisFrame;
-		internal static Vector3 accelerationValue = Vector3.zero;
 
 		public static Vector3 mousePosition { get { return pointer; } }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && downThisFrame; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && upThisFrame; }
-		public static Vector3 acceleration { get { return accelerationValue; } }
+		public static Vector3 acceleration { get { return Vector3.zero; } }
 	}
 
 	public static partial class EngineHost
@@ -76,8 +75,6 @@ namespace UnityEngine
 			Step(1);
 		}
 
-		public static void SetAcceleration(Vector3 value) { Input.accelerationValue = value; }
-
 		static partial void InputFrame()
 		{
 			Input.downThisFrame = false;
@@ -110,7 +107,6 @@ namespace UnityEngine
 			pointerQueue.Clear();
 			Input.pointer = Vector3.zero;
 			Input.held = Input.downThisFrame = Input.upThisFrame = false;
-			Input.accelerationValue = Vector3.zero;
 			mouseDownObject = null;
 			mouseOverObject = null;
 		}

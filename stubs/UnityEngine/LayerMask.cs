@@ -69,13 +69,6 @@ namespace UnityEngine
 			}
 		}
 
-		// The name of the layer number, or "" when the number has no name.
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer >= 32) return "";
-			lock (gate) return names[layer] ?? "";
-		}
-
 		// The mask with the bit of each named layer set (names are numbered on first use, as NameToLayer).
 		public static int GetMask(params string[] layerNames)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (plain, for running the game's scripts off-engine): Mesh, MeshFilter and
-// MeshRenderer as data holders (vertices, uv, triangles, the material's texture); nothing is drawn.
+// MeshRenderer as data holders (vertices, uv, the material's texture); nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -8,11 +8,7 @@ namespace UnityEngine
 	{
 		internal Object owner;
 		Vector3[] verticesValue = new Vector3[0];
-		Vector3[] normalsValue = new Vector3[0];
 		Vector2[] uvValue = new Vector2[0];
-		Vector2[] uv2Value = new Vector2[0];
-		Color[] colorsValue = new Color[0];
-		int[] trianglesValue = new int[0];
 		Bounds boundsValue;
 		bool boundsSet;
 
@@ -23,11 +19,7 @@ namespace UnityEngine
 			Mesh m = new Mesh();
 			m.name = name;
 			m.verticesValue = (Vector3[])verticesValue.Clone();
-			m.normalsValue = (Vector3[])normalsValue.Clone();
 			m.uvValue = (Vector2[])uvValue.Clone();
-			m.uv2Value = (Vector2[])uv2Value.Clone();
-			m.colorsValue = (Color[])colorsValue.Clone();
-			m.trianglesValue = (int[])trianglesValue.Clone();
 			m.boundsValue = boundsValue;
 			m.boundsSet = boundsSet;
 			return m;
@@ -35,35 +27,13 @@ namespace UnityEngine
 
 		// Unity hands out copies of the arrays; changes count once they are assigned back.
 		public Vector3[] vertices { get { return (Vector3[])verticesValue.Clone(); } set { verticesValue = value != null ? (Vector3[])value.Clone() : new Vector3[0]; boundsSet = false; } }
-		public Vector3[] normals { get { return (Vector3[])normalsValue.Clone(); } set { normalsValue = value != null ? (Vector3[])value.Clone() : new Vector3[0]; } }
 		public Vector2[] uv { get { return (Vector2[])uvValue.Clone(); } set { uvValue = value != null ? (Vector2[])value.Clone() : new Vector2[0]; } }
-		public Vector2[] uv2 { get { return (Vector2[])uv2Value.Clone(); } set { uv2Value = value != null ? (Vector2[])value.Clone() : new Vector2[0]; } }
-		public Color[] colors { get { return (Color[])colorsValue.Clone(); } set { colorsValue = value != null ? (Color[])value.Clone() : new Color[0]; } }
-		public int[] triangles { get { return (int[])trianglesValue.Clone(); } set { trianglesValue = value != null ? (int[])value.Clone() : new int[0]; } }
 		public int vertexCount { get { return verticesValue.Length; } }
-		public int subMeshCount { get { return 1; } set { } }
 		public Bounds bounds
 		{
 			get { return boundsSet ? boundsValue : VertexBounds(); }
 			set { boundsValue = value; boundsSet = true; }
 		}
-
-		public void Clear() { Clear(true); }
-		public void Clear(bool keepVertexLayout)
-		{
-			verticesValue = new Vector3[0];
-			normalsValue = new Vector3[0];
-			uvValue = new Vector2[0];
-			uv2Value = new Vector2[0];
-			colorsValue = new Color[0];
-			trianglesValue = new int[0];
-			boundsSet = false;
-		}
-		public void RecalculateBounds() { boundsSet = false; }
-		public void RecalculateNormals() { }
-		public void MarkDynamic() { }
-		public void SetTriangles(int[] triangles, int submesh) { this.triangles = triangles; }
-		public int[] GetTriangles(int submesh) { return triangles; }
 
 		Bounds VertexBounds()
 		{

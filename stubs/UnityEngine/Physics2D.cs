@@ -17,11 +17,10 @@
 //    a contact skin, so a trigger of the same outline touches too), its velocity becomes zero and that
 //    pair is in contact. A body that already overlaps such a collider does not move. Kinematic bodies
 //    move by their velocity only; Static ones stay. Rotation follows angularVelocity unless frozen.
-//  - contacts: a pair new this frame gets OnCollisionEnter2D on both sides, one kept gets
-//    OnCollisionStay2D, one gone gets OnCollisionExit2D (to the sides still alive).
+//  - contacts: a pair new this frame gets OnCollisionEnter2D on both sides.
 //  - triggers: every pair of colliders where one at least isTrigger and one at least has a Rigidbody2D
-//    (not the same one), not ignored, whose shapes overlap: OnTriggerEnter2D the first frame,
-//    OnTriggerStay2D the frames after, OnTriggerExit2D when they part or one is disabled or destroyed.
+//    (not the same one), not ignored, whose shapes overlap: OnTriggerStay2D on both sides every frame
+//    after the first (the only contact messages the game's scripts take).
 // Each side's messages go to the scripts of the collider's GameObject (and of its body's GameObject when
 // that is another one), disabled scripts too, as Unity sends them.
 using System;
@@ -32,33 +31,21 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		Collider2D colliderValue;
-		Vector2 pointValue, normalValue;
-		float distanceValue, fractionValue;
+		Vector2 pointValue;
 
-		internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance, float fraction)
+		internal RaycastHit2D(Collider2D collider, Vector2 point)
 		{
 			colliderValue = collider;
 			pointValue = point;
-			normalValue = normal;
-			distanceValue = distance;
-			fractionValue = fraction;
 		}
 
 		public Collider2D collider { get { return colliderValue; } }
 		public Transform transform { get { return colliderValue != null ? colliderValue.transform : null; } }
-		public Rigidbody2D rigidbody { get { return colliderValue != null ? colliderValue.attachedRigidbody : null; } }
 		public Vector2 point { get { return pointValue; } set { pointValue = value; } }
-		public Vector2 centroid { get { return pointValue; } }
-		public Vector2 normal { get { return normalValue; } set { normalValue = value; } }
-		public float distance { get { return distanceValue; } set { distanceValue = value; } }
-		public float fraction { get { return fractionValue; } set { fractionValue = value; } }
-
-		public static implicit operator bool(RaycastHit2D hit) { return hit.colliderValue != null; }
 	}
 
 	public static class Physics2D
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 
@@ -75,13 +62,9 @@ namespace UnityEngine
 		class Contact
 		{
 			public Collider2D a, b;
-			public Vector2 relativeVelocity;
 		}
 
-		// ---- queries ----
-		public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity); }
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask) { return OverlapPoint(point, layerMask, float.NegativeInfinity, float.PositiveInfinity); }
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask, float minDepth) { return OverlapPoint(point, layerMask, minDepth, float.PositiveInfinity); }
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask, float minDepth, float maxDepth)
 		{
 			Collider2D[] all = OverlapPointAll(point, layerMask, minDepth, maxDepth);
@@ -89,8 +72,6 @@ namespace UnityEngine
 		}
 
 		public static Collider2D[] OverlapPointAll(Vector2 point) { return OverlapPointAll(point, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity); }
-		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) { return OverlapPointAll(point, layerMask, float.NegativeInfinity, float.PositiveInfinity); }
-		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask, float minDepth) { return OverlapPointAll(point, layerMask, minDepth, float.PositiveInfinity); }
 		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask, float minDepth, float maxDepth)
 		{
 			List<Collider2D> found = new List<Collider2D>();
@@ -100,20 +81,14 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return Raycast(origin, direction, distance, layerMask, float.NegativeInfinity, float.PositiveInfinity); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth) { return Raycast(origin, direction, distance, layerMask, minDepth, float.PositiveInfinity); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth)
 		{
 			RaycastHit2D[] all = RaycastAll(origin, direction, distance, layerMask, minDepth, maxDepth);
 			return all.Length > 0 ? all[0] : new RaycastHit2D();
 		}
 
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity); }
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) { return RaycastAll(origin, direction, distance, DefaultRaycastLayers, float.NegativeInfinity, float.PositiveInfinity); }
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) { return RaycastAll(origin, direction, distance, layerMask, float.NegativeInfinity, float.PositiveInfinity); }
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth) { return RaycastAll(origin, direction, distance, layerMask, minDepth, float.PositiveInfinity); }
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth)
 		{
 			List<KeyValuePair<float, RaycastHit2D>> hits = new List<KeyValuePair<float, RaycastHit2D>>();
@@ -124,15 +99,13 @@ namespace UnityEngine
 				Shape2D shape = c.WorldShape();
 				if (pointQuery)
 				{
-					if (shape.Contains(origin)) hits.Add(new KeyValuePair<float, RaycastHit2D>(0f, new RaycastHit2D(c, origin, -dir, 0f, 0f)));
+					if (shape.Contains(origin)) hits.Add(new KeyValuePair<float, RaycastHit2D>(0f, new RaycastHit2D(c, origin)));
 					continue;
 				}
 				if (!queriesStartInColliders && shape.Contains(origin)) continue;
 				float d;
-				Vector2 normal;
-				if (!shape.Raycast(origin, dir, distance, out d, out normal)) continue;
-				float fraction = float.IsInfinity(distance) ? 0f : d / distance;
-				hits.Add(new KeyValuePair<float, RaycastHit2D>(d, new RaycastHit2D(c, origin + dir * d, normal, d, fraction)));
+				if (!shape.Raycast(origin, dir, distance, out d)) continue;
+				hits.Add(new KeyValuePair<float, RaycastHit2D>(d, new RaycastHit2D(c, origin + dir * d)));
 			}
 			hits.Sort(delegate (KeyValuePair<float, RaycastHit2D> x, KeyValuePair<float, RaycastHit2D> y)
 			{
@@ -144,18 +117,12 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) { IgnoreCollision(collider1, collider2, true); }
 		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore)
 		{
 			if (collider1 == null || collider2 == null) return;
 			long key = PairKey(collider1, collider2);
 			if (ignore) ignoredPairs.Add(key);
 			else ignoredPairs.Remove(key);
-		}
-		public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2)
-		{
-			if (collider1 == null || collider2 == null) return false;
-			return ignoredPairs.Contains(PairKey(collider1, collider2));
 		}
 
 		// The layer collision matrix of the project settings: layers that neither collide nor trigger.
@@ -251,7 +218,7 @@ namespace UnityEngine
 				if (rb.bodyType == RigidbodyType2D.Dynamic) StepDynamic(rb, dt, touching);
 				else if (rb.bodyType == RigidbodyType2D.Kinematic) StepKinematic(rb, dt);
 			}
-			SendContacts(touching, ref collisions, "OnCollision", true);
+			SendContacts(touching, ref collisions, true);
 
 			Dictionary<long, Contact> overlapping = new Dictionary<long, Contact>();
 			List<Collider2D> all = Colliders();
@@ -269,7 +236,7 @@ namespace UnityEngine
 					if (Ignored(a, b) || !shapes[i].Overlaps(shapes[j])) continue;
 					overlapping[key] = new Contact { a = a, b = b };
 				}
-			SendContacts(overlapping, ref triggers, "OnTrigger", false);
+			SendContacts(overlapping, ref triggers, false);
 		}
 
 		static void StepKinematic(Rigidbody2D rb, float dt)
@@ -290,8 +257,6 @@ namespace UnityEngine
 			Vector2 v = rb.velocity + (gravity * rb.gravityScale + rb.pendingForce / rb.mass) * dt;
 			if (rb.drag > 0f) v *= 1f / (1f + rb.drag * dt);
 			rb.pendingForce = Vector2.zero;
-			if (!rb.freezeRotation) rb.angularVelocity += rb.pendingTorque / rb.mass * dt;
-			rb.pendingTorque = 0f;
 			rb.velocity = v;
 			Rotate(rb, dt);
 
@@ -346,12 +311,7 @@ namespace UnityEngine
 			if (hits.Count == 0) return;
 
 			rb.velocity = Vector2.zero;
-			foreach (Contact c in hits)
-			{
-				Rigidbody2D otherBody = c.b.attachedRigidbody;
-				c.relativeVelocity = v - (otherBody != null ? otherBody.velocity : Vector2.zero);
-				touching[PairKey(c.a, c.b)] = c;
-			}
+			foreach (Contact c in hits) touching[PairKey(c.a, c.b)] = c;
 		}
 
 		static List<Contact> Blockers(List<Collider2D> own, List<Collider2D> others, List<Shape2D> otherShapes)
@@ -369,31 +329,25 @@ namespace UnityEngine
 			return hits;
 		}
 
-		static void SendContacts(Dictionary<long, Contact> now, ref Dictionary<long, Contact> before, string prefix, bool collision)
+		// Collisions: OnCollisionEnter2D for a pair new this frame; triggers: OnTriggerStay2D for a pair kept.
+		static void SendContacts(Dictionary<long, Contact> now, ref Dictionary<long, Contact> before, bool collision)
 		{
 			Dictionary<long, Contact> previous = before;
 			before = now;
 			foreach (KeyValuePair<long, Contact> pair in now)
 			{
-				Contact kept;
-				string message = previous.TryGetValue(pair.Key, out kept) ? prefix + "Stay2D" : prefix + "Enter2D";
-				Deliver(pair.Value, message, collision);
-			}
-			foreach (KeyValuePair<long, Contact> pair in previous)
-				if (!now.ContainsKey(pair.Key)) Deliver(pair.Value, prefix + "Exit2D", collision);
-		}
-
-		static void Deliver(Contact c, string message, bool collision)
-		{
-			if (collision)
-			{
-				SendTo(c.a, message, new Collision2D(c.b, c.a, c.relativeVelocity));
-				SendTo(c.b, message, new Collision2D(c.a, c.b, -c.relativeVelocity));
-			}
-			else
-			{
-				SendTo(c.a, message, c.b);
-				SendTo(c.b, message, c.a);
+				Contact c = pair.Value;
+				if (previous.ContainsKey(pair.Key) == collision) continue;
+				if (collision)
+				{
+					SendTo(c.a, "OnCollisionEnter2D", new Collision2D(c.b));
+					SendTo(c.b, "OnCollisionEnter2D", new Collision2D(c.a));
+				}
+				else
+				{
+					SendTo(c.a, "OnTriggerStay2D", c.b);
+					SendTo(c.b, "OnTriggerStay2D", c.a);
+				}
 			}
 		}
 

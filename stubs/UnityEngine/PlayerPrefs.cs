@@ -2,7 +2,7 @@
 // between runs. They live in the file "playerprefs.txt" in Application.persistentDataPath, one key a line:
 // a type letter (i int, f float, s string), a tab, the key, a tab, the value, with backslash, tab, newline and
 // carriage return written as \\ \t \n \r. The file is read on first access (and again after Reload) and written
-// on every Set, Delete and Save, so a restart keeps the values.
+// on every Set and Save, so a restart keeps the values.
 // Host surface: PlayerPrefs.Reload() forgets what is in memory so the next access reads the file again
 // (Application.SetPersistentDataPath calls it); FilePath is the file in use.
 using System;
@@ -52,14 +52,6 @@ namespace UnityEngine
 			Set(key, e);
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Entry e = new Entry();
-			e.type = 'f';
-			e.floatValue = value;
-			Set(key, e);
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Entry e = new Entry();
@@ -80,17 +72,6 @@ namespace UnityEngine
 			return e != null && e.type == 'i' ? e.intValue : defaultValue;
 		}
 
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			Entry e = Get(key);
-			return e != null && e.type == 'f' ? e.floatValue : defaultValue;
-		}
-
 		public static string GetString(string key)
 		{
 			return GetString(key, "");
@@ -105,27 +86,6 @@ namespace UnityEngine
 		public static bool HasKey(string key)
 		{
 			return Get(key) != null;
-		}
-
-		public static void DeleteKey(string key)
-		{
-			CheckKey(key);
-			lock (gate)
-			{
-				EnsureLoaded();
-				entries.Remove(key);
-				WriteFile();
-			}
-		}
-
-		public static void DeleteAll()
-		{
-			lock (gate)
-			{
-				EnsureLoaded();
-				entries.Clear();
-				WriteFile();
-			}
 		}
 
 		// Writes the file (it is also written on every change).

@@ -17,12 +17,6 @@ namespace UnityEngine
 			lock (gate) generator = new System.Random(seed);
 		}
 
-		// A float in [0, 1], both ends included.
-		public static float value
-		{
-			get { return (float)NextInclusive(); }
-		}
-
 		// A float in [minInclusive, maxInclusive]; the two are swapped when min is greater.
 		public static float Range(float minInclusive, float maxInclusive)
 		{

@@ -14,9 +14,6 @@ namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
 	{
-		public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
-		public enum Axis { Horizontal = 0, Vertical = 1 }
-
 		Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
 		Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
 		Vector2 sizeDeltaValue = new Vector2(100f, 100f);
@@ -43,11 +40,6 @@ namespace UnityEngine
 				Vector2 anchor = AnchorReference(ParentRect());
 				localPosition = new Vector3(anchor.x + value.x, anchor.y + value.y, localPosition.z);
 			}
-		}
-		public Vector3 anchoredPosition3D
-		{
-			get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-			set { anchoredPosition = new Vector2(value.x, value.y); Vector3 lp = localPosition; lp.z = value.z; localPosition = lp; }
 		}
 
 		public Vector2 offsetMin
@@ -82,37 +74,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Rect parent = ParentRect();
-			Vector2 delta = sizeDelta;
-			int i = (int)axis;
-			float parentSize = i == 0 ? parent.width : parent.height;
-			float span = i == 0 ? anchorMaxValue.x - anchorMinValue.x : anchorMaxValue.y - anchorMinValue.y;
-			if (i == 0) delta.x = size - parentSize * span;
-			else delta.y = size - parentSize * span;
-			sizeDelta = delta;
-		}
-
-		// Bottom-left, top-left, top-right, bottom-right, in world space.
-		public void GetWorldCorners(Vector3[] fourCornersArray)
-		{
-			GetLocalCorners(fourCornersArray);
-			for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-		}
-		public void GetLocalCorners(Vector3[] fourCornersArray)
-		{
-			if (fourCornersArray == null || fourCornersArray.Length < 4)
-			{
-				Debug.LogError("Calling GetLocalCorners with an array that is null or has less than 4 elements.");
-				return;
-			}
-			Rect r = rect;
-			fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-			fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-			fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-			fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-		}
 		public void ForceUpdateRectTransforms() { SyncCanvas(); }
 
 		// ---- the model ----

@@ -19,7 +19,6 @@ namespace UnityEngine
 		bool freezeRotationValue;
 		bool simulatedValue = true;
 		internal Vector2 pendingForce = Vector2.zero;
-		internal float pendingTorque;
 
 		public RigidbodyType2D bodyType { get { return bodyTypeValue; } set { bodyTypeValue = value; } }
 		public bool isKinematic
@@ -33,63 +32,29 @@ namespace UnityEngine
 		public float gravityScale { get { return gravityScaleValue; } set { gravityScaleValue = value; } }
 		public float mass { get { return massValue; } set { massValue = value > 0f ? value : 0.0001f; } }
 		public float drag { get; set; }
-		public float angularDrag { get; set; }
 		public bool fixedAngle { get { return freezeRotationValue; } set { freezeRotationValue = value; } }
 		public bool freezeRotation { get { return freezeRotationValue; } set { freezeRotationValue = value; } }
 		public CollisionDetectionMode2D collisionDetectionMode { get; set; }
 
-		public Vector2 position
-		{
-			get { return transform.position; }
-			set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-		}
-		public float rotation
-		{
-			get { return transform.eulerAngles.z; }
-			set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); }
-		}
-
-		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
 			if (bodyTypeValue != RigidbodyType2D.Dynamic) return;
 			if (mode == ForceMode2D.Impulse) velocityValue += force / massValue;
 			else pendingForce += force;
 		}
-		public void AddTorque(float torque) { AddTorque(torque, ForceMode2D.Force); }
-		public void AddTorque(float torque, ForceMode2D mode)
-		{
-			if (bodyTypeValue != RigidbodyType2D.Dynamic) return;
-			if (mode == ForceMode2D.Impulse) angularVelocityValue += torque / massValue;
-			else pendingTorque += torque;
-		}
-
-		public bool IsSleeping() { return false; }
-		public bool IsAwake() { return true; }
-		public void Sleep() { }
-		public void WakeUp() { }
 	}
 
-	// What a collision callback gets: collider is the other one, otherCollider this object's own.
+	// What a collision callback gets: the other collider's object.
 	public class Collision2D
 	{
-		Collider2D colliderValue, otherColliderValue;
-		Vector2 relativeVelocityValue;
+		Collider2D colliderValue;
 
-		internal Collision2D(Collider2D collider, Collider2D otherCollider, Vector2 relativeVelocity)
+		internal Collision2D(Collider2D collider)
 		{
 			colliderValue = collider;
-			otherColliderValue = otherCollider;
-			relativeVelocityValue = relativeVelocity;
 		}
 
-		public Collider2D collider { get { return colliderValue; } }
-		public Collider2D otherCollider { get { return otherColliderValue; } }
-		public Rigidbody2D rigidbody { get { return colliderValue != null ? colliderValue.attachedRigidbody : null; } }
-		public Rigidbody2D otherRigidbody { get { return otherColliderValue != null ? otherColliderValue.attachedRigidbody : null; } }
 		public GameObject gameObject { get { return colliderValue != null ? colliderValue.gameObject : null; } }
 		public Transform transform { get { return colliderValue != null ? colliderValue.transform : null; } }
-		public Vector2 relativeVelocity { get { return relativeVelocityValue; } }
-		public bool enabled { get { return true; } }
 	}
 }

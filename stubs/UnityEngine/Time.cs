@@ -9,16 +9,10 @@ namespace UnityEngine
 		static float scale = 1f;
 
 		public static float time { get { return timeValue; } }
-		public static float timeSinceLevelLoad { get { return timeValue; } }
 		public static float unscaledTime { get { return unscaledValue; } }
-		public static float realtimeSinceStartup { get { return unscaledValue; } }
 		public static float deltaTime { get { return deltaValue; } }
 		public static float unscaledDeltaTime { get { return EngineHost.FrameSeconds; } }
-		public static float smoothDeltaTime { get { return deltaValue; } }
-		public static float fixedDeltaTime { get { return EngineHost.FrameSeconds * scale; } set { } }
-		public static float fixedTime { get { return timeValue; } }
 		public static float timeScale { get { return scale; } set { scale = value; } }
-		public static int frameCount { get { return frames; } }
 
 		internal static void Reset()
 		{

@@ -4,7 +4,7 @@
 // new WWW(url) starts at once on a background task: http:// and https:// through HttpClient; file://
 // addresses and plain paths are read from disk. The first look at isDone (or a `yield return www`)
 // waits for the request to end (at most 10 s), so a run does not depend on how fast the machine is:
-// a request is seen to end at the first frame that asks. Then bytes and text hold
+// a request is seen to end at the first frame that asks. Then text (and texture) holds
 // the body and error is null, or error holds the reason (a non-2xx answer gives "404 Not Found"; an
 // unknown host "Cannot resolve destination host"; a refused connection "Cannot connect to destination
 // host"; a missing file "Couldn't open file <path>").
@@ -14,7 +14,6 @@
 // img.youtube.com=http://127.0.0.1:8080 or img.youtube.com=file:///tmp/thumbs), so that tests and runs
 // reach a local replacement instead of the internet. It is read when each WWW is made.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -28,27 +27,20 @@ namespace UnityEngine
 		public const string MapSetting = "UNITY_STANDIN_WWW_MAP";
 		static readonly HttpClient client = new HttpClient();
 
-		readonly string urlValue;
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
-		readonly Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		volatile bool done;
 		byte[] body;
 		string errorValue;
 
 		public WWW(string url)
 		{
-			urlValue = url;
 			string target = MapUrl(url);
 			fetch = Task.Run(() => Fetch(target));
 		}
 		readonly Task fetch;
 
-		public string url { get { return urlValue; } }
 		public bool isDone { get { if (!done) fetch.Wait(10000); return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 		public string error { get { return done ? errorValue : null; } }
-		public byte[] bytes { get { return done && body != null ? body : new byte[0]; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text
 		{
 			get
@@ -58,7 +50,6 @@ namespace UnityEngine
 				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
 			}
 		}
-		public Dictionary<string, string> responseHeaders { get { return done ? headers : new Dictionary<string, string>(); } }
 
 		// A new Texture2D from the downloaded bytes each time it is read (null before the end or when
 		// nothing was read).
@@ -76,9 +67,6 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return !isDone; } }
 
 		public void Dispose() { cancel.Cancel(); }
-
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
 
 		// ---- the request ----
 		internal static string MapUrl(string url)
@@ -127,10 +115,7 @@ namespace UnityEngine
 			{
 				using (HttpResponseMessage response = client.GetAsync(uri, cancel.Token).GetAwaiter().GetResult())
 				{
-					foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers) headers[h.Key] = string.Join(", ", h.Value);
-					foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
 					string reason = response.ReasonPhrase ?? response.StatusCode.ToString();
-					headers["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + reason;
 					byte[] data = response.Content.ReadAsByteArrayAsync(cancel.Token).GetAwaiter().GetResult();
 					if (response.IsSuccessStatusCode) body = data;
 					else errorValue = (int)response.StatusCode + " " + reason;

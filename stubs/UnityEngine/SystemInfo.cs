@@ -25,14 +25,9 @@ namespace UnityEngine
 			}
 		}
 
-		// Megabytes of system memory.
-		public static int systemMemorySize { get { return 4096; } }
-
-		// Megabytes of video memory.
-		public static int graphicsMemorySize { get { return 1024; } }
+		// Megabytes of this machine's memory (what the runtime may use of it).
+		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
 
 		public static int processorCount { get { return Environment.ProcessorCount; } }
-
-		public static string deviceModel { get { return "Unity stand-in"; } }
 	}
 }

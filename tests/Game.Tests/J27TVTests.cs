@@ -88,7 +88,7 @@ public class J27TVTests : GameTest
 		Material mat = screen.GetComponent<MeshRenderer>().material;
 		Settle(3f, () => player.videos.Count == 4 && player.thumbnail != null);
 
-		Assert.True(cover.gameObject.activeSelf); // not a low-end device
+		Assert.Equal(!General.IsLowEndDevice(), cover.gameObject.activeSelf); // TV hides it on a low-end device
 		Assert.Equal(new[] { "Fire truck", "Gone", "Ladder drill", "Rescue dog" }, player.videos.ConvertAll(v => v.title));
 		Assert.Same(player.thumbnail, mat.mainTexture);
 		Assert.Equal(8, player.thumbnail.width);

@@ -36,6 +36,7 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			EngineHost.QueueDestroy(obj, Time.time + t);
 		}
+		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineHost.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }

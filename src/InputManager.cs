@@ -2,11 +2,12 @@
  * Turns the pointer into the game's touches, once a frame in Update.
  * Press: unless the pointer is over UI, the top-most pickable object under it becomes TopMost and
  * gets MouseDown. "Pickable" is an enabled PickController on the GameObject of a BoxCollider2D that
- * overlaps the point (Physics2D.OverlapPointAll): the box is its touch area, switched off to lock it. "Top-most" compares the sorting of the renderers
- * the object owns (those whose nearest PickController is this one; enabled ones; its
- * OverriderSortOrders if it has none): the highest sorting layer first (by SortingLayerOrder, unknown
- * names rank as Default), then the highest sortingOrder; on a tie an object inside the other wins
- * (an item held by a character), then the one nearer the camera (smaller z).
+ * overlaps the point (Physics2D.OverlapPointAll): the box is its touch area, switched off to lock it.
+ * "Top-most" compares the sorting of the renderers the object owns (those whose nearest
+ * PickController is this one; enabled ones; its OverriderSortOrders if it has none): the highest
+ * sorting layer first (by SortingLayerOrder, unknown names rank as Default), then the highest
+ * sortingOrder; on a tie an object inside the other wins (an item held by a character), then the one
+ * nearer the camera (smaller z).
  * Hold: TopMost gets MouseDrag every frame; with no object held, a press that did not start over UI
  * scrolls the scene by the pointer's move in world units (ScreenManager.ScreenScroll).
  * Release: TopMost gets MouseUp and is cleared.

@@ -7,7 +7,8 @@
 //   Tap(screenPoint)          Press, one frame, Release, one frame.
 //   Drag(from, to, frames)    Press at from, one frame; then `frames` frames moving in equal steps to `to`;
 //                             Release, one frame.
-// Input.acceleration is zero.
+//   SetAcceleration(acceleration)  the device's tilt, which Input.acceleration answers; zero until set
+//                             and after Reset.
 // The queue is taken at the start of the next frame (InputFrame): moves apply at once, but only one press
 // or release is taken per frame, so GetMouseButtonDown/Up each see it in exactly one frame, even when the
 // host presses and releases without stepping in between.
@@ -28,12 +29,13 @@ namespace UnityEngine
 	{
 		internal static Vector3 pointer = Vector3.zero;
 		internal static bool held, downThisFrame, upThisFrame;
+		internal static Vector3 tilt = Vector3.zero;
 
 		public static Vector3 mousePosition { get { return pointer; } }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && downThisFrame; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && upThisFrame; }
-		public static Vector3 acceleration { get { return Vector3.zero; } }
+		public static Vector3 acceleration { get { return tilt; } }
 	}
 
 	public static partial class EngineHost
@@ -53,6 +55,7 @@ namespace UnityEngine
 		public static void Press(Vector2 screenPoint) { pointerQueue.Add(new PointerEvent { change = PointerChange.Press, point = screenPoint }); }
 		public static void Move(Vector2 screenPoint) { pointerQueue.Add(new PointerEvent { change = PointerChange.Move, point = screenPoint }); }
 		public static void Release() { pointerQueue.Add(new PointerEvent { change = PointerChange.Release }); }
+		public static void SetAcceleration(Vector3 acceleration) { Input.tilt = acceleration; }
 
 		public static void Tap(Vector2 screenPoint)
 		{
@@ -106,6 +109,7 @@ namespace UnityEngine
 		{
 			pointerQueue.Clear();
 			Input.pointer = Vector3.zero;
+			Input.tilt = Vector3.zero;
 			Input.held = Input.downThisFrame = Input.upThisFrame = false;
 			mouseDownObject = null;
 			mouseOverObject = null;

@@ -1,6 +1,6 @@
 // J02: touch. A press reaches the top-most pickable object under the finger; a drag on empty space
 // scrolls the room's view, never past the room's edges. In-world arrow buttons (ObjectScroller)
-// take taps the same way.
+// take taps the same way. Tilting the device shifts a room's background layers (Paralex).
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -78,5 +78,25 @@ public class J02TouchTests : GameTest
 		EngineHost.Run(0.6f);
 		Assert.Equal(new[] { false, true, false }, scroller.objects.ConvertAll(o => o.activeSelf).ToArray());
 		Assert.Equal(shown, scroller.objects[1].transform.position);
+	}
+
+	[Fact]
+	public void TiltingTheDeviceShiftsTheBackgroundLayersUpToTheClampedTilt()
+	{
+		Station s = Station.Build(Scene.Type.Garage);
+		Transform background = Station.Child(s.Rooms[Scene.Type.Garage], "Background", new Vector3(20f, 8f, 0f));
+		Paralex paralex = background.gameObject.AddComponent<Paralex>();
+		paralex.layers = new GameObject[3];
+		for (int i = 0; i < 3; i++) paralex.layers[i] = Station.Child(background, "Layer " + i, Vector3.zero).gameObject;
+
+		System.Func<float[]> layersX = () => System.Array.ConvertAll(paralex.layers, l => (float)System.Math.Round(l.transform.localPosition.x, 3));
+
+		EngineHost.SetAcceleration(new Vector3(0.5f, 0f, 0f));  // to the right; Paralex clamps it to 0.1
+		EngineHost.Run(2f);
+		Assert.Equal(new[] { 0f, 0.2f, 0.4f }, layersX());
+
+		EngineHost.SetAcceleration(Vector3.zero);
+		EngineHost.Run(2f);
+		Assert.Equal(new[] { 0f, 0f, 0f }, layersX());
 	}
 }

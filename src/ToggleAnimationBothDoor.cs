@@ -44,7 +44,7 @@ namespace Zalmera
                 Anim.Play(AnimatinName1);
                 if (!calledFromOtherside)
                 {
-                    ac1.Play();
+                    if (ac1 != null) ac1.Play();
                 }
          
                 otherSide.calledFromOtherside = true;
@@ -61,7 +61,7 @@ namespace Zalmera
                 Anim.Play(AnimatinName2);
                 if (!calledFromOtherside)
                 {
-                    ac2.Play();
+                    if (ac2 != null) ac2.Play();
                 }
 
                 otherSide.calledFromOtherside = true;

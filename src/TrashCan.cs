@@ -59,7 +59,7 @@ namespace Zalmera
             float endTime = Time.time + 0.5f;
             float minAngle = 0;
             float maxAngle = -38;
-            ac1.Play();
+            if (ac1 != null) ac1.Play();
             while (Time.time <= endTime)
             {
                 angle = Mathf.LerpAngle(minAngle, maxAngle, 1 - (endTime - Time.time) * 2);
@@ -74,7 +74,7 @@ namespace Zalmera
             float endTime = Time.time + 0.5f;
             float minAngle = -38;
             float maxAngle = 0;
-            ac2.Play();
+            if (ac2 != null) ac2.Play();
             while (Time.time <= endTime)
             {
                 angle = Mathf.LerpAngle(minAngle, maxAngle, 1 - (endTime - Time.time) * 2);

@@ -129,4 +129,32 @@ public class J22DoorTests : Kit
 		Assert.InRange(Z(can.trashCanTop), -38f, -36.4f);
 		Assert.Equal(2, Played("Lid close", can));
 	}
+
+	[Fact]
+	public void LockerPairAndTrashCanWithoutTheirSoundsStillWork()
+	{
+		Build(G);
+		ToggleAnimationBothDoor left = Tappable<ToggleAnimationBothDoor>("LockerLeft", At(10f, 6f));
+		ToggleAnimationBothDoor right = Tappable<ToggleAnimationBothDoor>("LockerRight", At(11f, 6f));
+		left.otherSide = right;
+		right.otherSide = left;
+		left.AnimatinName1 = right.AnimatinName1 = "Open";
+		left.AnimatinName2 = right.AnimatinName2 = "Close";
+		TrashCan can = Tappable<TrashCan>("TrashCan", At(16f, 4f));
+		can.trashCanTop = Child(can, "Lid", 0f, 0.5f);
+		Station.Slot("Bin", can.transform, new Vector3(0f, 1.5f, 0f), TagName.TrashCan);
+		Step(5);
+
+		Tap(left);
+		Assert.True(State(left) == "Open" && State(right) == "Open");
+		Tap(right);
+		Assert.True(left.closed && right.closed && State(left) == "Close");
+
+		Tap(can);
+		Run(0.6f);
+		Tap(can);
+		Run(0.6f);
+		Assert.InRange(Z(can.trashCanTop), -38f, -36.4f);
+		Assert.True(On(can));
+	}
 }

@@ -50,14 +50,14 @@ namespace Zalmera
             {
                 GetComponent<BoxCollider2D>().enabled = false;
                 isClosed = false;
-                ac1.Play();
+                if (ac1 != null) ac1.Play();
                 Anim.Play(AnimatinName1);
             }
             else
             {
                 GetComponent<BoxCollider2D>().enabled = false;
                 isClosed = true;
-                ac2.Play();
+                if (ac2 != null) ac2.Play();
                 Anim.Play(AnimatinName2);
             }
         }

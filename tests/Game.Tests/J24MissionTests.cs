@@ -289,4 +289,17 @@ public class J24MissionTests : Kit
 		Assert.Equal("TrashOpen", anim.CurrentState);
 		Assert.True(Played("Trash Open") == 1 && Played("Trash Close") == 0);
 	}
+
+	[Fact]
+	public void MissionTrashCanWithoutItsSoundsOpensOnATap()
+	{
+		Build(Scene.Type.Mission);
+		TrashCanOnMission trash = Tappable<TrashCanOnMission>("MissionTrashCan", At(15f, 5f));
+		trash.AnimatinName1 = "TrashOpen";
+		Station.Slot("TrashInside", trash.transform, new Vector3(0f, 1f, 0f), TagName.TrashCan);
+		Step(2);
+
+		Tap(trash);
+		Assert.Equal("TrashOpen", State(trash));
+	}
 }

@@ -42,14 +42,14 @@ namespace Zalmera{
 			// The visible switch sprite is the only state kept.
 			if (switchOn.enabled)
 			{
-				ac1.Play();
+				if (ac1 != null) ac1.Play();
 				switchOn.enabled = false;
 				switchOff.enabled = true;
 				light.enabled = true;
 			}
 			else
 			{
-				ac1.Play();
+				if (ac1 != null) ac1.Play();
 				switchOn.enabled = true;
 				switchOff.enabled = false;
 				light.enabled = false;

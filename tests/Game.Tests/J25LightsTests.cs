@@ -91,4 +91,23 @@ public class J25LightsTests : Kit
 		Tap(remote);
 		Assert.False(handler.isOn);
 	}
+
+	[Fact]
+	public void WallSwitchWithoutItsSoundStillWorksTheLight()
+	{
+		Build(Scene.Type.RestRoom);
+		PickController wall = Button("Wall switch", At(15f, 6f), 0f);
+		LightSwitchController lights = Add<LightSwitchController>(wall);
+		lights.switchOn = Sprite(wall, "SwitchUp");
+		lights.switchOff = Sprite(wall, "SwitchDown", false);
+		lights.light = Sprite(Room, "Light", false);
+		PickController chandelier = Button("Chandelier", At(20f, 11f));
+		lights.chandeliers.Add(chandelier);
+		Step(2);
+
+		Tap(wall);
+		Assert.True(lights.light.enabled && lights.switchOff.enabled);
+		Tap(chandelier);
+		Assert.False(lights.light.enabled || lights.switchOff.enabled);
+	}
 }

@@ -305,6 +305,7 @@ namespace Zalmera
                 backResetButton.SetActive(false);
                 yield return null;
             }
+            came.position = endPos;
         }
 
         IEnumerator OpenGarageDoor()

@@ -82,6 +82,7 @@ namespace Zalmera
                 {
                     con.DoNotAcceptAnything = false;
                 }
+                trueDoNot.Clear();
 
 
                 currentChar.GetComponent<PickController>().OnMouseDown -= CharHandleMouseDown;
@@ -103,6 +104,7 @@ namespace Zalmera
                 {
                     con.DoNotAcceptAnything = false;
                 }
+                trueDoNot.Clear();
 
 
                 currentChar.GetComponent<PickController>().OnMouseDown -= CharHandleMouseDown;

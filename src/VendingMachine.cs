@@ -46,7 +46,7 @@ namespace Zalmera
 
 		void GeneratePrefab()
 		{
-            ac.Play();
+            if (ac != null) ac.Play();
             goodsMask.localPosition = new Vector3(goodsMask.localPosition.x, goodsMask.localPosition.y, 0);
             spawnedObj =
 					(GameObject)Instantiate(prefabToSpawn.gameObject);

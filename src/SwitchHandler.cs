@@ -31,11 +31,11 @@ namespace Zalmera
         {
             if (isOn)
             {
-                ac1.Play();
+                if (ac1 != null) ac1.Play();
             }
             else
             {
-                ac2.Play();
+                if (ac2 != null) ac2.Play();
             }
             isOn = !isOn;
 

@@ -43,9 +43,9 @@ namespace Zalmera
             }
             if (isActive)
             {
-                HandleMouseDown();
-                HandleMouseDown();
                 isActive = false;
+                HandleMouseDown();
+                HandleMouseDown();
             }
         }
 

@@ -217,12 +217,14 @@ namespace Zalmera
                     }
                 }
 
+                if (itm.rect.anchoredPosition.x > layoutItems[position].rect.anchoredPosition.x)
+                    position++;
                 List<MenuLayoutItem> toRight = new List<MenuLayoutItem>();
                 for (int i = position; i < layoutItems.Count; i++)
                 {
                     toRight.Add(layoutItems[i]);
                 }
-                if (itm.rect.anchoredPosition.x < layoutItems[position].rect.anchoredPosition.x || toRight.Count > 1)
+                if (toRight.Count > 0)
                 {
                     for (int i = 0; i < toRight.Count; i++)
                     {

@@ -84,6 +84,7 @@ namespace Zalmera
                 }
                 else if (InputManager.Instance.GetMousePosition.y > 0)
                 {
+                    Track = false;
                     Click();
                 }
             }

@@ -68,6 +68,37 @@ public class J29MenuTests : J29Scene
 		Run(1f);
 		Assert.False(Characters.isHidden);
 	}
+
+	[Fact]
+	public void ACharacterDroppedJustRightOfAnIconGoesAfterItAndAHeldIconClicksOnce()
+	{
+		Menu(Scene.Type.Garage);
+		CharController a = Character("A", Scene.Type.Garage, 14f, false), b = Character("B", Scene.Type.Garage, 18f, false), c = Character("C", Scene.Type.Garage, 22f, false);
+		ButtonGoToScene door = Door(Scene.Type.MainMenu, 16f, Scene.Type.Garage);
+		Step(3);
+		Tap(door);
+		Tap(CharactersButton);
+		Run(1f);
+		s.Drag(P(a), At(16f, -2f));
+		Run(1f);
+		Vector3 first = P(Characters.layoutItems[0]);
+		s.Drag(P(b), first + new Vector3(3f, 0f, 0f));
+		Run(1f);
+		s.Drag(P(c), P(Characters.layoutItems[0]) + new Vector3(0.5f, 0f, 0f));
+		Run(1f);
+		Assert.Equal(new[] { "A", "C", "B" }, Characters.layoutItems.ConvertAll(i => i.worldObject.name));
+
+		// An icon of its own (no frame) answers a press dragged up out of the strip once.
+		GameObject game = new GameObject("Game", typeof(RectTransform));
+		game.AddComponent<RawImage>();
+		Characters.AddPrefabDirectly(game, true);
+		MenuLayoutItem icon = game.GetComponent<MenuLayoutItem>();
+		int clicks = 0;
+		icon.onClicked += i => clicks++;
+		Run(1f);
+		s.Drag(P(icon), At(20f, 6f));
+		Assert.Equal(1, clicks);
+	}
 }
 
 public class J30LockTests : J29Scene

@@ -148,6 +148,7 @@ public class DHEVideoPlayer : MonoBehaviour {
 		if (!YoutubeVideo.Instance) {
 			Debug.Log("<b>Place a YoutubeStreamManager from the DollHouse menu.</b>");
 			enabled = false;
+			yield break;
 		}
 
 		texBlack = new Texture2D(1,1);
@@ -233,6 +234,7 @@ public class DHEVideoPlayer : MonoBehaviour {
 	void OnDestroy() {
 		// Detaches the handlers added in Start so the player no longer calls into this destroyed
 		// component.
+		if (mediaPlayer == null) return;
 		mediaPlayer.OnEnd -= OnEnd;
 		mediaPlayer.OnVideoError -= OnError;
 		mediaPlayer.OnReady -= OnReady;
@@ -241,13 +243,13 @@ public class DHEVideoPlayer : MonoBehaviour {
 	void OnEnd() {
 		// OneOnce stops here and OneRepeat restarts the same index. AllRepeat always advances,
 		// wrapping to 0 through CurrentVideo. AllOnce advances unless the index is at the last
-		// list entry.
+		// allowed entry.
 		Stop();
 		if (playlistMode == enumPlaylistMode.OneOnce) {
 		} else if (playlistMode == enumPlaylistMode.OneRepeat) {
 			Play();
 		} else if (playlistMode == enumPlaylistMode.AllOnce || playlistMode == enumPlaylistMode.AllRepeat) {
-			if (playlistMode == enumPlaylistMode.AllOnce && CurrentVideo >= videos.Count - 1) {
+			if (playlistMode == enumPlaylistMode.AllOnce && CurrentVideo >= (allowedLength < videos.Count && allowedLength > 0 ? allowedLength : videos.Count) - 1) {
 			} else {
 				Next();
 			}

@@ -129,6 +129,30 @@ public class J27TVTests : Kit
 	}
 
 	[Fact]
+	public void PlayAllOnceStopsAfterTheLastAllowedVideo()
+	{
+		Build(Scene.Type.RestRoom);
+		StreamManager();
+		GameObject screen = Screen("TvScreen", Room);
+		DHEVideoPlayer player = screen.AddComponent<DHEVideoPlayer>();
+		foreach (string id in new[] { "fireTruck01", "ladderDay02", "rescueDog03" })
+			player.videos.Add(new DHEVideoPlayer.VideoPlayerVideo(id, id, DHEVideoPlayer.enumVideoType.Youtube_720));
+		player.allowedLength = 2;
+		player.playlistMode = DHEVideoPlayer.enumPlaylistMode.AllOnce;
+		player.autoPlay = true;
+		screen.SetActive(true);
+		MediaPlayerCtrl media = screen.GetComponent<MediaPlayerCtrl>();
+		Settle(1f, () => media.GetCurrentState() == PlayerState.PLAYING);
+
+		Run(MediaPlayerCtrl.VideoLength + 0.2f);
+		Assert.Equal(1, player.CurrentVideo);
+		Assert.Equal(PlayerState.PLAYING, media.GetCurrentState());
+		Run(MediaPlayerCtrl.VideoLength + 0.2f);
+		Assert.Equal(1, player.CurrentVideo);
+		Assert.Equal(PlayerState.STOPPED, media.GetCurrentState());
+	}
+
+	[Fact]
 	public void VideoSphereStreamsMirroredAndShowsThePreviewWhenStopped()
 	{
 		Build(Scene.Type.RestRoom);

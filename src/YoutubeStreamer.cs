@@ -82,6 +82,7 @@ public class YoutubeStreamer : MonoBehaviour
 
 	void OnDestroy()
 	{
+		if(mediaPlayer == null) return;
 		mediaPlayer.OnEnd -= OnEnd;
 		mediaPlayer.OnVideoError -= OnError;
 		mediaPlayer.OnReady -= OnReady;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Zalmera
@@ -5,7 +6,7 @@ namespace Zalmera
     public class RecalculateBoundsAfterRemove : MonoBehaviour
     {
         private Container con;
-        private PickController currentChar;
+        private Queue<PickController> removedChars = new Queue<PickController>();
 
         private void Start()
         {
@@ -17,7 +18,7 @@ namespace Zalmera
 
         void HandleRemoveddObject(PickController pc)
         {
-            currentChar = pc;
+            removedChars.Enqueue(pc);
 
             Invoke("Recalc", 0.1f);
 
@@ -25,8 +26,7 @@ namespace Zalmera
 
         void Recalc()
         {
-            currentChar.RecalculateBounds();
-            currentChar = null;
+            removedChars.Dequeue().RecalculateBounds();
         }
 
     }

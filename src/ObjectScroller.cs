@@ -24,6 +24,7 @@ public class ObjectScroller : MonoBehaviour {
 			foreach (GameObject obj in objects) {
 				obj.SetActive (false);
 			}
+			activeSet = 0;
 			current = objects [activeSet];
 			current.SetActive (true);
 

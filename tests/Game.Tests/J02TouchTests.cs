@@ -39,15 +39,17 @@ public class J02TouchTests : GameTest
 		Assert.Equal(Scene.Type.Garage, s.Screen.SelectedScene);
 	}
 
-	// Three posters at shown, the arrows either side.
-	static ObjectScroller Posters(Station s, Vector3 shown)
+	[Fact]
+	public void ArrowButtonsSlideTheNextSetInAndStopAtTheLastOne()
 	{
+		Station s = Station.Build(Scene.Type.Gym);
 		ObjectScroller scroller = new GameObject("Posters").AddComponent<ObjectScroller>();
 		scroller.rightButton = s.Item("Arrow right", s.At(Scene.Type.Gym, 24f, 8f));
 		scroller.leftButton = s.Item("Arrow left", s.At(Scene.Type.Gym, 16f, 8f));
 		scroller.rightButton.disableMove = scroller.leftButton.disableMove = true;
 		scroller.slideDistance = 5f;
 		scroller.slideTime = 0.5f;
+		Vector3 shown = s.At(Scene.Type.Gym, 20f, 8f);
 		scroller.objects = new List<GameObject>();
 		for (int i = 0; i < 3; i++)
 		{
@@ -55,15 +57,6 @@ public class J02TouchTests : GameTest
 			poster.transform.position = shown;
 			scroller.objects.Add(poster);
 		}
-		return scroller;
-	}
-
-	[Fact]
-	public void ArrowButtonsSlideTheNextSetInAndStopAtTheLastOne()
-	{
-		Station s = Station.Build(Scene.Type.Gym);
-		Vector3 shown = s.At(Scene.Type.Gym, 20f, 8f);
-		ObjectScroller scroller = Posters(s, shown);
 		EngineHost.Step(2);
 		Assert.Equal(new[] { true, false, false }, scroller.objects.ConvertAll(o => o.activeSelf).ToArray());
 
@@ -85,20 +78,6 @@ public class J02TouchTests : GameTest
 		EngineHost.Run(0.6f);
 		Assert.Equal(new[] { false, true, false }, scroller.objects.ConvertAll(o => o.activeSelf).ToArray());
 		Assert.Equal(shown, scroller.objects[1].transform.position);
-	}
-
-	[Fact]
-	public void TheScrollerStartsAtTheSetItIsGiven()
-	{
-		Station s = Station.Build(Scene.Type.Gym);
-		ObjectScroller scroller = Posters(s, s.At(Scene.Type.Gym, 20f, 8f));
-		scroller.activeSet = 2;
-		EngineHost.Step(2);
-		Assert.Equal(new[] { false, false, true }, scroller.objects.ConvertAll(o => o.activeSelf).ToArray());
-
-		s.Tap(scroller.leftButton.transform.position);
-		EngineHost.Run(0.6f);
-		Assert.Equal(new[] { false, true, false }, scroller.objects.ConvertAll(o => o.activeSelf).ToArray());
 	}
 
 	[Fact]

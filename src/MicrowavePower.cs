@@ -77,6 +77,7 @@ namespace Zalmera {
 		}
 
 		public void StopMicrowaveSound(){
+			CancelInvoke();
 			ac1.Play ();
 			ac2.Mute = true;
 		}

@@ -119,5 +119,11 @@ public class J10CookingTests : Kit
 		Run(3.5f);
 		Assert.True(door.isOpen);
 		Assert.Equal("Open", doorAnim.CurrentState);
+		// Opened while it runs, it stays open.
+		Tap(doorPc);
+		Tap(power);
+		Tap(doorPc);
+		Run(3.5f);
+		Assert.True(door.isOpen);
 	}
 }

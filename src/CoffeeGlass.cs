@@ -42,7 +42,7 @@ namespace Zalmera{
 			}
 			StopAllCoroutines ();
 			lastContainerID = 0;
-			ac1.Stop();
+			if (ac1 != null) ac1.Stop();
 			ps.Pause ();
 			ps.Clear ();
 			transform.GetChild (0).transform.localPosition = Vector3.zero;
@@ -66,7 +66,7 @@ namespace Zalmera{
 							lastContainerID = cont.GetHashCode ();
 							glass = cont.GetComponentInParent<FoodElement> ();
 							glass.foodStates = liquidSprites;
-							ac1.Play();
+							if (ac1 != null) ac1.Play();
 							ps.Play ();
 							StartCoroutine (Filling ());
 						}
@@ -85,7 +85,7 @@ namespace Zalmera{
 							}
 							ps.GetComponent<Renderer> ().sortingOrder = cont.GetComponent<OverriderSortOrder>().sortingOrder;
 							ps.GetComponent<Renderer> ().sortingLayerName = "S_PICK";
-							ac1.Play();
+							if (ac1 != null) ac1.Play();
 							ps.Play ();
 							lastContainerID = cont.GetHashCode ();
 							glass = cont.GetComponentInParent<FoodElement> ();
@@ -111,7 +111,7 @@ namespace Zalmera{
 				glass.GetComponentInParent<Glass>().broken_liquid.sprite = broken_liquid;
 			} else {
 				glass.foodSprite.GetComponent<SpriteRenderer> ().sprite = liquidSprites[liquidSprites.Count-1];
-				ac1.Stop();
+				if (ac1 != null) ac1.Stop();
 				ps.Pause ();
 				ps.Clear ();
 			}

@@ -23,7 +23,7 @@ namespace Zalmera{
 
 		void HandleMouseDown(){
 			if (!con.IsEmpty && con.GetComponentInChildren<CoffeeGlass>().liquidState < 3) {
-				ac1.Play();
+				if (ac1 != null) ac1.Play();
 				GetComponent<BoxCollider2D> ().enabled = false;
 				con.GetComponentInChildren<PickController> ().GetComponent<BoxCollider2D> ().enabled = false;
 				ps.Play ();
@@ -36,13 +36,13 @@ namespace Zalmera{
 		void HandleRemovedObject(PickController pc){
 			ps.Pause ();
 			ps.Clear ();
-			ac1.Stop ();
+			if (ac1 != null) ac1.Stop ();
 		}
 
 		void ChangeBackPowerSprite(){
 			GetComponentInChildren<SpriteRenderer> ().sprite = original;
 			GetComponent<BoxCollider2D> ().enabled = true;
-			ac1.Stop ();
+			if (ac1 != null) ac1.Stop ();
 		}
 	}
 }

@@ -42,7 +42,7 @@ namespace Zalmera
 				closed = false;
 				Anim.Play (AnimatinName1);
 
-				ac1.Play ();
+				if (ac1 != null) ac1.Play ();
 
 				if (!iceWaterContainer.IsEmpty)
 					iceWaterContainer.GetComponentInChildren<PickController> ().SetSortingOrderTo (orderOpened + 1, "S_PICK");
@@ -53,7 +53,7 @@ namespace Zalmera
 				closed = true;
 				Anim.Play (AnimatinName2);
 
-				ac2.Play ();
+				if (ac2 != null) ac2.Play ();
 
 				if (!iceWaterContainer.IsEmpty)
 					iceWaterContainer.GetComponentInChildren<PickController> ().SetSortingOrderTo (orderClosed + 1, "S_PICK");

@@ -203,4 +203,51 @@ public class J11DrinksTests : Kit
 		Assert.Equal("Spill", mug.broken_liquid.sprite.name);
 		Assert.Equal(0, jug.liquidState);
 	}
+
+	[Fact]
+	public void FridgeDoorAndCoffeeWorkWithoutTheirSounds()
+	{
+		PC doorPc = Button("FridgeDoor", At(26f, 10f));
+		Animator doorAnim = Add<Animator>(doorPc);
+		DoorOpenedSortorder door = Add<DoorOpenedSortorder>(doorPc);
+		door.AnimatinName1 = "Open";
+		door.AnimatinName2 = "Close";
+		door.orderOpened = 30;
+		door.Sprite1 = Sprite(doorPc, "Shelf");
+		door.iceWaterContainer = Slot("IceWater", 26f, 5f, TagName.FridgeIceWater);
+		Transform machine = Child(Room, "Machine", 14f, 6f);
+		PC makerPc = Button("Maker", At(14f, 8f), 1f, 1f, machine);
+		CoffeeMaker maker = Add<CoffeeMaker>(makerPc);
+		maker.ps = Particles(machine, "Brew");
+		Container socket = Station.Slot("Socket", machine, Vector3.zero, TagName.CoffeeMachineSocket);
+		PC jugPc = Prop("Jug", 17f, 4f, TagName.CoffeeMachineSocket);
+		Hover(jugPc, TagName.GlassWithDrinks);
+		CoffeeGlass jug = Add<CoffeeGlass>(jugPc);
+		Transform pivot = Child(jugPc, "Pivot");
+		jug.liquidSprite = Sprite(pivot, "Jug 0");
+		jug.liquidStates = Arts("Jug", 4);
+		jug.liquidSprites = Arts("Coffee", 4);
+		jug.ps = Particles(pivot, "Pour");
+		jug.particleSystem = maker;
+		Glass glass = MakeGlass("Glass", 21f, 4f);
+		Run(0.1f);
+
+		Tap(doorPc);
+		Assert.Equal("Open", doorAnim.CurrentState);
+		Assert.Equal(30, door.Sprite1.sortingOrder);
+		Tap(doorPc);
+		Assert.Equal("Close", doorAnim.CurrentState);
+		Drop(jug, P(socket));
+		Tap(makerPc);
+		Run(3.1f);
+		Assert.Equal("Jug 3", jug.liquidSprite.sprite.name);
+		Tap(glass);
+		Run(0.5f);
+		Hold(jug, Top(glass));
+		Assert.True(jug.ps.isEmitting);
+		MoveTo(At(17f, 4f));
+		Release();
+		Assert.False(jug.ps.isEmitting);
+		Assert.Equal(0f, pivot.eulerAngles.z);
+	}
 }

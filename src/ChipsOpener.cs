@@ -24,7 +24,7 @@ namespace Zalmera{
 
 		void HandleMouseDown(){
 			if (!isOpen) {
-				ac1.Play ();
+				if (ac1 != null) ac1.Play ();
 				sr.sprite = openedSprite;
 				isOpen = true;
 				oj.gameObject.SetActive (true);

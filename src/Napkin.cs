@@ -38,7 +38,7 @@ namespace Zalmera {
 
 		void HandleDragCollHit(Container cont) {
 			if (cont.tagName == TagName.CharMouth && cont.transform.parent.GetComponentInChildren<CakeSmut>().IsOn && sr.sprite != used) {
-				ac.Play ();
+				if (ac != null) ac.Play ();
 				sr.sprite = used;
 				cont.transform.parent.GetComponentInChildren<CakeSmut>().IsOn = false;
 				pc.CalculateSpriteBound();

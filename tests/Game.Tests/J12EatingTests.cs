@@ -61,6 +61,26 @@ public class J12EatingTests : Kit
 	}
 
 	[Fact]
+	public void ChipsAndNapkinWorkWithoutTheirSounds()
+	{
+		PC bag = Prop("Bag", 14f, 3.5f);
+		Add<ChipsOpener>(bag).openedSprite = Station.Art("Bag open");
+		Add<ObjectSpawner>(Child(bag, "Spawner")).gameObject.SetActive(false);
+		PC cake = Food("Cake", 18f, 4f, 4);
+		Add<Cake>(cake);
+		PC napkin = Prop("Napkin", 12f, 4f, TagName.CharMouth);
+		Add<Napkin>(napkin).used = Station.Art("Napkin used");
+		Run(0.1f);
+
+		Tap(bag);
+		Assert.Equal("Bag open", Look(bag));
+		Sweep(cake, Mouth, At(18f, 4f));
+		Sweep(napkin, Mouth, At(16f, 4f));
+		Assert.False(smut.IsOn);
+		Assert.Equal("Napkin used", Look(napkin));
+	}
+
+	[Fact]
 	public void ChipsBagHandsOutChipsThatAreEatenUp()
 	{
 		PC bag = Prop("Bag", 14f, 3.5f);

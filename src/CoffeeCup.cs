@@ -61,7 +61,7 @@ namespace Zalmera{
 		void HandleGroundHit(Collision2D col){
 			if (height - transform.position.y > 3 && col.gameObject.layer != LayerMask.NameToLayer("NonGroundColliders")) {
 				notBroken.SetActive (false);
-				ac1.Play ();
+				if (ac1 != null) ac1.Play ();
 				broken.SetActive (true);
 				pc.disableMove = true;
 				pc.GetComponent<BoxCollider2D> ().enabled = false;

@@ -8,6 +8,17 @@ public class J13BreakingTests : Kit
 {
 	public J13BreakingTests() : base(Scene.Type.RestRoom) { }
 
+	CoffeeCup Mug(string name, float x)
+	{
+		PC pc = Prop(name, x, 3.5f);
+		CoffeeCup mug = Add<CoffeeCup>(pc);
+		mug.pouringContainer = Child(pc, "Pouring").gameObject;
+		mug.notBroken = Child(pc, "Whole").gameObject;
+		mug.broken = Sprite(pc, "Mug shards", false).gameObject;
+		Add<FoodElement>(pc);
+		return mug;
+	}
+
 	[Fact]
 	public void DroppedFromHighTheyShatterFadeAndGo()
 	{
@@ -20,13 +31,9 @@ public class J13BreakingTests : Kit
 		plate.sound1 = Sound("Plate break");
 		PC cake = Prop("Cake", 20f, 3.5f, TagName.Plate);
 		Glass glass = MakeGlass("Glass", 16f, 3.5f);
-		PC mugPc = Prop("Mug", 19f, 3.5f);
-		CoffeeCup mug = Add<CoffeeCup>(mugPc);
-		mug.pouringContainer = Child(mugPc, "Pouring").gameObject;
-		mug.notBroken = Child(mugPc, "Whole").gameObject;
-		mug.broken = Sprite(mugPc, "Mug shards", false).gameObject;
+		CoffeeCup mug = Mug("Mug", 19f);
 		mug.sound1 = Sound("Mug break");
-		Add<FoodElement>(mugPc);
+		CoffeeCup quiet = Mug("Mug without sound", 28f);
 		PC can = Prop("Soda", 25f, 3.5f);
 		Hover(can, TagName.CharMouth);
 		Sprite(can, "Body");
@@ -49,11 +56,11 @@ public class J13BreakingTests : Kit
 		Run(1f);
 		Assert.True(glass.notBroken.activeSelf);
 
-		PC[] all = { platePc, glass.GetComponent<PC>(), mugPc, can };
+		PC[] all = { quiet.GetComponent<PC>(), platePc, glass.GetComponent<PC>(), mug.GetComponent<PC>(), can };
 		foreach (PC pc in all)
 			Drop(pc, new Vector3(P(pc).x, 11.5f, 0f));
 		Run(1f);
-		Assert.True(plate.broken.activeSelf && glass.broken.activeSelf && mug.broken.activeSelf);
+		Assert.True(plate.broken.activeSelf && glass.broken.activeSelf && mug.broken.activeSelf && quiet.broken.activeSelf);
 		Assert.False(plate.notBroken.activeSelf || glass.notBroken.activeSelf || mug.notBroken.activeSelf || top.enabled);
 		Assert.Equal("Burst", can.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
 		Assert.True(Played("Plate break") > 0 && Played("Glass break") > 0 && Played("Mug break") > 0);

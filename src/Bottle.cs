@@ -29,7 +29,7 @@ namespace Zalmera{
 			StopAllCoroutines ();
 			transform.GetChild (1).GetComponent<SpriteRenderer> ().enabled = true;
 			lastContainerID = 0;
-			ac1.Stop();
+			if (ac1 != null) ac1.Stop();
 			ps.Pause ();
 			ps.Clear ();
 			transform.rotation = Quaternion.Euler (0, 0, 0);
@@ -45,7 +45,7 @@ namespace Zalmera{
 							lastContainerID = cont.GetHashCode ();
 							glass = cont.GetComponentInParent<FoodElement> ();
 							glass.foodStates = liquid;
-							ac1.Play();
+							if (ac1 != null) ac1.Play();
 							ps.Play ();
 							StartCoroutine (Filling ());
 						}

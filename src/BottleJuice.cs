@@ -31,7 +31,7 @@ namespace Zalmera{
 		void Reset(){
 			StopAllCoroutines ();
 			lastContainerID = 0;
-			ac1.Stop();
+			if (ac1 != null) ac1.Stop();
 			ps.Pause ();
 			ps.Clear ();
 			transform.rotation = Quaternion.Euler (0, 0, 0);
@@ -46,7 +46,7 @@ namespace Zalmera{
 						lastContainerID = cont.GetHashCode ();
 						glass = cont.GetComponentInParent<FoodElement> ();
 						glass.foodStates = liquid;
-						ac1.Play();
+						if (ac1 != null) ac1.Play();
 						ps.Play ();
 						StartCoroutine (Filling ());
 					}

@@ -125,7 +125,7 @@ namespace Zalmera
 		{
 			if (height - transform.position.y > 3f && col.gameObject.layer != LayerMask.NameToLayer ("NonGroundColliders")) {
 				notBroken.SetActive (false);
-				ac1.Play ();
+				if (ac1 != null) ac1.Play ();
 				broken.SetActive (true);
 				pc.disableMove = true;
 

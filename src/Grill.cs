@@ -54,7 +54,7 @@ namespace Zalmera
 		IEnumerator StartCooking(PickController pc)
 		{
 			yield return new WaitForSeconds(2);
-			ac.Play();
+			if (ac != null) ac.Play();
 			sr.enabled = true;
 			yield return new WaitForSeconds(2);
 			sr.sprite = burningCoal;
@@ -66,7 +66,7 @@ namespace Zalmera
 
 		void HandleOnRemovedObject(PickController pc)
 		{
-			ac.Stop();
+			if (ac != null) ac.Stop();
 
 			CancelInvoke();
 			StopAllCoroutines();

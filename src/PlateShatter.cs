@@ -29,7 +29,7 @@ namespace Zalmera {
 					plateContainer.Discard(plateContainer.GetComponentInChildren<PickController>());
 				}
 				notBroken.SetActive(false);
-				ac1.Play();
+				if (ac1 != null) ac1.Play();
 				broken.SetActive(true);
 				pc.disableMove = true;
 				pc.GetComponent<BoxCollider2D>().enabled = false;

@@ -44,7 +44,7 @@ namespace Zalmera
 					isOn = true;
 					ps.Play ();
 
-					ac.Play ();
+					if (ac != null) ac.Play ();
 				}
 			}
 		}
@@ -52,6 +52,7 @@ namespace Zalmera
 		void HandleRemove (PickController pc)
 		{
 			GetComponent<BoxCollider2D> ().enabled = true;
+			CancelInvoke ("StopWater");
 			StopWater ();
 		}
 

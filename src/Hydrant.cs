@@ -31,8 +31,8 @@ namespace Zalmera
                 ac1 = SoundManager.Instance.Init(SoundManager.SoundType.Effect, sound1 ? sound1.name : "no sound", 1.0f, true, transform, true);
             }
 
-            ac1.Play();
-            ac1.Mute = true;
+            if (ac1 != null) ac1.Play();
+            if (ac1 != null) ac1.Mute = true;
         }
 
         void HandleMouseDown()
@@ -73,7 +73,7 @@ namespace Zalmera
                 ps.Play();
             }
 
-            ac1.Mute = false;
+            if (ac1 != null) ac1.Mute = false;
 
             yield return new WaitForSeconds(5.0f);
             isOn = false;
@@ -88,7 +88,7 @@ namespace Zalmera
                 ps.Clear();
             }
 
-            ac1.Mute = true;
+            if (ac1 != null) ac1.Mute = true;
 
             float endTime = Time.time + 0.5f;
             float minAngle = mainCap.eulerAngles.z;

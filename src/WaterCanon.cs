@@ -23,9 +23,11 @@ namespace Zalmera{
 			pc.OnMouseDrag += HandleDrag;				// подписывает события на методы
 			// Создает полный класс с функционалом воспроизведения звуков при драге, кликах и прочих функций
 			if(sound1)
-			ac1 = SoundManager.Instance.Init(SoundManager.SoundType.Effect, sound1 ? sound1.name : "no sound", 1f, true, transform, true);
-			ac1.Play();
-			ac1.Mute = true;
+			{
+				ac1 = SoundManager.Instance.Init(SoundManager.SoundType.Effect, sound1 ? sound1.name : "no sound", 1f, true, transform, true);
+				ac1.Play();
+				ac1.Mute = true;
+			}
 		}
 
 		/// <summary>
@@ -69,7 +71,7 @@ namespace Zalmera{
 						canonOn.enabled = true;		// показать спрайт включенного сопла
 						canonOff.enabled = false;	// скрыть спрайт выключенного сопла
 						ps.Play();					// запустить струю
-						ac1.Mute = false;
+						if (ac1 != null) ac1.Mute = false;
 						wL.waterCannonOn = true;	// отметить, что пушка включена
 						wL.DrainingWater();			// запустить расход воды из танка
 						isCalled = true;
@@ -131,7 +133,7 @@ namespace Zalmera{
 			canonOn.enabled = false;					// скрывает спрайт включенного сопла
 			canonOff.enabled = true;					// показывает спрайт выключенного сопла
 			ps.Stop();									// выключает пушку
-			ac1.Mute = true;
+			if (ac1 != null) ac1.Mute = true;
 			wL.waterCannonOn = false;					// отмечает, что пушка выключена
 			wL.StopDraining();							// останавливает расход воды
 			isCalled = false;							// ставит переменную isCalled в положение false

@@ -44,7 +44,7 @@ namespace Zalmera {
 		void HandleMouseUp(){
 			if(isWaterPipe){
 				GetComponentInChildren<ParticleSystem>().Stop();
-				ac2.Mute=true;
+				if (ac2 != null) ac2.Mute=true;
 				lineRenderer.localPosition = new Vector3(lineRenderer.localPosition.x,lineRenderer.localPosition.y,-0.01f);
 				wL.waterPipeOn =false;
 				wL.StopDraining();
@@ -62,7 +62,7 @@ namespace Zalmera {
 
 			if(isWaterPipe && wL.isThereWater){
 				GetComponentInChildren<ParticleSystem>().Play();
-				ac2.Mute=false;
+				if (ac2 != null) ac2.Mute=false;
 				wL.waterPipeOn = true;
 				wL.DrainingWater();
 			}
@@ -111,7 +111,7 @@ namespace Zalmera {
 					if(ambulanceBg!=null){
 						ambulanceBg.sortingOrder = 951;
 					}
-					ac1.Play();
+					if (ac1 != null) ac1.Play();
 					transform.localEulerAngles = Vector3.zero;
 					transform.localScale = new Vector3(0.8f,0.8f,1);
 					if(currentChar==null){

@@ -13,15 +13,18 @@ namespace Zalmera{
 		public WaterLever wLr;						// ссылка на класс рычага пополнения воды
 		private bool isCalled;						// переменная на проверку, необходимая для принятия моментов когда можно и нельзя проигрывать звук бурления воды
 		private AudioController ac1;
+		private Coroutine draining, filling;
 		public bool isThereWater = true;			// переменная на проверку, необходимая для ограничения между дренажом с пушкой и шлангом 
 
 		private void Start()
 		{
 			// Создает полный класс с функционалом воспроизведения звуков при драге, кликах и прочих функций
 			if(sound1)
-			ac1 = SoundManager.Instance.Init(SoundManager.SoundType.Effect, sound1 ? sound1.name : "no sound", 1f, true, transform, true);
-			ac1.Play();
-			ac1.Mute = true;
+			{
+				ac1 = SoundManager.Instance.Init(SoundManager.SoundType.Effect, sound1 ? sound1.name : "no sound", 1f, true, transform, true);
+				ac1.Play();
+				ac1.Mute = true;
+			}
 
 		}
 
@@ -30,8 +33,8 @@ namespace Zalmera{
 		/// </summary>
 		public void DrainingWater()
 		{
-			StopAllCoroutines();
-			StartCoroutine(StartDraining(0.002f)); // в параметрах задержка между шагами убавления воды
+			if (draining != null) StopCoroutine(draining);
+			draining = StartCoroutine(StartDraining(0.002f)); // в параметрах задержка между шагами убавления воды
 		}
 
 		/// <summary>
@@ -39,7 +42,7 @@ namespace Zalmera{
 		/// </summary>
 		public void FillTank()
 		{
-			StartCoroutine(FillUpWaterTank());
+			filling = StartCoroutine(FillUpWaterTank());
 		}
 
 		/// <summary>
@@ -50,7 +53,7 @@ namespace Zalmera{
 			if ( waterCannonOn || waterPipeOn  || !isThereWater ){			// ... если любой из этих параметров true, карутина продолжает работать
 				return;
 			}
-			StopAllCoroutines();
+			if (draining != null) StopCoroutine(draining);
 		}
 
 		/// <summary>
@@ -67,13 +70,13 @@ namespace Zalmera{
 			if(transform.localScale.y > 0.02f)																							// если уровень воды выше 0.02
 			{
 				transform.localScale -= new Vector3(0f, 0.001f, 0);	 																	// уровень воды убавляется на 0.001 на координатной плоскости Y
-				StartCoroutine(StartDraining(waitTime));				 																// карутина again
+				draining = StartCoroutine(StartDraining(waitTime));	 																	// карутина again
 			}else {																														// если уровень воды аолжен быть равен 0
 				wP.GetComponentInChildren<ParticleSystem>().Stop();  																	// останавливает эффект шланга
-				wP.ac2.Mute = true;																										// отключает звук шланга
+				if (wP.ac2 != null) wP.ac2.Mute = true;																					// отключает звук шланга
 				wC.NoWater();																											// останавливает эффект струи из пушки
 
-				StopAllCoroutines();																									// стопаем карутины
+				StopCoroutine(draining);																								// стопаем карутину забора воды
 				isThereWater = false;																									// ставим false: воды в танке нет
 			}
 		}
@@ -89,16 +92,16 @@ namespace Zalmera{
 				if(!isCalled)																											// условие, которое проверяет, играет ли эффект бурления воды
 				{
 					isCalled = true;																									// если уровень воды меньше 1.15 , то ставим чек в бокс условия воспроизведения звука
-					ac1.Mute = false;																									// включает звук бурления воды
+					if (ac1 != null) ac1.Mute = false;																				// включает звук бурления воды
 				}
 				transform.localScale += new Vector3(0f, 0.1f, 0);	 																	// каждый раз, слой с водой приподнимаеться на 0.1 на передней оси У
-				StartCoroutine(FillUpWaterTank());					 																	// запустить карутину with recursion
+				filling = StartCoroutine(FillUpWaterTank());			 																	// запустить карутину with recursion
 			}else															 															// иначе, если уровень воды больше 1.15...
 			{
 				isCalled = false;																										// выключить условие воспроизведения звука бурления воды
-				ac1.Mute = true;																										// бурление воды, ставим переменную на Mute true
+				if (ac1 != null) ac1.Mute = true;																						// бурление воды, ставим переменную на Mute true
 				wLr.GetComponent<Animator>().Play("Close");																				// закрываем анимацией вентиль 
-				StopAllCoroutines();																									// стопаем корутины
+				StopCoroutine(filling);																									// стопаем корутину заполнения
 				isThereWater = true;																									// ставим true: вода в танке есть
 			}
 		}

@@ -23,19 +23,20 @@ public class J19FireFightingTests : Kit
 		return ps;
 	}
 
-	void BuildTruck()
+	// Bare: no sounds, and the nozzle starts out of its socket.
+	void BuildTruck(bool bare = false)
 	{
 		Build(G);
 		Transform truck = Child(Room, "FireTruck", 20f, 5f);
 		tank = Add<WaterLevel>(Child(truck, "Tank"));
 		tank.transform.localScale = new Vector3(1f, 0.12f, 1f);
-		tank.sound1 = Sound("Bubbling");
+		tank.sound1 = bare ? null : Sound("Bubbling");
 		cannon = tank.wC = Tappable<WaterCanon>("Cannon", At(24f, 9f));
 		cannon.wL = tank;
 		cannon.ps = Jet(Particles(cannon, "Jet"));
 		cannon.canonOff = Sprite(cannon, "CannonOff");
 		cannon.canonOn = Sprite(cannon, "CannonOn", false);
-		cannon.sound1 = Sound("Cannon loop");
+		cannon.sound1 = bare ? null : Sound("Cannon loop");
 		valve = tank.wLr = Tappable<WaterLever>("Valve", At(14f, 9f));
 		valve.wL = tank;
 		valve.AnimatinName1 = "Open";
@@ -45,7 +46,7 @@ public class J19FireFightingTests : Kit
 		rope.line = ropeGo.AddComponent<LineRenderer>();
 		Container socket = Station.Slot("HoseSocket", truck, new Vector3(3f, -0.5f, 0f), TagName.WaterPipe);
 		PickController pc = s.Item("Nozzle", P(socket));
-		pc.transform.SetParent(socket.transform, true);
+		if (!bare) pc.transform.SetParent(socket.transform, true);
 		rope.end = pc.gameObject;
 		ropeGo.SetActive(true);
 		Jet(Particles(pc, "HoseWater"));
@@ -57,7 +58,7 @@ public class J19FireFightingTests : Kit
 		hose.lowerlimitY = 3.5f;
 		hose.upperlimitY = 11f;
 		hose.lineRenderer = ropeGo.transform;
-		hose.sound2 = Sound("Hose water");
+		hose.sound2 = bare ? null : Sound("Hose water");
 		hose.rc = rope;
 		hose.isWaterPipe = true;
 		hose.wL = tank;
@@ -111,6 +112,72 @@ public class J19FireFightingTests : Kit
 		Release();
 		Assert.Same(socket, hose.transform.parent);
 		Assert.False(water.isEmitting || tank.waterPipeOn || Sounding("Hose water", hose) > 0);
+	}
+
+	// A truck that comes with an empty tank: the cannon drains while the valve refills, and goes on draining.
+	[Fact]
+	public void RefillGoesOnWhileTheCannonDrains()
+	{
+		BuildTruck();
+		tank.transform.localScale = new Vector3(1f, 0.02f, 1f);
+		Tap(valve);
+		Run(1.1f);
+		s.Drag(P(cannon), P(cannon) + Vector3.left * 2f, 15);
+		Assert.True(cannon.ps.isEmitting && Sounding("Bubbling", tank) > 0);
+		Run(24f);
+		Assert.True(State(valve) == "Close" && Sounding("Bubbling", tank) == 0 && cannon.ps.isEmitting);
+		float level = tank.transform.localScale.y;
+		Run(1f);
+		Assert.True(tank.transform.localScale.y < level - 0.04f);
+	}
+
+	[Fact]
+	public void PropsWithoutTheirSoundsStillWork()
+	{
+		BuildTruck(true);
+		Assert.Same(hose.socket.transform, hose.transform.parent);
+		s.Drag(P(cannon), P(cannon) + Vector3.left * 2f, 15);
+		Assert.True(cannon.ps.isEmitting);
+		Run(2.5f);
+		Assert.False(cannon.ps.isEmitting || tank.isThereWater);
+		Tap(valve);
+		Run(13f);
+		Assert.True(tank.isThereWater && State(valve) == "Close");
+		ParticleSystem water = hose.GetComponentInChildren<ParticleSystem>();
+		Hold(hose, At(26f, 7f), 3);
+		Assert.True(water.isEmitting);
+		Release();
+		Assert.False(water.isEmitting);
+
+		Hydrant h = Tappable<Hydrant>("Hydrant", At(16f, 4f));
+		h.mainCap = Child(h, "MainCap");
+		h.leftCap = Child(h, "LeftCap");
+		h.rightCap = Child(h, "RightCap");
+		h.particles.Add(Particles(h, "Spout"));
+		// The oxygen hose goes onto a sleeping patient's face.
+		CharController dad = Person("Dad", At(14f, 6f));
+		Container stretcher = Slot("Stretcher", 18f, 6f, TagName.SleepingArea, 2f);
+		PickController tube = Prop("OxygenHose", 26f, 5f, TagName.CharMask);
+		Add<LimitingTheHose>(tube, l =>
+		{
+			l.socket = Slot("OxygenPort", 26f, 5f, TagName.WaterPipe);
+			l.rc = rope;
+			l.lineRenderer = rope.transform;
+			l.ambulanceBg = Sprite(Room, "AmbulanceBg");
+			l.leftlimitX = l.lowerlimitY = -99f;
+			l.rightlimitX = l.upperlimitY = 99f;
+		});
+		Add<example>(tube).rc = rope;
+		Step(2);
+		Drop(dad, P(stretcher));
+		Drop(tube, P(dad.GetComponentInChildren<MaskOnChar>()));
+		Assert.Equal(0.8f, tube.transform.localScale.x, 3);
+		Tap(h);
+		Run(0.6f);
+		Assert.True(Z(h.mainCap) < -85f && h.particles[0].isEmitting);
+		Tap(h);
+		Run(0.6f);
+		Assert.False(Z(h.mainCap) < -1f || h.particles[0].isEmitting);
 	}
 
 	[Fact]

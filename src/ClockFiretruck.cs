@@ -27,9 +27,9 @@ namespace Zalmera{
 				SecondAnimation ();
 				MinuteAnimation ();
 				HourAnimation ();
-				ac.Play ();
+				if (ac != null) ac.Play ();
 			} else {
-				ac.Stop ();
+				if (ac != null) ac.Stop ();
 				isOn = !isOn;
 				CancelInvoke ();
 				lights.gameObject.SetActive (false);

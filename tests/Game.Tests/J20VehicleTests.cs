@@ -18,13 +18,7 @@ public class J20VehicleTests : Kit
 		horn.leverHandler = Station.Child(horn.transform, "Handle", Vector3.right);
 		horn.airHornBlink = Sprite(Room, "HornBlink");
 		horn.sound1 = Sound("Air horn");
-		ClockFiretruck clock = Tappable<ClockFiretruck>("Clock", At(26f, 10f));
-		clock.secondHand = Child(clock, "Seconds");
-		clock.minuteHand = Child(clock, "Minutes");
-		clock.hourHand = Child(clock, "Hours");
-		clock.lights = Child(clock, "ClockLights");
-		clock.lights.gameObject.SetActive(false);
-		clock.loop = Sound("Clock alarm");
+		ClockFiretruck clock = Clock(true);
 		Step(5);
 
 		Tap(bar);
@@ -56,6 +50,33 @@ public class J20VehicleTests : Kit
 		Run(0.5f);
 		Assert.Equal(second, Z(clock.secondHand));
 		Assert.False(clock.lights.gameObject.activeSelf || Sounding("Clock alarm", clock) > 0);
+	}
+
+	ClockFiretruck Clock(bool sound)
+	{
+		ClockFiretruck clock = Tappable<ClockFiretruck>("Clock", At(26f, 10f));
+		clock.secondHand = Child(clock, "Seconds");
+		clock.minuteHand = Child(clock, "Minutes");
+		clock.hourHand = Child(clock, "Hours");
+		clock.lights = Child(clock, "ClockLights");
+		clock.lights.gameObject.SetActive(false);
+		if (sound) clock.loop = Sound("Clock alarm");
+		return clock;
+	}
+
+	[Fact]
+	public void ClockWithoutItsSoundRunsAndStops()
+	{
+		Build(G);
+		ClockFiretruck clock = Clock(false);
+		Step(5);
+		Tap(clock);
+		Run(1f);
+		Assert.True(Z(clock.secondHand) < -20f && clock.lights.gameObject.activeSelf);
+		Tap(clock);
+		float second = Z(clock.secondHand);
+		Run(0.5f);
+		Assert.False(Z(clock.secondHand) != second || clock.lights.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -60,7 +60,7 @@ namespace Zalmera
             if (!alreadyCalled)
             {
                 alreadyCalled = true;
-                ac1.Play();
+                if (ac1 != null) ac1.Play();
             }
         }
 
@@ -75,7 +75,7 @@ namespace Zalmera
             // Cancels a fade started by an earlier release, so grabbing the lever again keeps the
             // sound running at full volume.
             StopAllCoroutines();
-            ac1.Audio.volume = 1f;
+            if (ac1 != null) ac1.Audio.volume = 1f;
         }
 
         void turnBlinking()
@@ -88,20 +88,20 @@ namespace Zalmera
             
             yield return new WaitForSeconds(1.5f);
             audioVolume = 1.0f;
-            ac1.Audio.volume = audioVolume;
+            if (ac1 != null) ac1.Audio.volume = audioVolume;
             // After 1.5 s the volume drops from 1.0 by 0.1 every 0.1 s until it is near 0.1, about
             // nine steps. The sound then stops, the volume is reset and the next drag may play it
             // again.
             while (audioVolume > 0.1f)
             {
                 audioVolume -= 0.1f;
-                ac1.Audio.volume = audioVolume;
+                if (ac1 != null) ac1.Audio.volume = audioVolume;
 
                     yield return new WaitForSeconds(0.1f);
                 
             }
-            ac1.Stop();
-            ac1.Audio.volume = 1f;
+            if (ac1 != null) ac1.Stop();
+            if (ac1 != null) ac1.Audio.volume = 1f;
             alreadyCalled = false;
             yield break;
 

@@ -19,7 +19,7 @@ namespace Zalmera
 
         public void PlaySound()
         {
-            ac.Play();
+            if (ac != null) ac.Play();
         }
     }
 }

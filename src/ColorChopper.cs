@@ -86,7 +86,7 @@ namespace Zalmera
             {
 
             
-            ac1.Play();
+            if (ac1 != null) ac1.Play();
 
             int temp = (int)_currentChoper;
             temp++;

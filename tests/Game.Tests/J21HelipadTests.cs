@@ -19,23 +19,10 @@ public class J21HelipadTests : Kit
 		return b;
 	}
 
-	[Fact]
-	public void ChopperTakesOffOnlyWithRotorsOnAndDoorsShutAndIsRepaintedOnTheGround()
+	// The chopper in three paints, orange first; sound: its spray-paint clip.
+	ColorChopper Chopper(TakeOffButton fly, bool sound)
 	{
-		Build(H);
-		ControlPanelButtons back = PanelButton("RotorBack", 14f, "Rotor back"), top = PanelButton("RotorTop", 16f, "Rotor top"), doors = PanelButton("Doors", 18f, null);
-		doors.isTheDoor = true;
-		TakeOffButton fly = Tappable<TakeOffButton>("TakeOff", At(20f, 4f));
-		fly.rotorBack = back;
-		fly.rotorTop = top;
-		fly.doors = doors;
 		ColorChopper chopper = Tappable<ColorChopper>("Chopper", At(22f, 9f), 5f, 2f);
-		fly.Anim = chopper.GetComponent<Animator>();
-		fly.AnimatinName1 = "TakeOff";
-		fly.Anim.AddEvent("TakeOff", 0.1f, "setToPick"); // the take-off clip's events
-		fly.Anim.AddEvent("TakeOff", 1.1f, "setToDefault");
-		Add<Helicopater>(chopper).flyButton = fly;
-		Add<ChangeHelicopaterSortingLayer>(chopper);
 		chopper.inAir = fly;
 		chopper.doorClosed = chopper.doorOpened = chopper.rotorBackRender = Sprite(chopper, "Door");
 		chopper.bodyRenderer = Sprite(chopper, "Body");
@@ -47,7 +34,37 @@ public class J21HelipadTests : Kit
 			p.doorClosed = p.doorOpened = p.body = p.rotorBack = Station.Art("Paint" + c);
 			p.topRotors = new List<Sprite> { p.body, p.body, p.body, p.body };
 		}
-		chopper.sound1 = Sound("Spray paint");
+		if (sound) chopper.sound1 = Sound("Spray paint");
+		return chopper;
+	}
+
+	[Fact]
+	public void ChopperWithoutItsSoundIsRepaintedOnTheGround()
+	{
+		Build(H);
+		ColorChopper chopper = Chopper(Tappable<TakeOffButton>("TakeOff", At(16f, 4f)), false);
+		Step(5);
+		Tap(chopper);
+		Assert.Same(chopper.choppers[2].body, chopper.bodyRenderer.sprite);
+	}
+
+	[Fact]
+	public void ChopperTakesOffOnlyWithRotorsOnAndDoorsShutAndIsRepaintedOnTheGround()
+	{
+		Build(H);
+		ControlPanelButtons back = PanelButton("RotorBack", 14f, "Rotor back"), top = PanelButton("RotorTop", 16f, "Rotor top"), doors = PanelButton("Doors", 18f, null);
+		doors.isTheDoor = true;
+		TakeOffButton fly = Tappable<TakeOffButton>("TakeOff", At(20f, 4f));
+		fly.rotorBack = back;
+		fly.rotorTop = top;
+		fly.doors = doors;
+		ColorChopper chopper = Chopper(fly, true);
+		fly.Anim = chopper.GetComponent<Animator>();
+		fly.AnimatinName1 = "TakeOff";
+		fly.Anim.AddEvent("TakeOff", 0.1f, "setToPick"); // the take-off clip's events
+		fly.Anim.AddEvent("TakeOff", 1.1f, "setToDefault");
+		Add<Helicopater>(chopper).flyButton = fly;
+		Add<ChangeHelicopaterSortingLayer>(chopper);
 		Step(5);
 		Color red = fly.GetComponent<SpriteRenderer>().color;
 		Assert.Same(chopper.choppers[1].body, chopper.bodyRenderer.sprite);

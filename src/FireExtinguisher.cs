@@ -64,6 +64,7 @@ namespace Zalmera
                 StopAllCoroutines();
 				sprayEffect.Stop();
                 ac1.Stop();
+                sprayActive = false;
 				transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 			}
 		}

@@ -52,7 +52,7 @@ namespace Zalmera{
 			
 			ps.Stop();									// выключает частицы
 			alreadyCalled = false;					// обнуляет переменные 
-			ac3.Mute = true;
+			if (ac3 != null) ac3.Mute = true;
 		}
 
 		/// <summary>
@@ -72,7 +72,7 @@ namespace Zalmera{
 			ps.Pause();									// приостанавливает эффект воды
 			ps.Clear();									// выключает визуальный эффект воды
 			alreadyCalled = false;						// обнуляет переменные 
-			ac3.Mute = true;							// звук отключается
+			if (ac3 != null) ac3.Mute = true;			// звук отключается
 		}
 
 		/// <summary>
@@ -99,19 +99,19 @@ namespace Zalmera{
 				{
 					alreadyCalled = true;	// обработать переменную и присвоить положение true
 					ps.Play();				// включить пушку
-					ac1.Play();				// воспроизвести условный звук нажатия
-					ac3.Mute = false;		// включить бурление воды
+					if (ac1 != null) ac1.Play();	// воспроизвести условный звук нажатия
+					if (ac3 != null) ac3.Mute = false;	// включить бурление воды
 				}
 			}else 							// если объект пожарной машины равен нулю
 			{
 				ps.Stop();					// выключить пушку
 				if(alreadyCalled)			// если пушка была запущена
 				{
-					ac2.Play();				// воспроизвести условный звук выключения и вытаскивания пушки
+					if (ac2 != null) ac2.Play();	// воспроизвести условный звук выключения и вытаскивания пушки
 				}
 
 				alreadyCalled = false;		// обнулить переменную
-				ac3.Mute = true;			// отключить бурление воды
+				if (ac3 != null) ac3.Mute = true;	// отключить бурление воды
 			}
 		}
 	}

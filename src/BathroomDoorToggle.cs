@@ -50,7 +50,7 @@ namespace Zalmera
 					particleEffect.Play ();
 				}
 				Anim.Play (AnimatinName1);
-				ac1.Play ();
+				if (ac1 != null) ac1.Play ();
 
 				if (!showerSocket.IsEmpty)
 				{
@@ -58,7 +58,8 @@ namespace Zalmera
 					{
 						c.DoNotAcceptAnything = false;
 					}
-					currentChar.OnMouseDown -= HandleCharMouseDown;
+					trueDoNot.Clear();
+					if (currentChar != null) currentChar.OnMouseDown -= HandleCharMouseDown;
 					currentChar = null;
 				}
 
@@ -71,7 +72,7 @@ namespace Zalmera
 				}
 				closed = true;
 				Anim.Play (AnimatinName2);
-				ac2.Play ();
+				if (ac2 != null) ac2.Play ();
 
 				if (!showerSocket.IsEmpty)
 				{
@@ -95,6 +96,7 @@ namespace Zalmera
 			{
 				c.DoNotAcceptAnything = false;
 			}
+			trueDoNot.Clear();
 			currentChar.OnMouseDown -= HandleCharMouseDown;
 			currentChar = null;
 		}

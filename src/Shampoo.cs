@@ -42,7 +42,7 @@ namespace Zalmera
 				if(con.GetComponentInParent<CharController>().GetComponentInChildren<BubbleEmiting>() != null)
 					return;
 
-				ac.Play();
+				if (ac != null) ac.Play();
 
 				CharController charCh = con.GetComponentInParent<CharController>();
 				bubbles = Instantiate (prefabParticleEffect);

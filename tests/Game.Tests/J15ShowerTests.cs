@@ -115,4 +115,36 @@ public class J15ShowerTests : Kit
 		Assert.False(soap.soapEffect.isEmitting);
 		Release();
 	}
+
+	[Fact]
+	public void DoorAndShampooWithoutTheirSoundsStillWork()
+	{
+		Container socket = Slot("Stall", 20f, 5.5f, TagName.StandingArea);
+		PC doorPc = Button("Door", At(26f, 7f));
+		Add<Animator>(doorPc);
+		BathroomDoorToggle door = Add<BathroomDoorToggle>(doorPc);
+		door.AnimatinName1 = "Open";
+		door.AnimatinName2 = "Close";
+		door.showerSocket = socket;
+		CharController kid = Person("Kid", At(12f, 5.5f));
+		PC shampooPc = Prop("Shampoo", 14f, 4f);
+		Hover(shampooPc, TagName.CharHat);
+		GameObject foam = Asset("Foam");
+		Add<ParticleSystemRenderer>(Add<ParticleSystem>(foam.transform));
+		foam.AddComponent<BubbleEmiting>().selfDestroyTimer = 60f;
+		Add<Shampoo>(shampooPc).prefabParticleEffect = foam;
+		Run(0.1f);
+
+		// The door starts closed: the character steps in, then taps open it, close it on him and open it again.
+		Drop(kid, P(socket));
+		Tap(doorPc);
+		Assert.False(door.closed);
+		Tap(doorPc);
+		Assert.True(door.closed && kid.Hat.container.DoNotAcceptAnything);
+		Tap(doorPc);
+		Assert.False(door.closed || kid.Hat.container.DoNotAcceptAnything);
+		Hold(shampooPc, P(kid.Hat.container));
+		Assert.NotNull(kid.GetComponentInChildren<BubbleEmiting>());
+		Release();
+	}
 }

@@ -39,13 +39,13 @@ namespace Zalmera {
 			if(!isOpen){
 				jalousieClosedSprite.enabled = false;
 				jalousieOpen.SetActive(true);
-				ac1.Play ();
+				if (ac1 != null) ac1.Play ();
 				isOpen = !isOpen;
 			}else if(isOpen){
 				if(sprites.transform.GetChild (0).localPosition.y < -0.245f){
 					jalousieOpen.SetActive(false);
 					jalousieClosedSprite.enabled = true;
-					ac2.Play ();
+					if (ac2 != null) ac2.Play ();
 					isOpen = !isOpen;
 				}
 			}

@@ -151,4 +151,25 @@ public class J16GroomingTests : Kit
 		Assert.False(blinds.jalousieOpen.activeSelf);
 		Assert.True(blinds.jalousieLace.localPosition.y < 3.2f);
 	}
+
+	[Fact]
+	public void BlindsWithoutTheirSoundsOpenAndClose()
+	{
+		PC blindsPc = Button("Blinds", At(24f, 10f));
+		Jalousie blinds = Add<Jalousie>(blindsPc);
+		blinds.jalousieClosedSprite = Sprite(blindsPc, "Closed");
+		blinds.jalousieOpen = Child(blindsPc, "Open").gameObject;
+		blinds.sprites = Child(blinds.jalousieOpen.transform, "Slats").gameObject;
+		Sprite(blinds.sprites.transform, "Slat").transform.localPosition = new Vector3(0f, -0.07f, 0f);
+		blinds.jalousieLace = Child(blinds.jalousieOpen.transform, "Lace");
+		blinds.jalousieOpen.SetActive(false);
+		Run(0.1f);
+
+		Tap(blindsPc);
+		Assert.True(blinds.jalousieOpen.activeSelf && !blinds.jalousieClosedSprite.enabled);
+		Drop(blindsPc, At(24f, 5f), 60);
+		Assert.True(!blinds.jalousieOpen.activeSelf && blinds.jalousieClosedSprite.enabled);
+		Tap(blindsPc);
+		Assert.True(blinds.jalousieOpen.activeSelf);
+	}
 }

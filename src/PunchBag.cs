@@ -41,7 +41,7 @@ namespace Zalmera
 			else if (x > 0.51f)
 				x = 0.51f;
 			bagDent.transform.localPosition = new Vector3 (x, y, bagDent.transform.localPosition.z);
-			ac1.Play ();
+			if (ac1 != null) ac1.Play ();
 
 			bagDent.enabled = true;
 			StartCoroutine (Fade ());

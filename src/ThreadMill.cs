@@ -62,7 +62,7 @@ namespace Zalmera
 					Anim.Play (AnimatinName1);
 					onButton.enabled = true;
 					ps.Play();
-					ac1.Mute = false;
+					if (ac1 != null) ac1.Mute = false;
 				}
 				else
 				{
@@ -70,7 +70,7 @@ namespace Zalmera
 					Anim.Play (AnimatinName2);
 					onButton.enabled = false;
 					ps.Stop();
-					ac1.Mute = true;
+					if (ac1 != null) ac1.Mute = true;
 				}
 			}
 
@@ -102,10 +102,10 @@ namespace Zalmera
 			Anim.Play (AnimatinName2);
 			onButton.enabled = false;
 
-			ac1.Mute = true;
+			if (ac1 != null) ac1.Mute = true;
 
 			pc.GetComponentInParent<CharController>().Feet.container.DoNotAcceptAnything = false;
-			currentChar.OnMouseDown -= HandleCharMouseDown;
+			pc.OnMouseDown -= HandleCharMouseDown;
 			currentChar = null;
 		}
 
@@ -119,7 +119,7 @@ namespace Zalmera
 			Anim.Play (AnimatinName2);
 			onButton.enabled = false;
 
-			ac1.Mute = true;
+			if (ac1 != null) ac1.Mute = true;
 
 			currentChar.GetComponent<CharController>().Feet.container.DoNotAcceptAnything = false;
 			currentChar.OnMouseDown -= HandleCharMouseDown;

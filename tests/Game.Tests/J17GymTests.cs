@@ -163,4 +163,37 @@ public class J17GymTests : Kit
 		Assert.True(!other && pc.transform.parent == hook.transform && hands.leftHandItem == null && hands.rightHandItem == null);
 		Assert.True(glove.enabled && glove.sprite == bg.OnHangerSprite && !glove.flipX && !bg.leftGloveOff.enabled);
 	}
+
+	[Fact]
+	public void TreadmillAndPunchBagWithoutTheirSoundsStillWork()
+	{
+		Build(Gym);
+		ThreadMill tm = Tappable<ThreadMill>("Treadmill", At(20f, 4f), 4f, 1.5f);
+		tm.AnimatinName1 = "Run";
+		tm.AnimatinName2 = "Stop";
+		tm.onButton = Sprite(tm, "OnLight", false);
+		tm.ps = Particles(tm, "Sweat");
+		Container belt = Station.Slot("Belt", tm.transform, new Vector3(0f, 1.5f, 0f), TagName.StandingArea);
+		// The scene starts with the runner on the belt.
+		CharController dad = Person("Runner", P(belt));
+		dad.transform.SetParent(belt.transform, true);
+		GameObject bag = new GameObject("PunchBag");
+		bag.transform.position = At(27f, 8f);
+		bag.AddComponent<SpriteRenderer>().sprite = Station.Art("PunchBag", 1.5f, 4f);
+		bag.AddComponent<BoxCollider2D>();
+		bag.AddComponent<Rigidbody2D>().gravityScale = 0f;
+		PunchBag pb = bag.AddComponent<PunchBag>();
+		pb.bagDent = Sprite(pb, "Dent", false);
+		Step(5);
+		s.Drag(P(dad), At(12f, 5.5f));
+		Assert.NotSame(belt.transform, dad.transform.parent);
+		Drop(dad, P(belt));
+		s.Tap(At(18.5f, 3.5f));
+		Assert.True(State(tm) == "Run" && tm.ps.isEmitting);
+		s.Tap(At(18.5f, 3.5f));
+		s.Drag(P(dad), At(12f, 5.5f));
+		Assert.False(State(tm) != "Stop" || tm.ps.isEmitting || dad.Feet.container.DoNotAcceptAnything);
+		s.Tap(At(26.5f, 7.2f));
+		Assert.True(P(pb).x > At(27f, 8f).x && pb.bagDent.enabled);
+	}
 }

@@ -42,7 +42,7 @@ namespace Zalmera {
 				bc2d.size = sizeOnHanger;
 			} else if (con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR) {
 				sr.sprite = inHand;
-				bc2d.size = sizeOnHanger;
+				bc2d.size = sizeInHand;
 			}else 
 			{
 				sr.sprite=onGround;

@@ -102,6 +102,7 @@ namespace Zalmera
 			if (cont.GetComponentInParent<CharController>() != null)
 			{
 				ppGame.RemoveBRacket(id);
+				cont.transform.parent.parent.GetComponent<PickController>().OnMouseDown -= OnPickUpCharac;
 			}
 		}
 
@@ -111,6 +112,7 @@ namespace Zalmera
 			{
 				ppGame.RemoveBRacket(id);
 				transform.localScale = new Vector3(1, 1, 1);
+				cont.transform.parent.parent.GetComponent<PickController>().OnMouseDown -= OnPickUpCharac;
 			}
 		}
 

@@ -24,7 +24,7 @@ namespace Zalmera {
 			transform.localEulerAngles = Vector3.zero;
 			transform.localScale = Vector3.one;
 			if(con.tagName==TagName.CharMask){
-				ac1.Play();
+				if (ac1 != null) ac1.Play();
 				if(!con.GetComponentInParent<CharController>().isDummy){
 					con.GetComponentInParent<CharController>().Mouth.container.DoNotAcceptAnything = true;
 					con.GetComponentInParent<CharController>().GetComponentInChildren<FaceOnChar>().GetComponent<Container>().DoNotAcceptAnything = true;

@@ -159,4 +159,32 @@ public class J08HeadItemsTests : Kit
 		Assert.Equal(-0.16f, brace.transform.localPosition.y, 3);
 		Assert.True(Played("Brace on") > 0);
 	}
+
+	// Mask, brace and belt without their sounds still go on; a gas mask dropped on a table keeps its size.
+	[Fact]
+	public void ItemsWithoutTheirSoundsStillDressHer()
+	{
+		Scene();
+		PickController mask = s.Item("Oxygen mask", At(19f, 4f), TagName.CharMask);
+		Add<OxygenFiremanMask>(mask);
+		PickController brace = s.Item("Neck brace", At(20f, 4f), TagName.CharNeck);
+		Add<NeckBandage>(brace).onNeck = Station.Art("Brace on neck");
+		PickController belt = s.Item("Belt", At(22f, 4f), TagName.CharAccesory);
+		Add<Belt>(belt).onWaist = Station.Art("Belt on waist");
+		PickController gas = s.Item("Gas mask", At(24f, 4f), TagName.CharHandR);
+		Add<ProtectiveSuitHelmet>(gas);
+		Container table = Slot("Table", 28f, 5f, TagName.CharHandR);
+		Step(2);
+
+		Drop(mask, P(MomSlot("CharMask")));
+		Assert.True(mom.Mouth.container.DoNotAcceptAnything);
+		Drop(brace, P(mom.Neck.container));
+		Assert.Equal("Brace on neck", brace.MainSprite.sprite.name);
+		Assert.Equal(-0.16f, brace.transform.localPosition.y, 3);
+		Drop(belt, P(MomSlot("CharAccesory")));
+		Assert.Equal(new Vector3(1.2f, 1f, 1f), belt.transform.localScale);
+		Drop(gas, P(table));
+		Assert.Same(table.transform, gas.transform.parent);
+		Assert.Equal(Vector3.one, gas.transform.localScale);
+	}
 }

@@ -27,7 +27,7 @@ namespace Zalmera {
 		}
 		void HandleWasAccepted(Container con){
 			if(con.tagName == TagName.CharNeck){
-				ac1.Play();
+				if (ac1 != null) ac1.Play();
 				pc.MainSprite.sprite= onNeck;
 				transform.localPosition = new Vector3(0,-0.16f,0);
 			}

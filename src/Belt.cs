@@ -43,7 +43,7 @@ namespace Zalmera
             if (con.tagName == TagName.CharAccesory)
             {
                 sr.sprite = onWaist;
-                ac.Play();
+                if (ac != null) ac.Play();
                 transform.localScale = new Vector3(1.2f, 1, 1);
             }
         }

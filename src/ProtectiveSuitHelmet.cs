@@ -50,7 +50,7 @@ namespace Zalmera{
 			if(con.tagName == TagName.CharMask) 
 			{	
 				currentChar = con.GetComponentInParent<CharController>();							// присваивает текущую персону
-				ac1.Play();
+				if (ac1 != null) ac1.Play();
 				if(!currentChar.Hat.container.IsEmpty)												// сбрасываем шапку, если она на перонаже
 				{
 					currentChar.Hat.container.Discard(currentChar.Hat.container.GetComponentInChildren<PickController>());
@@ -81,7 +81,7 @@ namespace Zalmera{
 				}
 			}
 
-			if(con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR)							// если противогаз принят в руку персонажа, меняем размер
+			if((con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR) && con.GetComponentInParent<CharController>() != null)							// если противогаз принят в руку персонажа, меняем размер
 			{		
 				currentChar = con.GetComponentInParent<CharController>();										// присваиваем текущую персону
 				if(currentChar.CharType == CharController.CharacterType.TEENBOY || currentChar.CharType == CharController.CharacterType.TEENGIRL)  // если это подросток, меняем размер на 0.7

@@ -64,7 +64,7 @@ namespace Zalmera{
 			if (con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR)
 			{
 				sr.sprite = inHandSprite;
-				ac1.Play();
+				if (ac1 != null) ac1.Play();
 				if (!con.GetComponentInParent<CharController>().isDummy)
 				{
 					if (con.GetComponentInParent<CharController>().CharType == CharController.CharacterType.BOYGIRLWITHBACKPACK ||
@@ -101,7 +101,7 @@ namespace Zalmera{
 			if (con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR)
 			{
 				sr.sprite = defaultSprite;
-				ac2.Play();
+				if (ac2 != null) ac2.Play();
 				tr.localRotation = Quaternion.Euler(0,0,0);
 				inHand = false;
 			}

@@ -212,4 +212,23 @@ public class J05ItemPoseTests : Kit
 		Assert.Equal(1f, kept.GetComponent<SpriteRenderer>().color.a);
 		Assert.Same(dad.RightHand.container.transform, kept.transform.parent);
 	}
+
+	// A radio missing its hand-out sound still turns in the hand and lies down again when taken out.
+	[Fact]
+	public void RadioWithoutOneOfItsSoundsStillPoses()
+	{
+		Build();
+		RadioInHand radio = Add<RadioInHand>(s.Item("Radio", At(23f, 4f), Hands));
+		radio.tr = Sprite(radio, "Radio art").transform;
+		radio.sound1 = Sound("radio up");
+		radio.handSounds = new System.Collections.Generic.List<AudioClip>();
+		for (int i = 0; i < 7; i++) radio.handSounds.Add(Sound("v" + i));
+		Step(2);
+
+		Drop(radio, P(dad.LeftHand.container));
+		Assert.Equal(new Vector3(0.2f, 0.19f, 0f), radio.transform.localPosition);
+		Assert.Equal(-25f, radio.tr.localEulerAngles.z - 360f, 3);
+		Drop(radio, At(32f, 6f));
+		Assert.Equal(90f, radio.tr.localEulerAngles.z, 3);
+	}
 }

@@ -206,7 +206,7 @@ namespace Zalmera{
 			rightShoe.localEulerAngles = new Vector3(0,0,rotation);
 			if(!useCustomOnlyOnLeft){
 				leftShoe.localEulerAngles = new Vector3(0,0,-rotation);
-			}else if(currentCharacter.CharType != CharController.CharacterType.GIRL || currentCharacter.CharType != CharController.CharacterType.BOY){
+			}else if(currentCharacter.CharType != CharController.CharacterType.GIRL && currentCharacter.CharType != CharController.CharacterType.BOY){
 				leftShoe.localEulerAngles = new Vector3(0,0,customRotationOnLeft);
 				leftShoe.localPosition += new Vector3(0.03f,0.01f,0);
 				if(setRightShoe){

@@ -135,6 +135,17 @@ public class J07OutfitTests : Kit
 		Assert.Equal(new Vector3(0.4f, 0.1f, 0f), shoes.rightShoe.localPosition);
 		Assert.Equal(Vector3.one, shoes.leftShoe.localScale);
 		Assert.True(worn.shoesOff.enabled && !worn.rightShoeOn.enabled);
+
+		// A boy sits in his shoes without the grown-ups' custom left tilt and shift.
+		CharController boy = Person("Boy", At(14f, 6f), CharController.CharacterType.BOY);
+		AutShoeItem kids = Pair("Kid shoes", At(12f, 5f));
+		kids.useCustomOnlyOnLeft = true;
+		kids.customRotationOnLeft = 20f;
+		Step(2);
+		Drop(kids, P(boy.Feet.container));
+		Drop(boy, P(Slot("Bench", 18f, 5f, TagName.SittingArea, 2f)));
+		Assert.Equal(Vector3.zero, kids.leftShoe.localPosition);
+		Assert.NotEqual(20f, kids.leftShoe.localEulerAngles.z);
 	}
 
 	AutShoeItem Pair(string name, Vector3 at)
@@ -156,7 +167,8 @@ public class J07OutfitTests : Kit
 		Sound("drop clothes - generic");
 		Container mannequin = Slot("Mannequin", 20f, 6f, TagName.Mannequin, 1.5f);
 		Container rack = Slot("Rack", 24f, 6f, TagName.Cabinet, 1.5f);
-		foreach (Container c in new[] { mannequin, rack })
+		Container wardrobe = Slot("Wardrobe", 30f, 6f, TagName.Cabinet, 1.5f);
+		foreach (Container c in new[] { mannequin, rack, wardrobe })
 		{
 			Add<OverriderSortOrder>(c);
 			Add<Clothing>(c);
@@ -168,7 +180,11 @@ public class J07OutfitTests : Kit
 		ClothSetup coat = Outfit("Coat", At(18f, 5f), TagName.Cabinet, CharController.CharacterType.DAD);
 		ClothSetup jacket = Outfit("Jacket", At(26f, 5f), TagName.Cabinet, CharController.CharacterType.DAD);
 		rack.AcceptMultipleObj = true;
+		// The wardrobe holds a gown from the start.
+		ClothSetup gown = Outfit("Gown", P(wardrobe), TagName.Cabinet, CharController.CharacterType.MOM);
+		gown.transform.SetParent(wardrobe.transform, true);
 		Step(2);
+		Assert.Equal(new Vector2(1.5f, 3f), Coll(gown).size);
 
 		// The mannequin wears it at baby size, standing, and it can still be taken off.
 		Drop(romper, P(mannequin));

@@ -83,7 +83,7 @@ namespace Zalmera
                         SetScale();
                     }
 
-                    if (GetComponentInParent<CharController>().isDummy)
+                    if (character != null && character.isDummy)
                     {
                         current_outfit.StandingSetup(ren.sortingOrder, CharController.CharacterType.TEENBOY);
                         current_outfit.GetComponent<BoxCollider2D>().enabled = true;

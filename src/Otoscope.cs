@@ -27,7 +27,7 @@ public class Otoscope : MonoBehaviour {
 
 			foreach(CharController character in GameManager.Instance.allCharacters){
 				if(Mathf.Abs(character.Glasess.container.transform.position.x - transform.position.x)<2 ){
-					if(Mathf.Abs(character.Glasess.container.transform.position.y - transform.position.y)<0.8f && character.Glasess.container.gameObject.activeInHierarchy ){
+					if(Mathf.Abs(character.Glasess.container.transform.position.y - transform.position.y)<0.8f && character.Glasess.container.gameObject.activeInHierarchy && Vector2.Distance(character.Glasess.container.transform.position,transform.position) < distance){
 						distance = Vector2.Distance(character.Glasess.container.transform.position,transform.position);
 						selectedHair = character.Glasess.container.transform;
 					}
@@ -63,7 +63,7 @@ public class Otoscope : MonoBehaviour {
 		void HandleWasAccepted(Container con){
 			if(con.tagName==TagName.AmbulanceShelf){
 				transform.localScale = new Vector3(1,1,1);
-			}else if(con.tagName == TagName.CharHandL && con.tagName == TagName.CharHandR){
+			}else if(con.tagName == TagName.CharHandL || con.tagName == TagName.CharHandR){
 				ac.Play();
 			}
 			if(con.tagName == TagName.CharHandR){

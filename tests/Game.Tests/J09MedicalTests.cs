@@ -89,6 +89,9 @@ public class J09MedicalTests : Kit
 		EngineHost.Release();
 		Step(1);
 		Assert.False(beep.isPlaying);
+		// Taken into a hand, it beeps.
+		Drop(scope, P(mom.LeftHand.container));
+		Assert.True(beep.isPlaying);
 
 		// A leg cast dropped left of the feet goes on the left foot in place of its boot.
 		Drop(leg, P(mom.Feet.container) - new Vector3(0.2f, 0f, 0f));

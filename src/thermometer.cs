@@ -11,6 +11,7 @@ namespace Zalmera
 
 		private PickController pc;						// ссылка на компонент методов взаимодействия
 		private AudioController ac;						// ссылка на компонент контроля звука
+		private Coroutine defaultState;
 		private Container currMouth;					// ссылка на текущий контейнер
 
 		private void Start()
@@ -155,7 +156,7 @@ namespace Zalmera
 			pc.transform.localEulerAngles = new Vector3(0, 0, 0);				// обнуляет поворот термометра
 			if(GetComponentInChildren<SpriteRenderer>().sprite == spriteStages[5])								//запускает назад карутину, в том случае если после взятия термометра осталось последние значение температуры 
 			{
-				StartCoroutine(DefaultState());
+				defaultState = StartCoroutine(DefaultState());
 			}
 			pc.RecalculateBounds();
 		}
@@ -175,7 +176,7 @@ namespace Zalmera
 		/// </summary>
 		private IEnumerator Measure()
 		{
-			StopCoroutine(DefaultState());
+			if (defaultState != null) StopCoroutine(defaultState);
 
 			if(!ac.IsPlaying) ac.Play();									// запускает звук
 
@@ -192,7 +193,7 @@ namespace Zalmera
 		{
 			ac.Stop();														// останавливает звук
 
-			for(int i = spriteStages.Length -1; i > 0 ; i--)				// запускает меняние спрайтов с задержкой у индексе температуры	
+			for(int i = spriteStages.Length -1; i >= 0 ; i--)				// запускает меняние спрайтов с задержкой у индексе температуры	
 			{
 				GetComponentInChildren<SpriteRenderer>().sprite = spriteStages[i];
 				yield return new WaitForSeconds(0.2f);
@@ -209,7 +210,7 @@ namespace Zalmera
 			pc.transform.localEulerAngles = new Vector3(0, 0, 0);			// обнуляет поворот термометра
 			if(GetComponentInChildren<SpriteRenderer>().sprite == spriteStages[5])											//запускает назад карутину, в том случае если после взятия термометра осталось последние значение температуры 
 			{
-				StartCoroutine(DefaultState());
+				defaultState = StartCoroutine(DefaultState());
 			}
 			pc.RecalculateBounds();
 		

@@ -116,7 +116,7 @@ public class J09MedicalTests : Kit
 		Assert.Null(leg.transform.parent);
 		Assert.True(leftBoot.enabled);
 		Run(1.5f);
-		Assert.Same(th.spriteStages[1], thermo.MainSprite.sprite);
+		Assert.Same(th.spriteStages[0], thermo.MainSprite.sprite);
 		// On the ambulance bed the monitor can be switched on; the sliding door lets its beep out.
 		s.Drag(P(mom) - Vector3.up, P(bed) - Vector3.up, 20);
 		Assert.Same(bed.transform, mom.transform.parent);

@@ -61,6 +61,7 @@ namespace Zalmera
 
                 HandleFeetAndHat(false);
                 CheckForHatAndShoe(true);
+                currentCharacter = null;
             }
         }
 

@@ -139,4 +139,39 @@ public class J09MedicalTests : Kit
 		Assert.Equal("HeartOff", hm.Anim.CurrentState);
 		Assert.True(hm.ac1.Mute);
 	}
+
+	// A bandage that does not fit her is thrown off at once; thrown off a ledge later, it leaves her cap alone.
+	[Fact]
+	public void ABandageThrownOffForgetsItsWearer()
+	{
+		Build(Scene.Type.Garage);
+		mom = Person("Mom", At(16f, 7.5f), CharController.CharacterType.MOM);
+		Add<OverriderSortOrder>(mom.Outfit.container);
+		Add<Clothing>(mom.Outfit.container);
+		Container ledge = Slot("Ledge", 24f, 6f, TagName.Locker, 0.3f);
+		Add<ContainerSlipping>(ledge);
+		PickController bandage = s.Item("Kid bandage", At(20f, 4f), TagName.CharOutfit, TagName.Locker);
+		Add<Bandage>(bandage);
+		Add<ClothSetup>(bandage, c =>
+		{
+			c.compattible_character = new[] { CharController.CharacterType.BOY };
+			c.standingObject.obj = Sprite(c, "standing").gameObject;
+			c.sittingObject.obj = Sprite(c, "sitting").gameObject;
+			c.sleepingObject.obj = Sprite(c, "sleeping").gameObject;
+			c.foldedObject.obj = Sprite(c, "folded").gameObject;
+			c.foldedObject.obj.AddComponent<BoxCollider2D>().enabled = false;
+			c.hangedObject.obj = Sprite(c, "hanged").gameObject;
+			c.hangedObject.obj.AddComponent<BoxCollider2D>().enabled = false;
+		});
+		PickController cap = s.Item("Cap", At(22f, 4f), TagName.CharHat);
+		Step(2);
+
+		Drop(bandage, P(mom.Outfit.container));
+		Run(1f);
+		Assert.Null(bandage.GetComponentInParent<CharController>());
+		Drop(cap, P(mom.Hat.container));
+		Drop(bandage, P(ledge));
+		Assert.Null(bandage.transform.parent);
+		Assert.Same(mom.Hat.container.transform, cap.transform.parent);
+	}
 }

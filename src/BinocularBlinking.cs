@@ -58,7 +58,7 @@ namespace Zalmera
         {
             eyes.transform.localPosition = new Vector3(eyes.transform.localPosition.x, eyes.transform.localPosition.y, -0.01f);
             eyes.sprite = closedEyes;
-            ac1.Play();
+            if (ac1 != null) ac1.Play();
             Invoke("enableOpenedEyes", 1f);
         }
 

@@ -50,8 +50,8 @@ namespace Zalmera
             }
             // ac1 starts playing muted, so hovering only toggles Mute instead of restarting the
             // clip.
-            ac1.Play();
-            ac1.Mute = true;
+            if (ac1 != null) ac1.Play();
+            if (ac1 != null) ac1.Mute = true;
         }
         void HandleDrag()
         {
@@ -88,13 +88,13 @@ namespace Zalmera
             {
                 alreadyCalled = false;
                 isOver = false;
-                ac1.Mute = true;
+                if (ac1 != null) ac1.Mute = true;
                 transform.localScale = Vector3.one;
             }
             if (isOver && !alreadyCalled)
             {
                 alreadyCalled = true;
-                ac1.Mute = false;
+                if (ac1 != null) ac1.Mute = false;
             }
         }
         void HandleMouseDown()
@@ -114,7 +114,7 @@ namespace Zalmera
                 transform.localEulerAngles = Vector3.zero;
             }
             transform.localScale = Vector3.one;
-            ac1.Mute = true;
+            if (ac1 != null) ac1.Mute = true;
             alreadyCalled = false;
             isOver = false;
         }
@@ -144,7 +144,7 @@ namespace Zalmera
         {
             if (con.tagName == TagName.PhoneContainer)
             {
-                ac2.Play();
+                if (ac2 != null) ac2.Play();
             }
             else if (con.tagName == TagName.CharHandR)
             {

@@ -296,7 +296,12 @@ namespace Zalmera
                     selfPc.transform.GetChild(0).eulerAngles = new Vector3(0f, 0f, 290);
                     if (gloveType == GloveType.ProtectionGlove)
                     {
-                        selfPc.transform.position += new Vector3(0.094f, 0.059f, 0f);
+                        if (character.CharType == CharController.CharacterType.TEENBOY || character.CharType == CharController.CharacterType.TEENGIRL)
+                            selfPc.transform.position += new Vector3(0.09f, 0f, 0f);
+                        else if (character.CharType == CharController.CharacterType.BOY || character.CharType == CharController.CharacterType.GIRL)
+                            selfPc.transform.position += new Vector3(0.07f, 0f, 0f);
+                        else
+                            selfPc.transform.position += new Vector3(0.094f, 0.059f, 0f);
                     }
                     if (gloveType == GloveType.MedicGlove)
                     {

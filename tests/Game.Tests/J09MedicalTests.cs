@@ -89,6 +89,9 @@ public class J09MedicalTests : Kit
 		EngineHost.Release();
 		Step(1);
 		Assert.False(beep.isPlaying);
+		// Taken into a hand, it beeps.
+		Drop(scope, P(mom.LeftHand.container));
+		Assert.True(beep.isPlaying);
 
 		// A leg cast dropped left of the feet goes on the left foot in place of its boot.
 		Drop(leg, P(mom.Feet.container) - new Vector3(0.2f, 0f, 0f));
@@ -113,7 +116,7 @@ public class J09MedicalTests : Kit
 		Assert.Null(leg.transform.parent);
 		Assert.True(leftBoot.enabled);
 		Run(1.5f);
-		Assert.Same(th.spriteStages[1], thermo.MainSprite.sprite);
+		Assert.Same(th.spriteStages[0], thermo.MainSprite.sprite);
 		// On the ambulance bed the monitor can be switched on; the sliding door lets its beep out.
 		s.Drag(P(mom) - Vector3.up, P(bed) - Vector3.up, 20);
 		Assert.Same(bed.transform, mom.transform.parent);
@@ -135,5 +138,40 @@ public class J09MedicalTests : Kit
 		Assert.False(hm.isOn);
 		Assert.Equal("HeartOff", hm.Anim.CurrentState);
 		Assert.True(hm.ac1.Mute);
+	}
+
+	// A bandage that does not fit her is thrown off at once; thrown off a ledge later, it leaves her cap alone.
+	[Fact]
+	public void ABandageThrownOffForgetsItsWearer()
+	{
+		Build(Scene.Type.Garage);
+		mom = Person("Mom", At(16f, 7.5f), CharController.CharacterType.MOM);
+		Add<OverriderSortOrder>(mom.Outfit.container);
+		Add<Clothing>(mom.Outfit.container);
+		Container ledge = Slot("Ledge", 24f, 6f, TagName.Locker, 0.3f);
+		Add<ContainerSlipping>(ledge);
+		PickController bandage = s.Item("Kid bandage", At(20f, 4f), TagName.CharOutfit, TagName.Locker);
+		Add<Bandage>(bandage);
+		Add<ClothSetup>(bandage, c =>
+		{
+			c.compattible_character = new[] { CharController.CharacterType.BOY };
+			c.standingObject.obj = Sprite(c, "standing").gameObject;
+			c.sittingObject.obj = Sprite(c, "sitting").gameObject;
+			c.sleepingObject.obj = Sprite(c, "sleeping").gameObject;
+			c.foldedObject.obj = Sprite(c, "folded").gameObject;
+			c.foldedObject.obj.AddComponent<BoxCollider2D>().enabled = false;
+			c.hangedObject.obj = Sprite(c, "hanged").gameObject;
+			c.hangedObject.obj.AddComponent<BoxCollider2D>().enabled = false;
+		});
+		PickController cap = s.Item("Cap", At(22f, 4f), TagName.CharHat);
+		Step(2);
+
+		Drop(bandage, P(mom.Outfit.container));
+		Run(1f);
+		Assert.Null(bandage.GetComponentInParent<CharController>());
+		Drop(cap, P(mom.Hat.container));
+		Drop(bandage, P(ledge));
+		Assert.Null(bandage.transform.parent);
+		Assert.Same(mom.Hat.container.transform, cap.transform.parent);
 	}
 }

@@ -36,7 +36,7 @@ namespace Zalmera
         {
 			GetComponentInChildren<SpriteRenderer>().transform.localPosition = new Vector3 (0f, 0f, -0.001f);
             StopAllCoroutines();
-            ac1.Stop();
+            if (ac1 != null) ac1.Stop();
             sprayEffect.Stop();
             sprayActive = false;
 			transform.localEulerAngles = new Vector3(0f, 0f, 0f);
@@ -53,7 +53,7 @@ namespace Zalmera
 				{
 					GetComponentInChildren<SpriteRenderer>().transform.localPosition = new Vector3 (0f, 0f, -1f);
 					sprayActive = true;
-					ac1.Play();
+					if (ac1 != null) ac1.Play();
 					sprayEffect.Play();
 
 					StartCoroutine(ScaleFire(cont));
@@ -63,7 +63,7 @@ namespace Zalmera
 			{
                 StopAllCoroutines();
 				sprayEffect.Stop();
-                ac1.Stop();
+                if (ac1 != null) ac1.Stop();
                 sprayActive = false;
 				transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 			}

@@ -243,6 +243,15 @@ public class J19FireFightingTests : Kit
 		Assert.True(!fire.gameObject.activeSelf && flames.particleScale == 1.5f);
 		Release();
 		Assert.False(fe.sprayEffect.isEmitting || Sounding("Foam", fe) > 0);
+
+		// Without its sound it sprays on the fire just the same.
+		fire.gameObject.SetActive(true);
+		FireExtinguisher quiet = Add<FireExtinguisher>(Holdable("Quiet extinguisher", At(14f, 4f), TagName.FireExtinguisher), f => f.sprayEffect = Particles(f, "Foam 2"));
+		Step(2);
+		Hold(quiet, P(target), 15);
+		Assert.True(quiet.sprayEffect.isEmitting);
+		Release();
+		Assert.False(quiet.sprayEffect.isEmitting);
 	}
 
 	[Fact]

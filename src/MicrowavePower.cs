@@ -31,13 +31,13 @@ namespace Zalmera {
 			if(!indicatorOn.enabled && !door.isOpen){
 				microwaveDoor.sprite = doorIntensity[mic.counter];
 				indicatorOn.enabled = true;
-				ac2.Mute = false;
+				if (ac2 != null) ac2.Mute = false;
 				HandleMicrowaveStartCook();
 			} else {
 				CancelInvoke();
 				microwaveDoor.sprite = doorIntensity[3];
 				indicatorOn.enabled = false;
-				ac2.Mute = true;
+				if (ac2 != null) ac2.Mute = true;
 				HandleStopMicrowaveCook();
 			}
 		}
@@ -54,12 +54,12 @@ namespace Zalmera {
 		}
 
 		public void HandleStopMicrowaveCook(){
-			ac1.Play ();
+			if (ac1 != null) ac1.Play ();
 			door.GetComponent<BoxCollider2D>().enabled = true;
 			dummyBoxCollider.enabled = false;
 			microwaveDoor.sprite = doorIntensity[3];
 			indicatorOn.enabled = false;
-			ac2.Mute = true;
+			if (ac2 != null) ac2.Mute = true;
 			door.HandleMouseDown();
 			if(microwaveSocket.GetComponentInChildren<Bbq>()){
 				microwaveSocket.GetComponentInChildren<Bbq>().StopCooking();
@@ -67,19 +67,19 @@ namespace Zalmera {
 		}
 
 		void StopMicrowave(){
-			ac1.Play ();
+			if (ac1 != null) ac1.Play ();
 			door.GetComponent<BoxCollider2D>().enabled = true;
 			dummyBoxCollider.enabled = false;
 			microwaveDoor.sprite = doorIntensity[3];
 			indicatorOn.enabled = false;
-			ac2.Mute = true;
+			if (ac2 != null) ac2.Mute = true;
 			door.HandleMouseDown();
 		}
 
 		public void StopMicrowaveSound(){
 			CancelInvoke();
-			ac1.Play ();
-			ac2.Mute = true;
+			if (ac1 != null) ac1.Play ();
+			if (ac2 != null) ac2.Mute = true;
 		}
 	}
 }

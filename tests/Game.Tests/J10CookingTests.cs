@@ -126,4 +126,29 @@ public class J10CookingTests : Kit
 		Run(3.5f);
 		Assert.True(door.isOpen);
 	}
+	[Fact]
+	public void MicrowaveWithoutItsSoundsSwitchesOnAndOff()
+	{
+		Container socket = Slot("Socket", 20f, 6f, TagName.MicrowaveSocket);
+		PC doorPc = Button("Door", At(22f, 9f));
+		Add<Animator>(doorPc);
+		MicrowaveDoor door = Add<MicrowaveDoor>(doorPc);
+		door.sound1 = Sound("Door open");
+		door.sound2 = Sound("Door close");
+		MicrowavePower power = Add<MicrowavePower>(Button("Power", At(26f, 7f)));
+		door.power = power;
+		power.door = door;
+		power.microwaveSocket = socket;
+		power.indicatorOn = Sprite(power, "Lamp", false);
+		power.microwaveDoor = Sprite(doorPc, "Glass");
+		power.doorIntensity = Arts("Glow", 4);
+		power.mic = Add<MicrowaveIntensityCounter>(Button("Knob", At(26f, 9f)));
+		power.dummyBoxCollider = Add<BoxCollider2D>(Child(Room, "Dummy", 22f, 9f));
+		Run(0.1f);
+
+		Tap(power);
+		Assert.True(power.indicatorOn.enabled);
+		Tap(power);
+		Assert.True(!power.indicatorOn.enabled && door.isOpen);
+	}
 }

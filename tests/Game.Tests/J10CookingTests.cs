@@ -70,27 +70,12 @@ public class J10CookingTests : Kit
 		spawn.plateContainerFridge = plate;
 		PC steak = Steak(4f, 9f);
 		steak.transform.SetParent(spawn.transform, true);
-		Container socket = Slot("Socket", 20f, 6f, TagName.MicrowaveSocket);
-		PC doorPc = Button("Door", At(22f, 9f));
-		Animator doorAnim = Add<Animator>(doorPc);
-		MicrowaveDoor door = Add<MicrowaveDoor>(doorPc);
-		door.AnimatinName1 = "Open";
-		door.AnimatinName2 = "Close";
-		door.sound1 = Sound("Door open");
-		door.sound2 = Sound("Door close");
-		MicrowaveIntensityCounter knob = Add<MicrowaveIntensityCounter>(Button("Knob", At(26f, 9f)));
-		MicrowavePower power = Add<MicrowavePower>(Button("Power", At(26f, 7f)));
-		door.power = power;
-		power.door = door;
-		power.microwaveSocket = socket;
-		power.indicatorOn = Sprite(power, "Lamp", false);
-		power.microwaveDoor = Sprite(doorPc, "Glass");
-		power.doorIntensity = Arts("Glow", 4);
-		power.mic = knob;
-		power.dummyBoxCollider = Add<BoxCollider2D>(Child(Room, "Dummy", 22f, 9f));
-		power.dummyBoxCollider.enabled = false;
-		power.sound1 = Sound("Ding");
-		power.soundWhenOn = Sound("Hum");
+		MicrowavePower power = Microwave(true);
+		MicrowaveDoor door = power.door;
+		PC doorPc = door.GetComponent<PC>();
+		Animator doorAnim = door.GetComponent<Animator>();
+		Container socket = power.microwaveSocket;
+		MicrowaveIntensityCounter knob = power.mic;
 		Run(0.6f);
 		Assert.Same(plate.transform, steak.transform.parent);
 
@@ -126,29 +111,44 @@ public class J10CookingTests : Kit
 		Run(3.5f);
 		Assert.True(door.isOpen);
 	}
-	[Fact]
-	public void MicrowaveWithoutItsSoundsSwitchesOnAndOff()
+
+	// The microwave: socket, door (with its sounds), knob and power button, the power's sounds if asked.
+	MicrowavePower Microwave(bool sounds)
 	{
-		Container socket = Slot("Socket", 20f, 6f, TagName.MicrowaveSocket);
 		PC doorPc = Button("Door", At(22f, 9f));
 		Add<Animator>(doorPc);
 		MicrowaveDoor door = Add<MicrowaveDoor>(doorPc);
+		door.AnimatinName1 = "Open";
+		door.AnimatinName2 = "Close";
 		door.sound1 = Sound("Door open");
 		door.sound2 = Sound("Door close");
 		MicrowavePower power = Add<MicrowavePower>(Button("Power", At(26f, 7f)));
 		door.power = power;
 		power.door = door;
-		power.microwaveSocket = socket;
+		power.microwaveSocket = Slot("Socket", 20f, 6f, TagName.MicrowaveSocket);
 		power.indicatorOn = Sprite(power, "Lamp", false);
 		power.microwaveDoor = Sprite(doorPc, "Glass");
 		power.doorIntensity = Arts("Glow", 4);
 		power.mic = Add<MicrowaveIntensityCounter>(Button("Knob", At(26f, 9f)));
 		power.dummyBoxCollider = Add<BoxCollider2D>(Child(Room, "Dummy", 22f, 9f));
+		power.dummyBoxCollider.enabled = false;
+		if (sounds)
+		{
+			power.sound1 = Sound("Ding");
+			power.soundWhenOn = Sound("Hum");
+		}
+		return power;
+	}
+
+	[Fact]
+	public void MicrowaveWithoutItsSoundsSwitchesOnAndOff()
+	{
+		MicrowavePower power = Microwave(false);
 		Run(0.1f);
 
 		Tap(power);
 		Assert.True(power.indicatorOn.enabled);
 		Tap(power);
-		Assert.True(!power.indicatorOn.enabled && door.isOpen);
+		Assert.True(!power.indicatorOn.enabled && power.door.isOpen);
 	}
 }

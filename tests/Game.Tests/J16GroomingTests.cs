@@ -106,13 +106,8 @@ public class J16GroomingTests : Kit
 		setup.sleepingObject = looks[3];
 		setup.hangedObject = looks[4];
 		cloth.gameObject.SetActive(true);
-		PC blindsPc = Button("Blinds", At(24f, 10f));
-		Jalousie blinds = Add<Jalousie>(blindsPc);
-		blinds.jalousieClosedSprite = Sprite(blindsPc, "Closed");
-		blinds.jalousieOpen = Child(blindsPc, "Open").gameObject;
-		blinds.sprites = Child(blinds.jalousieOpen.transform, "Slats").gameObject;
-		Sprite(blinds.sprites.transform, "Slat").transform.localPosition = new Vector3(0f, -0.07f, 0f);
-		blinds.jalousieLace = Child(blinds.jalousieOpen.transform, "Lace");
+		Jalousie blinds = Blinds();
+		PC blindsPc = blinds.GetComponent<PC>();
 		blinds.jalousieLace.localPosition = new Vector3(0f, 6.7f, 1f);
 		blinds.jalousieOpen.SetActive(false);
 		blinds.sound1 = Sound("Blinds up");
@@ -152,8 +147,8 @@ public class J16GroomingTests : Kit
 		Assert.True(blinds.jalousieLace.localPosition.y < 3.2f);
 	}
 
-	[Fact]
-	public void BlindsWithoutTheirSoundsOpenAndClose()
+	// Blinds: the closed look, and the open look with its slats and its lace.
+	Jalousie Blinds()
 	{
 		PC blindsPc = Button("Blinds", At(24f, 10f));
 		Jalousie blinds = Add<Jalousie>(blindsPc);
@@ -162,6 +157,14 @@ public class J16GroomingTests : Kit
 		blinds.sprites = Child(blinds.jalousieOpen.transform, "Slats").gameObject;
 		Sprite(blinds.sprites.transform, "Slat").transform.localPosition = new Vector3(0f, -0.07f, 0f);
 		blinds.jalousieLace = Child(blinds.jalousieOpen.transform, "Lace");
+		return blinds;
+	}
+
+	[Fact]
+	public void BlindsWithoutTheirSoundsOpenAndClose()
+	{
+		Jalousie blinds = Blinds();
+		PC blindsPc = blinds.GetComponent<PC>();
 		blinds.jalousieOpen.SetActive(false);
 		Run(0.1f);
 

@@ -11,14 +11,8 @@ public class J25LightsTests : Kit
 		Build(Scene.Type.RestRoom);
 		AudioClip click = Sound("Light Switch");
 
-		// Wall switch with its two sprites, the ceiling light and a chandelier that works the same light.
-		PickController wall = Button("Wall switch", At(15f, 6f), 0f);
-		LightSwitchController lights = Add<LightSwitchController>(wall);
-		lights.switchOn = Sprite(wall, "SwitchUp");
-		lights.switchOff = Sprite(wall, "SwitchDown", false);
-		lights.light = Sprite(Room, "Light", false);
-		PickController chandelier = Button("Chandelier", At(20f, 11f));
-		lights.chandeliers.Add(chandelier);
+		LightSwitchController lights = WallSwitch();
+		PickController wall = lights.GetComponent<PickController>(), chandelier = lights.chandeliers[0];
 		lights.sound1 = click;
 
 		// A lamp that breaks on its third click: broken art first among its children, then the light.
@@ -92,10 +86,9 @@ public class J25LightsTests : Kit
 		Assert.False(handler.isOn);
 	}
 
-	[Fact]
-	public void WallSwitchWithoutItsSoundStillWorksTheLight()
+	// Wall switch with its two sprites, the ceiling light and a chandelier that works the same light.
+	LightSwitchController WallSwitch()
 	{
-		Build(Scene.Type.RestRoom);
 		PickController wall = Button("Wall switch", At(15f, 6f), 0f);
 		LightSwitchController lights = Add<LightSwitchController>(wall);
 		lights.switchOn = Sprite(wall, "SwitchUp");
@@ -103,6 +96,15 @@ public class J25LightsTests : Kit
 		lights.light = Sprite(Room, "Light", false);
 		PickController chandelier = Button("Chandelier", At(20f, 11f));
 		lights.chandeliers.Add(chandelier);
+		return lights;
+	}
+
+	[Fact]
+	public void WallSwitchWithoutItsSoundStillWorksTheLight()
+	{
+		Build(Scene.Type.RestRoom);
+		LightSwitchController lights = WallSwitch();
+		PickController wall = lights.GetComponent<PickController>(), chandelier = lights.chandeliers[0];
 		Step(2);
 
 		Tap(wall);

@@ -90,7 +90,7 @@ namespace Zalmera
                 selfSr.flipX = true;
                 onHand = true;
                 selfPc.name = "BoxingGlove";
-                otherObject = Instantiate(gameObject) as GameObject;
+                otherObject = Instantiate(gameObject);
                 otherObject.transform.SetParent(character.RightHand.container.transform);
                 otherObject.transform.localPosition = Vector3.zero;
                 otherObject.transform.SetParent(character.RightHand.container.transform.parent);

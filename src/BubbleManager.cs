@@ -145,7 +145,7 @@ namespace Zalmera
             SoundManager.Instance.Play(SoundManager.SoundType.Effect, "selected_prize");
 
             //go one piece to the fish tank
-            GameObject sel = (GameObject)Instantiate(otherGifts[0].obj, pos.position, Quaternion.identity);
+            GameObject sel = Instantiate(otherGifts[0].obj, pos.position, Quaternion.identity);
             pushup(sel, pos);
 
             var star = sel.GetComponent<StarItem>();
@@ -191,7 +191,7 @@ namespace Zalmera
                         iunu = Random.Range(0, objects.Count);
                     }
                     SoundManager.Instance.Play(SoundManager.SoundType.Effect, "reveal_prize1");
-                    unu = (GameObject)Instantiate(objects[iunu].obj, obj_one.transform.position, Quaternion.identity);
+                    unu = Instantiate(objects[iunu].obj, obj_one.transform.position, Quaternion.identity);
                     unu.GetComponent<GiftItem>().SetScale();
                     unu.GetComponent<GiftItem>().SetOffset();
                     pushup(unu, obj_one.transform);
@@ -204,7 +204,7 @@ namespace Zalmera
                         idoi = Random.Range(0, objects.Count);
                     }
                     SoundManager.Instance.Play(SoundManager.SoundType.Effect, "reveal_prize2");
-                    doi = (GameObject)Instantiate(objects[idoi].obj, obj_two.transform.position, Quaternion.identity);
+                    doi = Instantiate(objects[idoi].obj, obj_two.transform.position, Quaternion.identity);
                     doi.GetComponent<GiftItem>().SetScale();
                     doi.GetComponent<GiftItem>().SetOffset();
                     pushup(doi, obj_two.transform);
@@ -217,7 +217,7 @@ namespace Zalmera
                         itrei = Random.Range(0, objects.Count);
                     }
                     SoundManager.Instance.Play(SoundManager.SoundType.Effect, "reveal_prize3");
-                    trei = (GameObject)Instantiate(objects[itrei].obj, obj_three.transform.position, Quaternion.identity);
+                    trei = Instantiate(objects[itrei].obj, obj_three.transform.position, Quaternion.identity);
                     trei.GetComponent<GiftItem>().SetScale();
                     trei.GetComponent<GiftItem>().SetOffset();
                     pushup(trei, obj_three.transform);

@@ -147,7 +147,7 @@ namespace Zalmera {
 			yield return null;
 			
 			GameObject ob =
-				(GameObject) Instantiate(Heart, DayImages[currentDay].transform.position, Quaternion.identity);
+				Instantiate(Heart, DayImages[currentDay].transform.position, Quaternion.identity);
 			
 			ob.SetActive(true);
 			

@@ -51,7 +51,7 @@ namespace Zalmera
 			foreach (var position in iceWater.GetComponentInChildren<Glass> ().positions) {
 				if (position.childCount == 0) {
 
-					spawnedObj = (GameObject)Instantiate (prefabToSpawn);
+					spawnedObj = Instantiate (prefabToSpawn);
 					spawnedObj.GetComponentInChildren<SpriteRenderer> ().sortingOrder = iceWater.GetComponent<OverriderSortOrder> ().sortingOrder;
 
 					spawnedObj.transform.SetParent (position);

@@ -90,7 +90,7 @@ namespace Zalmera
         {
             SetupHouse0();
 
-            spwnedObj = Instantiate(cat, new Vector3(21.82f, 11.43f, -1f), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(cat, new Vector3(21.82f, 11.43f, -1f), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(21.82f, 11.43f, -1f);
             spwnedObjects.Add(spwnedObj);
@@ -99,7 +99,7 @@ namespace Zalmera
         void SetupPetMission1()
         {
             SetupHouse1();
-            spwnedObj = Instantiate(dog, new Vector3(29f, 13f, 0f), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(dog, new Vector3(29f, 13f, 0f), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(29f, 13f, 0f);
             spwnedObjects.Add(spwnedObj);
@@ -108,7 +108,7 @@ namespace Zalmera
         void SetupPetMission2()
         {
             SetupHouse2();
-            spwnedObj = Instantiate(cat, new Vector3(29.5f, 12.58f, -1f), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(cat, new Vector3(29.5f, 12.58f, -1f), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(29.5f, 12.58f, -1f);
             spwnedObjects.Add(spwnedObj);
@@ -123,12 +123,12 @@ namespace Zalmera
                 kid.GetComponentInChildren<LimitingTheHose>().HandleMouseDownChar();
 
 
-            spwnedObj = Instantiate(skateBoardPart1, new Vector3(28.7f, 1.62f, 0), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(skateBoardPart1, new Vector3(28.7f, 1.62f, 0), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(28.7f, 1.62f, 0f);
             spwnedObjects.Add(spwnedObj);
              
-            spwnedObj = Instantiate(skateBoardPart2, new Vector3(26.9f, 1.62f, 0f), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(skateBoardPart2, new Vector3(26.9f, 1.62f, 0f), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(26.9f, 1.62f, 0f);
             spwnedObjects.Add(spwnedObj);
@@ -162,7 +162,7 @@ namespace Zalmera
             if (grandma.GetComponentInChildren<LimitingTheHose>() != null)
                 grandma.GetComponentInChildren<LimitingTheHose>().HandleMouseDownChar();
 
-            spwnedObj = Instantiate(walker, new Vector3(32.58f, 1.99f, 0), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(walker, new Vector3(32.58f, 1.99f, 0), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(32.58f, 1.99f, 0f);
             spwnedObjects.Add(spwnedObj);
@@ -195,7 +195,7 @@ namespace Zalmera
             if (mom.GetComponentInChildren<LimitingTheHose>() != null)
                 mom.GetComponentInChildren<LimitingTheHose>().HandleMouseDownChar();
 
-            spwnedObj = Instantiate(bicycle, new Vector3(32.5f, 2.22f, 0), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(bicycle, new Vector3(32.5f, 2.22f, 0), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(32.5f, 2.22f, 0f);
             spwnedObjects.Add(spwnedObj);
@@ -224,17 +224,17 @@ namespace Zalmera
         {
             SetupHouse0();
 
-            spwnedObj = Instantiate(fire, new Vector3(27.74f, 12.36f, 0), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(fire, new Vector3(27.74f, 12.36f, 0), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(27.74f, 12.36f, 0f);
             spwnedObjects.Add(spwnedObj);
 
-            spwnedObj = Instantiate(fire, new Vector3(32.32f, 10.02f, 0), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(fire, new Vector3(32.32f, 10.02f, 0), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(32.32f, 10.02f, 0f);
             spwnedObjects.Add(spwnedObj);
 
-            spwnedObj = Instantiate(fire, new Vector3(36f, 7.28f, 0), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(fire, new Vector3(36f, 7.28f, 0), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(36f, 7.28f, 0f);
             spwnedObjects.Add(spwnedObj);
@@ -244,12 +244,12 @@ namespace Zalmera
         {
             SetupHouse1();
 
-            spwnedObj = Instantiate(fire, new Vector3(27.74f, 10.46f, 0), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(fire, new Vector3(27.74f, 10.46f, 0), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(27.74f, 10.46f, 0f);
             spwnedObjects.Add(spwnedObj);
 
-            spwnedObj = Instantiate(fire, new Vector3(36.55f, 11.16f, 0), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(fire, new Vector3(36.55f, 11.16f, 0), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(36.55f, 11.16f, 0f);
             spwnedObjects.Add(spwnedObj);
@@ -259,12 +259,12 @@ namespace Zalmera
         {
             SetupHouse2();
 
-            spwnedObj = Instantiate(fire, new Vector3(28.32f, 11.86f, 0), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(fire, new Vector3(28.32f, 11.86f, 0), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(28.32f, 11.86f, 0f);
             spwnedObjects.Add(spwnedObj);
 
-            spwnedObj = Instantiate(fire, new Vector3(36f, 8.85f, 0), Quaternion.identity, missionAssets) as GameObject;
+            spwnedObj = Instantiate(fire, new Vector3(36f, 8.85f, 0), Quaternion.identity, missionAssets);
 
             spwnedObj.transform.localPosition = new Vector3(36f, 8.85f, 0f);
             spwnedObjects.Add(spwnedObj);

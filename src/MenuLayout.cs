@@ -276,7 +276,7 @@ namespace Zalmera
             if (layoutType == LayoutType.GamesLayout)
                 return;
 
-            GameObject i = Instantiate(itemPrefab, ItemsTransform.position, Quaternion.identity) as GameObject;
+            GameObject i = Instantiate(itemPrefab, ItemsTransform.position, Quaternion.identity);
             i.GetComponentInChildren<RawImage>().texture = null;
             Resources.UnloadUnusedAssets();
             i.GetComponentInChildren<RawImage>().texture = texture;

@@ -44,7 +44,7 @@ namespace Zalmera
 				return;
 
 			Vector3 position = spawnPoint != null ? spawnPoint.position : transform.position;
-			GameObject go = (GameObject)Instantiate (objectToSpawn, position, Quaternion.identity);
+			GameObject go = Instantiate (objectToSpawn, position, Quaternion.identity);
 			if (!go.activeSelf)
 				go.SetActive (true);
 			nrOfSpawns--;

@@ -602,7 +602,7 @@ namespace Zalmera {
 			{
 				int layerToCheck = 1 << i;
 				
-				int layerMask = (int)ignoredColliders.value & layerToCheck;
+				int layerMask = ignoredColliders.value & layerToCheck;
 				
 				if (layerMask == layerToCheck) 
 				{

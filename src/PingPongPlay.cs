@@ -328,7 +328,7 @@ namespace Zalmera
 
 			// The ball is created before the cases are tested, so if none of the three applies it
 			// stays at its spawn point without moving.
-			ppBall = Instantiate(ppBallPrefab, middleGreenRacket.transform.position, Quaternion.identity) as GameObject;
+			ppBall = Instantiate(ppBallPrefab, middleGreenRacket.transform.position, Quaternion.identity);
 			ppBall.transform.SetParent(transform);
 
 			// Two-player rally: both halves closed, both seats filled and two rackets in hands.

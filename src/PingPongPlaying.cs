@@ -70,7 +70,7 @@ namespace Zalmera
 			if (!leftCont.IsEmpty && !rightCont.IsEmpty && !isPlaying)
 			{
 				Vector3 pos = new Vector3(path[0].x, path[0].y, 0);
-				ball = Instantiate(ballToSpawn, pos, Quaternion.identity) as GameObject;
+				ball = Instantiate(ballToSpawn, pos, Quaternion.identity);
 				ball.transform.SetParent(transform);
 				ball.transform.localPosition = pos;
 				isPlaying = true;
@@ -84,7 +84,7 @@ namespace Zalmera
 			if (!leftCont.IsEmpty && !rightCont.IsEmpty && !isPlaying)
 			{
 				Vector3 pos = new Vector3(path[0].x, path[0].y, 0);
-				ball = Instantiate(ballToSpawn, pos, Quaternion.identity) as GameObject;
+				ball = Instantiate(ballToSpawn, pos, Quaternion.identity);
 				ball.transform.SetParent(transform);
 				ball.transform.localPosition = pos;
 				isPlaying = true;

@@ -49,7 +49,7 @@ namespace Zalmera
             if (ac != null) ac.Play();
             goodsMask.localPosition = new Vector3(goodsMask.localPosition.x, goodsMask.localPosition.y, 0);
             spawnedObj =
-					(GameObject)Instantiate(prefabToSpawn.gameObject);
+					Instantiate(prefabToSpawn.gameObject);
 
 			spawnedObj.transform.position = transform.position;
 			spawnedObj.transform.localScale = new Vector3(0.6f, 0.6f, 1f);

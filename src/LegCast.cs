@@ -12,7 +12,7 @@ namespace Zalmera
 		private bool leftFoot;
 		private bool rightFoot;
 
-		private CharController.StanceTypes cc;
+		private CharController.StanceTypes currentStance;
 		public bool isLeftCast;
 		private bool isSet;
 
@@ -105,7 +105,7 @@ namespace Zalmera
 						GetComponent<Rigidbody2D> ().isKinematic = false;
 						return;
 					}
-					cc = currentChar.CurrentStance;
+					currentStance = currentChar.CurrentStance;
 				}
 				Invoke ("SetScale", 0);
 				transform.GetChild (0).localScale = Vector3.one;

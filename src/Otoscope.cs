@@ -7,7 +7,7 @@ public class Otoscope : MonoBehaviour {
 		AudioController ac;
 		public bool flip;
 		public bool LoopTheSound;
-		Transform selectedHair;
+		Transform selectedGlasses;
 		Transform rotateThis;
 		bool dontFaceTheCarachter;
 		bool active;
@@ -29,14 +29,14 @@ public class Otoscope : MonoBehaviour {
 				if(Mathf.Abs(character.Glasess.container.transform.position.x - transform.position.x)<2 ){
 					if(Mathf.Abs(character.Glasess.container.transform.position.y - transform.position.y)<0.8f && character.Glasess.container.gameObject.activeInHierarchy && Vector2.Distance(character.Glasess.container.transform.position,transform.position) < distance){
 						distance = Vector2.Distance(character.Glasess.container.transform.position,transform.position);
-						selectedHair = character.Glasess.container.transform;
+						selectedGlasses = character.Glasess.container.transform;
 					}
 				}
 
 			}
-			if(selectedHair!=null){
+			if(selectedGlasses!=null){
 				if(!dontFaceTheCarachter){
-					if(selectedHair.position.x - transform.position.x>0 && selectedHair.position.y - transform.position.y>0){
+					if(selectedGlasses.position.x - transform.position.x>0 && selectedGlasses.position.y - transform.position.y>0){
 
 
 						transform.localScale = flip? new Vector3(1,1,1): new Vector3(-1,1,1);

@@ -70,20 +70,20 @@ public class RopeController : MonoBehaviour
 
 		Vector3 g = end.transform.position;
 
-		float GHz = Mathf.Abs(Vector3.Distance(startpos,g));
-		if(GHz == 0)
+		float distance = Mathf.Abs(Vector3.Distance(startpos,g));
+		if(distance == 0)
 		{
-			GHz = 0.01f;
+			distance = 0.01f;
 		}
 
-		float amp = ampy / (GHz * 0.20f);
+		float amp = ampy / (distance * 0.20f);
 
 		if(Mathf.Abs(amp) > 3f)
 		{
 			amp = 3f;
 		}
 
-		float isin = ysin * (GHz / 10f);
+		float isin = ysin * (distance / 10f);
 		if(isin < ysin)
 		{
 			isin = ysin;	
@@ -92,9 +92,9 @@ public class RopeController : MonoBehaviour
 		Vector3 tmppos = endpos / 2;
 
 		//перемещение точки N1
-		GHz = Mathf.Clamp(GHz,2.1f,3.1f);		//2.1 - 3.1
+		distance = Mathf.Clamp(distance,2.1f,3.1f);		//2.1 - 3.1
 
-		tmppos += new Vector3(0,-GHz);
+		tmppos += new Vector3(0,-distance);
 		if(tmppos.y <= minPoint)
 		{
 			tmppos.y  = minPoint;

@@ -586,8 +586,7 @@ namespace Zalmera {
 			}
 
 			
-			Vector3 p = new Vector3(Mathf.Clamp(moveX, ScreenManager.Instance.camTopleft.x - spritesBound.y, ScreenManager.Instance.camTopRight.x - spritesBound.x), Mathf.Clamp(moveY, ScreenManager.Instance.camBotLeft.y + fixForMenu - spritesBound.w, ScreenManager.Instance.camTopleft.y - spritesBound.z), 0);
-			return p;
+			return new Vector3(Mathf.Clamp(moveX, ScreenManager.Instance.camTopleft.x - spritesBound.y, ScreenManager.Instance.camTopRight.x - spritesBound.x), Mathf.Clamp(moveY, ScreenManager.Instance.camBotLeft.y + fixForMenu - spritesBound.w, ScreenManager.Instance.camTopleft.y - spritesBound.z), 0);
 		}
 		
 		
